@@ -1,0 +1,8 @@
+/*
+ * Declares the holder class that stores ActionContent records.
+ */
+using UnityEngine;
+
+public class ActionHolder : BaseHolder<ActionContent>
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * Binds AuraContent as the record type that AuraHolder stores.
+ */
+using UnityEngine;
+
+public class AuraHolder : BaseHolder<AuraContent>
+{
+}

@@ -1,0 +1,8 @@
+/*
+ * Declares the holder class that stores BaseAIContent records.
+ */
+using UnityEngine;
+
+public class BaseAIHolder : BaseHolder<BaseAIContent>
+{
+}

@@ -1,0 +1,5 @@
+/// <summary>怪物模型数据管理</summary>
+public class MonsterModelHolder:BaseHolder<MonsterModelContent>
+{
+    
+}

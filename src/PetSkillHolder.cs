@@ -1,0 +1,5 @@
+/// <summary>宠物技能数据管理</summary>
+public class PetSkillHolder : BaseHolder<PetSkillContent>
+{
+    
+}

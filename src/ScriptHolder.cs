@@ -1,0 +1,4 @@
+/// <summary> 脚本的Holder </summary>
+public class ScriptHolder : BaseHolder<ScriptContent>
+{
+}
