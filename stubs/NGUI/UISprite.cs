@@ -1,0 +1,51 @@
+// Stand-in for NGUI's UISprite: a widget showing one named sprite of an atlas.
+using UnityEngine;
+
+public class UISprite : UIBasicSprite
+{
+    protected UIAtlas mAtlas;
+    protected string mSpriteName;
+
+    public UIAtlas atlas
+    {
+        get { return mAtlas; }
+        set { mAtlas = value; }
+    }
+
+    public string spriteName
+    {
+        get { return mSpriteName; }
+        set { mSpriteName = value; }
+    }
+
+    public override Material material
+    {
+        get { return mAtlas != null ? mAtlas.spriteMaterial : mMat; }
+        set { mMat = value; }
+    }
+
+    public override Texture mainTexture
+    {
+        get { return mAtlas != null ? mAtlas.texture : mTex; }
+        set { mTex = value; }
+    }
+
+    /// <summary>
+    /// Gives a Simple or Filled sprite the size the atlas records for it; other kinds and unknown
+    /// sprites keep their size.
+    /// </summary>
+    public override void MakePixelPerfect()
+    {
+        base.MakePixelPerfect();
+        if (mType != Type.Simple && mType != Type.Filled)
+        {
+            return;
+        }
+        UISpriteData sp = mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
+        if (sp != null)
+        {
+            width = sp.width;
+            height = sp.height;
+        }
+    }
+}

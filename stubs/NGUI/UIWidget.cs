@@ -1,0 +1,214 @@
+// Stand-in for NGUI's UIWidget: a drawable rectangle that keeps its colour, alpha, depth, size and pivot.
+using UnityEngine;
+
+public class UIWidget : UIRect
+{
+    public enum Pivot
+    {
+        TopLeft,
+        Top,
+        TopRight,
+        Left,
+        Center,
+        Right,
+        BottomLeft,
+        Bottom,
+        BottomRight,
+    }
+
+    public enum AspectRatioSource
+    {
+        Free,
+        BasedOnWidth,
+        BasedOnHeight,
+    }
+
+    protected Color mColor = Color.white;
+    protected Pivot mPivot = Pivot.Center;
+    protected int mWidth = 100;
+    protected int mHeight = 100;
+    protected int mDepth = 0;
+    protected Material mMat;
+    protected Texture mTex;
+
+    /// <summary>
+    /// Set whenever the look or size changes.
+    /// </summary>
+    public bool mChanged = true;
+
+    public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
+    public float aspectRatio = 1f;
+
+    /// <summary>
+    /// The part of the rectangle that is drawn, as x0, y0, x1, y1 fractions of the size.
+    /// </summary>
+    public Vector4 drawRegion = new Vector4(0f, 0f, 1f, 1f);
+
+    public Color color
+    {
+        get { return mColor; }
+        set
+        {
+            mColor = value;
+            mChanged = true;
+        }
+    }
+
+    public override float alpha
+    {
+        get { return mColor.a; }
+        set
+        {
+            mColor.a = value;
+            mChanged = true;
+        }
+    }
+
+    public int depth
+    {
+        get { return mDepth; }
+        set { mDepth = value; }
+    }
+
+    public Pivot pivot
+    {
+        get { return mPivot; }
+        set { mPivot = value; }
+    }
+
+    public Vector2 pivotOffset
+    {
+        get { return NGUIMath.GetPivotOffset(mPivot); }
+    }
+
+    public virtual int minWidth
+    {
+        get { return 2; }
+    }
+
+    public virtual int minHeight
+    {
+        get { return 2; }
+    }
+
+    public int width
+    {
+        get { return mWidth; }
+        set
+        {
+            mWidth = Mathf.Max(value, minWidth);
+            if (keepAspectRatio == AspectRatioSource.BasedOnWidth && aspectRatio > 0f)
+            {
+                mHeight = Mathf.Max(Mathf.RoundToInt(mWidth / aspectRatio), minHeight);
+            }
+            MarkAsChanged();
+        }
+    }
+
+    public int height
+    {
+        get { return mHeight; }
+        set
+        {
+            mHeight = Mathf.Max(value, minHeight);
+            if (keepAspectRatio == AspectRatioSource.BasedOnHeight)
+            {
+                mWidth = Mathf.Max(Mathf.RoundToInt(mHeight * aspectRatio), minWidth);
+            }
+            MarkAsChanged();
+        }
+    }
+
+    public Vector2 localSize
+    {
+        get { return new Vector2(mWidth, mHeight); }
+    }
+
+    public void SetDimensions(int w, int h)
+    {
+        mWidth = Mathf.Max(w, minWidth);
+        mHeight = Mathf.Max(h, minHeight);
+        MarkAsChanged();
+    }
+
+    public virtual void MarkAsChanged()
+    {
+        mChanged = true;
+    }
+
+    public virtual Material material
+    {
+        get { return mMat; }
+        set { mMat = value; }
+    }
+
+    public virtual Texture mainTexture
+    {
+        get { return mTex; }
+        set { mTex = value; }
+    }
+
+    /// <summary>
+    /// The nearest UIPanel on this object or above it.
+    /// </summary>
+    public UIPanel panel
+    {
+        get { return NGUITools.FindInParents<UIPanel>(cachedGameObject); }
+    }
+
+    public bool isVisible
+    {
+        get { return enabled && cachedGameObject.activeInHierarchy && finalAlpha > 0.001f; }
+    }
+
+    public override float CalculateFinalAlpha(int frameID)
+    {
+        UIPanel p = panel;
+        return p != null ? mColor.a * p.finalAlpha : mColor.a;
+    }
+
+    public override Vector3[] localCorners
+    {
+        get
+        {
+            Vector2 offset = pivotOffset;
+            float x0 = -offset.x * mWidth;
+            float y0 = -offset.y * mHeight;
+            float x1 = x0 + mWidth;
+            float y1 = y0 + mHeight;
+            return new Vector3[]
+            {
+                new Vector3(x0, y0, 0f),
+                new Vector3(x0, y1, 0f),
+                new Vector3(x1, y1, 0f),
+                new Vector3(x1, y0, 0f),
+            };
+        }
+    }
+
+    public override Vector3[] worldCorners
+    {
+        get
+        {
+            Vector3[] corners = localCorners;
+            Transform t = cachedTransform;
+            for (int i = 0; i < 4; i++)
+            {
+                corners[i] = t.TransformPoint(corners[i]);
+            }
+            return corners;
+        }
+    }
+
+    /// <summary>
+    /// Rounds the position to whole units and the scale to plus or minus one.
+    /// </summary>
+    public virtual void MakePixelPerfect()
+    {
+        Transform t = cachedTransform;
+        Vector3 pos = t.localPosition;
+        t.localPosition = new Vector3(Mathf.Round(pos.x), Mathf.Round(pos.y), Mathf.Round(pos.z));
+        Vector3 ls = t.localScale;
+        t.localScale = new Vector3(Mathf.Sign(ls.x), Mathf.Sign(ls.y), 1f);
+    }
+}

@@ -1,0 +1,8 @@
+// Stand-in for the Unity engine's AnimationClip: a blank animation asset.
+namespace UnityEngine
+{
+    public class AnimationClip : Object
+    {
+        public float length { get; set; }
+    }
+}

@@ -1,0 +1,91 @@
+// Stand-in for the Unity engine's AnimationCurve: keys evaluated with Hermite interpolation, clamped at the ends.
+using System;
+
+namespace UnityEngine
+{
+    public class AnimationCurve
+    {
+        private Keyframe[] m_Keys;
+
+        public AnimationCurve(params Keyframe[] keys)
+        {
+            this.keys = keys;
+        }
+
+        public AnimationCurve()
+        {
+            m_Keys = new Keyframe[0];
+        }
+
+        public Keyframe[] keys
+        {
+            get { return (Keyframe[])m_Keys.Clone(); }
+            set
+            {
+                m_Keys = value != null ? (Keyframe[])value.Clone() : new Keyframe[0];
+                Array.Sort(m_Keys, (a, b) => a.time.CompareTo(b.time));
+            }
+        }
+
+        public int length
+        {
+            get { return m_Keys.Length; }
+        }
+
+        public Keyframe this[int index]
+        {
+            get { return m_Keys[index]; }
+        }
+
+        public int AddKey(float time, float value)
+        {
+            return AddKey(new Keyframe(time, value));
+        }
+
+        public int AddKey(Keyframe key)
+        {
+            Keyframe[] newKeys = new Keyframe[m_Keys.Length + 1];
+            m_Keys.CopyTo(newKeys, 0);
+            newKeys[m_Keys.Length] = key;
+            keys = newKeys;
+            return Array.IndexOf(m_Keys, key);
+        }
+
+        public float Evaluate(float time)
+        {
+            if (m_Keys.Length == 0)
+            {
+                return 0f;
+            }
+            if (time <= m_Keys[0].time)
+            {
+                return m_Keys[0].value;
+            }
+            Keyframe last = m_Keys[m_Keys.Length - 1];
+            if (time >= last.time)
+            {
+                return last.value;
+            }
+            int i = 1;
+            while (m_Keys[i].time < time)
+            {
+                i++;
+            }
+            Keyframe k0 = m_Keys[i - 1];
+            Keyframe k1 = m_Keys[i];
+            float dt = k1.time - k0.time;
+            if (dt <= 0f)
+            {
+                return k1.value;
+            }
+            float t = (time - k0.time) / dt;
+            float t2 = t * t;
+            float t3 = t2 * t;
+            float h00 = 2f * t3 - 3f * t2 + 1f;
+            float h10 = t3 - 2f * t2 + t;
+            float h01 = -2f * t3 + 3f * t2;
+            float h11 = t3 - t2;
+            return h00 * k0.value + h10 * dt * k0.outTangent + h01 * k1.value + h11 * dt * k1.inTangent;
+        }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's AudioListener: the ears of the scene (no audio is played here).
+namespace UnityEngine
+{
+    public class AudioListener : Behaviour
+    {
+        public static float volume { get; set; } = 1f;
+        public static bool pause { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+// Stand-in for the Unity engine's NavMeshHit: the result of a navigation mesh query.
+namespace UnityEngine
+{
+    public struct NavMeshHit
+    {
+        public Vector3 position { get; set; }
+        public Vector3 normal { get; set; }
+        public float distance { get; set; }
+        public int mask { get; set; }
+        public bool hit { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's Space: world or local coordinates for moves and turns.
+namespace UnityEngine
+{
+    public enum Space
+    {
+        World = 0,
+        Self = 1
+    }
+}
