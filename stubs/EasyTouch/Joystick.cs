@@ -1,4 +1,4 @@
-// Stand-in for the on-screen joystick component: a press and drag on its object move the thumb within Radius of the centre, report the axis every frame while held and once on release.
+// Stand-in for the NGUI joystick add-on's Joystick: a press and drag on its object move the thumb within Radius of the centre; the axis is reported every frame while held and once on release.
 using UnityEngine;
 
 public class Joystick : MonoBehaviour

@@ -77,11 +77,6 @@ public static class NGUIMath
         return b;
     }
 
-    public static Bounds CalculateRelativeWidgetBounds(Transform trans)
-    {
-        return CalculateRelativeWidgetBounds(trans, trans);
-    }
-
     /// <summary>
     /// The offset that moves the rectangle min..max inside the area; a rectangle larger than the
     /// area is allowed to overhang it by the difference.

@@ -4,19 +4,9 @@ using UnityEngine;
 
 public static class NGUIText
 {
-    public enum Alignment
-    {
-        Automatic,
-        Left,
-        Center,
-        Right,
-        Justified,
-    }
-
     public static int fontSize = 16;
     public static float fontScale = 1f;
     public static float pixelDensity = 1f;
-    public static Alignment alignment = Alignment.Left;
     public static int rectWidth = 1000000;
     public static int rectHeight = 1000000;
     public static int maxLines = 0;
@@ -96,30 +86,6 @@ public static class NGUIText
             }
         }
         return true;
-    }
-
-    /// <summary>
-    /// The text without its markup symbols.
-    /// </summary>
-    public static string StripSymbols(string text)
-    {
-        if (string.IsNullOrEmpty(text))
-        {
-            return text;
-        }
-        StringBuilder sb = new StringBuilder(text.Length);
-        for (int i = 0; i < text.Length;)
-        {
-            int len = ParseSymbol(text, i);
-            if (len > 0)
-            {
-                i += len;
-                continue;
-            }
-            sb.Append(text[i]);
-            i++;
-        }
-        return sb.ToString();
     }
 
     /// <summary>

@@ -281,22 +281,4 @@ public static class NGUITools
         mSoundSource.PlayOneShot(clip, volume);
         return mSoundSource;
     }
-
-    /// <summary>
-    /// Destroys the object; a GameObject is first taken off its parent, so it stops counting as a
-    /// child before the end of the frame.
-    /// </summary>
-    public static void Destroy(Object obj)
-    {
-        if (obj == null)
-        {
-            return;
-        }
-        GameObject go = obj as GameObject;
-        if (go != null)
-        {
-            go.transform.parent = null;
-        }
-        Object.Destroy(obj);
-    }
 }

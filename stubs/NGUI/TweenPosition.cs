@@ -1,11 +1,10 @@
-// Stand-in for NGUI's TweenPosition: moves its object's (local or world) position from one point to another over frames.
+// Stand-in for NGUI's TweenPosition: moves its object's local position from one point to another over frames.
 using UnityEngine;
 
 public class TweenPosition : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool worldSpace = false;
 
     private Transform mTrans;
 
@@ -23,18 +22,8 @@ public class TweenPosition : UITweener
 
     public Vector3 value
     {
-        get { return worldSpace ? cachedTransform.position : cachedTransform.localPosition; }
-        set
-        {
-            if (worldSpace)
-            {
-                cachedTransform.position = value;
-            }
-            else
-            {
-                cachedTransform.localPosition = value;
-            }
-        }
+        get { return cachedTransform.localPosition; }
+        set { cachedTransform.localPosition = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
@@ -45,20 +34,6 @@ public class TweenPosition : UITweener
     public static TweenPosition Begin(GameObject go, float duration, Vector3 pos)
     {
         TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-        comp.from = comp.value;
-        comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
-
-    public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
-    {
-        TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
-        comp.worldSpace = worldSpace;
         comp.from = comp.value;
         comp.to = pos;
         if (duration <= 0f)

@@ -5,7 +5,6 @@ public class TweenRotation : UITweener
 {
     public Vector3 from;
     public Vector3 to;
-    public bool quaternionLerp = false;
 
     private Transform mTrans;
 
@@ -28,21 +27,14 @@ public class TweenRotation : UITweener
     }
 
     /// <summary>
-    /// Angles are blended one by one (so 0 to 360 makes a full turn) unless quaternionLerp is set.
+    /// Angles are blended one by one, so 0 to 360 makes a full turn.
     /// </summary>
     protected override void OnUpdate(float factor, bool isFinished)
     {
-        if (quaternionLerp)
-        {
-            value = Quaternion.Slerp(Quaternion.Euler(from), Quaternion.Euler(to), factor);
-        }
-        else
-        {
-            value = Quaternion.Euler(new Vector3(
-                Mathf.Lerp(from.x, to.x, factor),
-                Mathf.Lerp(from.y, to.y, factor),
-                Mathf.Lerp(from.z, to.z, factor)));
-        }
+        value = Quaternion.Euler(new Vector3(
+            Mathf.Lerp(from.x, to.x, factor),
+            Mathf.Lerp(from.y, to.y, factor),
+            Mathf.Lerp(from.z, to.z, factor)));
     }
 
     public static TweenRotation Begin(GameObject go, float duration, Quaternion rot)

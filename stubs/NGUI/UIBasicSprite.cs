@@ -1,4 +1,4 @@
-// Stand-in for NGUI's UIBasicSprite: the base of sprites and textures (draw type, fill direction and amount, flip).
+// Stand-in for NGUI's UIBasicSprite: the base of sprites and textures (draw type, fill direction and amount).
 using UnityEngine;
 
 public abstract class UIBasicSprite : UIWidget
@@ -21,19 +21,10 @@ public abstract class UIBasicSprite : UIWidget
         Radial360,
     }
 
-    public enum Flip
-    {
-        Nothing,
-        Horizontally,
-        Vertically,
-        Both,
-    }
-
     protected Type mType = Type.Simple;
     protected FillDirection mFillDirection = FillDirection.Radial360;
     protected float mFillAmount = 1f;
     protected bool mInvert = false;
-    protected Flip mFlip = Flip.Nothing;
 
     public virtual Type type
     {
@@ -60,11 +51,5 @@ public abstract class UIBasicSprite : UIWidget
     {
         get { return mInvert; }
         set { mInvert = value; }
-    }
-
-    public Flip flip
-    {
-        get { return mFlip; }
-        set { mFlip = value; }
     }
 }

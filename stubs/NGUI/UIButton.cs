@@ -9,7 +9,6 @@ public class UIButton : UIButtonColor
     /// </summary>
     public static UIButton current;
 
-    public bool dragHighlight = false;
     public string hoverSprite;
     public string pressedSprite;
     public string disabledSprite;

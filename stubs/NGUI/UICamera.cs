@@ -11,34 +11,23 @@ public class UICamera : MonoBehaviour
         BasedOnDelta,
     }
 
-    public enum EventType
-    {
-        World_3D,
-        UI_3D,
-        World_2D,
-        UI_2D,
-    }
-
     /// <summary>
     /// What is known about one touch (or the mouse).
     /// </summary>
     public class MouseOrTouch
     {
         public Vector2 pos;
-        public Vector2 lastPos;
         public Vector2 delta;
         public Vector2 totalDelta;
-        public Camera pressedCam;
-        public GameObject last;
         public GameObject current;
         public GameObject pressed;
         public GameObject dragged;
         public float pressTime = 0f;
-        public float clickTime = 0f;
+
+        /// <summary>
+        /// Whether releasing this touch still counts as a click; a drag handler may set None.
+        /// </summary>
         public ClickNotification clickNotification = ClickNotification.Always;
-        public bool touchBegan = true;
-        public bool pressStarted = false;
-        public bool dragStarted = false;
     }
 
     /// <summary>
@@ -48,28 +37,16 @@ public class UICamera : MonoBehaviour
 
     public static UICamera current;
     public static Camera currentCamera;
-    public static int currentTouchID = -100;
 
     /// <summary>
     /// The touch being handled; the stand-in keeps one record, so it is never null.
     /// </summary>
     public static MouseOrTouch currentTouch = new MouseOrTouch();
 
-    public static Vector2 lastTouchPosition = Vector2.zero;
-    public static RaycastHit lastHit;
     public static GameObject hoveredObject;
-    public static GameObject selectedObject;
-    public static GameObject genericEventHandler;
-    public static GameObject fallThrough;
-    public static bool inputHasFocus = false;
-    public static bool isDragging = false;
 
-    public EventType eventType = EventType.UI_3D;
     public bool useMouse = true;
     public bool useTouch = true;
-    public bool allowMultiTouch = true;
-    public bool useKeyboard = true;
-    public bool useController = true;
 
     private Camera mCam;
 
@@ -86,28 +63,11 @@ public class UICamera : MonoBehaviour
     }
 
     /// <summary>
-    /// The first enabled event camera.
-    /// </summary>
-    public static UICamera eventHandler
-    {
-        get { return list.Count > 0 ? list[0] : null; }
-    }
-
-    public static Camera mainCamera
-    {
-        get
-        {
-            UICamera mouse = eventHandler;
-            return mouse != null ? mouse.cachedCamera : null;
-        }
-    }
-
-    /// <summary>
     /// Whether the last touch is over an interface object.
     /// </summary>
     public static bool isOverUI
     {
-        get { return hoveredObject != null && hoveredObject != fallThrough; }
+        get { return hoveredObject != null; }
     }
 
     public static bool IsHighlighted(GameObject go)
@@ -122,14 +82,14 @@ public class UICamera : MonoBehaviour
     public static bool Raycast(Vector3 inPos, out RaycastHit hit)
     {
         hit = new RaycastHit();
-        lastTouchPosition = new Vector2(inPos.x, inPos.y);
         return false;
     }
 
     /// <summary>
-    /// Sends an event message to the object (and to the generic handler), as a touch on it would.
-    /// Touches reach the interface only through an enabled event camera, so nothing is sent while
-    /// every UICamera is disabled.
+    /// Sends an event message to the object, as a touch on it would, keeping currentTouch up to
+    /// date: OnPress(true) starts a touch, OnDrag adds its delta, and an OnClick / OnDoubleClick is
+    /// dropped (once) when the touch's clickNotification was set to None. Touches reach the interface
+    /// only through an enabled event camera, so nothing is sent while every UICamera is disabled.
     /// </summary>
     public static void Notify(GameObject go, string funcName, object obj)
     {
@@ -137,6 +97,30 @@ public class UICamera : MonoBehaviour
         {
             return;
         }
+        MouseOrTouch touch = currentTouch;
+        if (funcName == "OnPress" && obj is bool && (bool)obj)
+        {
+            touch.current = go;
+            touch.pressed = go;
+            touch.dragged = null;
+            touch.delta = Vector2.zero;
+            touch.totalDelta = Vector2.zero;
+            touch.pressTime = RealTime.time;
+            touch.clickNotification = ClickNotification.Always;
+        }
+        else if (funcName == "OnDrag" && obj is Vector2)
+        {
+            touch.delta = (Vector2)obj;
+            touch.totalDelta += touch.delta;
+            touch.dragged = go;
+        }
+        else if ((funcName == "OnClick" || funcName == "OnDoubleClick") && touch.clickNotification == ClickNotification.None)
+        {
+            // The touch that was dragged ends here; the next one may click again.
+            touch.clickNotification = ClickNotification.Always;
+            return;
+        }
+
         if (obj == null)
         {
             go.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
@@ -144,17 +128,6 @@ public class UICamera : MonoBehaviour
         else
         {
             go.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-        }
-        if (genericEventHandler != null && genericEventHandler != go)
-        {
-            if (obj == null)
-            {
-                genericEventHandler.SendMessage(funcName, SendMessageOptions.DontRequireReceiver);
-            }
-            else
-            {
-                genericEventHandler.SendMessage(funcName, obj, SendMessageOptions.DontRequireReceiver);
-            }
         }
     }
 

@@ -91,37 +91,6 @@ public class UIGrid : UIWidgetContainer
         return list;
     }
 
-    public Transform GetChild(int index)
-    {
-        List<Transform> list = GetChildList();
-        return index < list.Count ? list[index] : null;
-    }
-
-    public int GetIndex(Transform trans)
-    {
-        return GetChildList().IndexOf(trans);
-    }
-
-    public void AddChild(Transform trans)
-    {
-        if (trans != null)
-        {
-            trans.parent = transform;
-            Reposition();
-        }
-    }
-
-    public bool RemoveChild(Transform t)
-    {
-        if (t != null && t.parent == transform)
-        {
-            t.parent = null;
-            Reposition();
-            return true;
-        }
-        return false;
-    }
-
     public static int SortByName(Transform a, Transform b)
     {
         return string.Compare(a.name, b.name, StringComparison.Ordinal);

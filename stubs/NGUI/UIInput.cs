@@ -11,55 +11,18 @@ public class UIInput : MonoBehaviour
         Password,
     }
 
-    public enum Validation
-    {
-        None,
-        Integer,
-        Float,
-        Alphanumeric,
-        Username,
-        Name,
-    }
-
-    public enum KeyboardType
-    {
-        Default,
-        ASCIICapable,
-        NumbersAndPunctuation,
-        URL,
-        NumberPad,
-        PhonePad,
-        NamePhonePad,
-        EmailAddress,
-    }
-
     /// <summary>
     /// The field whose onSubmit / onChange delegates are running.
     /// </summary>
     public static UIInput current;
 
-    /// <summary>
-    /// The field that has the focus.
-    /// </summary>
-    public static UIInput selection;
-
     public UILabel label;
     public InputType inputType = InputType.Standard;
-    public KeyboardType keyboardType = KeyboardType.Default;
-    public bool hideInput = false;
-    public Validation validation = Validation.None;
-
-    /// <summary>
-    /// Longest value allowed; 0 means no limit.
-    /// </summary>
-    public int characterLimit = 0;
-    public Color activeTextColor = Color.white;
     public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     protected string mValue = string.Empty;
     protected string mDefaultText = string.Empty;
-    protected Color mDefaultColor = Color.white;
     protected bool mDoInit = true;
 
     /// <summary>
@@ -100,34 +63,12 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public bool isSelected
-    {
-        get { return selection == this; }
-        set
-        {
-            if (value)
-            {
-                selection = this;
-                UICamera.selectedObject = gameObject;
-            }
-            else if (selection == this)
-            {
-                selection = null;
-                if (UICamera.selectedObject == gameObject)
-                {
-                    UICamera.selectedObject = null;
-                }
-            }
-        }
-    }
-
     protected void Init()
     {
         if (mDoInit && label != null)
         {
             mDoInit = false;
             mDefaultText = label.text;
-            mDefaultColor = label.color;
         }
     }
 
@@ -150,11 +91,6 @@ public class UIInput : MonoBehaviour
         }
     }
 
-    public void RemoveFocus()
-    {
-        isSelected = false;
-    }
-
     /// <summary>
     /// Shows the value on the label (as stars for a password), or the default text while empty.
     /// </summary>
@@ -167,12 +103,10 @@ public class UIInput : MonoBehaviour
         if (string.IsNullOrEmpty(mValue))
         {
             label.text = mDefaultText;
-            label.color = mDefaultColor;
         }
         else
         {
             label.text = inputType == InputType.Password ? new string('*', mValue.Length) : mValue;
-            label.color = activeTextColor;
         }
     }
 

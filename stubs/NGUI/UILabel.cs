@@ -26,12 +26,10 @@ public class UILabel : UIWidget
     protected int mSpacingY = 0;
     protected bool mEncoding = true;
     protected int mMaxLineCount = 0;
-    protected NGUIText.Alignment mAlignment = NGUIText.Alignment.Automatic;
     protected Font mTrueTypeFont;
     protected UIFont mFont;
     protected Effect mEffectStyle = Effect.None;
     protected Color mEffectColor = Color.black;
-    protected Vector2 mEffectDistance = Vector2.one;
     protected string mProcessedText = string.Empty;
     protected Vector2 mPrintedSize = Vector2.zero;
 
@@ -116,18 +114,6 @@ public class UILabel : UIWidget
         }
     }
 
-    public bool multiLine
-    {
-        get { return mMaxLineCount != 1; }
-        set { maxLineCount = value ? 0 : 1; }
-    }
-
-    public NGUIText.Alignment alignment
-    {
-        get { return mAlignment; }
-        set { mAlignment = value; }
-    }
-
     public Font trueTypeFont
     {
         get { return mTrueTypeFont; }
@@ -150,12 +136,6 @@ public class UILabel : UIWidget
     {
         get { return mEffectColor; }
         set { mEffectColor = value; }
-    }
-
-    public Vector2 effectDistance
-    {
-        get { return mEffectDistance; }
-        set { mEffectDistance = value; }
     }
 
     /// <summary>
@@ -197,7 +177,6 @@ public class UILabel : UIWidget
         NGUIText.finalLineHeight = mFontSize + mSpacingY;
         NGUIText.encoding = mEncoding;
         NGUIText.maxLines = mMaxLineCount;
-        NGUIText.alignment = mAlignment;
         NGUIText.rectWidth = mWidth;
         NGUIText.rectHeight = mHeight;
     }

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UIPanel: a group of widgets with its own depth, alpha and clip rectangle (clip region plus the offset scrolling moves).
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIPanel : UIRect
@@ -11,14 +10,8 @@ public class UIPanel : UIRect
         Explicit,
     }
 
-    /// <summary>
-    /// Every enabled panel.
-    /// </summary>
-    public static List<UIPanel> list = new List<UIPanel>();
-
     public RenderQueue renderQueue = RenderQueue.Automatic;
     public int startingRenderQueue = 3000;
-    public int sortingOrder = 0;
     public bool softBorderPadding = true;
 
     protected float mAlpha = 1f;
@@ -44,11 +37,6 @@ public class UIPanel : UIRect
     {
         get { return mClipping; }
         set { mClipping = value; }
-    }
-
-    public bool hasClipping
-    {
-        get { return mClipping == UIDrawCall.Clipping.SoftClip || mClipping == UIDrawCall.Clipping.TextureMask; }
     }
 
     /// <summary>
@@ -171,44 +159,5 @@ public class UIPanel : UIRect
         }
         Vector2 offset = NGUIMath.ConstrainRect(min, max, minArea, maxArea);
         return new Vector3(offset.x, offset.y, 0f);
-    }
-
-    /// <summary>
-    /// Whether a world point falls inside the clip rectangle (always, without clipping).
-    /// </summary>
-    public bool IsVisible(Vector3 worldPos)
-    {
-        if (mAlpha < 0.001f)
-        {
-            return false;
-        }
-        if (mClipping == UIDrawCall.Clipping.None || mClipping == UIDrawCall.Clipping.ConstrainButDontClip)
-        {
-            return true;
-        }
-        Vector3 p = cachedTransform.InverseTransformPoint(worldPos);
-        Vector4 cr = finalClipRegion;
-        return Mathf.Abs(p.x - cr.x) <= cr.z * 0.5f && Mathf.Abs(p.y - cr.y) <= cr.w * 0.5f;
-    }
-
-    protected virtual void OnEnable()
-    {
-        if (!list.Contains(this))
-        {
-            list.Add(this);
-        }
-    }
-
-    protected virtual void OnDisable()
-    {
-        list.Remove(this);
-    }
-
-    /// <summary>
-    /// The panel on this transform or the nearest one above it.
-    /// </summary>
-    public static UIPanel Find(Transform trans)
-    {
-        return NGUITools.FindInParents<UIPanel>(trans);
     }
 }

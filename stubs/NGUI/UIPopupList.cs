@@ -4,13 +4,6 @@ using UnityEngine;
 
 public class UIPopupList : UIWidgetContainer
 {
-    public enum Position
-    {
-        Auto,
-        Above,
-        Below,
-    }
-
     /// <summary>
     /// The list whose onChange delegates are running.
     /// </summary>
@@ -18,8 +11,6 @@ public class UIPopupList : UIWidgetContainer
 
     public List<string> items = new List<string>();
     public List<object> itemData = new List<object>();
-    public Position position = Position.Auto;
-    public int fontSize = 16;
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     private string mSelectedItem;

@@ -12,14 +12,11 @@ public class UIProgressBar : UIWidgetContainer
         TopToBottom,
     }
 
-    public delegate void OnDragFinished();
-
     /// <summary>
     /// The bar whose onChange delegates are running.
     /// </summary>
     public static UIProgressBar current;
 
-    public OnDragFinished onDragFinished;
     public Transform thumb;
 
     /// <summary>

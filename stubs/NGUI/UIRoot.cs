@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UIRoot: the top of an interface; works out the height in UI units the screen stands for and scales itself to match.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIRoot : MonoBehaviour
@@ -10,11 +9,6 @@ public class UIRoot : MonoBehaviour
         Constrained,
         ConstrainedOnMobiles,
     }
-
-    /// <summary>
-    /// Every enabled root.
-    /// </summary>
-    public static List<UIRoot> list = new List<UIRoot>();
 
     public Scaling scalingStyle = Scaling.Flexible;
     public int manualWidth = 1280;
@@ -94,19 +88,6 @@ public class UIRoot : MonoBehaviour
     protected virtual void Awake()
     {
         mTrans = transform;
-    }
-
-    protected virtual void OnEnable()
-    {
-        if (!list.Contains(this))
-        {
-            list.Add(this);
-        }
-    }
-
-    protected virtual void OnDisable()
-    {
-        list.Remove(this);
     }
 
     protected virtual void Start()

@@ -1,5 +1,4 @@
 // Stand-in for NGUI's UIScrollView: scrolls the content of its clipped panel by moving the panel and its clip offset in opposite directions; drags, momentum, spring-back into bounds and scroll bars.
-using System.Collections.Generic;
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour
@@ -27,11 +26,6 @@ public class UIScrollView : MonoBehaviour
     }
 
     public delegate void OnDragNotification();
-
-    /// <summary>
-    /// Every enabled scroll view.
-    /// </summary>
-    public static List<UIScrollView> list = new List<UIScrollView>();
 
     public Movement movement = Movement.Horizontal;
     public DragEffect dragEffect = DragEffect.MomentumAndSpring;
@@ -209,10 +203,6 @@ public class UIScrollView : MonoBehaviour
 
     protected virtual void OnEnable()
     {
-        if (!list.Contains(this))
-        {
-            list.Add(this);
-        }
         if (mStarted)
         {
             CheckScrollbars();
@@ -223,11 +213,6 @@ public class UIScrollView : MonoBehaviour
     {
         mStarted = true;
         CheckScrollbars();
-    }
-
-    protected virtual void OnDisable()
-    {
-        list.Remove(this);
     }
 
     private void CheckScrollbars()

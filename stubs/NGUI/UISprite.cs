@@ -29,23 +29,4 @@ public class UISprite : UIBasicSprite
         get { return mAtlas != null ? mAtlas.texture : mTex; }
         set { mTex = value; }
     }
-
-    /// <summary>
-    /// Gives a Simple or Filled sprite the size the atlas records for it; other kinds and unknown
-    /// sprites keep their size.
-    /// </summary>
-    public override void MakePixelPerfect()
-    {
-        base.MakePixelPerfect();
-        if (mType != Type.Simple && mType != Type.Filled)
-        {
-            return;
-        }
-        UISpriteData sp = mAtlas != null ? mAtlas.GetSprite(mSpriteName) : null;
-        if (sp != null)
-        {
-            width = sp.width;
-            height = sp.height;
-        }
-    }
 }

@@ -4,8 +4,6 @@ using UnityEngine;
 
 public class UIToggle : UIWidgetContainer
 {
-    public delegate bool Validate(bool choice);
-
     /// <summary>
     /// Every enabled toggle.
     /// </summary>
@@ -33,7 +31,6 @@ public class UIToggle : UIWidgetContainer
     /// </summary>
     public bool optionCanBeNone = false;
     public List<EventDelegate> onChange = new List<EventDelegate>();
-    public Validate validator;
 
     private bool mIsActive = true;
     private bool mStarted = false;
@@ -56,22 +53,6 @@ public class UIToggle : UIWidgetContainer
                 Set(value);
             }
         }
-    }
-
-    /// <summary>
-    /// The toggle of the group that is on, or null.
-    /// </summary>
-    public static UIToggle GetActiveToggle(int group)
-    {
-        for (int i = 0; i < list.Count; i++)
-        {
-            UIToggle toggle = list[i];
-            if (toggle != null && toggle.group == group && toggle.mIsActive)
-            {
-                return toggle;
-            }
-        }
-        return null;
     }
 
     protected virtual void OnEnable()
@@ -115,10 +96,6 @@ public class UIToggle : UIWidgetContainer
     /// </summary>
     public void Set(bool state)
     {
-        if (validator != null && !validator(state))
-        {
-            return;
-        }
         if (!mStarted)
         {
             mIsActive = state;

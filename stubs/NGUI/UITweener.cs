@@ -32,11 +32,8 @@ public abstract class UITweener : MonoBehaviour
     public bool ignoreTimeScale = true;
     public float delay = 0f;
     public float duration = 1f;
-    public bool steeperCurves = false;
     public int tweenGroup = 0;
     public List<EventDelegate> onFinished = new List<EventDelegate>();
-    public GameObject eventReceiver;
-    public string callWhenFinished;
 
     private bool mStarted = false;
     private float mStartTime = 0f;
@@ -148,10 +145,6 @@ public abstract class UITweener : MonoBehaviour
                     }
                     mTemp = null;
                 }
-                if (eventReceiver != null && !string.IsNullOrEmpty(callWhenFinished))
-                {
-                    eventReceiver.SendMessage(callWhenFinished, this, SendMessageOptions.DontRequireReceiver);
-                }
                 current = before;
             }
         }
@@ -181,18 +174,6 @@ public abstract class UITweener : MonoBehaviour
         EventDelegate.Add(onFinished, del);
     }
 
-    public void RemoveOnFinished(EventDelegate del)
-    {
-        if (onFinished != null)
-        {
-            onFinished.Remove(del);
-        }
-        if (mTemp != null)
-        {
-            mTemp.Remove(del);
-        }
-    }
-
     protected virtual void OnDisable()
     {
         mStarted = false;
@@ -208,32 +189,15 @@ public abstract class UITweener : MonoBehaviour
         if (method == Method.EaseIn)
         {
             val = 1f - Mathf.Sin(0.5f * Mathf.PI * (1f - val));
-            if (steeperCurves)
-            {
-                val *= val;
-            }
         }
         else if (method == Method.EaseOut)
         {
             val = Mathf.Sin(0.5f * Mathf.PI * val);
-            if (steeperCurves)
-            {
-                val = 1f - val;
-                val = 1f - val * val;
-            }
         }
         else if (method == Method.EaseInOut)
         {
             const float pi2 = Mathf.PI * 2f;
             val = val - Mathf.Sin(val * pi2) / pi2;
-            if (steeperCurves)
-            {
-                val = val * 2f - 1f;
-                float sign = Mathf.Sign(val);
-                val = 1f - Mathf.Abs(val);
-                val = 1f - val * val;
-                val = sign * val * 0.5f + 0.5f;
-            }
         }
         else if (method == Method.BounceIn)
         {
@@ -302,19 +266,6 @@ public abstract class UITweener : MonoBehaviour
         Sample(mFactor, false);
     }
 
-    public void Toggle()
-    {
-        if (mFactor > 0f)
-        {
-            mAmountPerDelta = -amountPerDelta;
-        }
-        else
-        {
-            mAmountPerDelta = Mathf.Abs(amountPerDelta);
-        }
-        enabled = true;
-    }
-
     protected abstract void OnUpdate(float factor, bool isFinished);
 
     /// <summary>
@@ -347,8 +298,6 @@ public abstract class UITweener : MonoBehaviour
         comp.mAmountPerDelta = Mathf.Abs(comp.amountPerDelta);
         comp.style = Style.Once;
         comp.animationCurve = new AnimationCurve(new Keyframe(0f, 0f, 0f, 1f), new Keyframe(1f, 1f, 1f, 0f));
-        comp.eventReceiver = null;
-        comp.callWhenFinished = null;
         comp.enabled = true;
         return comp;
     }

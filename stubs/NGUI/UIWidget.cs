@@ -119,11 +119,6 @@ public class UIWidget : UIRect
         }
     }
 
-    public Vector2 localSize
-    {
-        get { return new Vector2(mWidth, mHeight); }
-    }
-
     public void SetDimensions(int w, int h)
     {
         mWidth = Mathf.Max(w, minWidth);
@@ -154,11 +149,6 @@ public class UIWidget : UIRect
     public UIPanel panel
     {
         get { return NGUITools.FindInParents<UIPanel>(cachedGameObject); }
-    }
-
-    public bool isVisible
-    {
-        get { return enabled && cachedGameObject.activeInHierarchy && finalAlpha > 0.001f; }
     }
 
     public override float CalculateFinalAlpha(int frameID)

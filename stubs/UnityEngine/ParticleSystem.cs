@@ -8,6 +8,7 @@ namespace UnityEngine
         public float duration { get; set; } = 5f;
         public bool loop { get; set; } = true;
         public float playbackSpeed { get; set; } = 1f;
+        public ParticleSystemSimulationSpace simulationSpace { get; set; }
 
         public bool isPlaying
         {
