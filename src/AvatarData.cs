@@ -1046,11 +1046,11 @@ public class AvatarData : BaseData
 				// Only the exact text "1" counts as true. Add throws on a repeated id, which
 				// cannot appear in a string written by SaveGodRoadData, since each dictionary key
 				// occurs once.
-				m_godRoadData.Add(MyConvert.ToInt32(info[0]), info[1].Equals("1") ? true : false);			
+				m_godRoadData.Add(MyConvert_Convert.ToInt32(info[0]), info[1].Equals("1") ? true : false);			
 			}else if(!string.IsNullOrEmpty(info[0]))
 			{
 				// A piece without "~" is read as an id whose flag is false.
-				m_godRoadData.Add(MyConvert.ToInt32(info[0]), false);	
+				m_godRoadData.Add(MyConvert_Convert.ToInt32(info[0]), false);	
 			}
 		}
 		

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using XmlConfig;
 using UnityEngine;
 
 public abstract class BaseBag
@@ -125,7 +124,7 @@ public abstract class BaseBag
         UpdateBagNum();
     }
 
-    public void InitItem(List<ItemData> itemList, bool sort)
+    public void InitItem(List<ItemData> itemList, bool sort = true)
     {
         if (sort)
         {
@@ -451,9 +450,9 @@ public abstract class BaseBag
         allItemGroup.Clear();
         ReleaseItem();
 
-        ItemTipMediator.GetInst().Close();
-        ItemTipsLeftMediator.GetInst().Close();
-        ItemTipsRightMediator.GetInst().Close();
+        SingletonObject<ItemTipMediator>.GetInst().Close();
+        SingletonObject<ItemTipsLeftMediator>.GetInst().Close();
+        SingletonObject<ItemTipsRightMediator>.GetInst().Close();
     }
 
     public virtual void Update()
@@ -557,14 +556,14 @@ public class BagPanel : BaseBag
 
     void OnClcikMultiSplit(CButton button)
     {
-        MultiEventMediator.GetInst().OpenType(eMultiEventType.Split);
+        SingletonObject<MultiEventMediator>.GetInst().OpenType(eMultiEventType.Split);
     }
 
     void OnClickSell(CButton button)
     {
         if (m_multiSell)
         {
-            MultiEventMediator.GetInst().OpenType(eMultiEventType.Sell);
+            SingletonObject<MultiEventMediator>.GetInst().OpenType(eMultiEventType.Sell);
             return;
         }
 
@@ -579,7 +578,7 @@ public class BagPanel : BaseBag
 
         if(m_selectItemElement.packItemInfo.IsLocked == 1)
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText(9000041));
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(9000041));
             return;
         }
 
@@ -589,7 +588,7 @@ public class BagPanel : BaseBag
             ItemContent itemContent = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
             if (itemContent != null)
             {
-                PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1400092u, m_selectItemElement.packItemInfo.Num,Common.GetText(itemContent.Name)), (clickType) =>
+                SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1400092u, m_selectItemElement.packItemInfo.Num,Common.GetText(itemContent.Name)), (clickType) =>
                 {
                     if (clickType == PopFrameMediator.ClickType.clickOk)
                     {
@@ -598,7 +597,7 @@ public class BagPanel : BaseBag
                             long gold = ItemManager.GetInst().SellItem(m_selectItemElement.packItemInfo,true);
                             if (gold == 0)
                             {
-                                HUDTextMediator.GetInst().ShowTextTip(Common.GetText(9000033));
+                                SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(9000033));
                                 return;
                             }
                             else
@@ -622,7 +621,7 @@ public class BagPanel : BaseBag
             //判断是否为已镶嵌的装备
             if(m_selectItemElement.packItemInfo.JewelID != 0)
             {
-                HUDTextMediator.GetInst().ShowTextTip(Common.GetText(1400207),Color.red);
+                SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(1400207),Color.red);
                 return;
             }
             byte itemQuality = m_selectItemElement.packItemInfo.Quality;
@@ -642,7 +641,7 @@ public class BagPanel : BaseBag
                     okStr = Common.GetText(1400220);
                 }
 
-                PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, okStr, (clickType) =>
+                SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, okStr, (clickType) =>
                 {
                     if (clickType == PopFrameMediator.ClickType.clickOk)
                     {
@@ -802,7 +801,7 @@ public class BagPanel : BaseBag
                 }
                 if (itemContent.ScriptID == (int)eItemScriptType.DrawText)
                 {
-                    PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1400214u, itemContent.ScriptArg), (clickType) =>
+                    SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1400214u, itemContent.ScriptArg), (clickType) =>
                     {
                         if (clickType == PopFrameMediator.ClickType.clickOk)
                         {
@@ -826,7 +825,7 @@ public class BagPanel : BaseBag
             {
                 if (itemContent.CanPressUse == 1)
                 {
-                    HUDTextMediator.GetInst().ShowTextTip(Common.GetText(9000006), Color.green);
+                    SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(9000006), Color.green);
                 }
                 else
                 {

@@ -164,15 +164,15 @@ public class BaseShopComponent
         {
             if (this.m_itemData != null)
             {
-                ItemTipMediator.GetInst().SetItemInfo(m_itemData, true);
+                SingletonObject<ItemTipMediator>.GetInst().SetItemInfo(m_itemData, true);
             }
         }
         else
         {
             // Release closes all three tip windows, whichever of them is open.
-            ItemTipMediator.GetInst().Close();
-            ItemTipsLeftMediator.GetInst().Close();
-            ItemTipsRightMediator.GetInst().Close();
+            SingletonObject<ItemTipMediator>.GetInst().Close();
+            SingletonObject<ItemTipsLeftMediator>.GetInst().Close();
+            SingletonObject<ItemTipsRightMediator>.GetInst().Close();
         }
     }
     // 购买装备

@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using U3D_Render.CommonView;
 using UnityEngine;
-using XmlConfig;
 
 /// <summary>
 /// 战斗界面调停者。

@@ -362,7 +362,7 @@ public class BattleResultWinMediator : BaseMediator
         {
             int alreadybuynum = AvatarDataManager.GetInst().ForverData.TowerBuyNum;
             int price = 20 * (alreadybuynum + 1);
-            PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1810008, price), new ButtonClickCallBack(delegate(PopFrameMediator.ClickType mClickType)
+            SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1810008, price), new ButtonClickCallBack(delegate(PopFrameMediator.ClickType mClickType)
             {
                 if (mClickType == PopFrameMediator.ClickType.clickOk)
                 {
@@ -374,7 +374,7 @@ public class BattleResultWinMediator : BaseMediator
                         AvatarDataManager.GetInst().ForverData.TowerNum++;
                         AvatarDataManager.GetInst().ForverData.TowerBuyNum++;
                         AvatarDataManager.GetInst().AddDiamond(-price);
-                        HUDTextMediator.GetInst().ShowTextTip(Common.GetText(1810010), Color.green);
+                        SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(1810010), Color.green);
                     }
                 }
             }), true);
@@ -403,14 +403,14 @@ public class BattleResultWinMediator : BaseMediator
         ChallengeContent data = HolderManager.m_ChallengeHolder.GetStaticInfo(id + 1);
         if (null == data)
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText(2600014), Color.red);
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2600014), Color.red);
             return;
         }
         if (AvatarDataManager.GetInst().ForverData.TowerNum <= 0)
         {
             int alreadybuynum = AvatarDataManager.GetInst().ForverData.TowerBuyNum;
             int price = 20 * (alreadybuynum + 1);
-            PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1810008, price), new ButtonClickCallBack(delegate(PopFrameMediator.ClickType mClickType)
+            SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetTextS(1810008, price), new ButtonClickCallBack(delegate(PopFrameMediator.ClickType mClickType)
             {
                 if (mClickType == PopFrameMediator.ClickType.clickOk)
                 {
@@ -419,7 +419,7 @@ public class BattleResultWinMediator : BaseMediator
                         AvatarDataManager.GetInst().ForverData.TowerNum++;
                         AvatarDataManager.GetInst().ForverData.TowerBuyNum++;
                         AvatarDataManager.GetInst().AddDiamond(-price);
-                        HUDTextMediator.GetInst().ShowTextTip(Common.GetText(1810010), Color.green);
+                        SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(1810010), Color.green);
                     }
                 }
             }), true);
@@ -474,7 +474,7 @@ public class BattleResultWinMediator : BaseMediator
                 {
                     ItemData equip = ItemManager.GetInst().CreateEquip((byte)num, id, 1000);
                     m_itemList.Add(equip);
-                    HUDAwardMediator.GetInst().ShowAward(id, (byte)equip.Quality);
+                    SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, (byte)equip.Quality);
                     ItemManager.GetInst().AddEquip(equip);
                 }
             }
@@ -524,7 +524,7 @@ public class BattleResultWinMediator : BaseMediator
                     {
                         ItemData equip = ItemManager.GetInst().CreateEquip((byte)num, id, AvatarDataManager.GetInst().MyAvatarData.Level);
                         m_itemList.Add(equip);
-                        HUDAwardMediator.GetInst().ShowAward(equip.ItemID, (byte)equip.Quality);
+                        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equip.ItemID, (byte)equip.Quality);
                         ItemManager.GetInst().AddEquip(equip);
                     }
                     else if (id / 10000000 == 4)
@@ -533,7 +533,7 @@ public class BattleResultWinMediator : BaseMediator
                         packitem.ItemID = id;
                         packitem.Num = num;
                         m_itemList.Add(packitem);
-                        HUDAwardMediator.GetInst().ShowAward(id, 0, (long)num);
+                        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, 0, (long)num);
                         ItemManager.GetInst().AddItem(id, num);
                     }
                 }

@@ -438,8 +438,8 @@ public class ChallengeComponent
                 pop_selectMode.SetActive(false);
                 lab_award.ElementObj.transform.parent.gameObject.SetActive(false);
                 
-                int nChallengeID = SingletonObject<AvatarDataManager>.GetInst().ForverData.ForverFloor ;
-                lab_forverFloor.Text = Common.GetTextS(1810012, new object[] { nChallengeID+1 }); 
+                int nForverFloor = SingletonObject<AvatarDataManager>.GetInst().ForverData.ForverFloor ;
+                lab_forverFloor.Text = Common.GetTextS(1810012, new object[] { nForverFloor+1 }); 
 
                 m_awardComponent.ClearItem();
                 

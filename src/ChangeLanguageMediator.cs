@@ -4,7 +4,6 @@
  * config and then sets the client's game state to Login. Cancel leaves everything as it was.
  */
 using UnityEngine;
-using DarkTonic.MasterAudio;
 using eProto;
 
 public class ChangeLanguageMediator : BaseMediator

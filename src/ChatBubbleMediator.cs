@@ -5,7 +5,6 @@
  * closed. The method returns the new panel, or null when there is no dynamic component.
  */
 using UnityEngine;
-using DarkTonic.MasterAudio;
 
 public class ChatBubbleMediator : BillboardMediator
 {

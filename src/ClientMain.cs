@@ -51,6 +51,9 @@ public class ClientMain : SingletonBehaviour<ClientMain>
         DontDestroyOnLoad(go);
         
         StartCoroutine("UpdateLoadInfo");
+
+        // 闪屏 -> 加载静态数据 -> 登录
+        SingletonObject<CClientInitLoading>.GetInst().Init();
 	}
 
     public IEnumerator UpdateLoadInfo()

@@ -1,7 +1,6 @@
 /*
  * Adds one attribute row to the given list, sets its text, and keeps no reference to it.
  */
-using com.pandora.GameTable;
 
 public class CollectAttrComponent
 {

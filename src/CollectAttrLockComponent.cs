@@ -4,7 +4,6 @@
  */
 using eProto;
 using UnityEngine;
-using com.pandora.GameTable;
 
 public class CollectAttrLockComponent
 {

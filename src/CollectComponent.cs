@@ -9,7 +9,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using eProto;
-using com.pandora.GameTable;
 
 public class CollectComponent
 {

@@ -5,7 +5,6 @@
  */
 using eProto;
 using UnityEngine;
-using com.pandora.GameTable;
 
 public class CollectInfoAttrComponent
 {

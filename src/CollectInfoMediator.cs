@@ -9,7 +9,6 @@
 using System.Collections.Generic;
 using eProto;
 using UnityEngine;
-using com.pandora.GameTable;
 
 public class CollectInfoMediator : BaseMediator
 {

@@ -13,6 +13,8 @@ public class Common
     private static System.Collections.Generic.Dictionary<String, Int32> kz;
 	public static float BaseTimeScale = 1;
 	private static float m_copyTimeScale  = 1.0f;
+	// An id's main category is id / MAIN_TYPE_DIV (its leading digit): 3 equipment, 4 item.
+	public const int MAIN_TYPE_DIV = 10000000;
 
 
 

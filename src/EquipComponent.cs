@@ -1,5 +1,4 @@
 using System;
-using Games.Equip;
 using Games.Item;
 using UnityEngine;
 

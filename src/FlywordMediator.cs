@@ -459,7 +459,7 @@ public class FlywordMediator : BillboardMediator
         // Heals show only on Role group targets; the critical flag is passed through unchanged.
         if (damage > 0)
         {
-            if(pTarget.NpcGroup != CBaseNpc.ENpcGroup.Role)
+            if(pTarget.NpcGroup != eNpcGroup.Justice)
             {
                 return;
             }
@@ -470,7 +470,7 @@ public class FlywordMediator : BillboardMediator
         // then picks the role or monster variant.
         if (critical)
         {
-            if (pTarget.NpcGroup != CBaseNpc.ENpcGroup.Role)
+            if (pTarget.NpcGroup != eNpcGroup.Justice)
             {
                 SetFlyword(pTarget, damage, critical, FlyWordType.MonsterCritDamage);
             }
@@ -482,7 +482,7 @@ public class FlywordMediator : BillboardMediator
         }
         else 
         {
-            if (pTarget.NpcGroup != CBaseNpc.ENpcGroup.Role)
+            if (pTarget.NpcGroup != eNpcGroup.Justice)
             {
                 //怪物
                 SetFlyword(pTarget, damage, critical, FlyWordType.MonsterDamage);

@@ -390,7 +390,7 @@ public class ForverData : BaseData
         }
     }
 
-    public void AddDepot(ItemData data, bool bSave)
+    public void AddDepot(ItemData data, bool bSave = true)
     {
         int nTotalCount = depotList.Count;
         for (int i = 0; i < nTotalCount; i++)

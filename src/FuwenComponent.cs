@@ -121,7 +121,7 @@ public class FuwenComponent : CBaseComponent
             {
                 return;
             }
-            int itemID = MyConvert.Convert.ToInt32(source.Index);
+            int itemID = MyConvert_Convert.ToInt32(source.Index);
             if (itemID != 0)
             {
                 ItemData data = new ItemData(string.Empty);

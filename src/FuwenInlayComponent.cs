@@ -1,7 +1,5 @@
 using System;
-using Games.ImageEffect;
 using Games.Item;
-using Games.Music;
 using UnityEngine;
 
 public class FuwenInlayComponent

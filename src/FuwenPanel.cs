@@ -1,8 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Games.ImageEffect;
 using Games.Item;
-using Games.Music;
 using UnityEngine;
 
 public class FuwenPanel

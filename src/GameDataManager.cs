@@ -461,7 +461,7 @@ public class GameDataManager
     /// <param name="dataType">存储地址</param>
     /// <param name="value">存储值</param>
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不能高于10帧单位</param>
-    public static void SaveByteData(string dataType, byte value, bool encrypt, bool delay)
+    public static void SaveByteData(string dataType, byte value, bool encrypt = false, bool delay = false)
     {
         // AddGameData updates the cache, and the checksum when encrypt is true, before AddSaveList
         // decides when to write. If an immediate save follows a DeleteKey for the same key, Update
@@ -476,7 +476,7 @@ public class GameDataManager
     /// <param name="dataType">存储地址</param>
     /// <param name="value">存储值</param>
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不可以高于10帧单位</param>
-    public static void SaveIntData(string dataType, int value, bool encrypt, bool delay)
+    public static void SaveIntData(string dataType, int value, bool encrypt = false, bool delay = false)
     {
         GameDataSave save = AddGameData(dataType, value, encrypt);
         AddSaveList(save, delay);
@@ -488,7 +488,7 @@ public class GameDataManager
     /// <param name="dataType">存储地址</param>
     /// <param name="value">存储值</param>
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不能高于10帧单位</param>
-    public static void SaveDoubleData(string dataType, double value, bool encrypt, bool delay)
+    public static void SaveDoubleData(string dataType, double value, bool encrypt = false, bool delay = false)
     {
         // The double is narrowed to float before caching, so GetDoubleData later returns the
         // widened float, not the original. For example, 0.1 comes back as about 0.100000001.
@@ -502,7 +502,7 @@ public class GameDataManager
     /// <param name="dataType">存储地址</param>
     /// <param name="value">存储值</param>
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不能高于10帧单位</param>
-    public static void SaveData(string dataType, string value, bool delay)
+    public static void SaveData(string dataType, string value, bool delay = false)
     {
         // String entries never carry a checksum, whatever the caller intends.
         GameDataSave save = AddGameData(dataType, value);
@@ -658,7 +658,7 @@ public class GameDataManager
     /// </summary>
     /// <param name="dataType">存储地址</param>
     /// <returns>存储值</returns>
-    public static byte GetByteData(string dataType, bool encrypt)
+    public static byte GetByteData(string dataType, bool encrypt = false)
     {
         // A cache hit never reads storage, so a value written to MyPlayerPref from outside this
         // class isn't seen until the entry is dropped.
@@ -705,7 +705,7 @@ public class GameDataManager
     /// </summary>
     /// <param name="dataType">存储地址</param>
     /// <returns>存储值</returns>
-    public static int GetIntData(string dataType, bool encrypt)
+    public static int GetIntData(string dataType, bool encrypt = false)
     {
         // Works like GetByteData on nValue: a checked mismatch clears IsWhiteAccount and returns
         // 0.
@@ -744,7 +744,7 @@ public class GameDataManager
     /// </summary>
     /// <param name="dataType">存储地址</param>
     /// <returns>存储值</returns>
-    public static double GetDoubleData(string dataType, bool encrypt)
+    public static double GetDoubleData(string dataType, bool encrypt = false)
     {
         // Works like GetIntData on fValue, widened to double on return.
         if (m_gamedataDict.ContainsKey(dataType))

@@ -168,6 +168,7 @@ public enum eSkillType
 	CreateNpc = 5,
 	Charge = 6,
 	RandomMove = 7,
+	SKILL_PASSIVE = 0, // compared with SkillUpContent.SkillType: eSkillUpType.UnActive
 }
 
 public enum eSkillUpCostType
@@ -183,6 +184,8 @@ public enum eSkillUpType
 	UnActive = 0,
 	Active = 1,
 	TianFu = 2,
+	OnceMagic = 3,
+	RandomMagic = 4,
 }
 
 public enum eSoundType
@@ -330,6 +333,7 @@ public enum eTotalRechargeType
 
 public enum eTriggerCondition
 {
+	NONE = 0,
 	EnterRegion = 1,
 	ExitRegion = 2,
 	CountDown = 3,
@@ -389,6 +393,7 @@ public enum eUISceneState
 	None = 0,
 	Loading = 1,
 	Completed = 2,
+	Invalid = 3,
 }
 
 public enum eUnlockBattleType

@@ -113,7 +113,7 @@ public class HUDAwardMediator : BaseMediator
     /// The row is built inside the Open callback so AddEvent has run and the container exists. A
     /// stay of 0 starts movement at creation time.
     /// </summary>
-    public void ShowAward(int itemID, byte quality, long number)
+    public void ShowAward(int itemID, byte quality, long number = 1)
     { 
         Open(() =>
         {

@@ -49,7 +49,7 @@ public class ItemData : BaseData {
     /// Loads the attribute list at once, so a stored item has its attributes before any accessor
     /// runs.
     /// </summary>
-    public ItemData(string str) : base(str) {
+    public ItemData(string str = "") : base(str) {
 		AddItemAttr(gameDataStr);
 	}
 	

@@ -44,7 +44,7 @@ public class ItemManager : SingletonObject<ItemManager>
 	}
 
 	//添加物品（不需要对原物品进行销毁）
-	public ItemData AddItem(int itemID, int num, string gameDataStr = "")
+	public ItemData AddItem(int itemID, int num = 1, string gameDataStr = "")
 	{
 		ItemContent content = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
 		if (content == null)
@@ -136,7 +136,7 @@ public class ItemManager : SingletonObject<ItemManager>
 	}
 
 	//使用物品/消耗物品
-	public bool CostItem(int itemID, int num,bool bSave = true)
+	public bool CostItem(int itemID, int num = 1,bool bSave = true)
 	{
 		List<ItemData> DataList = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
 
@@ -2405,7 +2405,7 @@ public class ItemManager : SingletonObject<ItemManager>
 		return nAddMoney;
 	}
 
-	public void RefreshShop(bool auto)
+	public void RefreshShop(bool auto = false)
 	{
 		AvatarData data = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
 		if (data == null)

@@ -202,7 +202,7 @@ public class BaseItemTip:BaseMediator
 								{
 									arg[i] = esc.CurrentDescArg[i];
 								}
-								lab_extraSkillDes.Text = Common.GetTextS(esc.CurrentDesc,arg);
+								lab_extraSkillDes.Text = Common.GetTextS((uint)esc.CurrentDesc,arg);
 							}
 							
 							height += 160;

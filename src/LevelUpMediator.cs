@@ -1,7 +1,5 @@
-using Engine.Utility;
 using System;
 using UnityEngine;
-using Debug = Engine.Utility.Debug;
 
 public class LevelUpMediator: BaseMediator
 {

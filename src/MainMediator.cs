@@ -1,8 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using XmlTemplate;
-using ScriptReference;
-using Other;
 
 public class MainMediator : BaseMediator
 {
@@ -175,7 +172,7 @@ public class MainMediator : BaseMediator
 
     void RandomTips()
     {
-        Dictionary<int, TipsContent> dic = XmlTemplate.HolderManager.m_TipsHolder.GetDict();
+        Dictionary<int, TipsContent> dic = HolderManager.m_TipsHolder.GetDict();
 
         if (dic == null || dic.Count <= 0)
             return;

@@ -82,7 +82,7 @@ public class Mercenary : CBaseNpc
         // stats.
         UpdateMercenaryCard();
         var maxHp = m_pOriginCard.GetAttr(EnumAttr.ATTR_MAXHP);
-        SetHp(maxHp);
+        SetHp((long)maxHp);
         // HP was just set to max, so the battle UI gets a full ratio of 1.
         SingletonObject<BattleInfoMediator>.GetInst().SetMercenaryHp(1);
         var level = SingletonObject<MercenaryManager>.GetInst().GetShowLevel(this.MyMercenaryData);
@@ -143,7 +143,7 @@ public class Mercenary : CBaseNpc
 
         m_pNpcObj = new CObject(path);
 
-        m_pNpcObj.Layer = eGameLayer.HeroMonster;
+        m_pNpcObj.Layer = (int)eGameLayer.HeroMonster;
         m_nLayer = eGameLayer.HeroMonster;
 
         // The object is named by its battle index, the same index RemoveNpc uses to unregister it.
@@ -431,7 +431,7 @@ public class Mercenary : CBaseNpc
         this.CreateParticle(70000114);
         UpdateMercenaryCard();
         // The card was just rebuilt, so HP is refilled to the new max before the bar refreshes.
-        SetHp(m_pCard.GetAttr(EnumAttr.ATTR_MAXHP));
+        SetHp((long)m_pCard.GetAttr(EnumAttr.ATTR_MAXHP));
         RrefeshHPComponent();
 
     }
@@ -440,7 +440,7 @@ public class Mercenary : CBaseNpc
     {
         base.RrefeshHPComponent();
         long hp = GetHp();
-        long maxHp = m_pCard.GetAttr(EnumAttr.ATTR_MAXHP);
+        long maxHp = (long)m_pCard.GetAttr(EnumAttr.ATTR_MAXHP);
         // The float cast avoids integer division; 300 of 1200 gives 0.25.
         SingletonObject<BattleInfoMediator>.GetInst().SetMercenaryHp((float)hp / maxHp);
     }

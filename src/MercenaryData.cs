@@ -115,7 +115,7 @@ public class MercenaryData : BaseData {
 	/// <summary>
 	/// Replaces the in-memory list with the stored ids and drops any unsaved additions. Empty
 	/// pieces are skipped, so "12$30$" yields [12, 30] and an empty string yields an empty list.
-	/// Each piece is converted with MyConvert.Convert.ToInt32.
+	/// Each piece is converted with MyConvert_Convert.ToInt32.
 	/// </summary>
 	public List<int> UnActiveSkill()
 	{
@@ -126,7 +126,7 @@ public class MercenaryData : BaseData {
 			if (string.IsNullOrEmpty(tmpstr)) {
 				continue;
 			}
-			m_unActiveSkill.Add(MyConvert.Convert.ToInt32(tmpstr));
+			m_unActiveSkill.Add(MyConvert_Convert.ToInt32(tmpstr));
 		}
 		return m_unActiveSkill;
 	}

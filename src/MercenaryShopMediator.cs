@@ -56,8 +56,8 @@ public class MercenaryShopMediator : ResourceMediator
 	protected override void ResetLabelLanguage()
 	{
 		base.ResetLabelLanguage();
-		Common.SetStaticLabel(panel, "(Label)choiceequip", 3800001u);
-		Common.SetStaticLabel(panel, "(Label)refresh", 2000203u);
+		Common.SetStaticLabel(panel, "(Label)choiceequip", 3800001);
+		Common.SetStaticLabel(panel, "(Label)refresh", 2000203);
 	}
 
 	protected override void UpdatePanel()

@@ -48,7 +48,7 @@ public class MissionComponent
 		missionReward1 = missionPanel.GetElementBase("(Label)awardnum1", true) as CLabel;
 		missionReward2 = missionPanel.GetElementBase("(Label)awardnum2", true) as CLabel;
 		missionReward3 = missionPanel.GetElementBase("(Label)awardnum3", true) as CLabel;
-		Common.SetStaticLabel(missionPanel, "(Label)awawd", 2300002u);
+		Common.SetStaticLabel(missionPanel, "(Label)awawd", 2300002);
 		spr_iconBg = missionPanel.GetElementBase("(Sprite)iconbg", true) as CSprite;
 		// The drag component sits on the claim button; SetDragScrollViewEnable toggles it and does
 		// nothing when it is missing.
@@ -258,7 +258,7 @@ public class MissionComponent
 		// Lottery money is added straight to the saved data, while exp and gold go through
 		// AvatarDataManager.
 		SingletonObject<AvatarDataManager>.GetInst().ForverData.LotteryMoney += missionLotteryMoney;
-		SingletonObject<HUDAwardMediator>.GetInst().ShowAward(41900105u, 0, missionLotteryMoney);
+		SingletonObject<HUDAwardMediator>.GetInst().ShowAward(41900105, 0, missionLotteryMoney);
 		SingletonObject<MissionManager>.GetInst().RemoveMission(missionInfo);
 		SingletonObject<MissionMediator>.GetInst().UpdateMissionAward();
 	}

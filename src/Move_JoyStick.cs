@@ -6,7 +6,6 @@
  * battle, the CPlayer elsewhere. On release the stored axis is cleared and the character goes back
  * to Idle. In battle, both paths ignore input while the Avatar reports IsNotCtrl.
  */
-using Protocol;
 using UnityEngine;
 
 /// <summary>

@@ -9,7 +9,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using AnimationEnum;
 
 public class MultiEventMediator : BaseMediator
 {

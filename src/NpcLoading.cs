@@ -36,7 +36,7 @@ public class NpcLoading : StageLoading
     /// 创建NPC
     /// </summary>
     /// <param name="id">npc ID</param>
-    public void CreatNpc(uint id, byte npcType)
+    public void CreatNpc(uint id, byte npcType = 0)
     {
         Vector3 jumpNpc = Vector3.zero;
         m_modelPath = string.Empty;

@@ -5,7 +5,6 @@
  * key to NpcUIManager unless the UI is locked.
  */
 using UnityEngine;
-using Module.Log;
 
 public class NpcNameComponent
 {

@@ -238,7 +238,7 @@ public class PauseGameMediator : BaseMediator
         }
         string strTip = Common.GetText((int)eLanguageType.Chinese_ChangeLanguageTip);
 
-        PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, strTip, (PopFrameMediator.ClickType clickType) =>
+        SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, strTip, (PopFrameMediator.ClickType clickType) =>
         {
             if (clickType == PopFrameMediator.ClickType.clickOk)
             {
@@ -311,7 +311,7 @@ public class PauseGameMediator : BaseMediator
             if (AvatarDataManager.GetInst().CurrChallengeID == 5001)
             {
                 string tips = Common.GetText((int)eLanguageType.Chinese_Tip34);
-                PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, tips, (PopFrameMediator.ClickType clickType) =>
+                SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, tips, (PopFrameMediator.ClickType clickType) =>
                 {
                     if (clickType == PopFrameMediator.ClickType.clickOk)
                     {
@@ -345,7 +345,7 @@ public class PauseGameMediator : BaseMediator
         {
             if (ClientMain.GetInst().GetCurrentState() == eGameState.Battle)
             {
-                Avatar.GetInst().PauseAvatarMove(false);
+                SingletonObject<Avatar>.GetInst().PauseAvatarMove(false);
                 BattleScene.GetInst().Pause(false);
             }
             
@@ -366,7 +366,7 @@ public class PauseGameMediator : BaseMediator
 
         if (ClientMain.GetInst().GetCurrentState() == eGameState.Battle)
         {
-            Avatar.GetInst().ChangeAI(state);
+            SingletonObject<Avatar>.GetInst().ChangeAI(state);
         }
     }
 
@@ -384,7 +384,7 @@ public class PauseGameMediator : BaseMediator
     {
         if (ClientMain.GetInst().GetCurrentState() == eGameState.Battle)
         {
-            PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.singleOkButton, Common.GetText((int)eLanguageType.Chinese_Tip29), null);
+            SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.singleOkButton, Common.GetText((int)eLanguageType.Chinese_Tip29), null);
         }
     }
 
@@ -443,7 +443,7 @@ public class PauseGameMediator : BaseMediator
         //检查CDK
         if (string.IsNullOrEmpty(input_cdk.Text))
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip55), Color.white);
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip55), Color.white);
             return ;
         }
 
@@ -460,7 +460,7 @@ public class PauseGameMediator : BaseMediator
 
         if(content == null)
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip57), Color.white);
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip57), Color.white);
             return;
         }
 
@@ -469,13 +469,13 @@ public class PauseGameMediator : BaseMediator
 
         if (giftList.Contains(content.Key))
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip56), Color.white);
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip56), Color.white);
             return;
         }
 
         AvatarDataManager.GetInst().ForverData.AddGift(content.Key, true);
 
-        HUDTextMediator.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip58), Color.green);
+        SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText((int)eLanguageType.Chinese_Tip58), Color.green);
         input_cdk.Text = string.Empty;
 
         //给奖励
@@ -514,7 +514,7 @@ public class PauseGameMediator : BaseMediator
             else if ((int)(itemID / 10000000) == (int)COMPONT_CHAR.EQUIP)
             {
                 ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)itemCount, itemID, AvatarDataManager.GetInst().MyAvatarData.Level, false);
-                HUDAwardMediator.GetInst().ShowAward(equipData.ItemID, equipData.Quality, 1);
+                SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equipData.ItemID, equipData.Quality, 1);
                 SingletonObject<ItemManager>.GetInst().AddEquip(equipData);
             }
             //物品
@@ -523,7 +523,7 @@ public class PauseGameMediator : BaseMediator
                 ItemData itemData = new ItemData();
                 itemData.ItemID = itemID;
                 itemData.Num = itemCount;
-                HUDAwardMediator.GetInst().ShowAward(itemID, 0, itemCount);
+                SingletonObject<HUDAwardMediator>.GetInst().ShowAward(itemID, 0, itemCount);
                 SingletonObject<ItemManager>.GetInst().AddItem(itemID, itemCount);
             }
         }
@@ -550,7 +550,7 @@ public class PauseGameMediator : BaseMediator
         base.UpdatePanel();
         if (ClientMain.GetInst().GetCurrentState() == eGameState.Battle)
         {
-            Avatar.GetInst().PauseAvatarMove(true);
+            SingletonObject<Avatar>.GetInst().PauseAvatarMove(true);
             BattleScene.GetInst().Pause(true);
         }
 
@@ -681,7 +681,7 @@ public class PauseGameMediator : BaseMediator
         base.Close(source);
         if (ClientMain.GetInst().GetCurrentState() == eGameState.Battle)
         {
-            Avatar.GetInst().PauseAvatarMove(false);
+            SingletonObject<Avatar>.GetInst().PauseAvatarMove(false);
             BattleScene.GetInst().Pause(false);
         }
     }

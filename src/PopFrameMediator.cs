@@ -429,7 +429,7 @@ public class PopFrameMediator : BaseMediator
         Open();
 
     }
-    public void SetPopFrameText(PopFrameType frameType, string text, ButtonClickCallBack callBack, bool CanFullCancel = true)
+    public void SetPopFrameText(PopFrameType frameType, string text, ButtonClickCallBack callBack = null, bool CanFullCancel = true)
     {
         if (string.IsNullOrEmpty(text))
         {

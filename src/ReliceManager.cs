@@ -1,9 +1,5 @@
 using System.Collections.Generic;
-using ProtoBuf;
-using Games.Kill;
-using Games.RankSys;
 using UnityEngine;
-using Games.GlobeDefine;
 
 /// <summary>
 /// 圣物管理类

@@ -6,7 +6,6 @@
  * UpdateExp. SetHPValue and SetEnergyValue can also be called on their own to push new values, but
  * they do nothing until an owner is recorded and open.
  */
-using IxriNia;
 using UnityEngine;
 
 public class RoleMediator
@@ -94,7 +93,7 @@ public class RoleMediator
 			// At home the card's max attributes are passed as both current and maximum, so both
 			// bars show full, e.g. 500 / 500.
 			stCharacterCard currCharacterCard = SingletonObject<AvatarDataManager>.GetInst().CurrCharacterCard;
-			long max_hp = currCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP);
+			long max_hp = (long)currCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP);
 			SetHPValue(max_hp, max_hp);
 
 			int max_mp = (int)currCharacterCard.GetAttr(EnumAttr.ATTR_MAXMP);

@@ -95,7 +95,7 @@ public class SecretShopComponent : BaseShopComponent
         // recharge.
         if (ItemManager.GetInst().IsBagFull(0))
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText(2920004), Color.red);
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2920004), Color.red);
             return;
         }
         ItemData itemData = m_shopData.ShopItemData;
@@ -105,11 +105,11 @@ public class SecretShopComponent : BaseShopComponent
         // mediator on Ok, and nothing is bought.
         if (price > currPrice)
         {
-            PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetText(2920002), delegate(PopFrameMediator.ClickType mClickType)
+            SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetText(2920002), delegate(PopFrameMediator.ClickType mClickType)
             {
                 if (mClickType == PopFrameMediator.ClickType.clickOk)
                 {
-                    RechargeMediator.GetInst().OpenFromMediator(m_parentMediator);
+                    SingletonObject<RechargeMediator>.GetInst().OpenFromMediator(m_parentMediator);
                 }
                 return;
             });
@@ -122,11 +122,11 @@ public class SecretShopComponent : BaseShopComponent
         // Equipment is granted as a single piece, while other items use the table quantity.
         if (type/10000000 == 3)
         {
-            UI.HUDAwardMediator.GetInst().ShowAward(type, itemData.Quality, 1);
+            SingletonObject<HUDAwardMediator>.GetInst().ShowAward(type, itemData.Quality, 1);
         }
         else if (type/10000000 == 4)
         {
-            UI.HUDAwardMediator.GetInst().ShowAward(type, itemData.Quality, secretShopContent.ItemList[1]);
+            SingletonObject<HUDAwardMediator>.GetInst().ShowAward(type, itemData.Quality, secretShopContent.ItemList[1]);
         }
         // After the bought position is reported and the item added, all slots are recoloured with
         // the balance read before the deduction minus the price; for example, 300 - 120 = 180.
@@ -136,6 +136,6 @@ public class SecretShopComponent : BaseShopComponent
         (m_parentMediator as SecretShopMediator).CheckBloodDiamondEnough(currPrice-price);
         // Clearing comes last because the steps above still read itemData and the shop data.
         SetItemInfo(null, 0);
-        HUDTextMediator.GetInst().ShowTextTip(Common.GetText(2000204), Color.green);
+        SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2000204), Color.green);
     }
 }

@@ -174,11 +174,11 @@ public class SecretShopMediator : ResourceMediator
     public void OnClickBack(CButton button = null)
     {
         Close();
-        UI.HomeMainMediator.GetInst().Open();
+        SingletonObject<HomeMainMediator>.GetInst().Open();
     }
 
     private void OnClickBloodDiamond(CButton button = null)
     {
-        RechargeMediator.GetInst().OpenFromMediator(this);
+        SingletonObject<RechargeMediator>.GetInst().OpenFromMediator(this);
     }
 }

@@ -11,7 +11,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ENums;
 
 public class SelectRoleMediator : ResourceMediator {
 

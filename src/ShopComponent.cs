@@ -58,7 +58,7 @@ public class ShopComponent : BaseShopComponent
 
         if (ItemManager.GetInst().IsBagFull(m_itemData.ItemID))
         {
-            HUDTextMediator.GetInst().ShowTextTip(Common.GetText(2920004), Color.red);
+            SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2920004), Color.red);
             return;
         }
 
@@ -80,9 +80,9 @@ public class ShopComponent : BaseShopComponent
             SingletonObject<ItemManager>.GetInst().AddItem(type, num, string.Empty);
         }
         // This must run before SetItemInfo(null, 0), which sets m_itemData to null.
-        UI.HUDAwardMediator.GetInst().ShowAward(m_itemData.ItemID, m_itemData.Quality, 1);
+        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(m_itemData.ItemID, m_itemData.Quality, 1);
         SetItemInfo(null, 0);
-        HUDTextMediator.GetInst().ShowTextTip(Common.GetText(2000204), Color.green);
+        SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2000204), Color.green);
     }
 
 }

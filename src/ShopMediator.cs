@@ -169,7 +169,7 @@ public class ShopMediator : ResourceMediator
         if (sure)
         {
             // Refresh runs only on Ok; Cancel leaves the offers and gold untouched.
-            PopFrameMediator.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetText(2000214), delegate(PopFrameMediator.ClickType clickType)
+            SingletonObject<PopFrameMediator>.GetInst().SetPopFrameText(PopFrameType.okCancelButton, Common.GetText(2000214), delegate(PopFrameMediator.ClickType clickType)
             {
                 if (clickType == PopFrameMediator.ClickType.clickOk)
                 {
@@ -217,6 +217,6 @@ public class ShopMediator : ResourceMediator
     private void OnClickBack(CButton button = null)
     {
         Close();
-        UI.HomeMainMediator.GetInst().Open();
+        SingletonObject<HomeMainMediator>.GetInst().Open();
     }
 }

@@ -9,11 +9,7 @@
  */
 using System;
 using System.Collections.Generic;
-using ApkPakage;
-using ArtNature;
-using ArtScript;
 using UnityEngine;
-using Vectrosity;
 
 /// <summary>
 /// Previews one companion from shop entry 4004 at level 1, using a locally built MercenaryData

@@ -7,9 +7,7 @@
  * SkillButtonComponent keeps each slot's timer, shade, countdown text, resource check and lock
  * display.
  */
-using IxriNia;
 using UnityEngine;
-using Games.GlobeDefine;
 using System.Collections.Generic;
 
 /// <summary>

@@ -475,7 +475,7 @@ public class SkillManager : SingletonObject<SkillManager>
         }
     }
     
-    public void InsertSkillTechAttr(ref Dictionary<int, int> result, int skillupID, int resultLevel)
+    public void InsertSkillTechAttr(ref Dictionary<int, int> result, int skillupID, int resultLevel = 1)
     {
         SkillUpContent skillupContent =  HolderManager.m_SkillUpHolder.GetStaticInfo(skillupID);
         if(skillupContent == null)
@@ -581,7 +581,7 @@ public class SkillManager : SingletonObject<SkillManager>
         }
     }
     
-    public double AddtechAttr(double input, Dictionary<int, int> attrDict, eTechAttr attrType, bool percent, bool bPercentAdd)
+    public double AddtechAttr(double input, Dictionary<int, int> attrDict, eTechAttr attrType, bool percent = false, bool bPercentAdd = false)
     {
         double retValue = 0;
         if (attrDict.ContainsKey((int)attrType))
@@ -605,7 +605,7 @@ public class SkillManager : SingletonObject<SkillManager>
         return retValue;
     }
 
-    public void RefreshShop(bool auto)
+    public void RefreshShop(bool auto = false)
     {
         AvatarData avatarData = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
         if (avatarData == null)

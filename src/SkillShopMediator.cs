@@ -143,7 +143,7 @@ public class SkillShopMediator : ResourceMediator
     private void OnClickBack(CButton button = null)
     {
         Close();
-        UI.HomeMainMediator.GetInst().Open();
+        SingletonObject<HomeMainMediator>.GetInst().Open();
     }
 
     public override void Update()

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using LitJson;
 
 public class SponsorShopMediator : ResourceMediator
 {

@@ -4,7 +4,6 @@
  */
 using UnityEngine;
 using System;
-using AnimationEnum;
 
 public class SystemNoticeMediator : BaseMediator
 {

@@ -23,7 +23,7 @@ public class TarotManager : SingletonObject<TarotManager>
 		return false;
 	}
 
-	public bool CreateTarot(bool auto)
+	public bool CreateTarot(bool auto = false)
 	{
 		ForverData forverData = SingletonObject<AvatarDataManager>.GetInst().ForverData;
 		forverData.ClearTarotData();
@@ -83,13 +83,13 @@ public class TarotManager : SingletonObject<TarotManager>
 					int index = UnityEngine.Random.Range(0, current3.EffectArgs.Count);
 					tarotData.TarotType = current3.EffectArgs[index].list[0];
 					tarotData.TarotKey = current3.EffectArgs[index].list[1];
-					if (current3.EffectArgs[i].list[2] > 0)
+					if (current3.EffectArgs[index].list[2] > 0)
 					{
-						tarotData.TarotValue = (float)UnityEngine.Random.Range(0, (int)current3.EffectArgs[index].list[2]);
+						tarotData.TarotValue = UnityEngine.Random.Range(0, (int)current3.EffectArgs[index].list[2]);
 					}
 					else
 					{
-						tarotData.TarotValue = (float)UnityEngine.Random.Range((int)current3.EffectArgs[index].list[2], 0);
+						tarotData.TarotValue = UnityEngine.Random.Range((int)current3.EffectArgs[index].list[2], 0);
 					}
 				}
 				forverData.AddTarotData(tarotData, true);
@@ -100,7 +100,7 @@ public class TarotManager : SingletonObject<TarotManager>
 		return true;
 	}
 
-	public double GetTarotAttr(double baseAttr, eTarotEffectType type, bool bValue)
+	public double GetTarotAttr(double baseAttr, eTarotEffectType type, bool bValue = true)
 	{
 		ForverData forverData = SingletonObject<AvatarDataManager>.GetInst().ForverData;
 		List<TarotData> tarotData = forverData.TarotData;

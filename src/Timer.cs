@@ -106,7 +106,7 @@ public class Timer
 	//计时是否已到, 已到的话, 是否从这一刻开始， 再来一个计时循环
     //注意：这个判断不是真正的实时，要优先考虑以游戏进度为参考依据，什么情况下没有依据，再来考虑参考实时
     //Time.time这个接口会受游戏速度影响
-	public bool IsExpired(bool bReset)
+	public bool IsExpired(bool bReset = false)
 	{
         if (m_realTime)
         {

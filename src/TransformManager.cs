@@ -2,10 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using ArtPoxy;
-using HolderLib;
-using ITEM;
-using MyConvert;
 
 public class TransformManager : SingletonObject<TransformManager>
 {

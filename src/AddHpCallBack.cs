@@ -1,0 +1,4 @@
+/*
+ * Called with the health-bar panel HpFrameMediator has added for an NPC.
+ */
+public delegate void AddHpCallBack(CPanel panel);

@@ -1,0 +1,9 @@
+/*
+ * An attribute record; so far the game reads only its key.
+ */
+using System;
+
+[Serializable]
+public class AttrContent : BaseContent
+{
+}

@@ -1,0 +1,9 @@
+/*
+ * A sound record; so far the game reads only its key.
+ */
+using System;
+
+[Serializable]
+public class AudioContent : BaseContent
+{
+}

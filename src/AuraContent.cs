@@ -1,0 +1,9 @@
+/*
+ * An aura record; so far the game reads only its key.
+ */
+using System;
+
+[Serializable]
+public class AuraContent : BaseContent
+{
+}

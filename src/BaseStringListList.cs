@@ -1,0 +1,12 @@
+/*
+ * One nested list cell of a static table: groups split by the first separator, each group's
+ * string values split by the second.
+ */
+using System;
+using System.Collections.Generic;
+
+[Serializable]
+public class BaseStringListList
+{
+    public List<BaseStringContent> list;
+}

@@ -1,0 +1,4 @@
+/*
+ * Called when a checkbox (CCheckbox) is clicked; gets the clicked checkbox.
+ */
+public delegate void CheckboxClickDelegate(CCheckbox checkbox);

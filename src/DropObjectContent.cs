@@ -1,0 +1,9 @@
+/*
+ * A drop object record; so far the game reads only its key.
+ */
+using System;
+
+[Serializable]
+public class DropObjectContent : BaseContent
+{
+}

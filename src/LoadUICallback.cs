@@ -1,0 +1,4 @@
+/*
+ * Called once a screen's panel has been loaded and opened (BaseMediator.Open).
+ */
+public delegate void LoadUICallback();

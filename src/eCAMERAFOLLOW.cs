@@ -1,0 +1,7 @@
+/*
+ * Ways the home camera follows the hero.
+ */
+public enum eCAMERAFOLLOW
+{
+	DIRECT = 0,
+}

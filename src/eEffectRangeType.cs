@@ -1,0 +1,7 @@
+/*
+ * How a skill range is tested.
+ */
+public enum eEffectRangeType
+{
+	JudgeType = 0,
+}

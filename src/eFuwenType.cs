@@ -1,0 +1,42 @@
+/*
+ * Rune effect kinds (FuwenContent.EffectType). The description text of kind n is
+ * GUIText 5600000 + n (FuwenManager.GetFuwenDescribe).
+ */
+public enum eFuwenType
+{
+	SkilLevel = 1,
+	EquipAttrAdd = 2,
+	LotteryMoneyCost = 3,
+	MissionExpAdd = 4,
+	TowerItemNum = 5,
+	ChallengeNum = 6,
+	MercenaryMaxStar = 7,
+	MissionLotteryMoneyAdd = 8,
+	FuwenShopLevel = 9,
+	RenzuExtraDrop = 10,
+	JinglingExtraDrop = 11,
+	ShouzuExtraDrop = 12,
+	AirenExtraDrop = 13,
+	WanglingExtraDrop = 14,
+	ChongzuExtraDrop = 15,
+	LongzuExtraDrop = 16,
+	EmoExtraDrop = 17,
+	TianshiExtraDrop = 18,
+	BianyiExtraDrop = 19,
+	KuileiExtraDrop = 20,
+	ExtraDenstyEquip = 21,
+	SignAwardAdd = 22,
+	EquipRemakeCost = 23,
+	JewelOddsAdd = 24,
+	MercenaryShopLegend = 25,
+	MaxBagNum = 26,
+	SnowJoke = 27,
+	ItemDropRate = 28,
+	SecretShopRefreshNum = 29,
+	RedMonster = 30,
+	WeaponSoulAdd = 31,
+	EquipMaxAttr = 32,
+	GrowAttr = 33,
+	MaxLevel = 34,
+	ForverChallengeNum = 35,
+}

@@ -1,0 +1,7 @@
+/*
+ * Kinds of clicks a player character handles.
+ */
+public enum eMouseClick
+{
+	OnDoubleClick = 0,
+}

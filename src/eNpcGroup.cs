@@ -1,0 +1,8 @@
+/*
+ * Sides in battle: the hero's side and the monsters.
+ */
+public enum eNpcGroup
+{
+	Justice = 0,
+	Evil = 1,
+}

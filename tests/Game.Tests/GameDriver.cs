@@ -1,0 +1,158 @@
+/*
+ * Test driver: starts the game the way the host example does (the ClientMain scene object, frames
+ * stepped through the engine stand-in), in a fresh save folder, and taps NGUI elements by sending
+ * OnClick to them. Each run loads the game anew, so one test process can start the game many times.
+ */
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Runtime.ExceptionServices;
+using System.Runtime.Loader;
+using UnityEngine;
+
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
+public static class GameDriver
+{
+    public const float FRAME = 1f / 30f;
+
+    /// <summary>A new empty save folder for the runs that follow.</summary>
+    public static string NewSaveFolder()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "game-tests", Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dir);
+        return dir;
+    }
+
+    /// <summary>Runs the body in a new save folder as one run of the game (see Fresh).</summary>
+    public static void Run(Action body)
+    {
+        NewSaveFolder();
+        Fresh(body);
+    }
+
+    /// <summary>Runs the body as a new process would: the engine, the game and this test code are
+    /// loaded anew, so every static starts as at a real start; only the save folder stays. The body
+    /// must not capture locals (it runs as the same method of the fresh copy).</summary>
+    public static void Fresh(Action body)
+    {
+        MethodInfo method = body.Method;
+        if (method.DeclaringType.GetCustomAttribute<CompilerGeneratedAttribute>() != null && body.Target != null
+            && method.DeclaringType.GetField("<>9", BindingFlags.Static | BindingFlags.Public) == null)
+        {
+            throw new ArgumentException("the body must not capture locals");
+        }
+        Directory.SetCurrentDirectory(RepoRoot());
+        FreshContext context = new FreshContext(Path.GetDirectoryName(typeof(GameDriver).Assembly.Location));
+        try
+        {
+            Module module = context.LoadFromAssemblyName(typeof(GameDriver).Assembly.GetName()).ManifestModule;
+            MethodBase fresh = module.ResolveMethod(method.MetadataToken);
+            object target = null;
+            if (!fresh.IsStatic)
+            {
+                target = fresh.DeclaringType.GetField("<>9", BindingFlags.Static | BindingFlags.Public).GetValue(null);
+            }
+            fresh.Invoke(target, null);
+        }
+        catch (TargetInvocationException e)
+        {
+            ExceptionDispatchInfo.Capture(e.InnerException).Throw();
+        }
+        finally
+        {
+            context.Unload();
+        }
+    }
+
+    private class FreshContext : AssemblyLoadContext
+    {
+        private readonly string m_dir;
+
+        public FreshContext(string dir) : base(true)
+        {
+            m_dir = dir;
+        }
+
+        protected override Assembly Load(AssemblyName name)
+        {
+            if (name.Name == "Game" || name.Name == "Stubs" || name.Name == "Game.Tests")
+            {
+                return LoadFromAssemblyPath(Path.Combine(m_dir, name.Name + ".dll"));
+            }
+            return null;
+        }
+    }
+
+    public static ClientMain Start()
+    {
+        GameObject scene = new GameObject("ClientMain");
+        ClientMain client = scene.AddComponent<ClientMain>();
+        client.UseLocalStaticdata = true;
+        return client;
+    }
+
+    /// <summary>Starts the game and steps frames until the Login menu is up.</summary>
+    public static ClientMain StartToLogin()
+    {
+        ClientMain client = Start();
+        StepUntil(() => State == eGameState.Login);
+        Step(5);
+        return client;
+    }
+
+    public static eGameState State
+    {
+        get { return (eGameState)typeof(ClientMain).GetField("m_eCurrentState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientMain.GetInst()); }
+    }
+
+    public static void Step(int frames = 1)
+    {
+        for (int i = 0; i < frames; i++)
+        {
+            EngineHost.Step(FRAME);
+        }
+    }
+
+    public static void StepUntil(Func<bool> done, int maxFrames = 3000)
+    {
+        for (int i = 0; i < maxFrames; i++)
+        {
+            if (done())
+            {
+                return;
+            }
+            EngineHost.Step(FRAME);
+        }
+        throw new TimeoutException("state not reached in " + maxFrames + " frames");
+    }
+
+    /// <summary>The live GameObject of an element of an open panel, e.g. ("panel_ui_home", "(Button)pause").</summary>
+    public static GameObject Element(string panel, string path)
+    {
+        GameObject go = GameObject.Find(panel);
+        if (go == null)
+        {
+            throw new InvalidOperationException("panel not open: " + panel);
+        }
+        return go.transform.Find(path).gameObject;
+    }
+
+    public static void Tap(string panel, string path, int framesAfter = 2)
+    {
+        Element(panel, path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Step(framesAfter);
+    }
+
+    public static string RepoRoot()
+    {
+        string dir = AppContext.BaseDirectory;
+        while (dir != null && !Directory.Exists(Path.Combine(dir, "Assets", "csv")))
+        {
+            dir = Path.GetDirectoryName(dir);
+        }
+        return dir ?? throw new DirectoryNotFoundException("repository root with Assets/csv");
+    }
+}
