@@ -103,6 +103,18 @@ public static class GameDriver
         return client;
     }
 
+    /// <summary>From the start through Begin (hero select) and Enter on the shown hero to Home.</summary>
+    public static ClientMain StartToHome()
+    {
+        ClientMain client = StartToLogin();
+        Tap("panel_ui_loading", "(Button)begin");
+        StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+        Tap("panel_ui_selectrole", "(Button)ok");
+        StepUntil(() => State == eGameState.Home);
+        Step(5);
+        return client;
+    }
+
     public static eGameState State
     {
         get { return (eGameState)typeof(ClientMain).GetField("m_eCurrentState", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(ClientMain.GetInst()); }

@@ -1,5 +1,6 @@
 /*
- * The start chain: ClientMain's start loads the tables and reaches Login with the main menu up.
+ * The start chain: ClientMain's start loads the tables and reaches Login with the main menu up;
+ * Begin opens hero select, Enter reaches Home with a new save, and a second start finds it.
  */
 using UnityEngine;
 using Xunit;
@@ -17,6 +18,33 @@ public class StartTests
             Assert.True(SingletonObject<MainMediator>.GetInst().IsOpen);
             Assert.True(GameDriver.Element("panel_ui_loading", "(Button)begin").activeSelf);
             Assert.NotNull(HolderManager.m_PlayerHolder.GetStaticInfo(10101));
+        });
+    }
+
+    [Fact]
+    public void BeginAndEnterReachHomeWithANewSaveThatASecondStartFinds()
+    {
+        GameDriver.NewSaveFolder();
+        GameDriver.Fresh(() =>
+        {
+            GameDriver.StartToLogin();
+            GameDriver.Tap("panel_ui_loading", "(Button)begin");
+            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+            Assert.Equal(eGameState.ChooseRole, GameDriver.State);
+
+            GameDriver.Tap("panel_ui_selectrole", "(Button)ok");
+            GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
+            GameDriver.Step(5);
+
+            Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
+            Assert.Equal(10101, SingletonObject<AvatarDataManager>.GetInst().ForverData.LastChooseHero);
+            Assert.Equal(10000, SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold);
+        });
+        GameDriver.Fresh(() =>
+        {
+            GameDriver.StartToLogin();
+            Assert.Equal(10101, SingletonObject<AvatarDataManager>.GetInst().ForverData.LastChooseHero);
+            Assert.Equal(10000, SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold);
         });
     }
 }
