@@ -65,6 +65,7 @@ public class ChallengeMediator : ResourceMediator
         m_challengeList.Clear();
         //首先创建守护精灵关卡
         ChallengeComponent partComponent = new ChallengeComponent(m_dynamicComponent, this);
+        partComponent.SetChallengeInfo(1001 + SingletonObject<AvatarDataManager>.GetInst().CurrProtectMode);
         // The first entry takes its selection from the player's current protect mode rather than
         // from a fixed id.
         partComponent.SetSelection(SingletonObject<AvatarDataManager>.GetInst().CurrProtectMode);

@@ -1,7 +1,7 @@
 /*
  * Lets the player tick item quality levels 1 to 8 and then sell or split every matching item at
  * once, depending on the type given to OpenType. Each checkbox adds or removes its quality in
- * m_qualityList. OnClickDo scans the inventory, skips equipment, items with a JewelID and locked
+ * m_qualityList. OnClickDo scans the inventory, skips blank entries, items with a JewelID and locked
  * items, and collects the rest of the ticked qualities into m_deleteList. Selling adds up the gold
  * from each item, saves once and pays out the total; splitting passes the whole list to
  * MultiSplit. Afterwards the inventory screens that are open get redrawn.

@@ -23,6 +23,8 @@ public class NpcNameComponent
         panel = npc.CdynamicNameComponent.AddItem("component_npcname", true);
         m_sprPop = panel.GetElementBase("(Sprite)pop") as CSprite;
         _sprSystemName = panel.GetElementBase("(Label)systemname") as CLabel;
+        CButton btn_name = panel.GetElementBase("(Button)npcname") as CButton;
+        btn_name.SetClickDelegate(onNpcClick);
         SetBubbleActive(false);
 
         // A name ID of 0 means no name, so the label is left empty.

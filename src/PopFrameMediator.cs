@@ -64,6 +64,14 @@ public class PopFrameMediator : BaseMediator
         {
             mMessageObj.Add(box.GetChild(i).name, box.GetChild(i).gameObject);
         }
+        // The box's groups come with the panel's prefab; a blank placeholder box makes them when asked for by name.
+        foreach (string name in new string[] { "msg", "tip" })
+        {
+            if (!mMessageObj.ContainsKey(name))
+            {
+                mMessageObj.Add(name, box.FindChild(name).gameObject);
+            }
+        }
     }
 
     protected override void ResetLabelLanguage()

@@ -296,7 +296,8 @@ public class UIManager : SingletonObject<UIManager>
         m_cameraDict.Clear();
         m_openList.Clear();
 
-        m_uiRoot = new GameObject("UIRoot");
+        // Named as the scene named it (SystemOpenMediator finds "UIRoot(2D)(1)/UICamera").
+        m_uiRoot = new GameObject("UIRoot(2D)(1)");
         UIRoot root = m_uiRoot.AddComponent<UIRoot>();
         root.scalingStyle = UIRoot.Scaling.Constrained;
         root.manualHeight = (int)LAYOUT_HEIGHT;

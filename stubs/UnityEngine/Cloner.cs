@@ -30,6 +30,7 @@ namespace UnityEngine
             GameObject copy = GameObject.CreateClone(original.name, true);
             copy.m_ActiveSelf = original.m_ActiveSelf;
             copy.m_IsPlaceholder = original.m_IsPlaceholder;
+            copy.m_IsElementGroup = original.m_IsElementGroup;
             copy.tag = original.tag;
             copy.layer = original.layer;
             copy.isStatic = original.isStatic;

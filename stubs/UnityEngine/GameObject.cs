@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's GameObject: a node of the scene hierarchy holding components.
 // GameObject.CreatePlaceholder(name) makes a blank placeholder (a not-shipped prefab): its Transform.Find
-// makes missing children on the spot and GetComponent adds missing engine/NGUI components on the spot.
+// makes missing children on the spot and GetComponent adds missing engine/NGUI components on the spot
+// (GetComponentInChildren on a blank child of its own).
 using System;
 using System.Collections.Generic;
 
@@ -13,6 +14,8 @@ namespace UnityEngine
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
         internal bool m_IsPlaceholder;
+        // A blank group made on the spot around a blank element (see Transform.Find); lookups by name see through it.
+        internal bool m_IsElementGroup;
         internal bool m_DontDestroyOnLoad;
         private string m_Tag = "Untagged";
 
@@ -224,7 +227,9 @@ namespace UnityEngine
             }
             if (m_IsPlaceholder && EngineHost.IsBlankable(type))
             {
-                return AddComponent(type);
+                // As in a prefab, the widget sits on a child (a button's label), so hiding it
+                // leaves this object shown.
+                return CreateChildOf(m_Transform, type.Name, true).AddComponent(type);
             }
             return null;
         }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's Transform: position, rotation and scale of a GameObject and its place
 // in the hierarchy (parent, children, Find by name or path). On a blank placeholder, Find makes missing
-// children on the spot.
+// children on the spot, each inside a blank group of its own that lookups by name see through.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -183,7 +183,11 @@ namespace UnityEngine
                     Transform next = found.FindDirectChild(part);
                     if (next == null)
                     {
-                        next = GameObject.CreateChildOf(found, part, true).transform;
+                        // In a prefab an element sits in a group of its own (code toggles
+                        // element.parent to show or hide the group), so a blank child gets a blank group.
+                        GameObject group = GameObject.CreateChildOf(found, part + " (group)", true);
+                        group.m_IsElementGroup = true;
+                        next = GameObject.CreateChildOf(group.m_Transform, part, true).transform;
                     }
                     found = next;
                 }
@@ -225,6 +229,17 @@ namespace UnityEngine
                 if (child.name == childName)
                 {
                     return child;
+                }
+            }
+            foreach (Transform child in m_Children)
+            {
+                if (child.m_GameObject.m_IsElementGroup)
+                {
+                    Transform found = child.FindDirectChild(childName);
+                    if (found != null)
+                    {
+                        return found;
+                    }
                 }
             }
             return null;

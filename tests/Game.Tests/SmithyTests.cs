@@ -1,0 +1,757 @@
+/*
+ * The blacksmith and rune jobs: the strengthen hub reached at its home NPC, reforging one affix,
+ * enchanting, dismantling, sockets, gem recipes, activating and clearing runes, and the rune shop.
+ */
+using UnityEngine;
+using Xunit;
+
+public class SmithyTests
+{
+    private const int HEAD = 30010001;
+    private const int HALLOWS = 36010001;
+    private const int STONE = 44000001;
+    private const int DRILL = 44000031;
+    private const int ENCHANT_STONE = 49000012;
+    private const int RED_GEM = 46000001;
+    private const int GOLD_GEM = 46000004;
+    private const int RED_RUNE = 45000101;
+    private const int GREEN_RUNE = 45000201;
+    private const int BLUE_RUNE = 45000301;
+    private const string REMAKE = "panel_ui_xilian";
+    private const string SHEET = "panel_ui_playerinfo";
+    private const string CODEX = "panel_ui_fuwen";
+    private const string RUNE_SHOP = "panel_ui_fuwenshop";
+    private const string HOLE = "panel_ui_hole";
+    private const string JEWEL = "panel_ui_jewel";
+
+    [Fact]
+    public void StrengthenHubOpensReforgeSocketAndGemScreensAndBackReturns()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            OpenHub();
+            Assert.False(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
+
+            TapTile(0);
+            Assert.True(SingletonObject<EquipRemakeMediator>.GetInst().IsOpen);
+            Assert.False(SingletonObject<EquipStrengthMediator>.GetInst().IsOpen);
+            GameDriver.Tap(REMAKE, "(Button)back");
+            Assert.True(SingletonObject<EquipStrengthMediator>.GetInst().IsOpen);
+
+            TapTile(1);
+            Assert.True(SingletonObject<HoleMediator>.GetInst().IsOpen);
+            GameDriver.Tap("panel_ui_hole", "(Button)back");
+
+            TapTile(2);
+            Assert.True(SingletonObject<JewelMediator>.GetInst().IsOpen);
+            GameDriver.Tap("panel_ui_jewel", "(Button)back");
+
+            GameDriver.Tap("panel_ui_equipstrength", "(Button)back");
+            Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
+        });
+    }
+
+    [Fact]
+    public void ReforgeSpendsStoneAndGoldAndRerollsTheChosenAffix()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            SingletonObject<ItemManager>.GetInst().AddItem(STONE, 3);
+            OpenHub();
+            TapTile(0);
+
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            // Purple head: defence plus three affixes; price = level 1 x quality 4 x 4 affixes x 100 x 2.
+            Assert.Equal(4, equip.ItemAttrCount);
+            Assert.Equal("3200", Label(REMAKE, "(Label)price"));
+            ItemAttr chosen = equip.GetItemAttr(1);
+            TapGrid(REMAKE, "(DynamicComponent)attr_component", 1, "(Toggle)attr");
+            int gold = Gold();
+
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+
+            Assert.Equal(gold - 3200, Gold());
+            Assert.Equal(2, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(1, equip.ChongzhuNum);
+            Assert.Equal(chosen.gameDataStr, equip.ChongzhuStr);
+            Assert.Equal("6400", Label(REMAKE, "(Label)price"));
+        });
+    }
+
+    [Fact]
+    public void ReforgeStaysOnTheFirstAffixAndNeedsStoneAndGold()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
+            OpenHub();
+            TapTile(0);
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            TapGrid(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            string first = equip.GetItemAttr(0).gameDataStr;
+            Assert.Equal(first, equip.ChongzhuStr);
+
+            // Another affix can no longer be picked: the next reforge rerolls the first again.
+            double other = equip.GetItemAttr(2).Value;
+            TapGrid(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(2, equip.ChongzhuNum);
+            Assert.Equal(first, equip.ChongzhuStr);
+            Assert.Equal(other, equip.GetItemAttr(2).Value);
+
+            // Out of stones (and of gold: 10000 - 3200 - 6400 left, the next costs 9600).
+            Assert.Equal(400, Gold());
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(100000);
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(2, equip.ChongzhuNum);
+            Assert.Equal(100400, Gold());
+
+            // A stone but short of gold.
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(-95000);
+            SingletonObject<ItemManager>.GetInst().AddItem(STONE, 1);
+            ReselectFirstItem();
+            TapGrid(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(2, equip.ChongzhuNum);
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+        });
+    }
+
+    [Fact]
+    public void EnchantRaisesEveryAffixByFivePercentForItsStoneAndAMillionGold()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            SingletonObject<ItemManager>.GetInst().AddItem(ENCHANT_STONE, 1);
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(1000000);
+            OpenHub();
+            TapTile(0);
+            GameDriver.Tap(REMAKE, "(Toggle)zengfu");
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            double[] before = new double[equip.ItemAttrCount];
+            for (int i = 0; i < before.Length; i++)
+            {
+                before[i] = equip.GetItemAttr(i).Value;
+            }
+
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+
+            Assert.Equal(1, equip.FumoNum);
+            Assert.Equal(10000, Gold());
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(ENCHANT_STONE));
+            for (int i = 0; i < before.Length; i++)
+            {
+                Assert.Equal(before[i] * 1.05f, equip.GetItemAttr(i).Value, 3);
+            }
+
+            // An enchanted item can no longer be reforged: its affixes cannot be picked.
+            SingletonObject<ItemManager>.GetInst().AddItem(STONE, 1);
+            GameDriver.Tap(REMAKE, "(Toggle)fumo");
+            ReselectFirstItem();
+            TapGrid(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(0, equip.ChongzhuNum);
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+        });
+    }
+
+    [Fact]
+    public void EnchantStopsAtTenAndRefusesHallowsOrAMissingStone()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Gold);
+            ItemData hallows = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)eItemQuality.Purple, HALLOWS, 1);
+            SingletonObject<ItemManager>.GetInst().AddItem(hallows);
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(20000000);
+            OpenHub();
+            TapTile(0);
+            GameDriver.Tap(REMAKE, "(Toggle)zengfu");
+
+            // No enchant stone yet.
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(0, equip.FumoNum);
+
+            SingletonObject<ItemManager>.GetInst().AddItem(ENCHANT_STONE, 11);
+            ReselectFirstItem();
+            for (int i = 0; i < 10; i++)
+            {
+                GameDriver.Tap(REMAKE, "(Button)xilian");
+            }
+            Assert.Equal(10, equip.FumoNum);
+            int gold = Gold();
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(10, equip.FumoNum);
+            Assert.Equal(gold, Gold());
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(ENCHANT_STONE));
+            Assert.Contains(Common.GetText(3500052), Tips());
+
+            // Hallows take no enchant stone and cannot be enchanted.
+            GameDriver.Step(10);
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            Assert.Equal(0, hallows.FumoNum);
+            Assert.Equal(gold, Gold());
+            Assert.Contains(Common.GetText(3500051), Tips());
+        });
+    }
+
+    [Fact]
+    public void DismantleTurnsEquipmentIntoStones()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            OpenHub();
+            TapTile(0);
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+
+            // A roll under the purple row's 10 % (raised by luck) adds its bonus drill.
+            Random.seed = SeedRolling(10000, 0, 1000);
+            GameDriver.Tap(REMAKE, "(Button)split");
+
+            Assert.DoesNotContain(equip, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData);
+            Assert.Equal(2, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(DRILL));
+
+            GameDriver.Tap(REMAKE, "(Button)multisplit");
+            Assert.True(SingletonObject<MultiEventMediator>.GetInst().IsOpen);
+        });
+    }
+
+    [Fact]
+    public void DismantleRefusesLockedOrSocketedEquipmentAndAsksAtDarkGold()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData darkGold = GiveEquip(HEAD, (byte)eItemQuality.DarkGold);
+            ItemData locked = GiveEquip(HEAD, (byte)eItemQuality.Gold);
+            locked.IsLocked = 1;
+            ItemData socketed = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            socketed.HasHole = 1;
+            socketed.JewelID = 46000001;
+            OpenHub();
+            TapTile(0);
+            System.Collections.Generic.List<ItemData> bag = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
+
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.Tap(REMAKE, "(Button)split");
+            Assert.Contains(locked, bag);
+            Assert.Contains(Common.GetText(9000042), Tips());
+
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item3");
+            GameDriver.Tap(REMAKE, "(Button)split");
+            Assert.Contains(socketed, bag);
+            Assert.Contains(Common.GetText(1400208), Tips());
+
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.Tap(REMAKE, "(Button)split");
+            Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
+            Answer(false);
+            Assert.Contains(darkGold, bag);
+            GameDriver.Tap(REMAKE, "(Button)split");
+            GameDriver.Step(15);
+            Random.seed = SeedRolling(10000, 9000, 10000);
+            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
+            Assert.DoesNotContain(darkGold, bag);
+            Assert.Equal(5, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(DRILL));
+        });
+    }
+
+    [Fact]
+    public void SocketCutInlayAndRemoveAGem()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            SingletonObject<ItemManager>.GetInst().AddItem(DRILL, 1);
+            SingletonObject<ItemManager>.GetInst().AddItem(RED_GEM, 1);
+            OpenHub();
+            TapTile(1);
+
+            // The bag lists the gem (items first), then the equipment. Cutting: level 1 x 2000 gold and a drill.
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            Assert.Equal("2000", Label(HOLE, "(Label)price"));
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(1, equip.HasHole);
+            Assert.Equal(8000, Gold());
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(DRILL));
+
+            GameDriver.Tap(HOLE, "(Toggle)inlay");
+            GameDriver.Step(10);
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(RED_GEM, equip.JewelID);
+            Assert.Equal(7000, Gold());
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_GEM));
+
+            GameDriver.Tap(HOLE, "(Toggle)remove");
+            GameDriver.Step(10);
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(0, equip.JewelID);
+            Assert.Equal(1, equip.HasHole);
+            Assert.Equal(6000, Gold());
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_GEM));
+        });
+    }
+
+    [Fact]
+    public void SocketModesRefuseEquipmentInTheWrongStateAndCuttingNeedsADrill()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemData holed = GiveEquip(HEAD, (byte)eItemQuality.Gold);
+            holed.HasHole = 1;
+            ItemData plain = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            OpenHub();
+            TapTile(1);
+
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            Assert.Contains(Common.GetText(3500015), Tips());
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(0, plain.HasHole);
+            Assert.Equal(10000, Gold());
+
+            GameDriver.Tap(HOLE, "(Toggle)inlay");
+            GameDriver.Step(10);
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            Assert.Contains(Common.GetText(3500020), Tips());
+
+            GameDriver.Tap(HOLE, "(Toggle)remove");
+            GameDriver.Step(10);
+            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            Assert.Contains(Common.GetText(3500016), Tips());
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(10000, Gold());
+        });
+    }
+
+    [Fact]
+    public void GemRecipeCombinesItsThreeGemsForGold()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            items.AddItem(46000001, 1);
+            items.AddItem(46000002, 1);
+            items.AddItem(46000003, 1);
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(200000);
+            OpenHub();
+            TapTile(2);
+            Assert.Equal(1, GameDriver.Element(JEWEL, "(DynamicComponent)peifang").transform.childCount);
+
+            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            Assert.Equal(string.Empty, Label(JEWEL, "(Label)price"));
+            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item3");
+            // Three purple gems at 50000 each; three gems give 23 % odds.
+            Assert.Equal("150000", Label(JEWEL, "(Label)price"));
+            Assert.Equal("23%", Label(JEWEL, "(Label)odds"));
+
+            Random.seed = SeedRolling(100, 0, 23);
+            GameDriver.Tap(JEWEL, "(Button)hecheng");
+
+            Assert.Equal(60000, Gold());
+            Assert.Equal(0, items.GetItemNum(46000001) + items.GetItemNum(46000002) + items.GetItemNum(46000003));
+            Assert.Equal(1, items.GetItemNum(GOLD_GEM));
+        });
+    }
+
+    [Fact]
+    public void GemSynthesisThatMissesStillTakesTheGemsAndGold()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            items.AddItem(46000001, 1);
+            items.AddItem(46000002, 1);
+            items.AddItem(46000003, 1);
+            OpenHub();
+            TapTile(2);
+            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item3");
+
+            // 10000 gold does not cover 150000: the out-of-gold popup, nothing spent.
+            GameDriver.Tap(JEWEL, "(Button)hecheng");
+            Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
+            Answer(false);
+            Assert.Equal(1, items.GetItemNum(46000001));
+
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(200000);
+            Random.seed = SeedRolling(100, 23, 100);
+            GameDriver.Tap(JEWEL, "(Button)hecheng");
+            Assert.Equal(60000, Gold());
+            Assert.Equal(0, items.GetItemNum(46000001) + items.GetItemNum(46000002) + items.GetItemNum(46000003));
+            Assert.Equal(0, items.GetItemNum(GOLD_GEM));
+        });
+    }
+
+    [Fact]
+    public void ActivatingARuneSetUsesItsThreeRunesAndAppliesItsEffect()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            GiveRuneSet();
+            OpenRuneTab();
+
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            Assert.Equal(Common.GetTextS(5600026u, " + 10"), Label(SHEET, "(Label)fuwenattr"));
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+
+            Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Equal(110, SingletonObject<ItemManager>.GetInst().GetMaxBagNum());
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            Assert.Equal(0, items.GetItemNum(RED_RUNE) + items.GetItemNum(GREEN_RUNE) + items.GetItemNum(BLUE_RUNE));
+        });
+    }
+
+    [Fact]
+    public void RuneSlotsCycleOwnedRunesOfTheirColourAndOnlyAnUnknownFullSetActivates()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            items.AddItem(RED_RUNE, 1);
+            items.AddItem(45000102, 1);
+            items.AddItem(GREEN_RUNE, 1);
+            OpenRuneTab();
+
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            Assert.Contains(RED_RUNE.ToString(), SlotRune(0));
+            GameDriver.Step(10);
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            Assert.Contains("45000102", SlotRune(0));
+            GameDriver.Step(10);
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            Assert.Contains(RED_RUNE.ToString(), SlotRune(0));
+
+            // No blue rune owned: the blue slot stays empty and nothing can be activated.
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            Assert.Equal(string.Empty, SlotRune(2));
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+
+            // Runes of two different sets make no rune.
+            items.AddItem(45000302, 1);
+            GameDriver.Step(10);
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            Assert.Contains("45000302", SlotRune(2));
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+
+            // An active rune is not activated twice.
+            items.AddItem(BLUE_RUNE, 1);
+            GameDriver.Step(10);
+            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            Assert.Contains(BLUE_RUNE.ToString(), SlotRune(2));
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            Assert.Single(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            GiveRuneSet();
+            for (int i = 0; i < 3; i++)
+            {
+                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
+            }
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            Assert.Single(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Equal(1, items.GetItemNum(RED_RUNE));
+        });
+    }
+
+    [Fact]
+    public void RuneCodexShowsKnownRunesAndClearingOneReturnsItsRunesForDiamonds()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            GiveRuneSet();
+            OpenRuneTab();
+            for (int i = 0; i < 3; i++)
+            {
+                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
+            }
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(100);
+
+            GameDriver.Tap(SHEET, "(Button)fuwenrecord");
+            Assert.True(SingletonObject<FuwenMediator>.GetInst().IsOpen);
+            Transform rows = GameDriver.Element(CODEX, "(DynamicComponent)fuwencomponent").transform;
+            Assert.Equal(2, rows.childCount);
+            Assert.True(rows.GetChild(0).Find("know").gameObject.activeSelf);
+            Assert.False(rows.GetChild(1).Find("know").gameObject.activeSelf);
+            Assert.True(rows.GetChild(1).Find("unknow").gameObject.activeSelf);
+
+            // Clearing costs (2^1 + 2^1 + 2^1) / 3 + 80 = 82 diamonds, after a confirm.
+            TapGrid(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
+            Assert.Contains("82", GameDriver.Element("panel_ui_messagebox", "(Label)msg_text").GetComponent<UILabel>().text);
+            Answer(true);
+
+            Assert.Equal(18, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            Assert.Equal(3, items.GetItemNum(RED_RUNE) + items.GetItemNum(GREEN_RUNE) + items.GetItemNum(BLUE_RUNE));
+            Assert.Equal(100, items.GetMaxBagNum());
+            Assert.False(rows.GetChild(0).Find("know").gameObject.activeSelf);
+        });
+    }
+
+    [Fact]
+    public void ClearingARuneWithoutEnoughDiamondsKeepsIt()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            GiveRuneSet();
+            OpenRuneTab();
+            for (int i = 0; i < 3; i++)
+            {
+                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
+            }
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(81);
+            GameDriver.Tap(SHEET, "(Button)fuwenrecord");
+
+            TapGrid(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
+            Answer(true);
+
+            Assert.Contains(Common.GetText(5500009), Tips());
+            Assert.Equal(81, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_RUNE));
+        });
+    }
+
+    [Fact]
+    public void RuneShopRefreshFillsThreeSlotsForFiftyDiamonds()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(60);
+            OpenRuneShop();
+
+            GameDriver.Tap(RUNE_SHOP, "(Button)refresh");
+
+            Assert.Equal(10, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            System.Collections.Generic.List<ItemData> shop = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenShopData;
+            Assert.Equal(3, shop.Count);
+            for (int i = 0; i < 3; i++)
+            {
+                Assert.Equal(5, HolderManager.m_ItemHolder.GetStaticInfo(shop[i].ItemID).Sort);
+            }
+
+            // 10 diamonds left: the refresh is refused with the out-of-diamonds popup.
+            GameDriver.Step(20);
+            GameDriver.Tap(RUNE_SHOP, "(Button)refresh");
+            Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
+            Assert.Equal(10, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+        });
+    }
+
+    [Fact]
+    public void RuneShopGrantsTheThreeRunesWhenTheirColoursMatch()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(5000);
+            OpenRuneShop();
+            AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+
+            // Each refresh costs 50; the three runes are given exactly when their colours match.
+            int taps = 0;
+            int owned = 0;
+            while (owned == 0)
+            {
+                Assert.True(taps < 100);
+                GameDriver.Tap(RUNE_SHOP, "(Button)refresh", 20);
+                taps++;
+                byte quality = HolderManager.m_ItemHolder.GetStaticInfo(avatar.FuwenShopData[0].ItemID).Quality;
+                bool same = avatar.FuwenShopData.TrueForAll(d => HolderManager.m_ItemHolder.GetStaticInfo(d.ItemID).Quality == quality);
+                owned = 0;
+                foreach (ItemData data in avatar.ItemData)
+                {
+                    if (HolderManager.m_ItemHolder.GetStaticInfo(data.ItemID).Sort == 5)
+                    {
+                        owned += data.Num;
+                    }
+                }
+                Assert.Equal(same ? 3 : 0, owned);
+            }
+            Assert.Equal(5000 - 50 * taps, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            System.Console.WriteLine("rune shop matched after " + taps + " refreshes");
+        });
+    }
+
+    [Fact]
+    public void AReforgeAndAnActiveRuneSurviveARestart()
+    {
+        GameDriver.NewSaveFolder();
+        GameDriver.Fresh(() =>
+        {
+            GameDriver.StartToHome();
+            GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
+            GiveRuneSet();
+            OpenHub();
+            TapTile(0);
+            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            TapGrid(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
+            GameDriver.Tap(REMAKE, "(Button)xilian");
+            GameDriver.Tap(REMAKE, "(Button)back");
+            GameDriver.Tap("panel_ui_equipstrength", "(Button)back");
+            OpenRuneTab();
+            for (int i = 0; i < 3; i++)
+            {
+                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
+            }
+            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            GameDriver.Step(5);
+        });
+        GameDriver.Fresh(() =>
+        {
+            GameDriver.StartToHome();
+            AvatarData avatar = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+            ItemData equip = avatar.ItemData.Find(d => d.ItemID == HEAD);
+            Assert.Equal(1, equip.ChongzhuNum);
+            Assert.Equal(equip.GetItemAttr(2).gameDataStr, equip.ChongzhuStr);
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(6800, Gold());
+            Assert.Equal(new int[] { 1001 }, avatar.FuwenList);
+            Assert.Equal(110, SingletonObject<ItemManager>.GetInst().GetMaxBagNum());
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_RUNE));
+        });
+    }
+
+    private static void GiveRuneSet()
+    {
+        SingletonObject<ItemManager>.GetInst().AddItem(RED_RUNE, 1);
+        SingletonObject<ItemManager>.GetInst().AddItem(GREEN_RUNE, 1);
+        SingletonObject<ItemManager>.GetInst().AddItem(BLUE_RUNE, 1);
+    }
+
+    /// <summary>The home portrait opens the character sheet; its rune tab holds the three slots.</summary>
+    private static void OpenRuneTab()
+    {
+        GameDriver.Tap("panel_ui_home", "(Button)playerinfo");
+        GameDriver.Step(2);
+        GameDriver.Tap(SHEET, "(Toggle)fuwen");
+    }
+
+    private static void OpenRuneShop()
+    {
+        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3006);
+        GameDriver.StepUntil(() => SingletonObject<FuwenShopMediator>.GetInst().IsOpen, 900);
+        GameDriver.Step(2);
+    }
+
+    /// <summary>The name of the rune icon an inlay slot shows ("" when empty).</summary>
+    private static string SlotRune(int slot)
+    {
+        Transform item = GameDriver.Element(SHEET, "(DynamicComponent)fuwencomponent").transform.GetChild(slot);
+        Texture icon = item.Find("(Texture)fuwen").GetComponent<UITexture>().mainTexture;
+        return icon == null ? string.Empty : icon.name;
+    }
+
+    /// <summary>A seed whose first Random.Range(0, range) falls in [min, max).</summary>
+    private static int SeedRolling(int range, int min, int max)
+    {
+        for (int seed = 1; ; seed++)
+        {
+            Random.seed = seed;
+            int roll = Random.Range(0, range);
+            if (roll >= min && roll < max)
+            {
+                return seed;
+            }
+        }
+    }
+
+    /// <summary>Taps OK or Cancel on the popup once its opening tween has ended.</summary>
+    private static void Answer(bool ok)
+    {
+        GameDriver.Step(15);
+        GameDriver.Tap("panel_ui_messagebox", ok ? "(Button)msg_ok" : "(Button)msg_cancel");
+    }
+
+    private static void ReselectFirstItem()
+    {
+        GameDriver.Step(10);
+        TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+    }
+
+    /// <summary>The texts of the short tips now on screen.</summary>
+    private static string Tips()
+    {
+        Transform hud = GameObject.Find("panel_ui_systip").transform.Find("top/SystemTextTips");
+        string text = string.Empty;
+        foreach (UILabel label in hud.GetComponentsInChildren<UILabel>())
+        {
+            text += label.text + "\n";
+        }
+        return text;
+    }
+
+    private static ItemData GiveEquip(int equipID, byte quality)
+    {
+        ItemData equip = SingletonObject<ItemManager>.GetInst().CreateEquip(quality, equipID, 1);
+        SingletonObject<ItemManager>.GetInst().AddItem(equip);
+        return equip;
+    }
+
+    private static int Gold()
+    {
+        return SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold;
+    }
+
+    /// <summary>Walks the hero to the blacksmith, whose screen is the strengthen hub.</summary>
+    private static void OpenHub()
+    {
+        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3005);
+        GameDriver.StepUntil(() => SingletonObject<EquipStrengthMediator>.GetInst().IsOpen, 900);
+        GameDriver.Step(2);
+    }
+
+    private static void TapTile(int index)
+    {
+        TapGrid("panel_ui_equipstrength", "(DynamicComponent)equipstrength", index, "(Texture)bg");
+    }
+
+    /// <summary>Taps an element of the index-th item of a dynamic grid.</summary>
+    private static void TapGrid(string panel, string grid, int index, string element)
+    {
+        Transform item = GameDriver.Element(panel, grid).transform.GetChild(index);
+        item.Find(element).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        GameDriver.Step(2);
+    }
+
+    private static string Label(string panel, string path)
+    {
+        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
+    }
+}
