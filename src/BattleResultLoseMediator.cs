@@ -42,7 +42,7 @@ public class BattleResultLoseMediator : BaseMediator
         btn_refight.SetClickDelegate(OnClickRefight, 0u, false, true);
 
         obj_diamondRelive = panel.FindChild("fail/(Button)relive/diamondrelive");
-        obj_adRelive = panel.FindChild("fail/(Button)relive/diamondrelive");
+        obj_adRelive = panel.FindChild("fail/(Button)relive/adrelive");
     }
 
     protected override void ResetLabelLanguage()

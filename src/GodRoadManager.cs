@@ -150,8 +150,9 @@ public class GodRoadManager : SingletonObject<GodRoadManager>
             return -1;
         }
 
-        // Every other lit node must still meet its conditions without this one.
-        Dictionary<int, bool> dict = avatarData.GetGodRoadData();
+        // Every other lit node must still meet its conditions without this one. A copy: the
+        // condition checks refill the hero's own dictionary.
+        Dictionary<int, bool> dict = new Dictionary<int, bool>(avatarData.GetGodRoadData());
         foreach (KeyValuePair<int, bool> kvp in dict)
         {
             if (!kvp.Value || kvp.Key == roadID)

@@ -185,6 +185,13 @@ public class PopFrameMediator : BaseMediator
     {
         base.Close(source);
 
+        // Closed from outside (all screens closing, no button) while the shown message is unanswered:
+        // the messages asked for by the screens that closed go with them. A message that an answer's
+        // callback asks for shows next.
+        if (source == null && mPopList.Count > 0 && mPopList.Peek() == m_currPopInfo)
+        {
+            mPopList.Clear();
+        }
         if (mPopList.Count > 0)
         {
             Open();
@@ -208,7 +215,7 @@ public class PopFrameMediator : BaseMediator
                 data.mBtnCallBack(ClickType.clickOk);
             }
         }
-        Close();
+        Close(source);
     }
     private void CancelBtnOnClick(CButton source)
     {
@@ -224,7 +231,7 @@ public class PopFrameMediator : BaseMediator
                 data.mBtnCallBack(ClickType.clickCancel);
             }
         }
-        Close();
+        Close(source);
     }
     private void CancelCloseBtnOnClick(CButton source)
     {
@@ -240,7 +247,7 @@ public class PopFrameMediator : BaseMediator
                 data.mBtnCallBack(ClickType.None);
             }
         }
-        Close();
+        Close(source);
     }
 
     public PopFrameType CurrentPopFrameType

@@ -144,6 +144,8 @@ public class RelicsMediator : ResourceMediator
         int exp = 0;
         SingletonObject<ReliceManager>.GetInst().RequestUpRelice(m_reliceContent, techContent, (EnumGemHoleType)hole, ref newTechID, ref exp, consumeList);
         SingletonObject<ItemManager>.GetInst().CostItem(costItem, gemNum);
+        // The manager recomputes the stat card before it saves the new stage; the stage counts now.
+        SingletonObject<AvatarDataManager>.GetInst().UpdateAvatarCard();
         UpdatePanel();
     }
 

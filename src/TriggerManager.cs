@@ -4,8 +4,9 @@
  * conditions (all or any, eTriggerRelation), then for its DelayTime, then spawns its monster
  * groups LoopTimes times, LoopInterval seconds apart (with a MonsterNum interval condition only
  * while fewer monsters are alive, and never above the map's MaxExistMonster); it is closed when
- * everything it spawned is dead. A forever battle spawns the floors of ForverFightHolder instead,
- * one after the other. It also keeps the battle's counters the HUD and the win/lose conditions
+ * everything it spawned is dead. A protect battle records the wave it reaches (BattleData.Wave,
+ * the challenge board's progress) and starts there the next time. A forever battle spawns the
+ * floors of ForverFightHolder instead, one after the other. It also keeps the battle's counters the HUD and the win/lose conditions
  * read: wave, kills (by monster id), hits taken, last damage dealt, battle time, last kill time.
  */
 using System.Collections.Generic;
@@ -126,6 +127,19 @@ public class TriggerManager : SingletonObject<TriggerManager>
             }
             m_triggerList.Add(trigger);
         }
+
+        // 守护模式从上次到达的波次继续(BattleData.Wave)：之前波次的触发器视为已完成
+        if (battle.BattleType == eBattleType.Protect)
+        {
+            BattleData data = SingletonObject<AvatarDataManager>.GetInst().ForverData.GetBattleData(SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID);
+            for (int i = 0; data != null && i < m_triggerList.Count; i++)
+            {
+                if (m_triggerList[i].m_content.Wave > 0 && m_triggerList[i].m_content.Wave < data.Wave)
+                {
+                    m_triggerList[i].m_state = eTriggerState.Closed;
+                }
+            }
+        }
     }
 
     /// <summary>
@@ -197,9 +211,14 @@ public class TriggerManager : SingletonObject<TriggerManager>
                     if (content.Wave > byCurrWave)
                     {
                         byCurrWave = content.Wave;
-                        if (battle.BattleType == eBattleType.Protect && SingletonObject<BattleInfoMediator>.GetInst().IsOpen)
+                        if (battle.BattleType == eBattleType.Protect)
                         {
-                            SingletonObject<BattleInfoMediator>.GetInst().SetWave(byCurrWave);
+                            // 记录守护模式到达的波次(挑战界面的进度，下次从这一波开始)
+                            SingletonObject<AvatarDataManager>.GetInst().ForverData.UpdateWave(SingletonObject<AvatarDataManager>.GetInst().CurrChallengeID, byCurrWave);
+                            if (SingletonObject<BattleInfoMediator>.GetInst().IsOpen)
+                            {
+                                SingletonObject<BattleInfoMediator>.GetInst().SetWave(byCurrWave);
+                            }
                         }
                     }
                 }

@@ -186,7 +186,7 @@ public class BagTests
     }
 
     [Fact]
-    public void SellPaysForEquipmentAtOnceAsksForItemsAndRefusesLockedOnes()
+    public void SellPaysForEquipmentAtOnceAsksForItemsAndRefusesLockedAndSocketedOnes()
     {
         GameDriver.Run(() =>
         {
@@ -194,6 +194,9 @@ public class BagTests
             ItemManager.GetInst().AddItem(EXP_BOOK, 2);
             ItemData head = GiveEquip(HEAD, 3);
             GiveEquip(NECKLACE, 2);
+            ItemData socketed = GiveEquip(RING, 1);
+            socketed.HasHole = 1;
+            socketed.JewelID = 46000001;
             AvatarDataManager data = SingletonObject<AvatarDataManager>.GetInst();
             long gold = data.ForverData.Gold;
             long price = ItemManager.GetInst().SellPrice(head);
@@ -209,13 +212,15 @@ public class BagTests
             Assert.Equal(1, ItemManager.GetInst().FindItem(NECKLACE).IsLocked);
             GameDriver.Tap(SHEET, "(Button)sell");
             Assert.NotNull(ItemManager.GetInst().FindItem(NECKLACE));
+            TapSlot(3);
+            GameDriver.Tap(SHEET, "(Button)sell");
+            Assert.NotNull(ItemManager.GetInst().FindItem(RING));
             Assert.Equal(gold + price, data.ForverData.Gold);
 
             TapSlot(0);
             GameDriver.Tap(SHEET, "(Button)sell");
             Assert.Equal(2, ItemManager.GetInst().GetItemNum(EXP_BOOK));
-            GameDriver.Step(15);
-            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(0, ItemManager.GetInst().GetItemNum(EXP_BOOK));
             Assert.Equal(gold + price + 2 * 200 / 5, data.ForverData.Gold);
         });
@@ -297,7 +302,7 @@ public class BagTests
     }
 
     [Fact]
-    public void DepotNpcStoresAndReturnsItemsRefusesUnstorableOnesAndSellsPagesForDiamonds()
+    public void DepotNpcStoresAndReturnsItemsRefusesUnstorableOnesAndSellsPagesForDiamondsItHas()
     {
         GameDriver.Run(() =>
         {
@@ -306,9 +311,7 @@ public class BagTests
             ItemManager.GetInst().AddItem(47000004, 1);
             AvatarDataManager data = SingletonObject<AvatarDataManager>.GetInst();
             data.AddDiamond(500);
-            SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3004);
-            GameDriver.StepUntil(() => SingletonObject<DepotMediator>.GetInst().IsOpen);
-            GameDriver.Step(2);
+            GameDriver.WalkToNpc(3004, () => SingletonObject<DepotMediator>.GetInst().IsOpen);
 
             TapDepotSlot("packitem", 0);
             GameDriver.Tap(DEPOT, "(Button)getin");
@@ -327,12 +330,16 @@ public class BagTests
             Assert.Empty(data.ForverData.DepotList);
 
             GameDriver.Tap(DEPOT, "(Button)page2");
-            GameDriver.Step(15);
-            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(1, data.ForverData.DepotPage);
             Assert.Equal(300, data.ForverData.Diamond);
             Assert.False(GameDriver.Element(DEPOT, "(Sprite)lock2").activeSelf);
             Assert.True(GameDriver.Element(DEPOT, "(Sprite)lock3").activeSelf);
+
+            GameDriver.Tap(DEPOT, "(Button)page3");
+            GameDriver.AnswerMessageBox(true);
+            Assert.Equal(1, data.ForverData.DepotPage);
+            Assert.Equal(300, data.ForverData.Diamond);
         });
     }
 

@@ -167,4 +167,43 @@ public static class GameDriver
         }
         return dir ?? throw new DirectoryNotFoundException("repository root with Assets/csv");
     }
+
+    /// <summary>Steps frames until the save queue (GameDataManager writes one queued value per
+    /// frame) is empty, so a restart that follows finds everything.</summary>
+    public static void StepUntilSaved()
+    {
+        System.Collections.IList queue = (System.Collections.IList)typeof(GameDataManager).GetField("m_saveList", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+        StepUntil(() => queue.Count == 0);
+    }
+
+    /// <summary>Walks the hero to a home NPC (as a tap on its name tag does) and steps frames
+    /// until its screen is open.</summary>
+    public static void WalkToNpc(uint npcID, Func<bool> open)
+    {
+        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(npcID);
+        StepUntil(open);
+        Step(5);
+    }
+
+    /// <summary>The live GameObject of an element of the index-th item of a dynamic grid of an
+    /// open panel, e.g. ("panel_ui_shop", "(DynamicComponent)shop", 0, "(Button)buy").</summary>
+    public static GameObject GridElement(string panel, string grid, int index, string path)
+    {
+        return Element(panel, grid).transform.GetChild(index).Find(path).gameObject;
+    }
+
+    public static void TapGridElement(string panel, string grid, int index, string path, int framesAfter = 2)
+    {
+        GridElement(panel, grid, index, path).SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+        Step(framesAfter);
+    }
+
+    /// <summary>Waits for the message box (PopFrameMediator) and, once its pop-in has ended (it
+    /// takes no taps before), taps OK or Cancel.</summary>
+    public static void AnswerMessageBox(bool ok)
+    {
+        StepUntil(() => SingletonObject<PopFrameMediator>.GetInst().IsOpen, 60);
+        Step(15);
+        Tap("panel_ui_messagebox", ok ? "(Button)msg_ok" : "(Button)msg_cancel");
+    }
 }

@@ -24,16 +24,15 @@ public class MercenaryTests
             int price = Manager().GetEmployPrice(offer);
             Adm().AddGold(price, false);
             int gold = Adm().ForverData.Gold;
-            GameObject slot = Item(SHOP, "(DynamicComponent)mercenary", 0);
 
-            Tap(slot, "(Button)buy");
+            GameDriver.TapGridElement(SHOP, OFFERS, 0, "(Button)buy");
 
             Assert.Equal(gold - price, Adm().ForverData.Gold);
             Assert.Single(Avatar().MyMercenaryData);
             Assert.Equal(offer.MercenaryID, Avatar().MyMercenaryData[0].MercenaryID);
             Assert.Equal(2, Avatar().MercenaryShopData.Count);
             // The emptied slot sells nothing a second time.
-            Tap(slot, "(Button)buy");
+            GameDriver.TapGridElement(SHOP, OFFERS, 0, "(Button)buy");
             Assert.Equal(gold - price, Adm().ForverData.Gold);
             Assert.Single(Avatar().MyMercenaryData);
         });
@@ -49,10 +48,9 @@ public class MercenaryTests
             MercenaryData offer = Avatar().MercenaryShopData.Find(m => m.Pos == 0);
             int price = Manager().GetEmployPrice(offer);
             Adm().AddGold(price - 1 - Adm().ForverData.Gold, false);
-            GameObject slot = Item(SHOP, "(DynamicComponent)mercenary", 0);
 
-            Tap(slot, "(Button)buy");
-            Confirm(false);
+            GameDriver.TapGridElement(SHOP, OFFERS, 0, "(Button)buy");
+            GameDriver.AnswerMessageBox(false);
             Assert.Equal(price - 1, Adm().ForverData.Gold);
             Assert.Empty(Avatar().MyMercenaryData);
 
@@ -61,7 +59,7 @@ public class MercenaryTests
             {
                 Hire(60001);
             }
-            Tap(slot, "(Button)buy");
+            GameDriver.TapGridElement(SHOP, OFFERS, 0, "(Button)buy");
             Assert.Equal(price, Adm().ForverData.Gold);
             Assert.Equal(10, Avatar().MyMercenaryData.Count);
             Assert.Contains(offer, Avatar().MercenaryShopData);
@@ -102,12 +100,12 @@ public class MercenaryTests
             int gold = Adm().ForverData.Gold;
 
             GameDriver.Tap(SHOP, "(Button)refresh");
-            Confirm(false);
+            GameDriver.AnswerMessageBox(false);
             Assert.Equal(gold, Adm().ForverData.Gold);
             Assert.Contains(Avatar().MercenaryShopData, m => m.MercenaryID == 60005);
 
             GameDriver.Tap(SHOP, "(Button)refresh");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(gold - 1000, Adm().ForverData.Gold);
             Assert.Equal(1, Avatar().RefreshMercenaryNum);
 
@@ -116,7 +114,7 @@ public class MercenaryTests
             Adm().AddGold(1999 - Adm().ForverData.Gold, false);
             GameDriver.Step(20);
             GameDriver.Tap(SHOP, "(Button)refresh");
-            Confirm(false);
+            GameDriver.AnswerMessageBox(false);
             Assert.Equal(1999, Adm().ForverData.Gold);
             Assert.Equal(1, Avatar().RefreshMercenaryNum);
 
@@ -137,9 +135,9 @@ public class MercenaryTests
         {
             GameDriver.StartToHome();
             Assert.False(GameDriver.Element(HOME, "(Button)mercenary").activeSelf);
-            LevelTo(10);
+            Adm().LevelUp(10);
             Hire(60002);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -170,11 +168,11 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             Manager().AddMercenaryExp(Hire(60003), 100000000);
             SingletonObject<ItemManager>.GetInst().AddItem(SEAL, 3);
             Adm().AddGold(100000, false);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -187,7 +185,7 @@ public class MercenaryTests
             Assert.True(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
 
             GameDriver.Tap(ROSTER, "(Button)evolve");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
 
             Assert.Equal(31, merc.Level);
             Assert.Equal(0, merc.Exp);
@@ -195,7 +193,7 @@ public class MercenaryTests
             Assert.Equal(gold - 100000, Adm().ForverData.Gold);
             Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(SEAL));
             Assert.Equal("Lv.1", Text(GameDriver.Element(ROSTER, "(Label)level")));
-            Assert.Equal("star_full", Item(ROSTER, "(DynamicComponent)mercenarystar", 0).transform.Find("(Sprite)star").GetComponent<UISprite>().spriteName);
+            Assert.Equal("star_full", GameDriver.GridElement(ROSTER, "(DynamicComponent)mercenarystar", 0, "(Sprite)star").GetComponent<UISprite>().spriteName);
             Assert.False(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
         });
     }
@@ -207,7 +205,7 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             MercenaryData low = Hire(60003);
             int exp = 0;
             for (int lv = 1; lv < 29; lv++)
@@ -216,7 +214,7 @@ public class MercenaryTests
             }
             Manager().AddMercenaryExp(low, exp);
             Manager().AddMercenaryExp(Hire(60003), 100000000);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -225,26 +223,22 @@ public class MercenaryTests
             Assert.Equal(29, Avatar().MyMercenaryData[0].Level);
             Assert.False(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
 
-            GameObject dbg = Item(ROSTER, "(DynamicComponent)mercenarycomponent", 1);
-            System.Console.WriteLine("DBG items=" + GameDriver.Element(ROSTER, "(DynamicComponent)mercenarycomponent").transform.childCount + " active=" + dbg.activeInHierarchy + " tog=" + dbg.transform.Find("(Toggle)select").gameObject.activeInHierarchy);
-            Tap(Item(ROSTER, "(DynamicComponent)mercenarycomponent", 1), "(Toggle)select");
-            MercenaryData cur = (MercenaryData)typeof(MercenaryMediator).GetField("m_currData", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SingletonObject<MercenaryMediator>.GetInst());
-            foreach (MercenaryData d in Avatar().MyMercenaryData) System.Console.WriteLine("DBG merc lv=" + d.Level + " exp=" + d.Exp + " max=" + Manager().GetMaxExp(d.Level) + " pos=" + d.Pos + " same=" + (d == cur));
+            GameDriver.TapGridElement(ROSTER, "(DynamicComponent)mercenarycomponent", 1, "(Toggle)select");
             MercenaryData merc = Avatar().MyMercenaryData[1];
             Assert.True(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
             int gold = Adm().ForverData.Gold;
 
             // 10000 gold of 100000: the recharge prompt follows the confirmation.
             GameDriver.Tap(ROSTER, "(Button)evolve");
-            Confirm(true);
-            Confirm(false);
+            GameDriver.AnswerMessageBox(true);
+            GameDriver.AnswerMessageBox(false);
             Assert.Equal(30, merc.Level);
             Assert.Equal(gold, Adm().ForverData.Gold);
 
             // Gold but no seals.
             Adm().AddGold(100000, false);
             GameDriver.Tap(ROSTER, "(Button)evolve");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(30, merc.Level);
             Assert.Equal(gold + 100000, Adm().ForverData.Gold);
         });
@@ -257,14 +251,14 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             MercenaryData merc = Hire(60003);
             Manager().AddMercenaryExp(merc, 100000000);
             SingletonObject<ItemManager>.GetInst().AddItem(SEAL, 3);
             Adm().AddGold(100000, false);
             Assert.Equal(0, Manager().EvolveMercenary(merc));
             Avatar().MercenaryFightPos = merc.Pos;
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -274,11 +268,11 @@ public class MercenaryTests
             OpenRoster();
 
             GameDriver.Tap(ROSTER, "(Button)fire");
-            Confirm(false);
+            GameDriver.AnswerMessageBox(false);
             Assert.Single(Avatar().MyMercenaryData);
 
             GameDriver.Tap(ROSTER, "(Button)fire");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
 
             Assert.Empty(Avatar().MyMercenaryData);
             Assert.Equal(3, SingletonObject<ItemManager>.GetInst().GetItemNum(SEAL));
@@ -295,10 +289,10 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             Hire(60001);
             SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.SkillRefreshCard, 5);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -311,7 +305,7 @@ public class MercenaryTests
             do
             {
                 GameDriver.Tap(ROSTER, "(Button)refreshskill");
-                Confirm(true);
+                GameDriver.AnswerMessageBox(true);
                 taps++;
             }
             while (string.Join(";", merc.UnActiveSkill()) == first && taps < 5);
@@ -331,9 +325,9 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             Hire(60001);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -343,7 +337,7 @@ public class MercenaryTests
             string skills = string.Join(";", merc.UnActiveSkill());
 
             GameDriver.Tap(ROSTER, "(Button)refreshskill");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
 
             Assert.Equal(skills, string.Join(";", merc.UnActiveSkill()));
         });
@@ -356,11 +350,11 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             RaiseToLastStar(Hire(60007));
             SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.MercenaryExp, 1);
             SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -370,7 +364,7 @@ public class MercenaryTests
             Assert.False(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
 
             GameDriver.Tap(ROSTER, "(Button)promotion");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
 
             GameDriver.StepUntil(() => GameDriver.State == eGameState.Battle);
             Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.WarCard));
@@ -386,10 +380,10 @@ public class MercenaryTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            LevelTo(10);
+            Adm().LevelUp(10);
             RaiseToLastStar(Hire(60007));
             SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
-            GameDriver.Step(5);
+            GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
         {
@@ -397,7 +391,7 @@ public class MercenaryTests
             OpenRoster();
 
             GameDriver.Tap(ROSTER, "(Button)promotion");
-            Confirm(true);
+            GameDriver.AnswerMessageBox(true);
             GameDriver.Step(30);
 
             Assert.Equal(eGameState.Home, GameDriver.State);
@@ -422,16 +416,15 @@ public class MercenaryTests
     private const int SEAL = 44000104;
     private const string HOME = "panel_ui_home";
     private const string SHOP = "panel_ui_mercenaryshop";
+    private const string OFFERS = "(DynamicComponent)mercenary";
     private const string ROSTER = "panel_ui_mercenary";
 
     /// <summary>Walks to the mercenary captain; an unpaid player gets the gift screen, whose Back
     /// leads into the shop.</summary>
     private static void OpenShopWithoutPaying()
     {
-        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(CAPTAIN);
-        GameDriver.StepUntil(() => SingletonObject<MercenaryGiftMediator>.GetInst().IsOpen, 900);
+        GameDriver.WalkToNpc(CAPTAIN, () => SingletonObject<MercenaryGiftMediator>.GetInst().IsOpen);
         Assert.False(SingletonObject<MercenaryShopMediator>.GetInst().IsOpen);
-        GameDriver.Step(2);
         GameDriver.Tap("panel_ui_mercenarygift", "(Button)back");
         Assert.True(SingletonObject<MercenaryShopMediator>.GetInst().IsOpen);
     }
@@ -478,24 +471,6 @@ public class MercenaryTests
         Manager().AddMercenaryExp(merc, 100000000);
     }
 
-    private static void LevelTo(int level)
-    {
-        int exp = 0;
-        for (int lv = Avatar().Level; lv < level; lv++)
-        {
-            exp += Adm().GetMaxExp(lv);
-        }
-        Adm().AddExp(exp, false);
-    }
-
-    /// <summary>Answers the message box once its pop-in has finished.</summary>
-    private static void Confirm(bool ok)
-    {
-        GameDriver.StepUntil(() => SingletonObject<PopFrameMediator>.GetInst().IsOpen, 60);
-        GameDriver.Step(15);
-        GameDriver.Tap("panel_ui_messagebox", ok ? "(Button)msg_ok" : "(Button)msg_cancel");
-    }
-
     /// <summary>The home companion's model, or null when none is out.</summary>
     private static GameObject Companion()
     {
@@ -516,17 +491,6 @@ public class MercenaryTests
     private static MercenaryManager Manager()
     {
         return SingletonObject<MercenaryManager>.GetInst();
-    }
-
-    private static GameObject Item(string panel, string grid, int index)
-    {
-        return GameDriver.Element(panel, grid).transform.GetChild(index).gameObject;
-    }
-
-    private static void Tap(GameObject root, string path)
-    {
-        root.transform.Find(path).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        GameDriver.Step(2);
     }
 
     private static string Text(GameObject go)

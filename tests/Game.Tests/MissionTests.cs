@@ -45,13 +45,13 @@ public class MissionTests
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             OpenMissions();
             Assert.False(CardButton(0).activeSelf);
-            foreach (MissionData mission in forver.MissionList.ToArray())
+            GameDriver.Tap("panel_ui_mission", "(Button)back");
+            foreach (MissionData mission in forver.MissionList)
             {
                 Complete(mission);
             }
             List<MissionData> old = new List<MissionData>(forver.MissionList);
-            SingletonObject<MissionMediator>.GetInst().RefreshMission();
-            WaitForCards();
+            OpenMissions();
 
             for (int i = 0; i < 10; i++)
             {
@@ -158,6 +158,7 @@ public class MissionTests
             GameDriver.Tap("panel_ui_home", "(Button)achieve");
             Assert.Equal("2/2", AchieveRow(0).Find("(Label)process").GetComponent<UILabel>().text);
             Assert.Equal("0/1001", AchieveRow(1).Find("(Label)process").GetComponent<UILabel>().text);
+            // the second row (win challenge 1001) is not reached; the first is taken once
             ItemManager items = SingletonObject<ItemManager>.GetInst();
             AchieveRow(1).Find("(Button)award").gameObject.SendMessage("OnClick");
             AchieveRow(0).Find("(Button)award").gameObject.SendMessage("OnClick");

@@ -18,9 +18,12 @@ public class PayTests
             int diamond = data.Diamond;
             int totalPay = data.TotalPay;
 
+            // The gift offer that pops up on entering Home is closed, then the hub's diamond
+            // counter opens the recharge screen.
+            GameDriver.Tap("panel_ui_gift", "(Button)back");
             GameDriver.Tap("panel_ui_home", "(Button)diamond");
             Assert.True(SingletonObject<RechargeMediator>.GetInst().IsOpen);
-            TapItem("panel_ui_recharge", "(DynamicComponent)diamond", 0, "(Button)rechargegiftbag");
+            GameDriver.TapGridElement("panel_ui_recharge", "(DynamicComponent)diamond", 0, "(Button)rechargegiftbag");
             GameDriver.Step(30);
 
             Assert.Equal(diamond, data.Diamond);
@@ -52,10 +55,11 @@ public class PayTests
             int potions = SingletonObject<ItemManager>.GetInst().GetItemNum(48000007);
 
             // Entering Home asked the channel for pending orders and an ad: nothing came of it.
+            Assert.Equal(0, data.TotalPay);
             Assert.Equal(0, data.TotalAdvertisingSponsor);
 
             GameDriver.Tap("panel_ui_home", "(Button)diamond");
-            TapItem("panel_ui_recharge", "(DynamicComponent)diamond", 1, "(Button)rechargegiftbag");
+            GameDriver.TapGridElement("panel_ui_recharge", "(DynamicComponent)diamond", 1, "(Button)rechargegiftbag");
             GameDriver.Step(30);
             Assert.Equal(diamond, data.Diamond);
 
@@ -84,12 +88,38 @@ public class PayTests
 
             // Reaching the native library here would throw; the tap and a quit request pass by it.
             GameDriver.Tap("panel_ui_home", "(Button)diamond");
-            TapItem("panel_ui_recharge", "(DynamicComponent)diamond", 0, "(Button)rechargegiftbag");
+            GameDriver.TapGridElement("panel_ui_recharge", "(DynamicComponent)diamond", 0, "(Button)rechargegiftbag");
             SingletonObject<SDKManager>.GetInst().QuitGame();
             GameDriver.Step(5);
 
             Assert.Equal(diamond, data.Diamond);
             Assert.False(EngineHost.QuitRequested);
+        });
+    }
+
+    [Fact]
+    public void NoAdIsWatchedHereAndOnlyAFinishedVideoCounts()
+    {
+        GameDriver.Run(() =>
+        {
+            StartToHomeWith(eSDKType.vivo);
+            ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+            SDKManager sdk = SingletonObject<SDKManager>.GetInst();
+            // No channel says a video can be played: the hub's ad button stays hidden (the lose
+            // screen offers a diamond relive instead).
+            Assert.False(sdk.IsCanPlayAd());
+            Assert.False(GameDriver.Element("panel_ui_home", "(Button)advertising").activeSelf);
+
+            sdk.ShowVideoAd();
+            GameDriver.Step(30);
+            Assert.Equal(0, data.TotalAdvertisingSponsor);
+
+            // The channel's answers arrive as messages to ClientMain (test code plays the channel).
+            GameObject clientObj = ClientMain.GetInst().gameObject;
+            clientObj.SendMessage("ShowVideoAdFinished", "0");
+            Assert.Equal(0, data.TotalAdvertisingSponsor);
+            clientObj.SendMessage("ShowVideoAdFinished", "1");
+            Assert.Equal(30, data.TotalAdvertisingSponsor);
         });
     }
 
@@ -101,14 +131,12 @@ public class PayTests
             StartToHomeWith(eSDKType.M4399);
             // The back key (Esc) is the caller; no key reaches the engine stand-in.
             SingletonObject<SDKManager>.GetInst().QuitGame();
-            GameDriver.Step(15);
-            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_cancel");
+            GameDriver.AnswerMessageBox(false);
             Assert.False(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
             Assert.False(EngineHost.QuitRequested);
 
             SingletonObject<SDKManager>.GetInst().QuitGame();
-            GameDriver.Step(15);
-            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.True(EngineHost.QuitRequested);
         });
     }
@@ -157,6 +185,65 @@ public class PayTests
         });
     }
 
+    [Fact]
+    public void MercenaryCampShowsItsGiftUntilTheGiftIsPaid()
+    {
+        GameDriver.NewSaveFolder();
+        GameDriver.Fresh(() =>
+        {
+            GameDriver.StartToHome();
+            AvatarDataManager manager = SingletonObject<AvatarDataManager>.GetInst();
+            // The camp's NPC opens the mercenary gift (shop entry 4004) instead of the camp.
+            GameDriver.WalkToNpc(3009, () => SingletonObject<MercenaryGiftMediator>.GetInst().IsOpen);
+            Assert.False(SingletonObject<MercenaryShopMediator>.GetInst().IsOpen);
+            Assert.Equal("Mercenary Gift", Label("panel_ui_mercenarygift", "(Label)title1"));
+
+            GameDriver.Tap("panel_ui_mercenarygift", "(Button)pay", 15);
+            Assert.Equal(0, manager.MyAvatarData.IsBuyMercenary);
+            Assert.Empty(manager.MyAvatarData.MyMercenaryData);
+
+            manager.PayCallBack(4004);
+            Assert.Equal(1, manager.MyAvatarData.IsBuyMercenary);
+            Assert.Contains(manager.MyAvatarData.MyMercenaryData, m => m.MercenaryID == 60007);
+            Assert.Equal(300, manager.ForverData.TotalPay);
+            // Back goes on into the camp.
+            GameDriver.Tap("panel_ui_mercenarygift", "(Button)back", 5);
+            Assert.True(SingletonObject<MercenaryShopMediator>.GetInst().IsOpen);
+        });
+        GameDriver.Fresh(() =>
+        {
+            GameDriver.StartToHome();
+            GameDriver.WalkToNpc(3009, () => SingletonObject<MercenaryShopMediator>.GetInst().IsOpen);
+            Assert.False(SingletonObject<MercenaryGiftMediator>.GetInst().IsOpen);
+        });
+    }
+
+
+    [Fact]
+    public void KTPlayScoreReportIsReadFromTheCallbackJson()
+    {
+        GameDriver.Run(() =>
+        {
+            // Caller: the KTPlay SDK's leaderboard callback (the service is not here).
+            KTLeaderboardCallbackParams report = new KTLeaderboardCallbackParams(
+                "{\"what\":302,\"params\":{\"leaderboardId\":\"tower\"},\"requestInfo\":{\"leaderboardId\":\"tower\",\"score\":1200,\"scoreTag\":\"floor 12\"}}");
+            Assert.Equal(KTLeaderboardCallbackParams.KTLeaderboardEvent.KTPlayLeaderboardEventReportScore, report.leaderboardEventResult);
+            Assert.Equal("tower", report.leaderboardId);
+            Assert.Equal(1200, report.score);
+            Assert.Equal("floor 12", report.scoreTag);
+            Assert.Null(report.reportScoreLeaderboardError);
+
+            KTLeaderboardCallbackParams failed = new KTLeaderboardCallbackParams(
+                "{\"what\":302,\"params\":{\"error_code\":7,\"error_description\":\"offline\"}}");
+            Assert.Equal(7, failed.reportScoreLeaderboardError.code);
+            Assert.Null(failed.leaderboardId);
+
+            KTLeaderboardCallbackParams board = new KTLeaderboardCallbackParams("{\"what\":301,\"params\":{\"leaderboardId\":\"tower\"}}");
+            Assert.Equal(KTLeaderboardCallbackParams.KTLeaderboardEvent.KTPlayLeaderboardEventGlobalLeaderboard, board.leaderboardEventResult);
+            Assert.Null(board.leaderboardId);
+        });
+    }
+
     private static string Label(string panel, string path)
     {
         return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
@@ -174,13 +261,5 @@ public class PayTests
         GameDriver.Tap("panel_ui_selectrole", "(Button)ok");
         GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
         GameDriver.Step(5);
-    }
-
-    /// <summary>Taps an element of the index-th item of a dynamic grid of an open panel.</summary>
-    private static void TapItem(string panel, string grid, int index, string element)
-    {
-        Transform item = GameDriver.Element(panel, grid).transform.GetChild(index);
-        item.Find(element).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        GameDriver.Step(2);
     }
 }

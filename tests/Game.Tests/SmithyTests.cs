@@ -2,6 +2,7 @@
  * The blacksmith and rune jobs: the strengthen hub reached at its home NPC, reforging one affix,
  * enchanting, dismantling, sockets, gem recipes, activating and clearing runes, and the rune shop.
  */
+using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
@@ -41,11 +42,11 @@ public class SmithyTests
 
             TapTile(1);
             Assert.True(SingletonObject<HoleMediator>.GetInst().IsOpen);
-            GameDriver.Tap("panel_ui_hole", "(Button)back");
+            GameDriver.Tap(HOLE, "(Button)back");
 
             TapTile(2);
             Assert.True(SingletonObject<JewelMediator>.GetInst().IsOpen);
-            GameDriver.Tap("panel_ui_jewel", "(Button)back");
+            GameDriver.Tap(JEWEL, "(Button)back");
 
             GameDriver.Tap("panel_ui_equipstrength", "(Button)back");
             Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
@@ -244,7 +245,7 @@ public class SmithyTests
             socketed.JewelID = 46000001;
             OpenHub();
             TapTile(0);
-            System.Collections.Generic.List<ItemData> bag = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
+            List<ItemData> bag = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
 
             TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
             GameDriver.Tap(REMAKE, "(Button)split");
@@ -501,7 +502,7 @@ public class SmithyTests
             GameDriver.Tap(SHEET, "(Button)fuwenrecord");
             Assert.True(SingletonObject<FuwenMediator>.GetInst().IsOpen);
             Transform rows = GameDriver.Element(CODEX, "(DynamicComponent)fuwencomponent").transform;
-            Assert.Equal(2, rows.childCount);
+            Assert.Equal(HolderManager.m_FuwenHolder.GetDict().Count, rows.childCount);
             Assert.True(rows.GetChild(0).Find("know").gameObject.activeSelf);
             Assert.False(rows.GetChild(1).Find("know").gameObject.activeSelf);
             Assert.True(rows.GetChild(1).Find("unknow").gameObject.activeSelf);
@@ -558,7 +559,7 @@ public class SmithyTests
             GameDriver.Tap(RUNE_SHOP, "(Button)refresh");
 
             Assert.Equal(10, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
-            System.Collections.Generic.List<ItemData> shop = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenShopData;
+            List<ItemData> shop = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenShopData;
             Assert.Equal(3, shop.Count);
             for (int i = 0; i < 3; i++)
             {

@@ -1,0 +1,276 @@
+/*
+ * The battle as the player runs it: the battle screen (floor count, potions, auto, paid-only speed), the
+ * skill bar, the joystick, the numbers, bars and pickups of the fight, the companion, the win and
+ * lose screens, and pausing (by the button or by leaving the app).
+ */
+using UnityEngine;
+using Xunit;
+
+public class BattleTests
+{
+    private const string HUD = ChallengeTests.HUD;
+
+    [Fact]
+    public void TheBattleScreenCountsTheFloorsAndItsPotionHealsOncePerCooldown()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(1001);
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            items.AddItem(48000007, 2);
+            int potions = items.GetItemNum(48000007);
+            ChallengeTests.EnterChallenge(2);
+            Avatar hero = SingletonObject<Avatar>.GetInst();
+
+            Assert.False(GameDriver.Element(HUD, "(Button)speed").activeSelf);
+            Assert.False(GameDriver.Element(HUD, "(Button)mercenary").activeSelf);
+            Assert.False(GameDriver.Element(HUD, "(ProgressBar)cityblood").activeSelf);
+            Assert.False(GameDriver.Element(HUD, "(Button)roll").activeSelf);
+            GameDriver.StepUntil(() => Text(GameDriver.Element(HUD, "(Label)typename")) == "Floor 1");
+            GameDriver.StepUntil(() => hero.GetHp() < hero.GetMaxHp() - 50);
+
+            long hurt = hero.GetHp();
+            GameDriver.TapGridElement(HUD, "(DynamicComponent)useitem", 0, "(Button)item");
+            Assert.True(hero.GetHp() > hurt);
+            Assert.Equal((potions - 1).ToString(), Text(GameDriver.GridElement(HUD, "(DynamicComponent)useitem", 0, "(Label)num")));
+            Assert.Equal("30", Text(GameDriver.GridElement(HUD, "(DynamicComponent)useitem", 0, "(Label)cdtime")));
+            GameDriver.TapGridElement(HUD, "(DynamicComponent)useitem", 0, "(Button)item");
+            Assert.Equal(potions - 1, items.GetItemNum(48000007));
+
+            GameDriver.Tap(HUD, "(Button)auto");
+            Assert.True(hero.Trusteeship);
+            GameDriver.StepUntil(() => Text(GameDriver.Element(HUD, "(Label)typename")) == "Floor 2");
+            GameDriver.Tap(HUD, "(Button)auto");
+            Assert.False(hero.Trusteeship);
+        });
+    }
+
+    [Fact]
+    public void TheSkillBarAttacksCastsALearnedSkillAndDodgesOncePerCooldown()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(1001);
+            SingletonObject<SkillManager>.GetInst().GetSkill(21011).Level = 1;
+            // The god road node that grants the dodge.
+            Assert.Equal(0, SingletonObject<GodRoadManager>.GetInst().LearnNewRoad(1006));
+            ChallengeTests.EnterChallenge(2);
+            Avatar hero = SingletonObject<Avatar>.GetInst();
+            BattleScene battle = SingletonObject<BattleScene>.GetInst();
+
+            GameDriver.StepUntil(() => battle.GetNearestNpc(hero, eCheckNpcType.Emeny, 3f, 360f, false) != null);
+            CBaseNpc target = battle.GetNearestNpc(hero, eCheckNpcType.Emeny, 3f, 360f, false);
+            long full = target.GetHp();
+            GameDriver.Tap(HUD, "(Button)joystick_normalattack");
+            GameDriver.Step(30);
+            Assert.True(target.GetHp() < full);
+
+            GameDriver.StepUntil(() => hero.NotInAction());
+            GameDriver.Tap(HUD, "(Button)joystick_skill1");
+            Assert.Equal("6", Text(GameDriver.Element(HUD, "(Label)joystick_cdtime1")));
+
+            GameDriver.StepUntil(() => hero.NotInAction() && hero.GetCurrActState() != eActionState.BeHit);
+            Vector3 from = hero.GetPosition();
+            GameDriver.Tap(HUD, "(Button)roll");
+            Assert.Equal(eActionState.Roll, hero.GetCurrActState());
+            Assert.Equal("20", Text(GameDriver.Element(HUD, "(Label)rollcdtime")));
+            GameDriver.StepUntil(() => hero.GetCurrActState() != eActionState.Roll);
+            Assert.True(Vector3.Distance(from, hero.GetPosition()) > 2f);
+            GameDriver.Tap(HUD, "(Button)roll");
+            Assert.NotEqual(eActionState.Roll, hero.GetCurrActState());
+            GameDriver.StepUntil(() => Text(GameDriver.Element(HUD, "(Label)rollcdtime")) == string.Empty, 900);
+            GameDriver.StepUntil(() => hero.NotInAction() && hero.GetCurrActState() != eActionState.BeHit);
+            GameDriver.Tap(HUD, "(Button)roll");
+            Assert.Equal(eActionState.Roll, hero.GetCurrActState());
+        });
+    }
+
+    [Fact]
+    public void TheJoystickRunsTheHeroInBattleAndLettingGoStopsIt()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ChallengeTests.EnterChallenge(0);
+            Avatar hero = SingletonObject<Avatar>.GetInst();
+            GameObject stick = GameDriver.Element(HUD, "bottomleft/NguiJoystick");
+            Vector3 start = hero.GetPosition();
+
+            stick.SendMessage("OnPress", true);
+            stick.SendMessage("OnDrag", new Vector2(0f, -100f));
+            GameDriver.Step(30);
+            Assert.True(Vector3.Distance(start, hero.GetPosition()) > 1f);
+            Assert.Equal(eActionState.Run, hero.GetCurrActState());
+
+            stick.SendMessage("OnPress", false);
+            GameDriver.Step(2);
+            Assert.NotEqual(eActionState.Run, hero.GetCurrActState());
+            Vector3 stopped = hero.GetPosition();
+            GameDriver.Step(15);
+            Assert.True(Vector3.Distance(stopped, hero.GetPosition()) < 0.01f);
+        });
+    }
+
+    [Fact]
+    public void TheFightShowsDamageNumbersHpBarsGoldPickupsDropsAndTheLevelUp()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            int potions = SingletonObject<ItemManager>.GetInst().GetItemNum(48000007);
+            ChallengeTests.EnterChallenge(0);
+            GameDriver.Tap(HUD, "(Button)auto");
+            GameDriver.StepUntil(() => Object.FindObjectsOfType<Flyword_damage>().Length > 0);
+            Assert.True(GameDriver.Element("panel_ui_fightblood", "(DynamicComponent)fightblood").transform.childCount >= 4);
+
+            GameDriver.StepUntil(() => SingletonObject<BattleScene>.GetInst().GetMonsterNum() < 3);
+            GameDriver.Step(2);
+            Assert.Equal("X10", Text(GameDriver.GridElement("panel_ui_flyword", "(DynamicComponent)flyword", 0, "(Label)picknumber")));
+
+            GameDriver.StepUntil(() => SingletonObject<BattleResultWinMediator>.GetInst().IsOpen, 4000);
+            Assert.Equal(2, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level);
+            Assert.Equal(potions + 1, SingletonObject<ItemManager>.GetInst().GetItemNum(48000007));
+        });
+    }
+
+    [Fact]
+    public void AHiredCompanionIsSummonedAndFightsButNotWhereTheMapForbidsSummoning()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            MercenaryManager mercenaries = SingletonObject<MercenaryManager>.GetInst();
+            MercenaryData merc = mercenaries.CreateMercenary(60001, 0, false);
+            Assert.True(mercenaries.EmployMercenary(merc, false));
+            SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.MercenaryFightPos = merc.Pos;
+            ChallengeTests.EnterChallenge(0);
+            BattleScene battle = SingletonObject<BattleScene>.GetInst();
+
+            GameDriver.StepUntil(() => battle.GetMercenary() != null);
+            Assert.True(GameDriver.Element(HUD, "(Button)mercenary").activeSelf);
+            GameDriver.StepUntil(() => SingletonObject<TriggerManager>.GetInst().KillMonsterNum() > 0, 1800);
+            Assert.False(SingletonObject<Avatar>.GetInst().Trusteeship);
+
+            GameDriver.Tap(HUD, "(Button)pause");
+            GameDriver.Tap("panel_ui_pause", "(Button)09exit");
+            GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
+            SingletonObject<AvatarDataManager>.GetInst().ForverData.SetChallengeSuccess(1001);
+            ChallengeTests.EnterChallenge(1);
+            GameDriver.Step(60);
+            Assert.Null(battle.GetMercenary());
+            Assert.False(GameDriver.Element(HUD, "(Button)mercenary").activeSelf);
+        });
+    }
+
+    [Fact]
+    public void TheWinScreenRetriesOnRequestAndByItselfOnlyWhenAutoContinueIsOn()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ChallengeTests.EnterChallenge(0);
+            ChallengeTests.FightInAuto();
+            Assert.True(SingletonObject<BattleResultWinMediator>.GetInst().IsOpen);
+            Assert.True(GameDriver.Element(ChallengeTests.WIN, "(Button)again").activeSelf);
+            Assert.False(GameDriver.Element(ChallengeTests.WIN, "(Button)next").activeSelf);
+            GameDriver.Step(1000);
+            Assert.True(SingletonObject<BattleResultWinMediator>.GetInst().IsOpen);
+
+            GameDriver.Tap(ChallengeTests.WIN, "(Button)again");
+            Assert.Equal(eBattleType.Protect, ChallengeTests.FightInAuto());
+            Assert.True(SingletonObject<BattleResultWinMediator>.GetInst().IsOpen);
+
+            // The battle setting "continue by itself" (settings screen) is on for the next win.
+            SingletonObject<CGameConfig>.GetInst().FailContinue = true;
+            GameDriver.Tap(ChallengeTests.WIN, "(Button)again");
+            ChallengeTests.FightInAuto();
+            GameDriver.StepUntil(() => GameDriver.State != eGameState.Battle, 1000);
+            GameDriver.StepUntil(() => GameDriver.State == eGameState.Battle);
+            Assert.False(SingletonObject<BattleResultWinMediator>.GetInst().IsOpen);
+            Assert.Equal(2001, (int)SingletonObject<BattleScene>.GetInst().SceneContent.Key);
+        });
+    }
+
+    [Fact]
+    public void ADefeatIsUndoneForFiftyDiamondsOnlyWhenThePlayerHasThem()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+            data.SetChallengeSuccess(1001);
+            ChallengeTests.EnterChallenge(2);
+            Assert.Equal(eBattleType.Forver, ChallengeTests.FightInAuto());
+            Avatar hero = SingletonObject<Avatar>.GetInst();
+            Assert.True(SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen);
+            Assert.True(hero.IsDead());
+            Assert.Equal("50", Text(GameDriver.Element(ChallengeTests.LOSE, "(Label)reliveprice")));
+
+            GameDriver.Tap(ChallengeTests.LOSE, "(Button)relive");
+            ChallengeTests.Answer("(Button)msg_cancel");
+            Assert.True(hero.IsDead());
+            Assert.True(SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen);
+
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(60, false);
+            GameDriver.Tap(ChallengeTests.LOSE, "(Button)relive");
+            Assert.False(hero.IsDead());
+            Assert.Equal(10, data.Diamond);
+            Assert.False(SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen);
+            Assert.True(SingletonObject<BattleInfoMediator>.GetInst().IsOpen);
+            Assert.False(SingletonObject<BattleScene>.GetInst().IsGameOver());
+
+            GameDriver.StepUntil(() => SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen, 3000);
+            GameDriver.Step(2);
+            GameDriver.Tap(ChallengeTests.LOSE, "(Button)again");
+            GameDriver.StepUntil(() => GameDriver.State == eGameState.Battle);
+            Assert.False(hero.IsDead());
+            GameDriver.StepUntil(() => SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen, 3000);
+            GameDriver.Step(2);
+            ChallengeTests.ExitToHome(ChallengeTests.LOSE);
+            Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
+        });
+    }
+
+    [Fact]
+    public void PausingByTheButtonOrByLeavingTheAppFreezesTheBattleUntilClosed()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ChallengeTests.EnterChallenge(0);
+            TriggerManager trigger = SingletonObject<TriggerManager>.GetInst();
+            GameDriver.Step(60);
+
+            GameDriver.Tap(HUD, "(Button)pause");
+            Assert.True(SingletonObject<PauseGameMediator>.GetInst().IsOpen);
+            float time = trigger.GetBattleTime();
+            GameDriver.Step(30);
+            Assert.Equal(time, trigger.GetBattleTime());
+            GameDriver.Tap("panel_ui_pause", "(Button)screenClick");
+            Assert.False(SingletonObject<PauseGameMediator>.GetInst().IsOpen);
+            GameDriver.Step(30);
+            Assert.True(trigger.GetBattleTime() > time + 0.5f);
+
+            GameObject.Find("ClientMain").SendMessage("OnApplicationPause", true);
+            GameDriver.Step(2);
+            Assert.True(SingletonObject<PauseGameMediator>.GetInst().IsOpen);
+            time = trigger.GetBattleTime();
+            GameDriver.Step(30);
+            Assert.Equal(time, trigger.GetBattleTime());
+            GameDriver.Tap("panel_ui_pause", "(Button)screenClick");
+
+            GameDriver.Tap(HUD, "(Button)auto");
+            GameDriver.StepUntil(() => SingletonObject<BattleScene>.GetInst().IsGameOver(), 3000);
+            GameObject.Find("ClientMain").SendMessage("OnApplicationPause", true);
+            GameDriver.Step(2);
+            Assert.False(SingletonObject<PauseGameMediator>.GetInst().IsOpen);
+        });
+    }
+
+    private static string Text(GameObject label)
+    {
+        return ChallengeTests.Label(label);
+    }
+}
