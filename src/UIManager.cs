@@ -340,7 +340,6 @@ public class UIManager : SingletonObject<UIManager>
             anchorObj.transform.parent = cameraObj.transform;
             anchorObj.transform.localPosition = Vector3.zero;
             anchorObj.transform.localScale = Vector3.one;
-            anchorObj.AddComponent<UIPanel>();
         }
         m_cameraDict[type] = camera;
     }
