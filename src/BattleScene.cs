@@ -652,17 +652,28 @@ public class BattleScene : SingletonObject<BattleScene>
         Vector3 position = info.m_monster.GetPosition();
         AvatarDataManager dataManager = SingletonObject<AvatarDataManager>.GetInst();
         FlywordMediator flyword = SingletonObject<FlywordMediator>.GetInst();
-        if (content.Gold > 0)
+        // The hero's gold and exp bonuses (its card's ATTR_GETGOLD / ATTR_GETEXP) raise the kill's reward
+        stCharacterCard card = dataManager.CurrCharacterCard;
+        int gold = (int)(content.Gold * (1 + card.GetAttr(EnumAttr.ATTR_GETGOLD)));
+        if (gold > 0)
         {
-            dataManager.AddGold(content.Gold, false);
+            dataManager.AddGold(gold, false);
             if (flyword.IsOpen)
             {
-                flyword.CreateGetGold(position, (uint)content.Gold);
+                flyword.CreateGetGold(position, (uint)gold);
             }
         }
         if (content.Exp > 0)
         {
-            dataManager.AddExp(content.Exp, false);
+            dataManager.AddExp((int)(content.Exp * (1 + card.GetAttr(EnumAttr.ATTR_GETEXP))), false);
+            // The fighting mercenary gets the kill's exp too, raised by its exp bonus (its card's ATTR_GETEXP)
+            Mercenary mercenary = GetMercenary();
+            if (mercenary != null)
+            {
+                MercenaryManager mercenaryManager = SingletonObject<MercenaryManager>.GetInst();
+                double getExp = mercenaryManager.GetCard(mercenary.MyMercenaryData, 2).GetAttr(EnumAttr.ATTR_GETEXP);
+                mercenaryManager.AddMercenaryExp(mercenary.MyMercenaryData, (int)(content.Exp * (1 + getExp)));
+            }
         }
         DropItems(content.DropID, position);
 

@@ -3,7 +3,9 @@
  * holes (red, green, yellow) and what filling them up earns. Each hole shows its current stage
  * (ReliceTechHolder), the experience towards the next one and how many of its gems the bag holds;
  * its upgrade button feeds all those gems into the hole through ReliceManager and takes them out
- * of the bag. Back returns to the home screen.
+ * of the bag, and a gem flies from the hole's icon into the relic (GemComponent). The relic's model
+ * turns on the screen and can be spun with a drag (RelicsSpinWithMouse). Back returns to the home
+ * screen.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -23,6 +25,10 @@ public class RelicsMediator : ResourceMediator
     private CButton[] btn_ups = new CButton[HOLE_COUNT];
 
     private ReliceContent m_reliceContent;
+    private ReliceLoad m_reliceLoad = new ReliceLoad();
+    private RelicsSpinWithMouse m_spin;
+    private CDynamicComponent m_gemComponent;
+    private List<GemComponent> m_gemList = new List<GemComponent>();
 
     public RelicsMediator()
         : base("panel_ui_relics", true, true)
@@ -36,6 +42,10 @@ public class RelicsMediator : ResourceMediator
         btn_back.SetClickDelegate(OnClickBack);
         lab_name = panel.GetElementBase("(Label)name", true) as CLabel;
         lab_fullDescribe = panel.GetElementBase("(Label)fulldescribe", true) as CLabel;
+        m_gemComponent = panel.GetElementBase("(DynamicComponent)gem", true) as CDynamicComponent;
+        GameObject relic = panel.FindChild("relic");
+        m_spin = relic.AddComponent<RelicsSpinWithMouse>();
+        m_spin.target = relic.transform;
         for (int i = 0; i < HOLE_COUNT; i++)
         {
             string suffix = (i + 1).ToString();
@@ -61,6 +71,7 @@ public class RelicsMediator : ResourceMediator
         base.UpdatePanel();
         int reliceID = SingletonObject<GodRoadManager>.GetInst().GetExtraArg(eGodRoadExtraType.Relice);
         m_reliceContent = HolderManager.m_ReliceHolder.GetStaticInfo(reliceID);
+        m_reliceLoad.ReloadRelice(reliceID, m_spin.target);
         if (m_reliceContent == null)
         {
             lab_name.Text = string.Empty;
@@ -144,6 +155,9 @@ public class RelicsMediator : ResourceMediator
         int exp = 0;
         SingletonObject<ReliceManager>.GetInst().RequestUpRelice(m_reliceContent, techContent, (EnumGemHoleType)hole, ref newTechID, ref exp, consumeList);
         SingletonObject<ItemManager>.GetInst().CostItem(costItem, gemNum);
+        GemComponent gem = new GemComponent(m_gemComponent, tex_gems[hole]);
+        gem.Init((GemComponent.Type)hole);
+        m_gemList.Add(gem);
         // The manager recomputes the stat card before it saves the new stage; the stage counts now.
         SingletonObject<AvatarDataManager>.GetInst().UpdateAvatarCard();
         UpdatePanel();
@@ -230,6 +244,30 @@ public class RelicsMediator : ResourceMediator
             default:
                 return avatarData.ReliceYellowExp;
         }
+    }
+
+    public override void Update()
+    {
+        base.Update();
+        for (int i = m_gemList.Count - 1; i >= 0; i--)
+        {
+            if (m_gemList[i].Update())
+            {
+                m_gemList[i].Release();
+                m_gemList.RemoveAt(i);
+            }
+        }
+    }
+
+    protected override void Release()
+    {
+        base.Release();
+        m_reliceLoad.Release();
+        foreach (GemComponent gem in m_gemList)
+        {
+            gem.Release();
+        }
+        m_gemList.Clear();
     }
 
     private void OnClickBack(CButton button)

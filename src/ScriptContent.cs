@@ -1,5 +1,5 @@
 /*
- * A script record: the script type (1 add HP, 2 add MP, 3 add a buff) and its arguments.
+ * A script record: the script action (eScriptAction) and its arguments.
  */
 using System;
 using System.Collections.Generic;
@@ -7,13 +7,13 @@ using System.Collections.Generic;
 [Serializable]
 public class ScriptContent : BaseContent
 {
-    public byte ScriptType;
+    public int ScriptType;
     public List<int> Args;
 
     public override void Init(FileStreamElement element)
     {
         base.Init(element);
-        ScriptType = element.byteList[0];
+        ScriptType = element.intList[1];
         Args = element.intContentList[0].list;
     }
 }

@@ -1,18 +1,14 @@
 /*
- * Runs the scripts that items and skills name (ScriptHolder): a script heals HP or MP, flat or
- * per 10000 of the maximum, or puts a buff on its target. The target is the NPC the script is
- * aimed at, or its caster when it is aimed at nobody (item scripts, birth scripts).
+ * Runs the scripts that items and skills name (ScriptHolder): a script's action (eScriptAction)
+ * heals HP or MP (flat, or per 10000 of the maximum), puts a buff on its target, makes NPCs attack
+ * the caster (taunt) or leaves a timed clone (Ghost) of the hero beside it. The target is the NPC
+ * the script is aimed at, or its caster when it is aimed at nobody (item scripts, birth scripts).
  */
 using System.Collections.Generic;
 using UnityEngine;
 
 public static class ScriptManager
 {
-    // ScriptContent.ScriptType
-    private const byte SCRIPT_ADD_HP = 1;     // Args [value, per10000 flag]
-    private const byte SCRIPT_ADD_MP = 2;     // Args [value, per10000 flag]
-    private const byte SCRIPT_ADD_BUFF = 3;   // Args [buffID]
-
     /// <summary>
     /// 请求执行脚本
     /// </summary>
@@ -37,37 +33,39 @@ public static class ScriptManager
             return false;
         }
         List<int> args = content.Args;
-        switch (content.ScriptType)
+        switch ((eScriptAction)content.ScriptType)
         {
-            case SCRIPT_ADD_HP:
+            case eScriptAction.NPC_AddHP_Value:     // Args [value]
+            case eScriptAction.NPC_AddHP_Percent:   // Args [per10000 of max HP]
                 {
                     if (args == null || args.Count < 1)
                     {
                         return false;
                     }
                     long value = args[0];
-                    if (args.Count >= 2 && args[1] == 1)
+                    if ((eScriptAction)content.ScriptType == eScriptAction.NPC_AddHP_Percent)
                     {
                         value = npc.GetMaxHp() * args[0] / 10000;
                     }
                     npc.AddHp(value, true, owner != null ? owner : caster, false);
                     return true;
                 }
-            case SCRIPT_ADD_MP:
+            case eScriptAction.NPC_AddMP_Value:     // Args [value]
+            case eScriptAction.NPC_AddMP_Percent:   // Args [per10000 of max MP]
                 {
                     if (args == null || args.Count < 1)
                     {
                         return false;
                     }
                     long value = args[0];
-                    if (args.Count >= 2 && args[1] == 1)
+                    if ((eScriptAction)content.ScriptType == eScriptAction.NPC_AddMP_Percent)
                     {
                         value = (long)npc.GetMaxMp() * args[0] / 10000;
                     }
                     npc.AddMp((int)value);
                     return true;
                 }
-            case SCRIPT_ADD_BUFF:
+            case eScriptAction.NPC_AddBuff:         // Args [buffID]
                 {
                     if (args == null || args.Count < 1 || args[0] == 0)
                     {
@@ -76,8 +74,55 @@ public static class ScriptManager
                     npc.AddBuff((uint)args[0], owner != null ? owner : caster);
                     return true;
                 }
+            case eScriptAction.NPC_BeTaunt:         // Args [range]: aimed at nobody, every living enemy of the caster in range
+                {
+                    if (target != null)
+                    {
+                        return Taunt(target, caster);
+                    }
+                    if (args == null || args.Count < 1 || caster.CurrBattleScene == null)
+                    {
+                        return false;
+                    }
+                    bool bTaunted = false;
+                    foreach (CBaseNpc enemy in caster.CurrBattleScene.GetNpcList())
+                    {
+                        if (enemy.NpcGroup != caster.NpcGroup && !enemy.IsDead() && Common.Get2DVecter3Length(enemy.GetPosition(), caster.GetPosition()) <= args[0])
+                        {
+                            bTaunted |= Taunt(enemy, caster);
+                        }
+                    }
+                    return bTaunted;
+                }
+            case eScriptAction.CreateGhost:         // Args [per10000 of the hero's attack, defence and max HP, seconds]
+                {
+                    Avatar avatar = npc as Avatar;
+                    if (avatar == null || avatar.CurrBattleScene == null || args == null || args.Count < 2)
+                    {
+                        return false;
+                    }
+                    BattleScene scene = avatar.CurrBattleScene;
+                    AvatarData data = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
+                    uint index = scene.CreateNpcIndex();
+                    Ghost ghost = new Ghost();
+                    scene.AddNpc(index, ghost);
+                    ghost.InitPlayer(scene, index, avatar, args[0] / 10000f, args[1], (uint)data.PlayerID, (ushort)data.Level, eNpcSort.Normal, avatar.GetPosition(), Quaternion.identity, avatar.NpcGroup, (int)eGameLayer.HeroMonster);
+                    return true;
+                }
         }
         Debug.Log("ScriptManager: script " + scriptID + " has unknown type " + content.ScriptType);
         return false;
+    }
+
+    /// <summary>
+    /// The NPC leaves what it does and goes for the taunter (CBeTauntState).
+    /// </summary>
+    private static bool Taunt(CBaseNpc npc, CBaseNpc taunter)
+    {
+        CBeTauntState state = npc.GetStateMgr().GetState(eActionState.BeTauntState) as CBeTauntState;
+        state.Taunter = taunter;
+        npc.CurrTarget = taunter;
+        npc.TargetList.Clear();
+        return npc.EnterState(eActionState.BeTauntState, true);
     }
 }

@@ -136,6 +136,28 @@ public class BattleTests
     }
 
     [Fact]
+    public void TheHerosGoldBonusRaisesWhatAKillGives()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            ItemData ring = items.CreateSpecifiedEquip(30030001, (byte)eItemQuality.Cyan, 1, 0, new byte[] { (byte)eEquipAttr.ATTR_GETGOLD });
+            items.AddEquip(ring);
+            Assert.True(items.DoEquip(ring, (byte)eEquipType.Ring));
+            double bonus = SingletonObject<AvatarDataManager>.GetInst().CurrCharacterCard.GetAttr(EnumAttr.ATTR_GETGOLD);
+
+            ChallengeTests.EnterChallenge(0);
+            int gold = SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold;
+            GameDriver.Tap(HUD, "(Button)auto");
+            GameDriver.StepUntil(() => SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold != gold);
+            // each kill of the 10-gold monsters gives 10 raised by the bonus (two may fall in one frame)
+            int gained = SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold - gold;
+            Assert.Equal(0, gained % (int)(10 * (1 + bonus)));
+        });
+    }
+
+    [Fact]
     public void AHiredCompanionIsSummonedAndFightsButNotWhereTheMapForbidsSummoning()
     {
         GameDriver.Run(() =>
@@ -266,6 +288,35 @@ public class BattleTests
             GameObject.Find("ClientMain").SendMessage("OnApplicationPause", true);
             GameDriver.Step(2);
             Assert.False(SingletonObject<PauseGameMediator>.GetInst().IsOpen);
+        });
+    }
+
+    [Fact]
+    public void AHornTauntsTheMonstersNearbyAndACloneScrollLeavesAHalfStrongCloneForTenSeconds()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            items.AddItem(47000011, 1);
+            items.AddItem(47000012, 1);
+            ChallengeTests.EnterChallenge(0);
+            Avatar hero = SingletonObject<Avatar>.GetInst();
+            BattleScene battle = SingletonObject<BattleScene>.GetInst();
+
+            GameDriver.StepUntil(() => battle.GetNearestNpc(hero, eCheckNpcType.Emeny, 6f, 360f, false) != null);
+            CBaseNpc monster = battle.GetNearestNpc(hero, eCheckNpcType.Emeny, 6f, 360f, false);
+            Assert.True(items.UseItem(items.FindItem(47000012), 1));
+            Assert.Equal(eActionState.BeTauntState, monster.GetCurrActState());
+            Assert.Same(hero, monster.CurrTarget);
+
+            Assert.True(items.UseItem(items.FindItem(47000011), 1));
+            CBaseNpc ghost = battle.GetNpcList().Find(npc => npc is Ghost);
+            Assert.Equal((long)(hero.OriginCard.GetAttr(EnumAttr.ATTR_MAXHP) * 0.5), ghost.GetMaxHp());
+            GameDriver.Step(270);
+            Assert.Contains(ghost, battle.GetNpcList());
+            Assert.NotNull(ghost.GetTransform());
+            GameDriver.StepUntil(() => !battle.GetNpcList().Contains(ghost), 60);
         });
     }
 

@@ -400,6 +400,22 @@ public class MercenaryTests
     }
 
     [Fact]
+    public void TheDeployedMercenaryGainsExperienceFromTheBattlesKills()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            MercenaryData merc = Hire(60001);
+            Avatar().MercenaryFightPos = merc.Pos;
+            ChallengeTests.EnterChallenge(0);
+            ChallengeTests.FightInAuto();
+            // The map's kills give 280 exp: 50 and 200 for levels 2 and 3, and 30 over.
+            Assert.Equal(3, merc.Level);
+            Assert.Equal(30, merc.Exp);
+        });
+    }
+
+    [Fact]
     public void PetTablesLoadWithTheirModels()
     {
         GameDriver.Run(() =>

@@ -410,6 +410,39 @@ public class ProgressTests
     }
 
     [Fact]
+    public void RelicScreenTurnsTheRelicWhichADragSpinsAndAFedGemFliesIntoIt()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            GainRelic();
+            Items().AddItem(RED_GEM, 3);
+            SingletonObject<HomeMainMediator>.GetInst().Close();
+            SingletonObject<HomeMainMediator>.GetInst().Open();
+            GameDriver.Step(2);
+            GameDriver.Tap("panel_ui_home", "(Button)shenqi");
+            Transform relic = GameDriver.Element(RELICS, "relic").transform;
+            Assert.Equal(1, relic.childCount);
+
+            float angle = relic.localEulerAngles.y;
+            GameDriver.Step(30);
+            Assert.NotEqual(angle, relic.localEulerAngles.y, 1);
+            relic.gameObject.SendMessage("OnPress", true);
+            angle = relic.localEulerAngles.y;
+            GameDriver.Step(10);
+            Assert.Equal(angle, relic.localEulerAngles.y, 1);
+            relic.gameObject.SendMessage("OnDrag", new Vector2(40f, 0f));
+            Assert.Equal(-20f, Mathf.DeltaAngle(angle, relic.localEulerAngles.y), 1);
+            relic.gameObject.SendMessage("OnPress", false);
+
+            GameDriver.Tap(RELICS, "(Button)up1");
+            Transform gems = GameDriver.Element(RELICS, "(DynamicComponent)gem").transform;
+            Assert.Equal(1, gems.childCount);
+            GameDriver.StepUntil(() => gems.childCount == 0, 90);
+        });
+    }
+
+    [Fact]
     public void LotteryWheelIsDrawnForANewPlayerAndRedrawnWhenItsDayIsOver()
     {
         GameDriver.Run(() =>
