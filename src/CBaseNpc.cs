@@ -5,6 +5,9 @@
  * the current skill action, the action state, the animator, HP/MP recovery and the overhead HP bar.
  * Commands (RunTo, UseSkill) move the NPC or start a skill: a skill pays its cost, starts its
  * cooldown, plays its action and, at its hit time, hits every enemy in its range and angle.
+ * The skill upgrade rows in effect (the skill being cast and the passives) run their trigger
+ * scripts, at ScriptOdds in 10000: on a cast (the cast skill's own), a miss, a hit dealt or taken,
+ * a critical hit, a kill, birth and death.
  * Damage follows the attack and defence of the stat cards, with dodge, critical hits, damage
  * add/reduce, life steal and damage return; at 0 HP the NPC dies (NpcDead) and, after the dead
  * action, RemoveNpc runs.
@@ -342,25 +345,39 @@ public class CBaseNpc
     /// </summary>
     protected void BornScript()
     {
-        RequestPassiveScripts(true, null);
+        RequestSkillScripts(content => content.BornScriptID, null, 0f);
     }
 
-    private void RequestPassiveScripts(bool bBorn, CBaseNpc pTarget)
+    /// <summary>
+    /// 触发脚本：正在释放的技能和被动技能的一个触发列表(pTarget为null时作用于自己)
+    /// </summary>
+    private void RequestSkillScripts(System.Func<SkillUpContent, List<int>> trigger, CBaseNpc pTarget, float damage)
     {
+        CSkillupInfo info = m_pCastSkill != null ? m_pCastSkill.GetSkillUpInfo() : null;
+        if (info != null && info.skilluploader != null)
+        {
+            RequestScripts(info.skilluploader, trigger(info.skilluploader), pTarget, damage);
+        }
         foreach (CUnActiveSkill skill in new List<CUnActiveSkill>(m_unActiveSkillList))
         {
-            SkillUpContent content = skill.GetSkillUpContent();
-            List<int> scripts = bBorn ? content.BornScriptID : content.DeadScriptID;
-            if (scripts == null)
+            RequestScripts(skill.GetSkillUpContent(), trigger(skill.GetSkillUpContent()), pTarget, damage);
+        }
+    }
+
+    /// <summary>
+    /// 一个技能的脚本，按ScriptOdds(万分比)触发
+    /// </summary>
+    private void RequestScripts(SkillUpContent content, List<int> scripts, CBaseNpc pTarget, float damage)
+    {
+        if (scripts == null || scripts.Count == 0 || Random.Range(0, 10000) >= content.ScriptOdds)
+        {
+            return;
+        }
+        foreach (int scriptID in scripts)
+        {
+            if (scriptID != 0)
             {
-                continue;
-            }
-            foreach (int scriptID in scripts)
-            {
-                if (scriptID != 0)
-                {
-                    ScriptManager.RequestScript((uint)scriptID, this, pTarget, 0, 0u, 0f, this);
-                }
+                ScriptManager.RequestScript((uint)scriptID, this, pTarget, 0, (uint)content.Key, damage, this);
             }
         }
     }
@@ -1417,6 +1434,11 @@ public class CBaseNpc
         m_fHitTime = (float)(hitTime / attackSpeed);
         m_bHitDone = false;
         PlayAction(actionName, (float)attackSpeed, true, 0.05f);
+        CSkillupInfo info = skill.GetSkillUpInfo();
+        if (info != null && info.skilluploader != null)
+        {
+            RequestScripts(info.skilluploader, info.skilluploader.SkillScriptID, null, 0f);
+        }
         return true;
     }
 
@@ -1468,6 +1490,7 @@ public class CBaseNpc
         }
         Vector3 forward = m_myTrans != null ? m_myTrans.forward : Vector3.forward;
         forward.y = 0f;
+        bool bHit = false;
         foreach (CBaseNpc npc in candidates)
         {
             if (npc == null || npc == this || npc.IsDead() || npc.NpcGroup == m_eNpcGroup || npc.GetTransform() == null)
@@ -1487,18 +1510,22 @@ public class CBaseNpc
                     continue;
                 }
             }
-            npc.BeHit(this, fRate);
+            bHit |= npc.BeHit(this, fRate);
+        }
+        if (!bHit)
+        {
+            RequestSkillScripts(content => content.MissScriptID, null, 0f);
         }
     }
 
     /// <summary>
-    /// 受到攻击：闪避、伤害(攻防)、暴击、增伤减伤、吸血、反伤
+    /// 受到攻击：闪避、伤害(攻防)、暴击、增伤减伤、吸血、反伤；命中(未闪避)时返回true
     /// </summary>
-    private void BeHit(CBaseNpc pAttacker, float fDamageRate)
+    private bool BeHit(CBaseNpc pAttacker, float fDamageRate)
     {
         if (IsDead())
         {
-            return;
+            return false;
         }
         FlywordMediator flyword = SingletonObject<FlywordMediator>.GetInst();
         // Dodge: a rolling target always dodges; otherwise the dodge rate (capped) minus the
@@ -1510,7 +1537,7 @@ public class CBaseNpc
             {
                 flyword.CreateWordType(GetPosition(), m_eNpcGroup == eNpcGroup.Justice ? FlyWordType.RoleDodgeWord : FlyWordType.MonsterDodgeWord);
             }
-            return;
+            return false;
         }
 
         double attack = pAttacker.GetAttr(EnumAttr.ATTR_ATTACK) * fDamageRate;
@@ -1536,6 +1563,15 @@ public class CBaseNpc
         }
         ReduceHp(lDamage, pAttacker, bCritical);
         pAttacker.OnDamageDealt(this, lDamage, bCritical);
+        pAttacker.RequestSkillScripts(content => content.HitSelfScriptID, null, lDamage);
+        pAttacker.RequestSkillScripts(content => content.HitEnemyScriptID, this, lDamage);
+        RequestSkillScripts(content => content.BeHitSelfScriptID, null, lDamage);
+        RequestSkillScripts(content => content.BeHitEnemyScriptID, pAttacker, lDamage);
+        if (bCritical)
+        {
+            pAttacker.RequestSkillScripts(content => content.BingoSelfScriptID, null, lDamage);
+            pAttacker.RequestSkillScripts(content => content.BingoTargetScriptID, this, lDamage);
+        }
 
         // Damage return, capped by ATTR_MAX_DAMAGE_BACK (1 by default).
         double reflex = GetRate(EnumAttr.ATTR_DAMAGERETURN, EnumAttr.ATTR_MAX_DAMAGE_BACK, 1.0);
@@ -1560,6 +1596,7 @@ public class CBaseNpc
                 EnterState(eActionState.BeHit, true);
             }
         }
+        return true;
     }
 
     /// <summary>
@@ -1676,7 +1713,11 @@ public class CBaseNpc
         EnterState(eActionState.Dead, true);
         if (!bNaturalDeath)
         {
-            RequestPassiveScripts(false, attack);
+            RequestSkillScripts(content => content.DeadScriptID, attack, 0f);
+            if (attack != null)
+            {
+                attack.RequestSkillScripts(content => content.KillScriptID, null, 0f);
+            }
         }
     }
 

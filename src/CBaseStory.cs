@@ -47,11 +47,6 @@ public class CBaseStory
         m_args = args;
     }
 
-    public uint StoryID
-    {
-        get { return m_storyID; }
-    }
-
     public bool IsOver
     {
         get { return m_bOver; }

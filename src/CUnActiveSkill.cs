@@ -24,9 +24,4 @@ public class CUnActiveSkill
     {
         return m_pSkillUpContent;
     }
-
-    public int Level
-    {
-        get { return m_nLevel; }
-    }
 }

@@ -32,14 +32,6 @@ public class ImageEffectParam
     }
 
     /// <summary>
-    /// How far the effect is faded in, 0 to 1.
-    /// </summary>
-    public float Strength
-    {
-        get { return m_strength; }
-    }
-
-    /// <summary>
     /// Advances the fade by deltaTime (direction 1 in, -1 out); true once the fade is complete.
     /// </summary>
     public bool UpdateFade(float deltaTime, int direction)

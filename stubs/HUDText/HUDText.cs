@@ -43,11 +43,6 @@ public class HUDText : MonoBehaviour
     private List<Entry> mList = new List<Entry>();
     private int mCounter = 0;
 
-    public bool isVisible
-    {
-        get { return mList.Count != 0; }
-    }
-
     /// <summary>
     /// Shows a text (or a number, with its sign) in the colour for stayDuration seconds before it
     /// starts to rise and fade.

@@ -26,38 +26,9 @@ public class EventDelegate
         Set(call);
     }
 
-    public EventDelegate(MonoBehaviour target, string methodName)
-    {
-        Set(target, methodName);
-    }
-
-    public MonoBehaviour target
-    {
-        get { return mTarget; }
-        set { mTarget = value; mCachedCallback = null; }
-    }
-
-    public string methodName
-    {
-        get { return mMethodName; }
-        set { mMethodName = value; mCachedCallback = null; }
-    }
-
     public bool isValid
     {
         get { return mCachedCallback != null || (mTarget != null && !string.IsNullOrEmpty(mMethodName)); }
-    }
-
-    public bool isEnabled
-    {
-        get
-        {
-            if (mCachedCallback != null && mTarget == null)
-            {
-                return true;
-            }
-            return mTarget == null || mTarget.enabled;
-        }
     }
 
     public void Set(Callback call)
@@ -69,13 +40,6 @@ public class EventDelegate
             mTarget = call.Target as MonoBehaviour;
             mMethodName = call.Method.Name;
         }
-    }
-
-    public void Set(MonoBehaviour target, string methodName)
-    {
-        Clear();
-        mTarget = target;
-        mMethodName = methodName;
     }
 
     public void Clear()
@@ -210,30 +174,6 @@ public class EventDelegate
         return false;
     }
 
-    /// <summary>
-    /// Replaces the whole list with one callback.
-    /// </summary>
-    public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-    {
-        if (list == null)
-        {
-            return null;
-        }
-        EventDelegate del = new EventDelegate(callback);
-        list.Clear();
-        list.Add(del);
-        return del;
-    }
-
-    public static void Set(List<EventDelegate> list, EventDelegate del)
-    {
-        if (list != null)
-        {
-            list.Clear();
-            list.Add(del);
-        }
-    }
-
     public static EventDelegate Add(List<EventDelegate> list, Callback callback)
     {
         return Add(list, callback, false);
@@ -262,11 +202,6 @@ public class EventDelegate
         return del;
     }
 
-    public static void Add(List<EventDelegate> list, EventDelegate ev)
-    {
-        Add(list, ev, ev != null && ev.oneShot);
-    }
-
     public static void Add(List<EventDelegate> list, EventDelegate ev, bool oneShot)
     {
         if (list == null || ev == null)
@@ -283,39 +218,5 @@ public class EventDelegate
         }
         ev.oneShot = oneShot;
         list.Add(ev);
-    }
-
-    public static bool Remove(List<EventDelegate> list, Callback callback)
-    {
-        if (list != null)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                EventDelegate del = list[i];
-                if (del != null && del.Equals(callback))
-                {
-                    list.RemoveAt(i);
-                    return true;
-                }
-            }
-        }
-        return false;
-    }
-
-    public static bool Remove(List<EventDelegate> list, EventDelegate ev)
-    {
-        if (list != null)
-        {
-            for (int i = 0; i < list.Count; i++)
-            {
-                EventDelegate del = list[i];
-                if (del != null && del.Equals(ev))
-                {
-                    list.RemoveAt(i);
-                    return true;
-                }
-            }
-        }
-        return false;
     }
 }

@@ -4,7 +4,6 @@ using UnityEngine;
 
 public static class NGUIText
 {
-    public static int fontSize = 16;
     public static float fontScale = 1f;
     public static float pixelDensity = 1f;
     public static int rectWidth = 1000000;

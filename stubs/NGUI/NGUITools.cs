@@ -77,24 +77,6 @@ public static class NGUITools
         return null;
     }
 
-    public static T FindInParents<T>(Transform trans) where T : Component
-    {
-        return trans == null ? null : FindInParents<T>(trans.gameObject);
-    }
-
-    /// <summary>
-    /// The top-most object of the hierarchy go is in.
-    /// </summary>
-    public static GameObject GetRoot(GameObject go)
-    {
-        Transform t = go.transform;
-        while (t.parent != null)
-        {
-            t = t.parent;
-        }
-        return t.gameObject;
-    }
-
     /// <summary>
     /// A new empty child of parent, at its origin, on its layer.
     /// </summary>
@@ -249,16 +231,6 @@ public static class NGUITools
         {
             Activate(t.GetChild(i), true);
         }
-    }
-
-    public static AudioSource PlaySound(AudioClip clip)
-    {
-        return PlaySound(clip, 1f, 1f);
-    }
-
-    public static AudioSource PlaySound(AudioClip clip, float volume)
-    {
-        return PlaySound(clip, volume, 1f);
     }
 
     /// <summary>

@@ -5,11 +5,6 @@ public class SpringPanel : MonoBehaviour
 {
     public delegate void OnFinished();
 
-    /// <summary>
-    /// The spring whose onFinished is running.
-    /// </summary>
-    public static SpringPanel current;
-
     public Vector3 target = Vector3.zero;
     public float strength = 10f;
     public OnFinished onFinished;
@@ -75,9 +70,7 @@ public class SpringPanel : MonoBehaviour
 
         if (trigger && onFinished != null)
         {
-            current = this;
             onFinished();
-            current = null;
         }
     }
 

@@ -44,19 +44,6 @@ public class TweenHeight : UITweener
         value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
     }
 
-    public static TweenHeight Begin(UIWidget widget, float duration, int height)
-    {
-        TweenHeight comp = UITweener.Begin<TweenHeight>(widget.gameObject, duration);
-        comp.from = widget.height;
-        comp.to = height;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
-        return comp;
-    }
-
     public override void SetStartToCurrentValue()
     {
         from = value;

@@ -35,30 +35,6 @@ public class UIButton : UIButtonColor
         }
     }
 
-    public string normalSprite
-    {
-        get
-        {
-            if (!mInitDone)
-            {
-                OnInit();
-            }
-            return mNormalSprite;
-        }
-        set
-        {
-            if (!mInitDone)
-            {
-                OnInit();
-            }
-            mNormalSprite = value;
-            if (mState == State.Normal)
-            {
-                SetSprite(value);
-            }
-        }
-    }
-
     protected override void OnInit()
     {
         base.OnInit();

@@ -20,53 +20,15 @@ public class UIButtonColor : UIWidgetContainer
     public Color disabledColor = Color.grey;
     public float duration = 0.2f;
 
-    protected Color mStartingColor = Color.white;
     protected Color mDefaultColor = Color.white;
     protected bool mInitDone = false;
     protected UIWidget mWidget;
     protected State mState = State.Normal;
 
-    public State state
-    {
-        get { return mState; }
-        set { SetState(value, false); }
-    }
-
-    /// <summary>
-    /// The colour of the Normal state, taken from the widget at first use.
-    /// </summary>
-    public Color defaultColor
-    {
-        get
-        {
-            if (!mInitDone)
-            {
-                OnInit();
-            }
-            return mDefaultColor;
-        }
-        set
-        {
-            if (!mInitDone)
-            {
-                OnInit();
-            }
-            mDefaultColor = value;
-            State st = mState;
-            mState = State.Disabled;
-            SetState(st, false);
-        }
-    }
-
     public virtual bool isEnabled
     {
         get { return enabled; }
         set { enabled = value; }
-    }
-
-    public void ResetDefaultColor()
-    {
-        defaultColor = mStartingColor;
     }
 
     protected virtual void OnInit()
@@ -80,7 +42,6 @@ public class UIButtonColor : UIWidgetContainer
         if (mWidget != null)
         {
             mDefaultColor = mWidget.color;
-            mStartingColor = mDefaultColor;
         }
     }
 

@@ -12,11 +12,6 @@ public class UICenterOnChild : MonoBehaviour
     private UIScrollView mScrollView;
     private GameObject mCenteredObject;
 
-    public GameObject centeredObject
-    {
-        get { return mCenteredObject; }
-    }
-
     private void Start()
     {
         Recenter();

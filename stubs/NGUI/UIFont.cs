@@ -3,11 +3,4 @@ using UnityEngine;
 
 public class UIFont : MonoBehaviour
 {
-    protected Material mMat;
-
-    public Material material
-    {
-        get { return mMat; }
-        set { mMat = value; }
-    }
 }

@@ -7,7 +7,6 @@ public class UIInput : MonoBehaviour
     public enum InputType
     {
         Standard,
-        AutoCorrect,
         Password,
     }
 
@@ -18,30 +17,11 @@ public class UIInput : MonoBehaviour
 
     public UILabel label;
     public InputType inputType = InputType.Standard;
-    public List<EventDelegate> onSubmit = new List<EventDelegate>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     protected string mValue = string.Empty;
     protected string mDefaultText = string.Empty;
     protected bool mDoInit = true;
-
-    /// <summary>
-    /// The text shown while the value is empty: the label's text when the field starts.
-    /// </summary>
-    public string defaultText
-    {
-        get
-        {
-            Init();
-            return mDefaultText;
-        }
-        set
-        {
-            Init();
-            mDefaultText = value;
-            UpdateLabel();
-        }
-    }
 
     public string value
     {
@@ -76,19 +56,6 @@ public class UIInput : MonoBehaviour
     {
         Init();
         UpdateLabel();
-    }
-
-    /// <summary>
-    /// Runs onSubmit, as the return key would.
-    /// </summary>
-    public void Submit()
-    {
-        if (NGUITools.GetActive(this))
-        {
-            current = this;
-            EventDelegate.Execute(onSubmit);
-            current = null;
-        }
     }
 
     /// <summary>

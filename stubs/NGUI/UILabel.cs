@@ -6,7 +6,6 @@ public class UILabel : UIWidget
     public enum Overflow
     {
         ShrinkContent,
-        ClampContent,
         ResizeFreely,
         ResizeHeight,
     }
@@ -14,9 +13,6 @@ public class UILabel : UIWidget
     public enum Effect
     {
         None,
-        Shadow,
-        Outline,
-        Outline8,
     }
 
     protected string mText = string.Empty;
@@ -101,19 +97,6 @@ public class UILabel : UIWidget
         }
     }
 
-    /// <summary>
-    /// Most lines shown; 0 means no limit.
-    /// </summary>
-    public int maxLineCount
-    {
-        get { return mMaxLineCount; }
-        set
-        {
-            mMaxLineCount = Mathf.Max(value, 0);
-            ProcessText();
-        }
-    }
-
     public Font trueTypeFont
     {
         get { return mTrueTypeFont; }
@@ -168,7 +151,6 @@ public class UILabel : UIWidget
     /// </summary>
     public void UpdateNGUIText()
     {
-        NGUIText.fontSize = mFontSize;
         NGUIText.fontScale = 1f;
         NGUIText.finalSize = Mathf.RoundToInt(mFontSize / NGUIText.pixelDensity);
         NGUIText.spacingX = mSpacingX;
@@ -188,7 +170,6 @@ public class UILabel : UIWidget
     /// </summary>
     protected void ProcessText()
     {
-        mChanged = true;
         UpdateNGUIText();
         if (mOverflow == Overflow.ResizeFreely)
         {

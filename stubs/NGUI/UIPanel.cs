@@ -7,7 +7,6 @@ public class UIPanel : UIRect
     {
         Automatic,
         StartAt,
-        Explicit,
     }
 
     public RenderQueue renderQueue = RenderQueue.Automatic;

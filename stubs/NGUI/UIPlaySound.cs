@@ -10,7 +10,6 @@ public class UIPlaySound : MonoBehaviour
         OnMouseOut,
         OnPress,
         OnRelease,
-        Custom,
     }
 
     public AudioClip audioClip;

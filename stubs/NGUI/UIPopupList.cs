@@ -10,7 +10,6 @@ public class UIPopupList : UIWidgetContainer
     public static UIPopupList current;
 
     public List<string> items = new List<string>();
-    public List<object> itemData = new List<object>();
     public List<EventDelegate> onChange = new List<EventDelegate>();
 
     private string mSelectedItem;
@@ -28,54 +27,6 @@ public class UIPopupList : UIWidgetContainer
             if (mSelectedItem != null)
             {
                 TriggerCallbacks();
-            }
-        }
-    }
-
-    /// <summary>
-    /// The data stored with the chosen item, or null.
-    /// </summary>
-    public object data
-    {
-        get
-        {
-            int index = items.IndexOf(mSelectedItem);
-            return index > -1 && index < itemData.Count ? itemData[index] : null;
-        }
-    }
-
-    public bool isOpen
-    {
-        get { return mOpen; }
-    }
-
-    public void Clear()
-    {
-        items.Clear();
-        itemData.Clear();
-    }
-
-    public void AddItem(string text)
-    {
-        items.Add(text);
-        itemData.Add(null);
-    }
-
-    public void AddItem(string text, object data)
-    {
-        items.Add(text);
-        itemData.Add(data);
-    }
-
-    public void RemoveItem(string text)
-    {
-        int index = items.IndexOf(text);
-        if (index != -1)
-        {
-            items.RemoveAt(index);
-            if (index < itemData.Count)
-            {
-                itemData.RemoveAt(index);
             }
         }
     }

@@ -1,9 +1,9 @@
-// Stand-in for NGUI's UIScrollBar: a bar whose thumb covers barSize of its length at the position given by value.
+// Stand-in for NGUI's UIScrollBar: a bar whose thumb covers barSize of its length at the position given by value; nothing is drawn.
 using UnityEngine;
 
-public class UIScrollBar : UISlider
+public class UIScrollBar : UIProgressBar
 {
-    protected float mSize = 1f;
+    private float mSize = 1f;
 
     /// <summary>
     /// Fraction of the bar the thumb covers: the visible part of the content.
@@ -11,44 +11,6 @@ public class UIScrollBar : UISlider
     public float barSize
     {
         get { return mSize; }
-        set
-        {
-            float val = Mathf.Clamp01(value);
-            if (mSize != val)
-            {
-                mSize = val;
-                ForceUpdate();
-                if (current == null && NGUITools.GetActive(this))
-                {
-                    current = this;
-                    EventDelegate.Execute(onChange);
-                    current = null;
-                }
-            }
-        }
-    }
-
-    /// <summary>
-    /// Draws the foreground as the thumb: barSize long, placed along the free length by value.
-    /// </summary>
-    public override void ForceUpdate()
-    {
-        if (mFG == null)
-        {
-            return;
-        }
-        float start = value * (1f - mSize);
-        if (isInverted)
-        {
-            start = 1f - mSize - start;
-        }
-        if (isHorizontal)
-        {
-            mFG.drawRegion = new Vector4(start, 0f, start + mSize, 1f);
-        }
-        else
-        {
-            mFG.drawRegion = new Vector4(0f, start, 1f, start + mSize);
-        }
+        set { mSize = Mathf.Clamp01(value); }
     }
 }

@@ -11,7 +11,6 @@ public class UIWidget : UIRect
         Left,
         Center,
         Right,
-        BottomLeft,
         Bottom,
         BottomRight,
     }
@@ -19,8 +18,6 @@ public class UIWidget : UIRect
     public enum AspectRatioSource
     {
         Free,
-        BasedOnWidth,
-        BasedOnHeight,
     }
 
     protected Color mColor = Color.white;
@@ -31,37 +28,18 @@ public class UIWidget : UIRect
     protected Material mMat;
     protected Texture mTex;
 
-    /// <summary>
-    /// Set whenever the look or size changes.
-    /// </summary>
-    public bool mChanged = true;
-
     public AspectRatioSource keepAspectRatio = AspectRatioSource.Free;
-    public float aspectRatio = 1f;
-
-    /// <summary>
-    /// The part of the rectangle that is drawn, as x0, y0, x1, y1 fractions of the size.
-    /// </summary>
-    public Vector4 drawRegion = new Vector4(0f, 0f, 1f, 1f);
 
     public Color color
     {
         get { return mColor; }
-        set
-        {
-            mColor = value;
-            mChanged = true;
-        }
+        set { mColor = value; }
     }
 
     public override float alpha
     {
         get { return mColor.a; }
-        set
-        {
-            mColor.a = value;
-            mChanged = true;
-        }
+        set { mColor.a = value; }
     }
 
     public int depth
@@ -97,10 +75,6 @@ public class UIWidget : UIRect
         set
         {
             mWidth = Mathf.Max(value, minWidth);
-            if (keepAspectRatio == AspectRatioSource.BasedOnWidth && aspectRatio > 0f)
-            {
-                mHeight = Mathf.Max(Mathf.RoundToInt(mWidth / aspectRatio), minHeight);
-            }
             MarkAsChanged();
         }
     }
@@ -111,10 +85,6 @@ public class UIWidget : UIRect
         set
         {
             mHeight = Mathf.Max(value, minHeight);
-            if (keepAspectRatio == AspectRatioSource.BasedOnHeight)
-            {
-                mWidth = Mathf.Max(Mathf.RoundToInt(mHeight * aspectRatio), minWidth);
-            }
             MarkAsChanged();
         }
     }
@@ -126,9 +96,11 @@ public class UIWidget : UIRect
         MarkAsChanged();
     }
 
+    /// <summary>
+    /// Called when the size changes; a widget that lays out content (a label) does it again.
+    /// </summary>
     public virtual void MarkAsChanged()
     {
-        mChanged = true;
     }
 
     public virtual Material material

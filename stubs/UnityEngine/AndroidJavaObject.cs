@@ -19,20 +19,6 @@ namespace UnityEngine
             return default(ReturnType);
         }
 
-        public void CallStatic(string methodName, params object[] args)
-        {
-        }
-
-        public ReturnType CallStatic<ReturnType>(string methodName, params object[] args)
-        {
-            return default(ReturnType);
-        }
-
-        public FieldType Get<FieldType>(string fieldName)
-        {
-            return default(FieldType);
-        }
-
         public FieldType GetStatic<FieldType>(string fieldName)
         {
             return default(FieldType);

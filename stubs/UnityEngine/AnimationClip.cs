@@ -3,6 +3,5 @@ namespace UnityEngine
 {
     public class AnimationClip : Object
     {
-        public float length { get; set; }
     }
 }

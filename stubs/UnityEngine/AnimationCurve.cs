@@ -27,30 +27,6 @@ namespace UnityEngine
             }
         }
 
-        public int length
-        {
-            get { return m_Keys.Length; }
-        }
-
-        public Keyframe this[int index]
-        {
-            get { return m_Keys[index]; }
-        }
-
-        public int AddKey(float time, float value)
-        {
-            return AddKey(new Keyframe(time, value));
-        }
-
-        public int AddKey(Keyframe key)
-        {
-            Keyframe[] newKeys = new Keyframe[m_Keys.Length + 1];
-            m_Keys.CopyTo(newKeys, 0);
-            newKeys[m_Keys.Length] = key;
-            keys = newKeys;
-            return Array.IndexOf(m_Keys, key);
-        }
-
         public float Evaluate(float time)
         {
             if (m_Keys.Length == 0)

@@ -4,9 +4,6 @@ namespace UnityEngine
     public class AnimationState
     {
         public string name { get; set; } = "";
-        public AnimationClip clip { get; set; }
         public float length { get; set; }
-        public float speed { get; set; } = 1f;
-        public float time { get; set; }
     }
 }

@@ -72,11 +72,6 @@ namespace UnityEngine
             get { return Path.Combine(Directory.GetCurrentDirectory(), "Assets").Replace('\\', '/'); }
         }
 
-        public static string streamingAssetsPath
-        {
-            get { return Path.Combine(dataPath, "StreamingAssets").Replace('\\', '/'); }
-        }
-
         public static void Quit()
         {
             EngineHost.QuitRequested = true;

@@ -18,10 +18,5 @@ namespace UnityEngine
                 EngineHost.OnEnabledChanged(this, value);
             }
         }
-
-        public bool isActiveAndEnabled
-        {
-            get { return m_Enabled && m_GameObject != null && m_GameObject.activeInHierarchy; }
-        }
     }
 }

@@ -40,13 +40,6 @@ namespace UnityEngine
             get { return m_Center + m_Extents; }
         }
 
-        public bool Contains(Vector3 point)
-        {
-            Vector3 lo = min;
-            Vector3 hi = max;
-            return point.x >= lo.x && point.x <= hi.x && point.y >= lo.y && point.y <= hi.y && point.z >= lo.z && point.z <= hi.z;
-        }
-
         public void Encapsulate(Vector3 point)
         {
             Vector3 lo = Vector3.Min(min, point);

@@ -25,30 +25,6 @@ namespace UnityEngine
 
         private float m_Aspect;
 
-        // The first enabled camera of an active object tagged "MainCamera".
-        public static Camera main
-        {
-            get
-            {
-                foreach (GameObject go in EngineHost.SceneObjects())
-                {
-                    if (go.tag != "MainCamera" || !go.activeInHierarchy)
-                    {
-                        continue;
-                    }
-                    foreach (Component component in go.m_Components)
-                    {
-                        Camera camera = component as Camera;
-                        if (camera != null && camera.enabled)
-                        {
-                            return camera;
-                        }
-                    }
-                }
-                return null;
-            }
-        }
-
         public Vector3 WorldToScreenPoint(Vector3 position)
         {
             return position;
@@ -59,34 +35,9 @@ namespace UnityEngine
             return position;
         }
 
-        public Vector3 WorldToViewportPoint(Vector3 position)
-        {
-            return ScreenToViewportPoint(position);
-        }
-
-        public Vector3 ViewportToWorldPoint(Vector3 position)
-        {
-            return ViewportToScreenPoint(position);
-        }
-
-        public Vector3 ScreenToViewportPoint(Vector3 position)
-        {
-            return new Vector3(position.x / Screen.width, position.y / Screen.height, position.z);
-        }
-
-        public Vector3 ViewportToScreenPoint(Vector3 position)
-        {
-            return new Vector3(position.x * Screen.width, position.y * Screen.height, position.z);
-        }
-
         public Ray ScreenPointToRay(Vector3 position)
         {
             return new Ray(new Vector3(position.x, position.y, 0f), Vector3.forward);
-        }
-
-        public Ray ViewportPointToRay(Vector3 position)
-        {
-            return ScreenPointToRay(ViewportToScreenPoint(position));
         }
     }
 }

@@ -8,17 +8,15 @@ namespace UnityEngine
     {
         internal readonly MonoBehaviour m_Owner;
         internal readonly IEnumerator m_Routine;
-        internal readonly string m_MethodName;
         internal bool m_Done;
         private int m_YieldFrame;
         private float m_WaitUntil;
         private Coroutine m_WaitFor;
 
-        internal Coroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             m_Owner = owner;
             m_Routine = routine;
-            m_MethodName = methodName;
         }
 
         // Ready to resume: a frame has passed since the yield and what it waits on is over.
@@ -75,7 +73,7 @@ namespace UnityEngine
             IEnumerator nested = current as IEnumerator;
             if (nested != null)
             {
-                m_WaitFor = EngineHost.StartCoroutine(m_Owner, nested, null);
+                m_WaitFor = EngineHost.StartCoroutine(m_Owner, nested);
             }
         }
     }

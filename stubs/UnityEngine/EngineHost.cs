@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player loop: the host (example or test) calls Step to run one frame
-// (pending Starts, Update, invokes, coroutines, navigation agents, LateUpdate, end-of-frame destroys) and Reset to clear
+// (pending Starts, Update, coroutines, navigation agents, LateUpdate, end-of-frame destroys) and Reset to clear
 // everything between runs. Nothing else drives time. QuitRequested is set by Application.Quit().
 using System;
 using System.Collections;
@@ -12,7 +12,6 @@ namespace UnityEngine
         private static readonly List<GameObject> s_Objects = new List<GameObject>();
         private static readonly List<MonoBehaviour> s_Behaviours = new List<MonoBehaviour>();
         private static readonly List<Coroutine> s_Coroutines = new List<Coroutine>();
-        private static readonly List<InvokeEntry> s_Invokes = new List<InvokeEntry>();
         private static readonly List<KeyValuePair<Object, float>> s_Destroys = new List<KeyValuePair<Object, float>>();
         private static bool s_QuitSent;
 
@@ -30,7 +29,6 @@ namespace UnityEngine
                     Messages.Call(behaviour, "Update", null, false);
                 }
             }
-            RunInvokes();
             RunCoroutines();
             NavMeshAgent.StepAll(Time.deltaTime);
             foreach (MonoBehaviour behaviour in s_Behaviours.ToArray())
@@ -69,7 +67,6 @@ namespace UnityEngine
             s_Objects.Clear();
             s_Behaviours.Clear();
             s_Coroutines.Clear();
-            s_Invokes.Clear();
             s_Destroys.Clear();
             QuitRequested = false;
             s_QuitSent = false;
@@ -138,12 +135,9 @@ namespace UnityEngine
             }
             foreach (RequireComponent required in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
-                foreach (Type requiredType in new Type[] { required.m_Type0, required.m_Type1, required.m_Type2 })
+                if (required.m_Type0 != null && go.GetComponents(required.m_Type0).Length == 0)
                 {
-                    if (requiredType != null && go.GetComponents(requiredType).Length == 0)
-                    {
-                        AddComponent(go, requiredType);
-                    }
+                    AddComponent(go, required.m_Type0);
                 }
             }
             Component component;
@@ -392,7 +386,6 @@ namespace UnityEngine
                     if (behaviour != null)
                     {
                         StopAllCoroutines(behaviour);
-                        CancelInvoke(behaviour, null);
                     }
                 }
             }
@@ -413,7 +406,6 @@ namespace UnityEngine
             if (behaviour != null)
             {
                 StopAllCoroutines(behaviour);
-                CancelInvoke(behaviour, null);
             }
             if (go != null)
             {
@@ -462,7 +454,7 @@ namespace UnityEngine
 
         // ---- coroutines ----
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
             if (routine == null)
             {
@@ -474,25 +466,10 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + (go != null ? go.name : owner.GetType().Name) + "' is inactive!");
                 return null;
             }
-            Coroutine coroutine = new Coroutine(owner, routine, methodName);
+            Coroutine coroutine = new Coroutine(owner, routine);
             s_Coroutines.Add(coroutine);
             coroutine.Advance();
             return coroutine;
-        }
-
-        internal static void StopCoroutines(MonoBehaviour owner, IEnumerator routine, Coroutine handle, string methodName)
-        {
-            foreach (Coroutine coroutine in s_Coroutines)
-            {
-                if (coroutine.m_Owner != owner)
-                {
-                    continue;
-                }
-                if ((routine != null && coroutine.m_Routine == routine) || (handle != null && coroutine == (object)handle) || (methodName != null && coroutine.m_MethodName == methodName))
-                {
-                    coroutine.m_Done = true;
-                }
-            }
         }
 
         internal static void StopAllCoroutines(MonoBehaviour owner)
@@ -526,67 +503,6 @@ namespace UnityEngine
                 }
             }
             s_Coroutines.RemoveAll(c => c.m_Done);
-        }
-
-        // ---- invokes ----
-
-        internal static void AddInvoke(MonoBehaviour target, string methodName, float time, float repeatRate)
-        {
-            InvokeEntry entry = new InvokeEntry();
-            entry.m_Target = target;
-            entry.m_MethodName = methodName;
-            entry.m_DueTime = Time.time + Math.Max(0f, time);
-            entry.m_RepeatRate = repeatRate;
-            s_Invokes.Add(entry);
-        }
-
-        internal static void CancelInvoke(MonoBehaviour target, string methodName)
-        {
-            foreach (InvokeEntry entry in s_Invokes)
-            {
-                if (entry.m_Target == (object)target && (methodName == null || entry.m_MethodName == methodName))
-                {
-                    entry.m_Cancelled = true;
-                }
-            }
-        }
-
-        internal static bool IsInvoking(MonoBehaviour target, string methodName)
-        {
-            foreach (InvokeEntry entry in s_Invokes)
-            {
-                if (!entry.m_Cancelled && entry.m_Target == (object)target && (methodName == null || entry.m_MethodName == methodName))
-                {
-                    return true;
-                }
-            }
-            return false;
-        }
-
-        private static void RunInvokes()
-        {
-            foreach (InvokeEntry entry in s_Invokes.ToArray())
-            {
-                if (entry.m_Cancelled || entry.m_Target.m_Destroyed)
-                {
-                    entry.m_Cancelled = true;
-                    continue;
-                }
-                if (Time.time < entry.m_DueTime)
-                {
-                    continue;
-                }
-                if (entry.m_RepeatRate > 0f)
-                {
-                    entry.m_DueTime += entry.m_RepeatRate;
-                }
-                else
-                {
-                    entry.m_Cancelled = true;
-                }
-                Messages.Call(entry.m_Target, entry.m_MethodName, null, false);
-            }
-            s_Invokes.RemoveAll(e => e.m_Cancelled);
         }
     }
 }

@@ -8,11 +8,6 @@ namespace UnityEngine
             get { return Vector3.zero; }
         }
 
-        public static int touchCount
-        {
-            get { return 0; }
-        }
-
         public static bool GetKey(KeyCode key)
         {
             return false;
@@ -24,11 +19,6 @@ namespace UnityEngine
         }
 
         public static bool GetKeyUp(KeyCode key)
-        {
-            return false;
-        }
-
-        public static bool GetMouseButton(int button)
         {
             return false;
         }

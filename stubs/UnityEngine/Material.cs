@@ -52,20 +52,9 @@ namespace UnityEngine
             m_Properties[propertyName] = value;
         }
 
-        public float GetFloat(string propertyName)
-        {
-            object value;
-            return m_Properties.TryGetValue(propertyName, out value) && value is float ? (float)value : 0f;
-        }
-
         public void SetInt(string propertyName, int value)
         {
             m_Properties[propertyName] = (float)value;
-        }
-
-        public int GetInt(string propertyName)
-        {
-            return (int)GetFloat(propertyName);
         }
 
         public void SetColor(string propertyName, Color value)
@@ -77,17 +66,6 @@ namespace UnityEngine
         {
             object value;
             return m_Properties.TryGetValue(propertyName, out value) && value is Color ? (Color)value : Color.white;
-        }
-
-        public void SetVector(string propertyName, Vector4 value)
-        {
-            m_Properties[propertyName] = value;
-        }
-
-        public Vector4 GetVector(string propertyName)
-        {
-            object value;
-            return m_Properties.TryGetValue(propertyName, out value) && value is Vector4 ? (Vector4)value : Vector4.zero;
         }
 
         public void SetTexture(string propertyName, Texture value)

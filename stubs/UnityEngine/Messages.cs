@@ -102,7 +102,7 @@ namespace UnityEngine
         }
 
         // With a value: a one-argument method that takes it, else a method without arguments, else the first.
-        // Without a value (engine callbacks, Invoke): only a method without arguments.
+        // Without a value (engine callbacks): only a method without arguments.
         private static MethodInfo Pick(MethodInfo[] methods, object value, bool hasValue)
         {
             if (hasValue && value != null)
@@ -133,7 +133,7 @@ namespace UnityEngine
             IEnumerator routine = result as IEnumerator;
             if (routine != null)
             {
-                EngineHost.StartCoroutine(target, routine, name);
+                EngineHost.StartCoroutine(target, routine);
             }
         }
 

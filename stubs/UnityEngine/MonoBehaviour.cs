@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's MonoBehaviour: a script component; the engine calls its Awake/OnEnable/
-// Start/Update/LateUpdate/OnDisable/OnDestroy methods by name, and runs its coroutines and invokes.
+// Start/Update/LateUpdate/OnDisable/OnDestroy methods by name, and runs its coroutines.
 using System.Collections;
 
 namespace UnityEngine
@@ -9,80 +9,20 @@ namespace UnityEngine
         internal bool m_Awoken;
         internal bool m_Started;
 
-        public static void print(object message)
-        {
-            Debug.Log(message);
-        }
-
-        public Coroutine StartCoroutine(IEnumerator routine)
-        {
-            return EngineHost.StartCoroutine(this, routine, null);
-        }
-
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine(methodName, null);
-        }
-
-        public Coroutine StartCoroutine(string methodName, object value)
-        {
-            IEnumerator routine = Messages.Call(this, methodName, value, true) as IEnumerator;
+            IEnumerator routine = Messages.Call(this, methodName, null, true) as IEnumerator;
             if (routine == null)
             {
                 Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
                 return null;
             }
-            return EngineHost.StartCoroutine(this, routine, methodName);
-        }
-
-        public void StopCoroutine(IEnumerator routine)
-        {
-            EngineHost.StopCoroutines(this, routine, null, null);
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            EngineHost.StopCoroutines(this, null, routine, null);
-        }
-
-        public void StopCoroutine(string methodName)
-        {
-            EngineHost.StopCoroutines(this, null, null, methodName);
+            return EngineHost.StartCoroutine(this, routine);
         }
 
         public void StopAllCoroutines()
         {
             EngineHost.StopAllCoroutines(this);
-        }
-
-        public void Invoke(string methodName, float time)
-        {
-            EngineHost.AddInvoke(this, methodName, time, -1f);
-        }
-
-        public void InvokeRepeating(string methodName, float time, float repeatRate)
-        {
-            EngineHost.AddInvoke(this, methodName, time, repeatRate);
-        }
-
-        public void CancelInvoke()
-        {
-            EngineHost.CancelInvoke(this, null);
-        }
-
-        public void CancelInvoke(string methodName)
-        {
-            EngineHost.CancelInvoke(this, methodName);
-        }
-
-        public bool IsInvoking()
-        {
-            return EngineHost.IsInvoking(this, null);
-        }
-
-        public bool IsInvoking(string methodName)
-        {
-            return EngineHost.IsInvoking(this, methodName);
         }
     }
 }

@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public static class NavMesh
     {
-        public const int AllAreas = -1;
-
         // Named navigation layers: 0 Default, 1 Not Walkable, 2 Jump; -1 for others.
         public static int GetNavMeshLayerFromName(string layerName)
         {
@@ -32,7 +30,6 @@ namespace UnityEngine
         // The path is the straight line from source to target.
         public static bool CalculatePath(Vector3 sourcePosition, Vector3 targetPosition, int areaMask, NavMeshPath path)
         {
-            path.m_Corners = new Vector3[] { sourcePosition, targetPosition };
             path.status = NavMeshPathStatus.PathComplete;
             return true;
         }

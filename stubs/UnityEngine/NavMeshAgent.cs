@@ -24,38 +24,14 @@ namespace UnityEngine
         public float stoppingDistance { get; set; }
         public float radius { get; set; } = 0.5f;
         public float height { get; set; } = 2f;
-        public float baseOffset { get; set; }
         public int walkableMask { get; set; } = -1;
         public bool updateRotation { get; set; } = true;
         public bool updatePosition { get; set; } = true;
-        public bool autoBraking { get; set; } = true;
         public Vector3 velocity { get; set; }
-
-        public Vector3 destination
-        {
-            get { return m_HasPath ? m_Destination : transform.position; }
-            set { SetDestination(value); }
-        }
 
         public bool hasPath
         {
             get { return m_HasPath; }
-        }
-
-        public bool pathPending
-        {
-            get { return false; }
-        }
-
-        public bool isOnNavMesh
-        {
-            get { return true; }
-        }
-
-        public bool isStopped
-        {
-            get { return m_Stopped; }
-            set { m_Stopped = value; }
         }
 
         // Straight-line distance left to the destination (0 without a path).
@@ -76,28 +52,10 @@ namespace UnityEngine
             return NavMesh.CalculatePath(transform.position, targetPosition, walkableMask, path);
         }
 
-        public bool SetPath(NavMeshPath path)
-        {
-            Vector3[] corners = path.corners;
-            if (corners.Length == 0)
-            {
-                return false;
-            }
-            return SetDestination(corners[corners.Length - 1]);
-        }
-
         public void ResetPath()
         {
             m_HasPath = false;
             velocity = Vector3.zero;
-        }
-
-        public bool Warp(Vector3 newPosition)
-        {
-            transform.position = newPosition;
-            m_HasPath = false;
-            velocity = Vector3.zero;
-            return true;
         }
 
         public void Stop()

@@ -5,17 +5,9 @@ namespace UnityEngine
 {
     public static class Physics
     {
-        public const int DefaultRaycastLayers = -5;
-        public const int AllLayers = -1;
-
         private static readonly HashSet<int> s_IgnoredLayerPairs = new HashSet<int>();
 
         public static Vector3 gravity { get; set; } = new Vector3(0f, -9.81f, 0f);
-
-        public static void IgnoreLayerCollision(int layer1, int layer2)
-        {
-            IgnoreLayerCollision(layer1, layer2, true);
-        }
 
         public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore)
         {
@@ -30,27 +22,8 @@ namespace UnityEngine
             }
         }
 
-        public static bool GetIgnoreLayerCollision(int layer1, int layer2)
-        {
-            return s_IgnoredLayerPairs.Contains(System.Math.Min(layer1, layer2) * 32 + System.Math.Max(layer1, layer2));
-        }
-
-        public static void IgnoreCollision(Collider collider1, Collider collider2)
-        {
-        }
-
         public static void IgnoreCollision(Collider collider1, Collider collider2, bool ignore)
         {
-        }
-
-        public static bool Raycast(Ray ray)
-        {
-            return false;
-        }
-
-        public static bool Raycast(Ray ray, float maxDistance)
-        {
-            return false;
         }
 
         public static bool Raycast(Ray ray, float maxDistance, int layerMask)
@@ -58,41 +31,7 @@ namespace UnityEngine
             return false;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance)
-        {
-            return false;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance, int layerMask)
-        {
-            return false;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance)
-        {
-            hitInfo = new RaycastHit();
-            return false;
-        }
-
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             return false;

@@ -36,15 +36,5 @@ namespace UnityEngine
         {
             return min + (float)s_Random.NextDouble() * (max - min);
         }
-
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                double angle = s_Random.NextDouble() * 2.0 * System.Math.PI;
-                double radius = System.Math.Sqrt(s_Random.NextDouble());
-                return new Vector2((float)(System.Math.Cos(angle) * radius), (float)(System.Math.Sin(angle) * radius));
-            }
-        }
     }
 }

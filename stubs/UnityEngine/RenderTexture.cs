@@ -12,11 +12,6 @@ namespace UnityEngine
 
         public int depth { get; set; }
 
-        public bool Create()
-        {
-            return true;
-        }
-
         public void Release()
         {
         }

@@ -8,13 +8,6 @@ namespace UnityEngine
 
         public bool enabled { get; set; } = true;
         public int sortingOrder { get; set; }
-        public bool receiveShadows { get; set; } = true;
-        public bool castShadows { get; set; } = true;
-
-        public bool isVisible
-        {
-            get { return enabled && gameObject.activeInHierarchy; }
-        }
 
         public Bounds bounds
         {

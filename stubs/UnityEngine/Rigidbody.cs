@@ -5,7 +5,5 @@ namespace UnityEngine
     {
         public bool isKinematic { get; set; }
         public bool detectCollisions { get; set; } = true;
-        public bool useGravity { get; set; } = true;
-        public Vector3 velocity { get; set; }
     }
 }

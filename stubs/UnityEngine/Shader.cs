@@ -22,10 +22,5 @@ namespace UnityEngine
             }
             return shader;
         }
-
-        public bool isSupported
-        {
-            get { return true; }
-        }
     }
 }

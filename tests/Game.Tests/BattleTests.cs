@@ -320,6 +320,51 @@ public class BattleTests
         });
     }
 
+    [Fact]
+    public void ASkillRunsItsScriptsWhenCastAndAPassiveOnMissesHitsBlowsTakenCriticalsAndKillsAtItsOdds()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            SkillManager skills = SingletonObject<SkillManager>.GetInst();
+            // SkillUp 21004 buffs on each trigger (scripts 6-10, 13-15; born: critical rate); 21005 has a hit script at odds 0.
+            Assert.True(skills.LearnSkill(21004));
+            Assert.True(skills.LearnSkill(21005));
+            skills.GetSkill(21011).Level = 1;
+            ChallengeTests.EnterChallenge(0);
+            Avatar hero = SingletonObject<Avatar>.GetInst();
+
+            GameDriver.Tap(HUD, "(Button)joystick_normalattack");
+            GameDriver.StepUntil(() => hero.NotInAction());
+            Assert.True(HeroAttr(EnumAttr.ATTR_SHOUREN_ADD) > 0);
+            Assert.Equal(0, HeroAttr(EnumAttr.ATTR_RENZU_ADD));
+            GameDriver.Tap(HUD, "(Button)joystick_skill1");
+            Assert.True(HeroAttr(EnumAttr.ATTR_CHONGZU_ADD) > 0);
+
+            GameDriver.Tap(HUD, "(Button)auto");
+            GameDriver.StepUntil(() => HeroAttr(EnumAttr.ATTR_RENZU_ADD) > 0 && HeroAttr(EnumAttr.ATTR_JINGLING_ADD) > 0
+                && HeroAttr(EnumAttr.ATTR_AIREN_ADD) > 0 && HeroAttr(EnumAttr.ATTR_WANGLING_ADD) > 0 && MonsterScripts() == 7);
+            Assert.Equal(0, HeroAttr(EnumAttr.ATTR_EMO_ADD));
+        });
+    }
+
+    private static int s_monsterScripts;
+
+    /// <summary>The max MP buffs the hero's scripts have put on monsters so far: 1 hit, 2 critical, 4 struck back.</summary>
+    private static int MonsterScripts()
+    {
+        foreach (CBaseNpc npc in SingletonObject<BattleScene>.GetInst().GetNpcList())
+        {
+            s_monsterScripts |= npc is Monster ? npc.GetMaxMp() : 0;
+        }
+        return s_monsterScripts;
+    }
+
+    private static double HeroAttr(EnumAttr attr)
+    {
+        return SingletonObject<Avatar>.GetInst().CharacterCard.GetAttr(attr);
+    }
+
     private static string Text(GameObject label)
     {
         return ChallengeTests.Label(label);
