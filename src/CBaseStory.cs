@@ -18,7 +18,6 @@ public class CBaseStory
 
     private static bool m_bInGameStory = false;
 
-    private uint m_storyID;
     private List<TalkContent> m_talkList;
     private RegisterEvent m_callback;
     private object[] m_args;
@@ -41,7 +40,6 @@ public class CBaseStory
 
     public CBaseStory(uint storyID, List<TalkContent> talkList, RegisterEvent callback, object[] args)
     {
-        m_storyID = storyID;
         m_talkList = talkList;
         m_callback = callback;
         m_args = args;

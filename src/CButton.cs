@@ -10,7 +10,6 @@ using Games.Item;
 public class CButton : CElementBase
 {
     private ClickDelegate m_clickDelegate;
-    private DurationPressDelegate m_pressDelegate;
     private uint m_soundID;
     private bool m_bMute;
     private bool m_bEnabled = true;
@@ -28,7 +27,7 @@ public class CButton : CElementBase
 
     public UILabel MyLabel
     {
-        get { return m_elementObj != null ? m_elementObj.GetComponentInChildren<UILabel>(true) : null; }
+        get { return ChildLabel; }
     }
 
     protected override UIWidget Widget
@@ -38,19 +37,8 @@ public class CButton : CElementBase
 
     public string Text
     {
-        get
-        {
-            UILabel label = MyLabel;
-            return label != null ? label.text : string.Empty;
-        }
-        set
-        {
-            UILabel label = MyLabel;
-            if (label != null)
-            {
-                label.text = value;
-            }
-        }
+        get { return GetText(MyLabel); }
+        set { SetText(MyLabel, value); }
     }
 
     /// <summary>
@@ -99,7 +87,7 @@ public class CButton : CElementBase
 
     public void SetDurationPressDelegate(DurationPressDelegate pressDelegate)
     {
-        m_pressDelegate = pressDelegate;
+        SetDurationPress(pressDelegate == null ? null : (System.Action<bool>)(pressed => pressDelegate(this, pressed)));
     }
 
     public override bool CanReceiveEvent()
@@ -116,19 +104,6 @@ public class CButton : CElementBase
         if (m_clickDelegate != null)
         {
             m_clickDelegate(this);
-        }
-    }
-
-    public override bool HasDurationPress()
-    {
-        return m_pressDelegate != null;
-    }
-
-    public override void OnElementDurationPress(bool pressed)
-    {
-        if (m_pressDelegate != null)
-        {
-            m_pressDelegate(this, pressed);
         }
     }
 }

@@ -17,6 +17,7 @@ public class CElementBase
     protected CElementEvent m_event;
     protected UITweenControl<TweenAlpha> m_tweenAlpha;
     protected UITweenControl<TweenScale> m_tweenScale;
+    private System.Action<bool> m_durationPress;
 
     // Events stay off while EnabledEvent(false) or Enabled = false is in force.
     protected bool m_bEventEnabled = true;
@@ -84,6 +85,27 @@ public class CElementBase
     protected virtual UIWidget Widget
     {
         get { return m_elementObj != null ? m_elementObj.GetComponent<UIWidget>() : null; }
+    }
+
+    /// <summary>
+    /// The caption of a button or toggle: the first label on or below the element.
+    /// </summary>
+    protected UILabel ChildLabel
+    {
+        get { return m_elementObj != null ? m_elementObj.GetComponentInChildren<UILabel>(true) : null; }
+    }
+
+    protected static string GetText(UILabel label)
+    {
+        return label != null ? label.text : string.Empty;
+    }
+
+    protected static void SetText(UILabel label, string text)
+    {
+        if (label != null)
+        {
+            label.text = text;
+        }
     }
 
     /// <summary>
@@ -228,11 +250,23 @@ public class CElementBase
     }
 
     /// <summary>
+    /// Where a held press goes (null: the element reports no long presses).
+    /// </summary>
+    protected void SetDurationPress(System.Action<bool> durationPress)
+    {
+        m_durationPress = durationPress;
+    }
+
+    /// <summary>
     /// A press held for PressTime, repeated every IntervalTime (pressed = true), and its release
     /// (pressed = false), sent by CElementEvent.
     /// </summary>
-    public virtual void OnElementDurationPress(bool pressed)
+    public void OnElementDurationPress(bool pressed)
     {
+        if (m_durationPress != null)
+        {
+            m_durationPress(pressed);
+        }
     }
 
     /// <summary>
@@ -256,8 +290,8 @@ public class CElementBase
     /// <summary>
     /// True when the element reports long presses, so CElementEvent times them.
     /// </summary>
-    public virtual bool HasDurationPress()
+    public bool HasDurationPress()
     {
-        return false;
+        return m_durationPress != null;
     }
 }

@@ -23,19 +23,8 @@ public class CLabel : CElementBase
 
     public string Text
     {
-        get
-        {
-            UILabel label = MyLabel;
-            return label != null ? label.text : string.Empty;
-        }
-        set
-        {
-            UILabel label = MyLabel;
-            if (label != null)
-            {
-                label.text = value;
-            }
-        }
+        get { return GetText(MyLabel); }
+        set { SetText(MyLabel, value); }
     }
 
     public void SetColor(Color color)

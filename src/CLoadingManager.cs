@@ -15,7 +15,6 @@ using UnityEngine;
 /// </summary>
 public class CLoadingManager : SingletonObject<CLoadingManager>
 {
-    private eGameState m_fromState = eGameState.None;
     private eGameState m_toState = eGameState.None;
     private Action m_callback;
     private string m_loadingTexture = "0";
@@ -40,7 +39,6 @@ public class CLoadingManager : SingletonObject<CLoadingManager>
     /// <param name="loadingTexture">加载界面底图，"0"为默认</param>
     public void JumpTo(eGameState from, eGameState to, Action callback, bool bClearMemory = true, string loadingTexture = "0")
     {
-        m_fromState = from;
         m_toState = to;
         m_callback = callback;
         m_loadingTexture = loadingTexture;
@@ -136,6 +134,5 @@ public class CLoadingManager : SingletonObject<CLoadingManager>
         m_callback = null;
         m_stepList.Clear();
         m_stepIndex = 0;
-        m_fromState = eGameState.None;
     }
 }

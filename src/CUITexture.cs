@@ -10,7 +10,6 @@ public class CUITexture : CElementBase
     public delegate void TexturePressDelegate(CUITexture texture, bool pressed);
 
     private TextrueClickDelegate m_clickDelegate;
-    private TexturePressDelegate m_pressDelegate;
     private string m_iconName;
     private eResType m_iconType;
 
@@ -111,7 +110,7 @@ public class CUITexture : CElementBase
 
     public void SetDurationPressDelegate(TexturePressDelegate pressDelegate)
     {
-        m_pressDelegate = pressDelegate;
+        SetDurationPress(pressDelegate == null ? null : (System.Action<bool>)(pressed => pressDelegate(this, pressed)));
         HookEvent();
     }
 
@@ -120,19 +119,6 @@ public class CUITexture : CElementBase
         if (m_clickDelegate != null)
         {
             m_clickDelegate(this);
-        }
-    }
-
-    public override bool HasDurationPress()
-    {
-        return m_pressDelegate != null;
-    }
-
-    public override void OnElementDurationPress(bool pressed)
-    {
-        if (m_pressDelegate != null)
-        {
-            m_pressDelegate(this, pressed);
         }
     }
 }

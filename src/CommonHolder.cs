@@ -74,80 +74,52 @@ public class CommonHolder
         return text.Split(split, StringSplitOptions.RemoveEmptyEntries);
     }
 
-    public static List<int> TransStrToIntList(object value, char[] split)
+    /// <summary>
+    /// Each part of a cell (see Split), converted.
+    /// </summary>
+    private static List<T> TransList<T>(object value, char[] split, Func<string, T> convert)
     {
-        List<int> list = new List<int>();
+        List<T> list = new List<T>();
         foreach (string part in Split(GetString(value), split))
         {
-            list.Add(GetInt32(part));
+            list.Add(convert(part));
         }
         return list;
+    }
+
+    public static List<int> TransStrToIntList(object value, char[] split)
+    {
+        return TransList(value, split, part => GetInt32(part));
     }
 
     public static List<string> TransStrToStringList(object value, char[] split)
     {
-        List<string> list = new List<string>();
-        foreach (string part in Split(GetString(value), split))
-        {
-            list.Add(part.Trim());
-        }
-        return list;
+        return TransList(value, split, part => part.Trim());
     }
 
     public static List<float> TransStrToFloatList(object value, char[] split)
     {
-        List<float> list = new List<float>();
-        foreach (string part in Split(GetString(value), split))
-        {
-            list.Add(GetSingle(part));
-        }
-        return list;
+        return TransList(value, split, part => GetSingle(part));
     }
 
     public static List<byte> TransStrToByteList(object value, char[] split)
     {
-        List<byte> list = new List<byte>();
-        foreach (string part in Split(GetString(value), split))
-        {
-            list.Add(GetByte(part));
-        }
-        return list;
+        return TransList(value, split, part => GetByte(part));
     }
 
     public static List<BaseIntContent> TransStrToListIntClass(object value, char[] split1, char[] split2)
     {
-        List<BaseIntContent> list = new List<BaseIntContent>();
-        foreach (string group in Split(GetString(value), split1))
-        {
-            BaseIntContent content = new BaseIntContent();
-            content.list = TransStrToIntList(group, split2);
-            list.Add(content);
-        }
-        return list;
+        return TransList(value, split1, group => new BaseIntContent { list = TransStrToIntList(group, split2) });
     }
 
     public static List<BaseStringContent> TransStrToListStringClass(object value, char[] split1, char[] split2)
     {
-        List<BaseStringContent> list = new List<BaseStringContent>();
-        foreach (string group in Split(GetString(value), split1))
-        {
-            BaseStringContent content = new BaseStringContent();
-            content.list = TransStrToStringList(group, split2);
-            list.Add(content);
-        }
-        return list;
+        return TransList(value, split1, group => new BaseStringContent { list = TransStrToStringList(group, split2) });
     }
 
     public static List<BaseFloatContent> TransStrToListFloatClass(object value, char[] split1, char[] split2)
     {
-        List<BaseFloatContent> list = new List<BaseFloatContent>();
-        foreach (string group in Split(GetString(value), split1))
-        {
-            BaseFloatContent content = new BaseFloatContent();
-            content.list = TransStrToFloatList(group, split2);
-            list.Add(content);
-        }
-        return list;
+        return TransList(value, split1, group => new BaseFloatContent { list = TransStrToFloatList(group, split2) });
     }
 
     public static Vector2 TransToVector2(object value, char[] split)

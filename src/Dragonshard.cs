@@ -1,6 +1,6 @@
 /*
  * A dragon crystal (龙晶): an equipment extra skill (ExtraSkillHolder) carried into battle by a
- * battle player. It keeps the extra skill and its owner, and the battle-scene index of the NPC
+ * battle player. It keeps the extra skill and the battle-scene index of the NPC
  * the crystal stands for there; 0 = it has none (indexes start at 1), which is the case for every
  * crystal the tables describe now, so removing a crystal's NPC by Index is then a no-op.
  */
@@ -9,14 +9,12 @@ using UnityEngine;
 public class Dragonshard
 {
     private int m_nExtraSkillID;
-    private CBaseNpc m_owner;
     private ExtraSkillContent m_content;
     private uint m_uiIndex = 0;
 
     public Dragonshard(int extraSkillID, CBaseNpc owner)
     {
         m_nExtraSkillID = extraSkillID;
-        m_owner = owner;
         m_content = HolderManager.m_ExtraSkillHolder.GetStaticInfo(extraSkillID);
         if (m_content == null)
         {

@@ -4,7 +4,6 @@
  * entering home, else when the player reaches that NPC) once its conditions hold; then the hero
  * moves on to NextStory and the caller's callback runs with true.
  */
-using System.Collections.Generic;
 using UnityEngine;
 
 public class MainStoryManager : SingletonObject<MainStoryManager>
@@ -84,7 +83,7 @@ public class MainStoryManager : SingletonObject<MainStoryManager>
                     }
                     break;
                 case CONDITION_CHALLENGE:
-                    if (!IsChallengeWon(arg))
+                    if (!SingletonObject<OpenManager>.GetInst().IsChallengeWon(arg))
                     {
                         return false;
                     }
@@ -95,18 +94,5 @@ public class MainStoryManager : SingletonObject<MainStoryManager>
             }
         }
         return true;
-    }
-
-    private bool IsChallengeWon(int challengeID)
-    {
-        List<BattleData> list = SingletonObject<AvatarDataManager>.GetInst().ForverData.BattleDataList;
-        for (int i = 0; i < list.Count; i++)
-        {
-            if (list[i].ChallengeID == challengeID)
-            {
-                return list[i].First == 0;
-            }
-        }
-        return false;
     }
 }

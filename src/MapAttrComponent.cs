@@ -7,18 +7,20 @@ using UnityEngine;
 
 public class MapAttrComponent
 {
-    private CPanel m_panel;
-    private CLabel m_attr_alone;
-
     public MapAttrComponent(CDynamicComponent parent, int buffID, double value)
     {
-        m_panel = parent.AddItem("component_item_tip");
-        CLabel key = m_panel.GetElementBase("(Label)attr_key") as CLabel;
-        key.SetActive(false);
-        CLabel val = m_panel.GetElementBase("(Label)attr_value") as CLabel;
-        val.SetActive(false);
-        m_attr_alone = m_panel.GetElementBase("(Label)attr_alone") as CLabel;
-        m_attr_alone.Text = GetBuffText(buffID, value);
+        AddLine(parent).Text = GetBuffText(buffID, value);
+    }
+
+    /// <summary>
+    /// Adds a tip line that shows one text across: its key and value labels are hidden.
+    /// </summary>
+    internal static CLabel AddLine(CDynamicComponent parent)
+    {
+        CPanel panel = parent.AddItem("component_item_tip");
+        panel.GetElementBase("(Label)attr_key").SetActive(false);
+        panel.GetElementBase("(Label)attr_value").SetActive(false);
+        return panel.GetElementBase("(Label)attr_alone") as CLabel;
     }
 
     private static string GetBuffText(int buffID, double value)

@@ -107,7 +107,10 @@ public class OpenManager : SingletonObject<OpenManager>
         return false;
     }
 
-    private bool IsChallengeWon(int challengeID)
+    /// <summary>
+    /// Whether the hero has won the challenge once (the main story asks it too).
+    /// </summary>
+    public bool IsChallengeWon(int challengeID)
     {
         List<BattleData> list = SingletonObject<AvatarDataManager>.GetInst().ForverData.BattleDataList;
         for (int i = 0; i < list.Count; i++)

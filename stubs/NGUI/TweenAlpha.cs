@@ -6,39 +6,22 @@ public class TweenAlpha : UITweener
     public float from = 1f;
     public float to = 1f;
 
-    private UIRect mRect;
     private float mAlpha = 1f;
 
     /// <summary>
-    /// The widget or panel faded: the one on this object, or else the first one below it.
+    /// The alpha of the widget or panel on this object, or else of the first one below it.
     /// </summary>
-    public UIRect cachedRect
-    {
-        get
-        {
-            if (mRect == null)
-            {
-                mRect = NGUITools.FindComponent<UIRect>(gameObject);
-                if (mRect == null)
-                {
-                    mRect = NGUITools.FindComponentInChildren<UIRect>(gameObject);
-                }
-            }
-            return mRect;
-        }
-    }
-
     public float value
     {
         get
         {
-            UIRect rect = cachedRect;
+            UIRect rect = Target<UIRect>(true);
             return rect != null ? rect.alpha : mAlpha;
         }
         set
         {
             mAlpha = value;
-            UIRect rect = cachedRect;
+            UIRect rect = Target<UIRect>(true);
             if (rect != null)
             {
                 rect.alpha = value;
@@ -56,21 +39,12 @@ public class TweenAlpha : UITweener
         TweenAlpha comp = UITweener.Begin<TweenAlpha>(go, duration);
         comp.from = comp.value;
         comp.to = alpha;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.FinishIfInstant();
         return comp;
     }
 
-    public override void SetStartToCurrentValue()
+    protected override void SetStartAndEndToCurrentValue()
     {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
+        from = to = value;
     }
 }

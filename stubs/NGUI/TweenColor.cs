@@ -6,39 +6,22 @@ public class TweenColor : UITweener
     public Color from = Color.white;
     public Color to = Color.white;
 
-    private UIWidget mWidget;
     private Color mColor = Color.white;
 
     /// <summary>
-    /// The widget coloured: the one on this object, or else the first one below it.
+    /// The colour of the widget on this object, or else of the first one below it.
     /// </summary>
-    public UIWidget cachedWidget
-    {
-        get
-        {
-            if (mWidget == null)
-            {
-                mWidget = NGUITools.FindComponent<UIWidget>(gameObject);
-                if (mWidget == null)
-                {
-                    mWidget = NGUITools.FindComponentInChildren<UIWidget>(gameObject);
-                }
-            }
-            return mWidget;
-        }
-    }
-
     public Color value
     {
         get
         {
-            UIWidget w = cachedWidget;
+            UIWidget w = Target<UIWidget>(true);
             return w != null ? w.color : mColor;
         }
         set
         {
             mColor = value;
-            UIWidget w = cachedWidget;
+            UIWidget w = Target<UIWidget>(true);
             if (w != null)
             {
                 w.color = value;
@@ -56,21 +39,12 @@ public class TweenColor : UITweener
         TweenColor comp = UITweener.Begin<TweenColor>(go, duration);
         comp.from = comp.value;
         comp.to = color;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.FinishIfInstant();
         return comp;
     }
 
-    public override void SetStartToCurrentValue()
+    protected override void SetStartAndEndToCurrentValue()
     {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
+        from = to = value;
     }
 }

@@ -6,24 +6,10 @@ public class TweenPosition : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    private Transform mTrans;
-
-    public Transform cachedTransform
-    {
-        get
-        {
-            if (mTrans == null)
-            {
-                mTrans = transform;
-            }
-            return mTrans;
-        }
-    }
-
     public Vector3 value
     {
-        get { return cachedTransform.localPosition; }
-        set { cachedTransform.localPosition = value; }
+        get { return transform.localPosition; }
+        set { transform.localPosition = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
@@ -36,21 +22,12 @@ public class TweenPosition : UITweener
         TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
         comp.from = comp.value;
         comp.to = pos;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.FinishIfInstant();
         return comp;
     }
 
-    public override void SetStartToCurrentValue()
+    protected override void SetStartAndEndToCurrentValue()
     {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
+        from = to = value;
     }
 }

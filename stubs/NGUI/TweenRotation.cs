@@ -6,24 +6,10 @@ public class TweenRotation : UITweener
     public Vector3 from;
     public Vector3 to;
 
-    private Transform mTrans;
-
-    public Transform cachedTransform
-    {
-        get
-        {
-            if (mTrans == null)
-            {
-                mTrans = transform;
-            }
-            return mTrans;
-        }
-    }
-
     public Quaternion value
     {
-        get { return cachedTransform.localRotation; }
-        set { cachedTransform.localRotation = value; }
+        get { return transform.localRotation; }
+        set { transform.localRotation = value; }
     }
 
     /// <summary>
@@ -42,21 +28,12 @@ public class TweenRotation : UITweener
         TweenRotation comp = UITweener.Begin<TweenRotation>(go, duration);
         comp.from = comp.value.eulerAngles;
         comp.to = rot.eulerAngles;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.FinishIfInstant();
         return comp;
     }
 
-    public override void SetStartToCurrentValue()
+    protected override void SetStartAndEndToCurrentValue()
     {
-        from = value.eulerAngles;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value.eulerAngles;
+        from = to = value.eulerAngles;
     }
 }

@@ -6,24 +6,10 @@ public class TweenScale : UITweener
     public Vector3 from = Vector3.one;
     public Vector3 to = Vector3.one;
 
-    private Transform mTrans;
-
-    public Transform cachedTransform
-    {
-        get
-        {
-            if (mTrans == null)
-            {
-                mTrans = transform;
-            }
-            return mTrans;
-        }
-    }
-
     public Vector3 value
     {
-        get { return cachedTransform.localScale; }
-        set { cachedTransform.localScale = value; }
+        get { return transform.localScale; }
+        set { transform.localScale = value; }
     }
 
     protected override void OnUpdate(float factor, bool isFinished)
@@ -36,21 +22,12 @@ public class TweenScale : UITweener
         TweenScale comp = UITweener.Begin<TweenScale>(go, duration);
         comp.from = comp.value;
         comp.to = scale;
-        if (duration <= 0f)
-        {
-            comp.Sample(1f, true);
-            comp.enabled = false;
-        }
+        comp.FinishIfInstant();
         return comp;
     }
 
-    public override void SetStartToCurrentValue()
+    protected override void SetStartAndEndToCurrentValue()
     {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
+        from = to = value;
     }
 }

@@ -6,32 +6,19 @@ public class TweenWidth : UITweener
     public int from = 100;
     public int to = 100;
 
-    private UIWidget mWidget;
     private int mValue = 100;
-
-    public UIWidget cachedWidget
-    {
-        get
-        {
-            if (mWidget == null)
-            {
-                mWidget = NGUITools.FindComponent<UIWidget>(gameObject);
-            }
-            return mWidget;
-        }
-    }
 
     public int value
     {
         get
         {
-            UIWidget w = cachedWidget;
+            UIWidget w = Target<UIWidget>(false);
             return w != null ? w.width : mValue;
         }
         set
         {
             mValue = value;
-            UIWidget w = cachedWidget;
+            UIWidget w = Target<UIWidget>(false);
             if (w != null)
             {
                 w.width = value;
@@ -44,13 +31,8 @@ public class TweenWidth : UITweener
         value = Mathf.RoundToInt(from * (1f - factor) + to * factor);
     }
 
-    public override void SetStartToCurrentValue()
+    protected override void SetStartAndEndToCurrentValue()
     {
-        from = value;
-    }
-
-    public override void SetEndToCurrentValue()
-    {
-        to = value;
+        from = to = value;
     }
 }

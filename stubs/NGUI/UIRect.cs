@@ -53,10 +53,36 @@ public abstract class UIRect : MonoBehaviour
     /// <summary>
     /// The four corners in world space, bottom-left first, clockwise.
     /// </summary>
-    public abstract Vector3[] worldCorners { get; }
+    public Vector3[] worldCorners
+    {
+        get
+        {
+            Vector3[] corners = localCorners;
+            Transform t = cachedTransform;
+            for (int i = 0; i < 4; i++)
+            {
+                corners[i] = t.TransformPoint(corners[i]);
+            }
+            return corners;
+        }
+    }
 
     /// <summary>
     /// The four corners in the element's own space, bottom-left first, clockwise.
     /// </summary>
     public abstract Vector3[] localCorners { get; }
+
+    /// <summary>
+    /// The corners of the rectangle x0..x1, y0..y1, bottom-left first, clockwise.
+    /// </summary>
+    protected static Vector3[] Corners(float x0, float y0, float x1, float y1)
+    {
+        return new Vector3[]
+        {
+            new Vector3(x0, y0, 0f),
+            new Vector3(x0, y1, 0f),
+            new Vector3(x1, y1, 0f),
+            new Vector3(x1, y0, 0f),
+        };
+    }
 }

@@ -41,6 +41,7 @@ public abstract class UITweener : MonoBehaviour
     private float mAmountPerDelta = 1000f;
     private float mFactor = 0f;
     private List<EventDelegate> mTemp = null;
+    private Component mTarget;
 
     /// <summary>
     /// Change of the factor per second; negative while playing backwards.
@@ -70,8 +71,7 @@ public abstract class UITweener : MonoBehaviour
     /// </summary>
     protected virtual void Awake()
     {
-        SetStartToCurrentValue();
-        SetEndToCurrentValue();
+        SetStartAndEndToCurrentValue();
     }
 
     protected virtual void Start()
@@ -278,12 +278,36 @@ public abstract class UITweener : MonoBehaviour
     }
 
     /// <summary>
-    /// Makes the start value the object's current value.
+    /// What each tween's Begin ends with: a tween begun with no duration is at its end at once.
     /// </summary>
-    public abstract void SetStartToCurrentValue();
+    protected void FinishIfInstant()
+    {
+        if (duration <= 0f)
+        {
+            Sample(1f, true);
+            enabled = false;
+        }
+    }
 
     /// <summary>
-    /// Makes the end value the object's current value.
+    /// The widget or panel (T) the tween drives: the one on this object, or else (when inChildren)
+    /// the first one below it; looked up once.
     /// </summary>
-    public abstract void SetEndToCurrentValue();
+    protected T Target<T>(bool inChildren) where T : Component
+    {
+        if (mTarget == null)
+        {
+            mTarget = NGUITools.FindComponent<T>(gameObject);
+            if (mTarget == null && inChildren)
+            {
+                mTarget = NGUITools.FindComponentInChildren<T>(gameObject);
+            }
+        }
+        return mTarget as T;
+    }
+
+    /// <summary>
+    /// Makes the start and the end value the object's current value.
+    /// </summary>
+    protected abstract void SetStartAndEndToCurrentValue();
 }

@@ -136,29 +136,7 @@ public class UIWidget : UIRect
             Vector2 offset = pivotOffset;
             float x0 = -offset.x * mWidth;
             float y0 = -offset.y * mHeight;
-            float x1 = x0 + mWidth;
-            float y1 = y0 + mHeight;
-            return new Vector3[]
-            {
-                new Vector3(x0, y0, 0f),
-                new Vector3(x0, y1, 0f),
-                new Vector3(x1, y1, 0f),
-                new Vector3(x1, y0, 0f),
-            };
-        }
-    }
-
-    public override Vector3[] worldCorners
-    {
-        get
-        {
-            Vector3[] corners = localCorners;
-            Transform t = cachedTransform;
-            for (int i = 0; i < 4; i++)
-            {
-                corners[i] = t.TransformPoint(corners[i]);
-            }
-            return corners;
+            return Corners(x0, y0, x0 + mWidth, y0 + mHeight);
         }
     }
 

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal bool m_IsPlaceholder;
         // A blank group made on the spot around a blank element (see Transform.Find); lookups by name see through it.
         internal bool m_IsElementGroup;
-        internal bool m_DontDestroyOnLoad;
         private string m_Tag = "Untagged";
 
         public GameObject()

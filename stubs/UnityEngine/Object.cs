@@ -97,18 +97,9 @@ namespace UnityEngine
             Destroy(obj, 0f);
         }
 
+        // No scene is ever unloaded here, so every object already outlives a scene load.
         public static void DontDestroyOnLoad(Object target)
         {
-            GameObject go = target as GameObject;
-            Component component = target as Component;
-            if (component != null)
-            {
-                go = component.gameObject;
-            }
-            if (go != null)
-            {
-                go.transform.root.gameObject.m_DontDestroyOnLoad = true;
-            }
         }
 
         public static Object Instantiate(Object original)

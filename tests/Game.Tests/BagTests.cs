@@ -25,10 +25,10 @@ public class BagTests
 
             Assert.True(SingletonObject<PlayerInfoMediator>.GetInst().IsOpen);
             Assert.False(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
-            Assert.Equal("Lv 1(EXP:0/250)", Text(SHEET, "(Label)level"));
+            Assert.Equal("Lv 1(EXP:0/250)", GameDriver.Label(SHEET, "(Label)level"));
             long maxHp = (long)SingletonObject<AvatarDataManager>.GetInst().CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP);
             Assert.True(maxHp > 0);
-            Assert.Equal(maxHp + " / " + maxHp, Text(SHEET, "(Label)avatarhp"));
+            Assert.Equal(maxHp + " / " + maxHp, GameDriver.Label(SHEET, "(Label)avatarhp"));
         });
     }
 
@@ -38,17 +38,17 @@ public class BagTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            GiveEquip(HEAD, 2);
-            GiveEquip(NECKLACE, 5);
+            GameDriver.GiveEquip(HEAD, 2);
+            GameDriver.GiveEquip(NECKLACE, 5);
             ItemManager.GetInst().AddItem(EXP_BOOK, 3);
             OpenSheet();
             Assert.Equal("3", SlotText(0));
             Assert.Equal("floor_quality_gold", SlotQuality(1));
             Assert.Equal("floor_quality_green", SlotQuality(2));
             Assert.False(SlotFilled(3));
-            Assert.EndsWith("3 / 100", Text(SHEET, "(Label)itemnum"));
+            Assert.EndsWith("3 / 100", GameDriver.Label(SHEET, "(Label)itemnum"));
 
-            GiveEquip(RING, 4);
+            GameDriver.GiveEquip(RING, 4);
             GameDriver.Tap(SHEET, "(Button)sort");
 
             Assert.Equal("floor_quality_gold", SlotQuality(1));
@@ -63,7 +63,7 @@ public class BagTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            GiveEquip(HEAD, 3);
+            GameDriver.GiveEquip(HEAD, 3);
             AvatarDataManager data = SingletonObject<AvatarDataManager>.GetInst();
             double defence = data.CurrCharacterCard.GetAttr(EnumAttr.ATTR_DEFENSE);
             OpenSheet();
@@ -98,10 +98,10 @@ public class BagTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            GiveEquip(30010050, 3);
-            ItemData first = GiveEquip(RING, 5);
-            ItemData second = GiveEquip(RING, 4);
-            ItemData third = GiveEquip(RING, 3);
+            GameDriver.GiveEquip(30010050, 3);
+            ItemData first = GameDriver.GiveEquip(RING, 5);
+            ItemData second = GameDriver.GiveEquip(RING, 4);
+            ItemData third = GameDriver.GiveEquip(RING, 3);
             OpenSheet();
 
             TapSlot(2);
@@ -136,14 +136,10 @@ public class BagTests
             Assert.Equal(100, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Exp);
             Assert.Equal("2", SlotText(0));
 
-            GameObject use = GameDriver.Element(SHEET, "(Button)use");
-            use.SendMessage("OnPress", true);
-            GameDriver.Step(30);
-            use.SendMessage("OnPress", false);
-            GameDriver.Step(2);
+            GameDriver.Hold(GameDriver.Element(SHEET, "(Button)use"), 30);
 
             Assert.Equal(0, ItemManager.GetInst().GetItemNum(EXP_BOOK));
-            Assert.Equal("Lv 2(EXP:50/1000)", Text(SHEET, "(Label)level"));
+            Assert.Equal("Lv 2(EXP:50/1000)", GameDriver.Label(SHEET, "(Label)level"));
         });
     }
 
@@ -192,9 +188,9 @@ public class BagTests
         {
             GameDriver.StartToHome();
             ItemManager.GetInst().AddItem(EXP_BOOK, 2);
-            ItemData head = GiveEquip(HEAD, 3);
-            GiveEquip(NECKLACE, 2);
-            ItemData socketed = GiveEquip(RING, 1);
+            ItemData head = GameDriver.GiveEquip(HEAD, 3);
+            GameDriver.GiveEquip(NECKLACE, 2);
+            ItemData socketed = GameDriver.GiveEquip(RING, 1);
             socketed.HasHole = 1;
             socketed.JewelID = 46000001;
             AvatarDataManager data = SingletonObject<AvatarDataManager>.GetInst();
@@ -232,10 +228,10 @@ public class BagTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData ring = GiveEquip(RING, 4);
-            ItemData head = GiveEquip(30010050, 2);
-            GiveEquip(30050001, 2);
-            ItemData necklace = GiveEquip(NECKLACE, 1);
+            ItemData ring = GameDriver.GiveEquip(RING, 4);
+            ItemData head = GameDriver.GiveEquip(30010050, 2);
+            GameDriver.GiveEquip(30050001, 2);
+            ItemData necklace = GameDriver.GiveEquip(NECKLACE, 1);
             AvatarDataManager data = SingletonObject<AvatarDataManager>.GetInst();
             long gold = data.ForverData.Gold + ItemManager.GetInst().SellPrice(head) + ItemManager.GetInst().SellPrice(necklace);
             OpenSheet();
@@ -271,9 +267,9 @@ public class BagTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            GiveEquip(NECKLACE, 2);
-            ItemData spare = GiveEquip(NECKLACE, 4);
-            GiveEquip(HEAD, 3);
+            GameDriver.GiveEquip(NECKLACE, 2);
+            ItemData spare = GameDriver.GiveEquip(NECKLACE, 4);
+            GameDriver.GiveEquip(HEAD, 3);
             OpenSheet();
             DoubleTapSlot(2);
             Assert.NotNull(ItemManager.GetInst().GetEquip(2));
@@ -282,7 +278,7 @@ public class BagTests
             slot.SendMessage("OnPress", true);
             GameDriver.Step(10);
             Assert.True(SingletonObject<ItemTipMediator>.GetInst().IsOpen);
-            Assert.Equal(ItemManager.GetInst().SellPrice(spare).ToString(), Text("panel_ui_itemtips", "(Label)price_value"));
+            Assert.Equal(ItemManager.GetInst().SellPrice(spare).ToString(), GameDriver.Label("panel_ui_itemtips", "(Label)price_value"));
             Assert.True(SingletonObject<ItemTipsLeftMediator>.GetInst().IsOpen);
             Assert.Equal("floor_quality_green", GameDriver.Element("panel_ui_itemtips_left", "(Sprite)itemqualityfloor2").GetComponent<UISprite>().spriteName);
             slot.SendMessage("OnPress", false);
@@ -361,7 +357,7 @@ public class BagTests
             row.SendMessage("OnPress", true);
             GameDriver.Step(10);
             Assert.True(SingletonObject<AttrTipMediator>.GetInst().IsOpen);
-            Assert.Equal(Common.GetText(2000048), Text("panel_ui_attrtips", "(Label)name"));
+            Assert.Equal(Common.GetText(2000048), GameDriver.Label("panel_ui_attrtips", "(Label)name"));
             row.SendMessage("OnPress", false);
             GameDriver.Step(2);
             Assert.False(SingletonObject<AttrTipMediator>.GetInst().IsOpen);
@@ -370,21 +366,20 @@ public class BagTests
 
     private const string DEPOT = "panel_ui_depot";
 
-    private static Transform DepotSlotPart(string grid, int index, string part)
+    /// <summary>A part of the index-th slot of a bag grid: rows of four slots named part1 to part4.</summary>
+    private static Transform SlotPart(string panel, string grid, int index, string part)
     {
-        Transform g = GameDriver.Element(DEPOT, "(DynamicComponent)" + grid).transform;
-        return g.GetChild(index / 4).Find(part + (index % 4 + 1));
+        return GameDriver.GridElement(panel, "(DynamicComponent)" + grid, index / 4, part + (index % 4 + 1)).transform;
     }
 
     private static void TapDepotSlot(string grid, int index)
     {
-        DepotSlotPart(grid, index, "(Toggle)item").gameObject.SendMessage("OnClick");
-        GameDriver.Step(1);
+        GameDriver.TapGridElement(DEPOT, "(DynamicComponent)" + grid, index / 4, "(Toggle)item" + (index % 4 + 1), 1);
     }
 
     private static string DepotSlotText(string grid, int index)
     {
-        return DepotSlotPart(grid, index, "(Label)itemnumber").GetComponent<UILabel>().text;
+        return GameDriver.Text(SlotPart(DEPOT, grid, index, "(Label)itemnumber").gameObject);
     }
 
     private static void ReopenSheet()
@@ -415,28 +410,19 @@ public class BagTests
         GameDriver.Step(2);
     }
 
-    private static ItemData GiveEquip(int equipID, byte quality)
-    {
-        ItemData equip = ItemManager.GetInst().CreateEquip(quality, equipID, 1);
-        ItemManager.GetInst().AddEquip(equip);
-        return equip;
-    }
-
     private static Transform SlotPart(int index, string part)
     {
-        Transform grid = GameDriver.Element(SHEET, "(DynamicComponent)packitem").transform;
-        return grid.GetChild(index / 4).Find(part + (index % 4 + 1));
+        return SlotPart(SHEET, "packitem", index, part);
     }
 
     private static void TapSlot(int index)
     {
-        SlotPart(index, "(Toggle)item").gameObject.SendMessage("OnClick");
-        GameDriver.Step(12);
+        GameDriver.TapBagSlot(SHEET, index, 12);
     }
 
     private static string SlotText(int index)
     {
-        return SlotPart(index, "(Label)itemnumber").GetComponent<UILabel>().text;
+        return GameDriver.Text(SlotPart(index, "(Label)itemnumber").gameObject);
     }
 
     private static string SlotQuality(int index)
@@ -457,11 +443,6 @@ public class BagTests
 
     private static string EquipSlotText(int index)
     {
-        return EquipSlot(index).transform.Find("(Label)equipnumber").GetComponent<UILabel>().text;
-    }
-
-    private static string Text(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
+        return GameDriver.Text(EquipSlot(index).transform.Find("(Label)equipnumber").gameObject);
     }
 }

@@ -27,20 +27,20 @@ public class BattleTests
             Assert.False(GameDriver.Element(HUD, "(Button)mercenary").activeSelf);
             Assert.False(GameDriver.Element(HUD, "(ProgressBar)cityblood").activeSelf);
             Assert.False(GameDriver.Element(HUD, "(Button)roll").activeSelf);
-            GameDriver.StepUntil(() => Text(GameDriver.Element(HUD, "(Label)typename")) == "Floor 1");
+            GameDriver.StepUntil(() => GameDriver.Label(HUD, "(Label)typename") == "Floor 1");
             GameDriver.StepUntil(() => hero.GetHp() < hero.GetMaxHp() - 50);
 
             long hurt = hero.GetHp();
             GameDriver.TapGridElement(HUD, "(DynamicComponent)useitem", 0, "(Button)item");
             Assert.True(hero.GetHp() > hurt);
-            Assert.Equal((potions - 1).ToString(), Text(GameDriver.GridElement(HUD, "(DynamicComponent)useitem", 0, "(Label)num")));
-            Assert.Equal("30", Text(GameDriver.GridElement(HUD, "(DynamicComponent)useitem", 0, "(Label)cdtime")));
+            Assert.Equal((potions - 1).ToString(), GameDriver.GridLabel(HUD, "(DynamicComponent)useitem", 0, "(Label)num"));
+            Assert.Equal("30", GameDriver.GridLabel(HUD, "(DynamicComponent)useitem", 0, "(Label)cdtime"));
             GameDriver.TapGridElement(HUD, "(DynamicComponent)useitem", 0, "(Button)item");
             Assert.Equal(potions - 1, items.GetItemNum(48000007));
 
             GameDriver.Tap(HUD, "(Button)auto");
             Assert.True(hero.Trusteeship);
-            GameDriver.StepUntil(() => Text(GameDriver.Element(HUD, "(Label)typename")) == "Floor 2");
+            GameDriver.StepUntil(() => GameDriver.Label(HUD, "(Label)typename") == "Floor 2");
             GameDriver.Tap(HUD, "(Button)auto");
             Assert.False(hero.Trusteeship);
         });
@@ -69,18 +69,18 @@ public class BattleTests
 
             GameDriver.StepUntil(() => hero.NotInAction());
             GameDriver.Tap(HUD, "(Button)joystick_skill1");
-            Assert.Equal("6", Text(GameDriver.Element(HUD, "(Label)joystick_cdtime1")));
+            Assert.Equal("6", GameDriver.Label(HUD, "(Label)joystick_cdtime1"));
 
             GameDriver.StepUntil(() => hero.NotInAction() && hero.GetCurrActState() != eActionState.BeHit);
             Vector3 from = hero.GetPosition();
             GameDriver.Tap(HUD, "(Button)roll");
             Assert.Equal(eActionState.Roll, hero.GetCurrActState());
-            Assert.Equal("20", Text(GameDriver.Element(HUD, "(Label)rollcdtime")));
+            Assert.Equal("20", GameDriver.Label(HUD, "(Label)rollcdtime"));
             GameDriver.StepUntil(() => hero.GetCurrActState() != eActionState.Roll);
             Assert.True(Vector3.Distance(from, hero.GetPosition()) > 2f);
             GameDriver.Tap(HUD, "(Button)roll");
             Assert.NotEqual(eActionState.Roll, hero.GetCurrActState());
-            GameDriver.StepUntil(() => Text(GameDriver.Element(HUD, "(Label)rollcdtime")) == string.Empty, 900);
+            GameDriver.StepUntil(() => GameDriver.Label(HUD, "(Label)rollcdtime") == string.Empty, 900);
             GameDriver.StepUntil(() => hero.NotInAction() && hero.GetCurrActState() != eActionState.BeHit);
             GameDriver.Tap(HUD, "(Button)roll");
             Assert.Equal(eActionState.Roll, hero.GetCurrActState());
@@ -127,7 +127,7 @@ public class BattleTests
 
             GameDriver.StepUntil(() => SingletonObject<BattleScene>.GetInst().GetMonsterNum() < 3);
             GameDriver.Step(2);
-            Assert.Equal("X10", Text(GameDriver.GridElement("panel_ui_flyword", "(DynamicComponent)flyword", 0, "(Label)picknumber")));
+            Assert.Equal("X10", GameDriver.GridLabel("panel_ui_flyword", "(DynamicComponent)flyword", 0, "(Label)picknumber"));
 
             GameDriver.StepUntil(() => SingletonObject<BattleResultWinMediator>.GetInst().IsOpen, 4000);
             Assert.Equal(2, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level);
@@ -228,10 +228,10 @@ public class BattleTests
             Avatar hero = SingletonObject<Avatar>.GetInst();
             Assert.True(SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen);
             Assert.True(hero.IsDead());
-            Assert.Equal("50", Text(GameDriver.Element(ChallengeTests.LOSE, "(Label)reliveprice")));
+            Assert.Equal("50", GameDriver.Label(ChallengeTests.LOSE, "(Label)reliveprice"));
 
             GameDriver.Tap(ChallengeTests.LOSE, "(Button)relive");
-            ChallengeTests.Answer("(Button)msg_cancel");
+            GameDriver.AnswerMessageBox(false);
             Assert.True(hero.IsDead());
             Assert.True(SingletonObject<BattleResultLoseMediator>.GetInst().IsOpen);
 
@@ -328,6 +328,7 @@ public class BattleTests
             GameDriver.StartToHome();
             SkillManager skills = SingletonObject<SkillManager>.GetInst();
             // SkillUp 21004 buffs on each trigger (scripts 6-10, 13-15; born: critical rate); 21005 has a hit script at odds 0.
+            // Hero buffs: miss SHOUREN, hit RENZU, hit taken JINGLING, kill AIREN, critical WANGLING, skill1 cast CHONGZU, 21005 EMO.
             Assert.True(skills.LearnSkill(21004));
             Assert.True(skills.LearnSkill(21005));
             skills.GetSkill(21011).Level = 1;
@@ -363,10 +364,5 @@ public class BattleTests
     private static double HeroAttr(EnumAttr attr)
     {
         return SingletonObject<Avatar>.GetInst().CharacterCard.GetAttr(attr);
-    }
-
-    private static string Text(GameObject label)
-    {
-        return ChallengeTests.Label(label);
     }
 }

@@ -49,8 +49,8 @@ public class ChallengeTests
 
             TapEntry(0, "(Button)start");
             GameDriver.StepUntil(() => GameDriver.State == eGameState.Battle);
-            Assert.Equal("3000 / 3000", Label(GameDriver.Element(HUD, "(Label)cityhp")));
-            GameDriver.StepUntil(() => Label(GameDriver.Element(HUD, "(Label)currwave")).Contains("1 / 50"));
+            Assert.Equal("3000 / 3000", GameDriver.Label(HUD, "(Label)cityhp"));
+            GameDriver.StepUntil(() => GameDriver.Label(HUD, "(Label)currwave").Contains("1 / 50"));
             Assert.Equal(eBattleType.Protect, FightInAuto());
             Assert.True(SingletonObject<BattleResultWinMediator>.GetInst().IsOpen);
             Assert.Equal(20, data.Diamond);
@@ -80,7 +80,7 @@ public class ChallengeTests
             GameDriver.StartToHome();
             EnterChallenge(0);
             GameDriver.Tap(HUD, "(Button)auto");
-            GameDriver.StepUntil(() => Label(GameDriver.Element(HUD, "(Label)currwave")).Contains("2 / 50"));
+            GameDriver.StepUntil(() => GameDriver.Label(HUD, "(Label)currwave").Contains("2 / 50"));
             // Auto off, the hero walks away from the fight and leaves the guarded NPC to the monsters.
             GameDriver.Tap(HUD, "(Button)auto");
             GameObject stick = GameDriver.Element(HUD, "bottomleft/NguiJoystick");
@@ -106,7 +106,7 @@ public class ChallengeTests
 
             OpenBoard();
             TapEntry(0, "(Button)reset");
-            Answer("(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal("Progress: 0 / 3", Label(Entry(0), "(Label)process"));
             Assert.False(Child(Entry(0), "(Button)reset").activeSelf);
         });
@@ -137,12 +137,12 @@ public class ChallengeTests
             Assert.Equal(0, data.TowerNum);
 
             GameDriver.Tap(WIN, "(Button)again");
-            Answer("(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(0, data.TowerNum);
-            Answer("(Button)msg_cancel");
+            GameDriver.AnswerMessageBox(false);
             SingletonObject<AvatarDataManager>.GetInst().AddDiamond(50, false);
             GameDriver.Tap(WIN, "(Button)again");
-            Answer("(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(1, data.TowerNum);
             Assert.Equal(30, data.Diamond);
             ExitToHome(WIN);
@@ -160,7 +160,7 @@ public class ChallengeTests
             ExitToHome(WIN);
             OpenBoard();
             TapEntry(1, "(Button)start");
-            Answer("(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(0, data.TowerNum);
             Assert.Equal(30, data.Diamond);
             Assert.Equal(eGameState.Home, GameDriver.State);
@@ -189,7 +189,7 @@ public class ChallengeTests
             OpenBoard();
             Assert.Equal("Floor 3", Label(Entry(2), "(Label)forver_floor"));
             TapEntry(2, "(Button)resetforver");
-            Answer("(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             Assert.Equal(0, data.ForverFloor);
             Assert.Equal(1, data.ResetForver);
             Assert.Equal("Floor 1", Label(Entry(2), "(Label)forver_floor"));
@@ -253,7 +253,7 @@ public class ChallengeTests
             Assert.Equal(2, map.ItemAttrCount);
 
             items.UseItem(map, 1);
-            Answer("(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             GameDriver.StepUntil(() => GameDriver.State == eGameState.Battle);
             GameDriver.Step(5);
             Assert.Equal(eBattleType.PhypleMap, SingletonObject<BattleScene>.GetInst().BattleType);
@@ -286,12 +286,7 @@ public class ChallengeTests
 
     internal static string Label(GameObject item, string path)
     {
-        return Label(Child(item, path));
-    }
-
-    internal static string Label(GameObject label)
-    {
-        return label.GetComponent<UILabel>().text;
+        return GameDriver.Text(Child(item, path));
     }
 
     internal static void TapEntry(int index, string button)
@@ -314,13 +309,6 @@ public class ChallengeTests
         UIPopupList list = Child(Entry(0), "(PopupList)selectmode").GetComponent<UIPopupList>();
         list.value = list.items[mode];
         GameDriver.Step(2);
-    }
-
-    /// <summary>Taps a button of the popup once it has popped in (it takes no taps before).</summary>
-    internal static void Answer(string button)
-    {
-        GameDriver.Step(12);
-        GameDriver.Tap("panel_ui_messagebox", button);
     }
 
     /// <summary>Waits for the battle, switches the hero to auto (it stays on from battle to battle) and

@@ -86,32 +86,46 @@ public static class GameDriver
         }
     }
 
-    public static ClientMain Start()
+    /// <summary>Makes the scene object with ClientMain, set as a build for the channel sdk sets it.</summary>
+    public static ClientMain Start(eSDKType sdk = eSDKType.Appstore)
     {
         GameObject scene = new GameObject("ClientMain");
         ClientMain client = scene.AddComponent<ClientMain>();
         client.UseLocalStaticdata = true;
+        client.SdkType = sdk;
         return client;
     }
 
     /// <summary>Starts the game and steps frames until the Login menu is up.</summary>
-    public static ClientMain StartToLogin()
+    public static ClientMain StartToLogin(eSDKType sdk = eSDKType.Appstore)
     {
-        ClientMain client = Start();
+        ClientMain client = Start(sdk);
         StepUntil(() => State == eGameState.Login);
         Step(5);
         return client;
     }
 
-    /// <summary>From the start through Begin (hero select) and Enter on the shown hero to Home.</summary>
-    public static ClientMain StartToHome()
+    /// <summary>From the Login menu through Begin until hero select is open.</summary>
+    public static void LoginToHeroSelect()
     {
-        ClientMain client = StartToLogin();
         Tap("panel_ui_loading", "(Button)begin");
         StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+    }
+
+    /// <summary>From the Login menu through Begin (hero select) and Enter on the shown hero to Home.</summary>
+    public static void LoginToHome()
+    {
+        LoginToHeroSelect();
         Tap("panel_ui_selectrole", "(Button)ok");
         StepUntil(() => State == eGameState.Home);
         Step(5);
+    }
+
+    /// <summary>From the start to Home (see LoginToHome).</summary>
+    public static ClientMain StartToHome(eSDKType sdk = eSDKType.Appstore)
+    {
+        ClientMain client = StartToLogin(sdk);
+        LoginToHome();
         return client;
     }
 
@@ -178,10 +192,10 @@ public static class GameDriver
 
     /// <summary>Walks the hero to a home NPC (as a tap on its name tag does) and steps frames
     /// until its screen is open.</summary>
-    public static void WalkToNpc(uint npcID, Func<bool> open)
+    public static void WalkToNpc(uint npcID, Func<bool> open, int maxFrames = 3000)
     {
         SingletonObject<NpcUIManager>.GetInst().SetDestPosition(npcID);
-        StepUntil(open);
+        StepUntil(open, maxFrames);
         Step(5);
     }
 
@@ -205,5 +219,71 @@ public static class GameDriver
         StepUntil(() => SingletonObject<PopFrameMediator>.GetInst().IsOpen, 60);
         Step(15);
         Tap("panel_ui_messagebox", ok ? "(Button)msg_ok" : "(Button)msg_cancel");
+    }
+
+    public static string Text(GameObject label)
+    {
+        return label.GetComponent<UILabel>().text;
+    }
+
+    /// <summary>The text of a label of an open panel, e.g. ("panel_ui_shop", "(Label)price").</summary>
+    public static string Label(string panel, string path)
+    {
+        return Text(Element(panel, path));
+    }
+
+    /// <summary>The text of a label of the index-th item of a dynamic grid (see GridElement).</summary>
+    public static string GridLabel(string panel, string grid, int index, string path)
+    {
+        return Text(GridElement(panel, grid, index, path));
+    }
+
+    /// <summary>The caption (first label) of a button of an open panel.</summary>
+    public static string ButtonText(string panel, string path)
+    {
+        return Element(panel, path).GetComponentInChildren<UILabel>(true).text;
+    }
+
+    /// <summary>Taps the index-th slot of a panel's bag grid: rows of "(Toggle)item1" to "(Toggle)item4".</summary>
+    public static void TapBagSlot(string panel, int index, int framesAfter = 2)
+    {
+        TapGridElement(panel, "(DynamicComponent)packitem", index / 4, "(Toggle)item" + (index % 4 + 1), framesAfter);
+    }
+
+    /// <summary>Puts a new piece of equipment of the quality in the bag.</summary>
+    public static ItemData GiveEquip(int equipID, byte quality)
+    {
+        ItemData equip = SingletonObject<ItemManager>.GetInst().CreateEquip(quality, equipID, 1);
+        SingletonObject<ItemManager>.GetInst().AddItem(equip);
+        return equip;
+    }
+
+    /// <summary>A seed whose first Random.Range(0, range) falls in [min, max).</summary>
+    public static int SeedRolling(int range, int min, int max)
+    {
+        for (int seed = 1; ; seed++)
+        {
+            UnityEngine.Random.seed = seed;
+            int roll = UnityEngine.Random.Range(0, range);
+            if (roll >= min && roll < max)
+            {
+                return seed;
+            }
+        }
+    }
+
+    /// <summary>A long press: holds the element for the frames, then lets go.</summary>
+    public static void Hold(GameObject element, int frames)
+    {
+        element.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+        Step(frames);
+        element.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+        Step(2);
+    }
+
+    /// <summary>The hero's companion out in town, or null.</summary>
+    public static CObject Companion()
+    {
+        return (CObject)typeof(CPlayer).GetField("m_mercenaryObj", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SingletonObject<CPlayer>.GetInst());
     }
 }

@@ -18,7 +18,7 @@ public class HomeTests
             Assert.Equal(new Vector3(12f, 0f, 0f), GameObject.Find("3001").transform.position);
             Assert.Equal("Merchant", NpcName(3001));
             Assert.True(Vector3.Distance(Vector3.zero, SingletonObject<CPlayer>.GetInst().GetPosition()) < 0.5f);
-            Assert.Null(Companion());
+            Assert.Null(GameDriver.Companion());
 
             SingletonObject<MercenaryManager>.GetInst().SpecialMercenary(60001, new System.Collections.Generic.List<int>());
             AvatarData hero = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
@@ -28,7 +28,7 @@ public class HomeTests
         {
             GameDriver.StartToHome();
             GameDriver.Step(10);
-            CObject companion = Companion();
+            CObject companion = GameDriver.Companion();
             Assert.NotNull(companion);
             Assert.True(Vector3.Distance(new Vector3(0f, 0f, -4f), companion.Position) < 0.5f);
             Assert.Equal("Farmhand", GameDriver.Element("panel_ui_mercenaryname", "(DynamicComponent)mercenaryname/component_mercenaryname/(Label)name").GetComponent<UILabel>().text);
@@ -86,11 +86,10 @@ public class HomeTests
             TapNpcName(3010);
             GameDriver.StepUntil(() => SingletonObject<PopFrameMediator>.GetInst().IsOpen, 600);
             Assert.Equal(before + 5, items.GetItemNum(48000007));
-            Assert.Equal("You received 5 Health Potion.", PopText());
+            Assert.Equal("You received 5 Health Potion.", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
             Assert.True(SingletonObject<AvatarDataManager>.GetInst().ForverData.HasGetEgg(3010));
 
-            GameDriver.Step(15);
-            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
+            GameDriver.AnswerMessageBox(true);
             GameDriver.StepUntil(() => SingletonObject<HomeMainMediator>.GetInst().IsOpen, 900);
             TapNpcName(3010);
             GameDriver.Step(5);
@@ -120,12 +119,12 @@ public class HomeTests
             Assert.False(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
             Assert.Equal("Storyteller", GameDriver.Element("panel_ui_task", "(Label)npcname").GetComponent<UILabel>().text);
             GameDriver.Step(60);
-            string first = DialogueText();
+            string first = GameDriver.Label("panel_ui_task", "(Label)dialoguetext");
             Assert.Contains(first, new[] { "Long ago a hero came to this town.", "Have you heard the tale of the dragon?" });
 
             if (first.StartsWith("Long ago"))
             {
-                GameDriver.StepUntil(() => DialogueText() == "And now another one is here.", 300);
+                GameDriver.StepUntil(() => GameDriver.Label("panel_ui_task", "(Label)dialoguetext") == "And now another one is here.", 300);
             }
             GameDriver.StepUntil(() => !SingletonObject<TaskMediator>.GetInst().IsOpen, 300);
             Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
@@ -235,10 +234,10 @@ public class HomeTests
             Assert.True(SingletonObject<TaskMediator>.GetInst().IsOpen);
             GameDriver.StepUntil(() => SingletonObject<ForceguideMediator>.GetInst().IsOpen, 600);
             Assert.Equal(0, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.MainStoryID);
-            Assert.Equal("Tap here for the settings", GuideTip());
+            Assert.Equal("Tap here for the settings", GameDriver.Label("panel_ui_forceguide", "(Label)info"));
 
             GameDriver.Tap("panel_ui_home", "(Button)pause", 5);
-            Assert.Equal("Tap here for your missions", GuideTip());
+            Assert.Equal("Tap here for your missions", GameDriver.Label("panel_ui_forceguide", "(Label)info"));
             Assert.False(SingletonObject<PauseGameMediator>.GetInst().IsOpen);
 
             GameDriver.Tap("panel_ui_home", "(Button)mission", 5);
@@ -275,7 +274,7 @@ public class HomeTests
                     GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
                 }
             }
-            Assert.Equal("A secret merchant has come to town!", PopText());
+            Assert.Equal("A secret merchant has come to town!", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
             Assert.NotNull(SingletonObject<CHomeNpc>.GetInst().GetNpcTrans(3002));
             Assert.Equal("Secret Merchant", NpcName(3002));
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
@@ -302,11 +301,6 @@ public class HomeTests
         });
     }
 
-    private static string GuideTip()
-    {
-        return GameDriver.Element("panel_ui_forceguide", "(Label)info").GetComponent<UILabel>().text;
-    }
-
     /// <summary>The hub checks the feature unlocks each time it opens; the notices then play out.</summary>
     private static void ReopenHub()
     {
@@ -315,26 +309,11 @@ public class HomeTests
         GameDriver.StepUntil(() => !SingletonObject<SystemOpenMediator>.GetInst().IsOpen, 900);
     }
 
-    private static string DialogueText()
-    {
-        return GameDriver.Element("panel_ui_task", "(Label)dialoguetext").GetComponent<UILabel>().text;
-    }
-
-    private static string PopText()
-    {
-        return GameDriver.Element("panel_ui_messagebox", "(Label)msg_text").GetComponent<UILabel>().text;
-    }
-
     private static void TapNpcName(uint npcID)
     {
         NpcNameComponent tag = SingletonObject<CHomeNpc>.GetInst().NpcNameDic[npcID];
         tag.panel.ElementObj.transform.Find("(Button)npcname").gameObject.SendMessage("OnClick");
         GameDriver.Step(1);
-    }
-
-    private static CObject Companion()
-    {
-        return (CObject)typeof(CPlayer).GetField("m_mercenaryObj", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(SingletonObject<CPlayer>.GetInst());
     }
 
     private static string NpcName(uint npcID)

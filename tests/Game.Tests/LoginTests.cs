@@ -59,7 +59,7 @@ public class LoginTests
                 Environment.SetEnvironmentVariable("GAME_NOTICE_FILE", null);
             }
             Assert.True(SingletonObject<SystemNoticeMediator>.GetInst().IsOpen);
-            Assert.Equal("Server news\nEvent starts today", Label("panel_ui_systemnotice", "(Label)content"));
+            Assert.Equal("Server news\nEvent starts today", GameDriver.Label("panel_ui_systemnotice", "(Label)content"));
 
             GameDriver.Tap("panel_ui_systemnotice", "(Button)fanhui");
             Assert.False(SingletonObject<SystemNoticeMediator>.GetInst().IsOpen);
@@ -85,15 +85,14 @@ public class LoginTests
             data.TotalPay = 80000;
             GameDriver.Tap("panel_ui_loading", "(Button)begin", 15);
             Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
-            Assert.Equal(Common.GetText(9000062), Label(POPUP, "(Label)msg_text"));
+            Assert.Equal(Common.GetText(9000062), GameDriver.Label(POPUP, "(Label)msg_text"));
             GameDriver.Tap(POPUP, "(Button)msg_ok", 15);
             Assert.Equal(eGameState.Login, GameDriver.State);
             Assert.False(SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
 
             // A whitelisted account with the same spending goes on to hero select.
             data.IsWhiteAccount = 1;
-            GameDriver.Tap("panel_ui_loading", "(Button)begin");
-            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+            GameDriver.LoginToHeroSelect();
             Assert.Equal(eGameState.ChooseRole, GameDriver.State);
         });
     }
@@ -104,19 +103,19 @@ public class LoginTests
         GameDriver.Run(() =>
         {
             OpenHeroSelect();
-            Assert.Equal("Hero 1", Label(SELECT, "(Label)name"));
+            Assert.Equal("Hero 1", GameDriver.Label(SELECT, "(Label)name"));
             GameDriver.Tap(SELECT, "(Button)last");
-            Assert.Equal("Hero 1", Label(SELECT, "(Label)name"));
+            Assert.Equal("Hero 1", GameDriver.Label(SELECT, "(Label)name"));
 
             GameDriver.Tap(SELECT, "(Button)next");
-            Assert.Equal("Hero 2", Label(SELECT, "(Label)name"));
-            Assert.Equal("10[00ff00] + 2[-]", Label(SELECT, "(Label)strengthvalue"));
-            Assert.Equal("15[00ff00] + 3[-]", Label(SELECT, "(Label)agilityvalue"));
+            Assert.Equal("Hero 2", GameDriver.Label(SELECT, "(Label)name"));
+            Assert.Equal("10[00ff00] + 2[-]", GameDriver.Label(SELECT, "(Label)strengthvalue"));
+            Assert.Equal("15[00ff00] + 3[-]", GameDriver.Label(SELECT, "(Label)agilityvalue"));
             for (int i = 0; i < 15; i++)
             {
                 GameDriver.Tap(SELECT, "(Button)next", 5);
             }
-            Assert.Equal("Hero 15", Label(SELECT, "(Label)name"));
+            Assert.Equal("Hero 15", GameDriver.Label(SELECT, "(Label)name"));
 
             GameObject strength = GameDriver.Element(SELECT, "(Button)strength");
             strength.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
@@ -137,15 +136,15 @@ public class LoginTests
             OpenHeroSelect();
             ShowHero(10104);
             AvatarDataManager manager = SingletonObject<AvatarDataManager>.GetInst();
-            Assert.Equal("400", Label(SELECT, "(Label)costnum"));
+            Assert.Equal("400", GameDriver.Label(SELECT, "(Label)costnum"));
             Assert.True(LockShown());
 
             // Not enough diamonds: the unlock is refused and the recharge question follows.
             GameDriver.Tap(SELECT, "(Button)lock", 15);
-            Assert.Equal("Spend 400 diamonds to unlock Hero 4?", Label(POPUP, "(Label)msg_text"));
+            Assert.Equal("Spend 400 diamonds to unlock Hero 4?", GameDriver.Label(POPUP, "(Label)msg_text"));
             GameDriver.Tap(POPUP, "(Button)msg_ok", 15);
             Assert.True(manager.IsHeroLocked(10104));
-            Assert.Equal(Common.GetText(2920002), Label(POPUP, "(Label)msg_text"));
+            Assert.Equal(Common.GetText(2920002), GameDriver.Label(POPUP, "(Label)msg_text"));
             GameDriver.Tap(POPUP, "(Button)msg_cancel", 15);
 
             manager.AddDiamond(1000, false);
@@ -178,11 +177,11 @@ public class LoginTests
             ShowHero(10114);
             AvatarDataManager manager = SingletonObject<AvatarDataManager>.GetInst();
             Assert.True(LockShown());
-            Assert.Equal("Unlocked when the total recharge reaches 600", Label(SELECT, "(Label)lockcondition"));
+            Assert.Equal("Unlocked when the total recharge reaches 600", GameDriver.Label(SELECT, "(Label)lockcondition"));
 
             GameDriver.Tap(SELECT, "(Button)next", 5);
             Assert.True(LockShown());
-            Assert.Equal("Buy $ 10", ButtonText(SELECT, "(Button)lock"));
+            Assert.Equal("Buy $ 10", GameDriver.ButtonText(SELECT, "(Button)lock"));
             GameDriver.Tap(SELECT, "(Button)lock", 15);
             Assert.True(SingletonObject<SpecialHeroGiftMediator>.GetInst().IsOpen);
             GameDriver.Tap("panel_ui_specialherogift", "(Button)pay", 15);
@@ -222,7 +221,7 @@ public class LoginTests
             GameDriver.Tap("panel_ui_loading", "(Button)begin");
             GameDriver.StepUntil(() => SingletonObject<HeroGiftMediator>.GetInst().IsOpen);
             GameDriver.Step(10);
-            Assert.Equal("Price: 5", Label("panel_ui_herogift", "(Label)title3"));
+            Assert.Equal("Price: 5", GameDriver.Label("panel_ui_herogift", "(Label)title3"));
 
             GameDriver.Tap("panel_ui_herogift", "(Button)pay", 15);
             Assert.True(manager.IsHeroLocked(10105));
@@ -236,8 +235,7 @@ public class LoginTests
             // Once its heroes are owned the gift no longer offers itself.
             GameDriver.Tap("panel_ui_herogift", "(Button)back", 5);
             GameDriver.Tap(SELECT, "(Button)back", 5);
-            GameDriver.Tap("panel_ui_loading", "(Button)begin");
-            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+            GameDriver.LoginToHeroSelect();
             GameDriver.Step(40);
             Assert.False(SingletonObject<HeroGiftMediator>.GetInst().IsOpen);
         });
@@ -246,8 +244,7 @@ public class LoginTests
     private static void OpenHeroSelect()
     {
         GameDriver.StartToLogin();
-        GameDriver.Tap("panel_ui_loading", "(Button)begin");
-        GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+        GameDriver.LoginToHeroSelect();
         GameDriver.Step(40);
     }
 
@@ -257,7 +254,7 @@ public class LoginTests
         {
             GameDriver.Tap(SELECT, "(Button)next", 5);
         }
-        Assert.Equal(Common.GetText(HolderManager.m_PlayerHolder.GetStaticInfo(heroID).NpcName), Label(SELECT, "(Label)name"));
+        Assert.Equal(Common.GetText(HolderManager.m_PlayerHolder.GetStaticInfo(heroID).NpcName), GameDriver.Label(SELECT, "(Label)name"));
     }
 
     /// <summary>The lock group (lock button, cost) is up and the enter group hidden.</summary>
@@ -266,15 +263,5 @@ public class LoginTests
         bool locked = GameDriver.Element(SELECT, "(Button)lock").transform.parent.gameObject.activeSelf;
         Assert.NotEqual(locked, GameDriver.Element(SELECT, "(Button)ok").transform.parent.gameObject.activeSelf);
         return locked;
-    }
-
-    private static string Label(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
-    }
-
-    private static string ButtonText(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponentInChildren<UILabel>(true).text;
     }
 }

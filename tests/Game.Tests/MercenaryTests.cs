@@ -5,7 +5,6 @@
  * (CreateMercenary + EmployMercenary without the shop), and levelled through AddMercenaryExp.
  */
 using System.Collections.Generic;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -82,7 +81,7 @@ public class MercenaryTests
             Assert.Equal(gold - 1000, Adm().ForverData.Gold);
             Assert.Equal(3, Avatar().MercenaryShopData.Count);
             Assert.DoesNotContain(Avatar().MercenaryShopData, m => before.Contains(m));
-            Assert.Equal("Refresh cost: 2000 gold", Text(GameDriver.Element(SHOP, "(Label)tip")));
+            Assert.Equal("Refresh cost: 2000 gold", GameDriver.Label(SHOP, "(Label)tip"));
             // The button rests for half a second after a refresh.
             GameDriver.Tap(SHOP, "(Button)refresh");
             Assert.Equal(gold - 1000, Adm().ForverData.Gold);
@@ -123,7 +122,7 @@ public class MercenaryTests
             GameDriver.Step(2);
             Assert.Equal(1999, Adm().ForverData.Gold);
             Assert.Equal(0, Avatar().RefreshMercenaryNum);
-            Assert.Equal("Refresh cost: 1000 gold", Text(GameDriver.Element(SHOP, "(Label)tip")));
+            Assert.Equal("Refresh cost: 1000 gold", GameDriver.Label(SHOP, "(Label)tip"));
         });
     }
 
@@ -143,7 +142,7 @@ public class MercenaryTests
         {
             GameDriver.StartToHome();
             OpenRoster();
-            Assert.Equal("1 / 10", Text(GameDriver.Element(ROSTER, "(Label)mercenarynum")));
+            Assert.Equal("1 / 10", GameDriver.Label(ROSTER, "(Label)mercenarynum"));
             Assert.Null(Companion());
 
             GameDriver.Tap(ROSTER, "(Button)fight");
@@ -192,7 +191,7 @@ public class MercenaryTests
             Assert.Equal((int)(hp * 1.2f), merc.MaxHp);
             Assert.Equal(gold - 100000, Adm().ForverData.Gold);
             Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(SEAL));
-            Assert.Equal("Lv.1", Text(GameDriver.Element(ROSTER, "(Label)level")));
+            Assert.Equal("Lv.1", GameDriver.Label(ROSTER, "(Label)level"));
             Assert.Equal("star_full", GameDriver.GridElement(ROSTER, "(DynamicComponent)mercenarystar", 0, "(Sprite)star").GetComponent<UISprite>().spriteName);
             Assert.False(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
         });
@@ -278,7 +277,7 @@ public class MercenaryTests
             Assert.Equal(3, SingletonObject<ItemManager>.GetInst().GetItemNum(SEAL));
             Assert.Equal(255, Avatar().MercenaryFightPos);
             Assert.Null(Companion());
-            Assert.Equal("0 / 10", Text(GameDriver.Element(ROSTER, "(Label)mercenarynum")));
+            Assert.Equal("0 / 10", GameDriver.Label(ROSTER, "(Label)mercenarynum"));
         });
     }
 
@@ -352,7 +351,6 @@ public class MercenaryTests
             GameDriver.StartToHome();
             Adm().LevelUp(10);
             RaiseToLastStar(Hire(60007));
-            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.MercenaryExp, 1);
             SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
             GameDriver.StepUntilSaved();
         });
@@ -363,6 +361,14 @@ public class MercenaryTests
             Assert.Equal(390, Avatar().MyMercenaryData[0].Level);
             Assert.False(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
 
+            // The trial wants a mercenary tome first.
+            GameDriver.Tap(ROSTER, "(Button)promotion");
+            GameDriver.AnswerMessageBox(true);
+            GameDriver.Step(30);
+            Assert.Equal(eGameState.Home, GameDriver.State);
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.WarCard));
+
+            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.MercenaryExp, 1);
             GameDriver.Tap(ROSTER, "(Button)promotion");
             GameDriver.AnswerMessageBox(true);
 
@@ -370,32 +376,6 @@ public class MercenaryTests
             Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.WarCard));
             Assert.Equal(3001, SingletonObject<BattleScene>.GetInst().SceneContent.Key);
             GameDriver.StepUntil(() => SingletonObject<BattleInfoMediator>.GetInst().IsOpen);
-        });
-    }
-
-    [Fact]
-    public void TheTrialWantsAMercenaryTomeFirst()
-    {
-        GameDriver.NewSaveFolder();
-        GameDriver.Fresh(() =>
-        {
-            GameDriver.StartToHome();
-            Adm().LevelUp(10);
-            RaiseToLastStar(Hire(60007));
-            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
-            GameDriver.StepUntilSaved();
-        });
-        GameDriver.Fresh(() =>
-        {
-            GameDriver.StartToHome();
-            OpenRoster();
-
-            GameDriver.Tap(ROSTER, "(Button)promotion");
-            GameDriver.AnswerMessageBox(true);
-            GameDriver.Step(30);
-
-            Assert.Equal(eGameState.Home, GameDriver.State);
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.WarCard));
         });
     }
 
@@ -490,7 +470,7 @@ public class MercenaryTests
     /// <summary>The home companion's model, or null when none is out.</summary>
     private static GameObject Companion()
     {
-        CObject obj = (CObject)typeof(CPlayer).GetField("m_mercenaryObj", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SingletonObject<CPlayer>.GetInst());
+        CObject obj = GameDriver.Companion();
         return obj == null ? null : obj.gameCObject;
     }
 
@@ -507,10 +487,5 @@ public class MercenaryTests
     private static MercenaryManager Manager()
     {
         return SingletonObject<MercenaryManager>.GetInst();
-    }
-
-    private static string Text(GameObject go)
-    {
-        return go.GetComponent<UILabel>().text;
     }
 }

@@ -109,12 +109,7 @@ public class MissionTests
             List<MissionData> missions = new List<MissionData>(forver.MissionList);
             Assert.All(missions, m => Assert.Equal(0, m.Process));
 
-            SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3007);
-            GameDriver.StepUntil(() => SingletonObject<ChallengeMediator>.GetInst().IsOpen);
-            GameDriver.Step(2);
-            GameDriver.Element("panel_ui_challenge", "(DynamicComponent)content").transform.GetChild(0).Find("(Button)start").gameObject.SendMessage("OnClick");
-            GameDriver.StepUntil(() => GameDriver.State == eGameState.Battle);
-            GameDriver.Step(5);
+            ChallengeTests.EnterChallenge(0);
             GameDriver.Tap("panel_ui_battle", "(Button)auto");
             GameDriver.StepUntil(() => SingletonObject<BattleResultWinMediator>.GetInst().IsOpen, 4000);
 

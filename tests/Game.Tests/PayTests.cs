@@ -46,7 +46,7 @@ public class PayTests
     {
         GameDriver.Run(() =>
         {
-            StartToHomeWith(eSDKType.Ali);
+            GameDriver.StartToHome(eSDKType.Ali);
             GameObject clientObj = ClientMain.GetInst().gameObject;
             Assert.NotNull(clientObj.GetComponent<AliSDK>());
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
@@ -81,7 +81,7 @@ public class PayTests
     {
         GameDriver.Run(() =>
         {
-            StartToHomeWith(eSDKType.Yijie);
+            GameDriver.StartToHome(eSDKType.Yijie);
             Assert.NotNull(ClientMain.GetInst().GetComponent<YijieSDK>());
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             int diamond = data.Diamond;
@@ -102,7 +102,7 @@ public class PayTests
     {
         GameDriver.Run(() =>
         {
-            StartToHomeWith(eSDKType.vivo);
+            GameDriver.StartToHome(eSDKType.vivo);
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             SDKManager sdk = SingletonObject<SDKManager>.GetInst();
             // No channel says a video can be played: the hub's ad button stays hidden (the lose
@@ -128,7 +128,7 @@ public class PayTests
     {
         GameDriver.Run(() =>
         {
-            StartToHomeWith(eSDKType.M4399);
+            GameDriver.StartToHome(eSDKType.M4399);
             // The back key (Esc) is the caller; no key reaches the engine stand-in.
             SingletonObject<SDKManager>.GetInst().QuitGame();
             GameDriver.AnswerMessageBox(false);
@@ -152,7 +152,7 @@ public class PayTests
             int diamond = data.Diamond;
             // Entering Home pops the gift screen up; with nothing bought it offers gift 4003.
             Assert.True(SingletonObject<GiftMediator>.GetInst().IsOpen);
-            Assert.Equal("Starter Gift", Label("panel_ui_gift", "(Label)title1"));
+            Assert.Equal("Starter Gift", GameDriver.Label("panel_ui_gift", "(Label)title1"));
 
             GameDriver.Tap("panel_ui_gift", "(Button)pay");
             Assert.Equal(diamond, data.Diamond);
@@ -168,7 +168,7 @@ public class PayTests
             GameDriver.Tap("panel_ui_gift", "(Button)back");
             Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
             GameDriver.Tap("panel_ui_home", "(Button)gift");
-            Assert.Equal("Gift", Label("panel_ui_gift", "(Label)title1"));
+            Assert.Equal("Gift", GameDriver.Label("panel_ui_gift", "(Label)title1"));
         });
         GameDriver.Fresh(() =>
         {
@@ -196,7 +196,7 @@ public class PayTests
             // The camp's NPC opens the mercenary gift (shop entry 4004) instead of the camp.
             GameDriver.WalkToNpc(3009, () => SingletonObject<MercenaryGiftMediator>.GetInst().IsOpen);
             Assert.False(SingletonObject<MercenaryShopMediator>.GetInst().IsOpen);
-            Assert.Equal("Mercenary Gift", Label("panel_ui_mercenarygift", "(Label)title1"));
+            Assert.Equal("Mercenary Gift", GameDriver.Label("panel_ui_mercenarygift", "(Label)title1"));
 
             GameDriver.Tap("panel_ui_mercenarygift", "(Button)pay", 15);
             Assert.Equal(0, manager.MyAvatarData.IsBuyMercenary);
@@ -242,24 +242,5 @@ public class PayTests
             Assert.Equal(KTLeaderboardCallbackParams.KTLeaderboardEvent.KTPlayLeaderboardEventGlobalLeaderboard, board.leaderboardEventResult);
             Assert.Null(board.leaderboardId);
         });
-    }
-
-    private static string Label(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
-    }
-
-    /// <summary>StartToHome with the given channel SDK set on ClientMain, as a channel build sets it.</summary>
-    private static void StartToHomeWith(eSDKType sdk)
-    {
-        ClientMain client = GameDriver.Start();
-        client.SdkType = sdk;
-        GameDriver.StepUntil(() => GameDriver.State == eGameState.Login);
-        GameDriver.Step(5);
-        GameDriver.Tap("panel_ui_loading", "(Button)begin");
-        GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
-        GameDriver.Tap("panel_ui_selectrole", "(Button)ok");
-        GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
-        GameDriver.Step(5);
     }
 }

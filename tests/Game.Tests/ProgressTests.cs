@@ -151,14 +151,14 @@ public class ProgressTests
             List<ItemData> materials = new List<ItemData>();
             for (int i = 0; i < 3; i++)
             {
-                materials.Add(GiveEquip(30010001, 1));
+                materials.Add(GameDriver.GiveEquip(30010001, 1));
             }
             OpenTransform();
 
             TapBag(0, 1);
             TapBag(0, 2);
             TapBag(0, 3);
-            Random.seed = SeedRolling(50, 100);
+            Random.seed = GameDriver.SeedRolling(100, 50, 100);
             GameDriver.Tap(TRANSFORM, "(Button)hecheng");
 
             Assert.Equal(10000, avatar.ForverData.Gold);
@@ -178,15 +178,15 @@ public class ProgressTests
             GameDriver.StartToHome();
             AvatarDataManager avatar = SingletonObject<AvatarDataManager>.GetInst();
             Items().AddItem(44000001, 6);
-            GiveEquip(30010001, 1);
-            GiveEquip(30020001, 1);
+            GameDriver.GiveEquip(30010001, 1);
+            GameDriver.GiveEquip(30020001, 1);
             OpenTransform();
             // the bag lists the stones first, then the two equips
             TapBag(0, 1);
             TapBag(0, 1);
             TapBag(0, 1);
             GameDriver.Tap(TRANSFORM, "(Button)hecheng");
-            Assert.Equal("[ff2222]100000[-]", Label(TRANSFORM, "(Label)price"));
+            Assert.Equal("[ff2222]100000[-]", GameDriver.Label(TRANSFORM, "(Label)price"));
             Assert.Equal(6, Items().GetItemNum(44000001));
             EmptySlots();
 
@@ -367,11 +367,11 @@ public class ProgressTests
             double attack = avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_ATTACK);
 
             GameDriver.Tap("panel_ui_home", "(Button)shenqi");
-            Assert.Equal("0/5", Label(RELICS, "(Label)exp1"));
+            Assert.Equal("0/5", GameDriver.Label(RELICS, "(Label)exp1"));
             GameDriver.Tap(RELICS, "(Button)up1");
 
             Assert.Equal(10109, avatar.MyAvatarData.ReliceRedLevel);
-            Assert.Equal("2/10", Label(RELICS, "(Label)exp1"));
+            Assert.Equal("2/10", GameDriver.Label(RELICS, "(Label)exp1"));
             Assert.Equal(0, Items().GetItemNum(RED_GEM));
             Assert.Equal(attack + 20, avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_ATTACK));
         });
@@ -399,7 +399,7 @@ public class ProgressTests
                 FeedHole(hole, gems[hole - 1], 10);
                 Assert.Equal(maxHp, avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP));
                 FeedHole(hole, gems[hole - 1], 20);
-                Assert.Equal("20/20", Label(RELICS, "(Label)exp" + hole));
+                Assert.Equal("20/20", GameDriver.Label(RELICS, "(Label)exp" + hole));
                 FeedHole(hole, gems[hole - 1], 1);
                 Assert.Equal(1, Items().GetItemNum(gems[hole - 1]));
             }
@@ -509,11 +509,6 @@ public class ProgressTests
         GameDriver.Tap(RELICS, "(Button)up" + hole);
     }
 
-    private static string Label(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
-    }
-
     /// <summary>Opens the collection; its entries of the first race come one every 0.1 s.</summary>
     private static void OpenCollection()
     {
@@ -537,11 +532,10 @@ public class ProgressTests
         GameDriver.Tap("panel_ui_godroad", "(Button)" + node);
     }
 
-    /// <summary>Taps OK or Cancel on the popup once its opening tween has ended.</summary>
+    /// <summary>Answers the popup and lets its closing tween end.</summary>
     private static void Answer(bool ok)
     {
-        GameDriver.Step(15);
-        GameDriver.Tap("panel_ui_messagebox", ok ? "(Button)msg_ok" : "(Button)msg_cancel");
+        GameDriver.AnswerMessageBox(ok);
         GameDriver.Step(15);
     }
 
@@ -553,39 +547,15 @@ public class ProgressTests
     /// <summary>Walks the hero to the fusion NPC, whose screen opens on arrival.</summary>
     private static void OpenTransform()
     {
-        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3008);
-        GameDriver.StepUntil(() => SingletonObject<TransformMediator>.GetInst().IsOpen, 900);
-        GameDriver.Step(20);
+        GameDriver.WalkToNpc(3008, () => SingletonObject<TransformMediator>.GetInst().IsOpen, 900);
+        GameDriver.Step(15);
     }
 
     /// <summary>Taps slot 1..4 of a row of the bag grid.</summary>
     private static void TapBag(int row, int slot)
     {
-        Transform item = GameDriver.Element(TRANSFORM, "(DynamicComponent)packitem").transform.GetChild(row);
-        item.Find("(Toggle)item" + slot).gameObject.SendMessage("OnClick");
         // a second tap within 0.3 s would be a double tap
-        GameDriver.Step(10);
-    }
-
-    private static ItemData GiveEquip(int equipID, byte quality)
-    {
-        ItemData equip = Items().CreateEquip(quality, equipID, 1);
-        Items().AddItem(equip);
-        return equip;
-    }
-
-    /// <summary>A seed whose first roll of Random.Range(0, 100) lies in [min, max).</summary>
-    private static int SeedRolling(int min, int max)
-    {
-        for (int seed = 1; ; seed++)
-        {
-            Random.seed = seed;
-            int roll = Random.Range(0, 100);
-            if (roll >= min && roll < max)
-            {
-                return seed;
-            }
-        }
+        GameDriver.TapBagSlot(TRANSFORM, row * 4 + slot - 1, 10);
     }
 
     private static void OpenTarot()

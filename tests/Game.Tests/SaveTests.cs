@@ -219,8 +219,7 @@ public class SaveTests
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             Assert.InRange(timers.GetForverLeftTime(), 21570, 21595);
             Assert.Equal(0, data.TowerNum);
-            GameDriver.Tap("panel_ui_loading", "(Button)begin");
-            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+            GameDriver.LoginToHeroSelect();
             GameDriver.Tap("panel_ui_selectrole", "(Button)ok");
             GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
             GameDriver.Step(4 * 30);
@@ -256,8 +255,7 @@ public class SaveTests
     private static void EnterHero(int offset)
     {
         GameDriver.StartToLogin();
-        GameDriver.Tap("panel_ui_loading", "(Button)begin");
-        GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+        GameDriver.LoginToHeroSelect();
         GameDriver.Step(40);
         for (int i = 0; i < Math.Abs(offset); i++)
         {

@@ -28,13 +28,13 @@ public class ScreenTests
             ItemManager.GetInst().AddEquip(ring);
             GameDriver.Tap("panel_ui_home", "(Button)playerinfo");
 
-            Assert.Equal("11234", Corner(SHEET, "(Button)gold"));
-            Assert.Equal("56", Corner(SHEET, "(Button)diamond"));
+            Assert.Equal("11234", GameDriver.ButtonText(SHEET, "(Button)gold"));
+            Assert.Equal("56", GameDriver.ButtonText(SHEET, "(Button)diamond"));
 
             GameDriver.Element(SHEET, "(DynamicComponent)packitem").transform.GetChild(0).Find("(Toggle)item1").gameObject.SendMessage("OnClick");
             GameDriver.Step(12);
             GameDriver.Tap(SHEET, "(Button)sell");
-            Assert.Equal((11234 + ItemManager.GetInst().SellPrice(ring)).ToString(), Corner(SHEET, "(Button)gold"));
+            Assert.Equal((11234 + ItemManager.GetInst().SellPrice(ring)).ToString(), GameDriver.ButtonText(SHEET, "(Button)gold"));
         });
     }
 
@@ -106,13 +106,7 @@ public class ScreenTests
 
     private static void SelectFirstSlotAndSell()
     {
-        GameDriver.Element(SHEET, "(DynamicComponent)packitem").transform.GetChild(0).Find("(Toggle)item1").gameObject.SendMessage("OnClick");
-        GameDriver.Step(12);
+        GameDriver.TapBagSlot(SHEET, 0, 12);
         GameDriver.Tap(SHEET, "(Button)sell");
-    }
-
-    private static string Corner(string panel, string button)
-    {
-        return GameDriver.Element(panel, button).GetComponentInChildren<UILabel>(true).text;
     }
 }

@@ -15,12 +15,12 @@ public class SettingsTests
         {
             GameDriver.StartToHome();
             GameDriver.Tap("panel_ui_home", "(Button)pause", 10);
-            Assert.Equal("Music: On", Label("panel_ui_pause", "(Label)music"));
+            Assert.Equal("Music: On", GameDriver.Label("panel_ui_pause", "(Label)music"));
 
             GameDriver.Tap("panel_ui_pause", "(TabButton)01music");
             GameDriver.Tap("panel_ui_pause", "(TabButton)02musicXX");
-            Assert.Equal("Music: Off", Label("panel_ui_pause", "(Label)music"));
-            Assert.Equal("Sound: Off", Label("panel_ui_pause", "(Label)sound"));
+            Assert.Equal("Music: Off", GameDriver.Label("panel_ui_pause", "(Label)music"));
+            Assert.Equal("Sound: Off", GameDriver.Label("panel_ui_pause", "(Label)sound"));
             Assert.True(GameObject.Find("SoundRoot").GetComponent<AudioSource>().mute);
             Assert.Null(SingletonObject<CMusicManager>.GetInst().CreateUISound(1));
         });
@@ -28,12 +28,12 @@ public class SettingsTests
         {
             GameDriver.StartToHome();
             GameDriver.Tap("panel_ui_home", "(Button)pause", 10);
-            Assert.Equal("Music: Off", Label("panel_ui_pause", "(Label)music"));
-            Assert.Equal("Sound: Off", Label("panel_ui_pause", "(Label)sound"));
+            Assert.Equal("Music: Off", GameDriver.Label("panel_ui_pause", "(Label)music"));
+            Assert.Equal("Sound: Off", GameDriver.Label("panel_ui_pause", "(Label)sound"));
             Assert.True(GameObject.Find("SoundRoot").GetComponent<AudioSource>().mute);
 
             GameDriver.Tap("panel_ui_pause", "(TabButton)02musicXX");
-            Assert.Equal("Sound: On", Label("panel_ui_pause", "(Label)sound"));
+            Assert.Equal("Sound: On", GameDriver.Label("panel_ui_pause", "(Label)sound"));
             Assert.NotNull(SingletonObject<CMusicManager>.GetInst().CreateUISound(1));
         });
     }
@@ -98,12 +98,12 @@ public class SettingsTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToLogin();
-            Assert.Equal("Begin", ButtonText("panel_ui_loading", "(Button)begin"));
+            Assert.Equal("Begin", GameDriver.ButtonText("panel_ui_loading", "(Button)begin"));
 
             // The language screen has no opener in the game; it is opened as a caller would.
             SingletonObject<ChangeLanguageMediator>.GetInst().Open();
             GameDriver.Tap("panel_ui_changelanguage", "(Button)chinese", 15);
-            Assert.Equal("Change the language?", Label("panel_ui_messagebox", "(Label)msg_text"));
+            Assert.Equal("Change the language?", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_cancel", 5);
             Assert.Equal(eLanguageType.English, SingletonObject<CGameConfig>.GetInst().LanguageType);
             Assert.Equal("Merchant", Common.GetText(2200001));
@@ -112,17 +112,13 @@ public class SettingsTests
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok", 5);
             Assert.Equal(eGameState.Login, GameDriver.State);
             Assert.Equal("商人", Common.GetText(2200001));
-            Assert.Equal("开始", ButtonText("panel_ui_loading", "(Button)begin"));
+            Assert.Equal("开始", GameDriver.ButtonText("panel_ui_loading", "(Button)begin"));
         });
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToLogin();
-            Assert.Equal("开始", ButtonText("panel_ui_loading", "(Button)begin"));
-            GameDriver.Tap("panel_ui_loading", "(Button)begin");
-            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
-            GameDriver.Tap("panel_ui_selectrole", "(Button)ok");
-            GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
-            GameDriver.Step(5);
+            Assert.Equal("开始", GameDriver.ButtonText("panel_ui_loading", "(Button)begin"));
+            GameDriver.LoginToHome();
             Assert.Equal("商人", SingletonObject<CHomeNpc>.GetInst().NpcNameDic[3001].panel.ElementObj.transform.Find("(Label)systemname").GetComponent<UILabel>().text);
         });
     }
@@ -134,7 +130,7 @@ public class SettingsTests
         {
             GameDriver.StartToHome();
             GameDriver.Tap("panel_ui_home", "(Button)pause", 10);
-            Assert.Equal("Back to Login", ButtonText("panel_ui_pause", "(Button)09exit"));
+            Assert.Equal("Back to Login", GameDriver.ButtonText("panel_ui_pause", "(Button)09exit"));
             GameDriver.Tap("panel_ui_pause", "(Button)09exit", 10);
 
             Assert.Equal(eGameState.Login, GameDriver.State);
@@ -142,11 +138,7 @@ public class SettingsTests
             Assert.False(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
             Assert.Null(GameObject.Find("3001"));
 
-            GameDriver.Tap("panel_ui_loading", "(Button)begin");
-            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
-            GameDriver.Tap("panel_ui_selectrole", "(Button)ok");
-            GameDriver.StepUntil(() => GameDriver.State == eGameState.Home);
-            GameDriver.Step(5);
+            GameDriver.LoginToHome();
             Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
             Assert.Equal(10, SingletonObject<CHomeNpc>.GetInst().NpcNameDic.Count);
             Assert.NotNull(GameObject.Find("3001"));
@@ -168,7 +160,7 @@ public class SettingsTests
 
             GameDriver.Tap("panel_ui_battle", "(Button)pause", 10);
             Assert.True(SingletonObject<Avatar>.GetInst().IsPauseMove);
-            Assert.Equal("Back to Town", ButtonText("panel_ui_pause", "(Button)09exit"));
+            Assert.Equal("Back to Town", GameDriver.ButtonText("panel_ui_pause", "(Button)09exit"));
             GameDriver.Tap("panel_ui_pause", "(Button)09exit", 2);
             GameDriver.StepUntil(() => GameDriver.State == eGameState.Home, 600);
             GameDriver.Step(5);
@@ -180,18 +172,8 @@ public class SettingsTests
         });
     }
 
-    private static string ButtonText(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponentInChildren<UILabel>(true).text;
-    }
-
     private static UIToggle Toggle(string path)
     {
         return GameDriver.Element("panel_ui_pause", path).GetComponent<UIToggle>();
-    }
-
-    private static string Label(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
     }
 }

@@ -22,7 +22,7 @@ public class ShopTests
             ItemData offer = SaleableOffer();
             int slot = offer.Pos;
             int gold = data.Gold;
-            int price = int.Parse(SlotLabel("panel_ui_shop", "(DynamicComponent)shop", slot, "(Label)price"));
+            int price = int.Parse(GameDriver.GridLabel("panel_ui_shop", "(DynamicComponent)shop", slot, "(Label)price"));
             Assert.True(price > 0);
             int owned = OwnedCount(offer.ItemID);
             GameDriver.TapGridElement("panel_ui_shop", "(DynamicComponent)shop", slot, "(Button)buy");
@@ -88,7 +88,7 @@ public class ShopTests
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             ItemData offer = OfferEquipment(eItemQuality.Normal);
             GameDriver.WalkToNpc(GOLD_SHOP_NPC, () => SingletonObject<ShopMediator>.GetInst().IsOpen);
-            int price = int.Parse(SlotLabel("panel_ui_shop", "(DynamicComponent)shop", 0, "(Label)price"));
+            int price = int.Parse(GameDriver.GridLabel("panel_ui_shop", "(DynamicComponent)shop", 0, "(Label)price"));
 
             // A full bag (100 pieces of equipment): no sale, no charge.
             ItemManager items = SingletonObject<ItemManager>.GetInst();
@@ -136,7 +136,7 @@ public class ShopTests
             GameDriver.Tap("panel_ui_recharge", "(TabButton)shop");
             const string GRID = "(DynamicComponent)diamond";
             const string BUY = "(Button)rechargegiftbag";
-            Assert.Equal("10 health potions", SlotLabel("panel_ui_recharge", GRID, 2, "(Label)describe"));
+            Assert.Equal("10 health potions", GameDriver.GridLabel("panel_ui_recharge", GRID, 2, "(Label)describe"));
 
             // 1103: ten health potions for 50.
             GameDriver.TapGridElement("panel_ui_recharge", GRID, 2, BUY);
@@ -247,7 +247,7 @@ public class ShopTests
             SponsorShopData offer = data.SponsorShopData.Find(d => d.ShopItemData.Pos == 0);
             int itemID = offer.ShopItemData.ItemID;
             Assert.True(HolderManager.m_ItemHolder.GetStaticInfo(itemID) != null || HolderManager.m_EquipHolder.GetStaticInfo(itemID) != null);
-            int price = int.Parse(SlotLabel("panel_ui_sponsorshop", GRID, 0, "(Label)price"));
+            int price = int.Parse(GameDriver.GridLabel("panel_ui_sponsorshop", GRID, 0, "(Label)price"));
             int owned = OwnedCount(itemID);
             int diamond = data.Diamond;
             GameDriver.TapGridElement("panel_ui_sponsorshop", GRID, 0, "(Button)buy");
@@ -313,7 +313,7 @@ public class ShopTests
             SecretShopData offer = avatar.SecretShopData.Find(d => d.ShopItemData.Pos == 0);
             int itemID = offer.ShopItemData.ItemID;
             SecretShopContent row = HolderManager.m_SecretShopHolder.GetStaticInfo(offer.ShopID);
-            int price = int.Parse(SlotLabel("panel_ui_secretshop", GRID, 0, "(Label)price"));
+            int price = int.Parse(GameDriver.GridLabel("panel_ui_secretshop", GRID, 0, "(Label)price"));
             int owned = OwnedCount(itemID);
             int diamond = data.Diamond;
             GameDriver.TapGridElement("panel_ui_secretshop", GRID, 0, "(Button)buy");
@@ -447,10 +447,5 @@ public class ShopTests
             }
         }
         return count;
-    }
-
-    private static string SlotLabel(string panel, string grid, int index, string label)
-    {
-        return GameDriver.GridElement(panel, grid, index, label).GetComponent<UILabel>().text;
     }
 }

@@ -22,14 +22,14 @@ public class SkillTests
             SkillData skill = Skill(21011);
             Assert.Equal(1, skill.Level);
             Assert.Equal(1, Avatar().LeftSkillPoint);
-            Assert.Equal("X 1", Text(GameDriver.Element(SHEET, "(Label)skillpoint")));
-            Assert.Equal("LV 1", Text(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Label)zhudonglevel")));
+            Assert.Equal("X 1", GameDriver.Label(SHEET, "(Label)skillpoint"));
+            Assert.Equal("LV 1", GameDriver.GridLabel(SHEET, ACTIVE, 0, "(Label)zhudonglevel"));
 
             GameDriver.Tap(SHEET, "(Button)resetzhudong");
             GameDriver.AnswerMessageBox(true);
             Assert.Equal(0, skill.Level);
             Assert.Equal(2, Avatar().LeftSkillPoint);
-            Assert.Equal("X 2", Text(GameDriver.Element(SHEET, "(Label)skillpoint")));
+            Assert.Equal("X 2", GameDriver.Label(SHEET, "(Label)skillpoint"));
         });
     }
 
@@ -43,9 +43,9 @@ public class SkillTests
             OpenSheet("(Toggle)skills");
             // The third skill needs level 10.
             Assert.False(GameDriver.GridElement(SHEET, ACTIVE, 2, "(Button)addlevel").activeSelf);
-            Assert.Equal("Unlocks at level 10", Text(GameDriver.GridElement(SHEET, ACTIVE, 2, "(Label)zhudonglevelnotenough")));
+            Assert.Equal("Unlocks at level 10", GameDriver.GridLabel(SHEET, ACTIVE, 2, "(Label)zhudonglevelnotenough"));
 
-            Hold(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Button)addlevel"));
+            GameDriver.Hold(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Button)addlevel"), 60);
             Assert.Equal(7, Skill(21011).Level);
             Assert.Equal(0, Avatar().LeftSkillPoint);
             Assert.False(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Button)addlevel").activeSelf);
@@ -54,7 +54,7 @@ public class SkillTests
             Adm().LevelUp(15);
             GameDriver.Tap(SHEET, "(Toggle)items");
             GameDriver.Tap(SHEET, "(Toggle)skills");
-            Hold(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Button)addlevel"));
+            GameDriver.Hold(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Button)addlevel"), 60);
             Assert.Equal(10, Skill(21011).Level);
             Assert.Equal(4, Avatar().LeftSkillPoint);
             Assert.False(GameDriver.GridElement(SHEET, ACTIVE, 0, "(Button)addlevel").activeSelf);
@@ -71,7 +71,7 @@ public class SkillTests
             Assert.True(SingletonObject<SkillManager>.GetInst().LearnSkill(900001));
             Assert.True(SingletonObject<SkillManager>.GetInst().LearnSkill(900002));
             OpenSheet("(Toggle)skills");
-            Assert.Equal("LV 1", Text(GameDriver.GridElement(SHEET, "(DynamicComponent)beidongskill", 1, "(Label)beidonglevel")));
+            Assert.Equal("LV 1", GameDriver.GridLabel(SHEET, "(DynamicComponent)beidongskill", 1, "(Label)beidonglevel"));
 
             GameDriver.Tap(SHEET, "(Button)resetbeidong");
             GameDriver.AnswerMessageBox(false);
@@ -83,7 +83,7 @@ public class SkillTests
             Assert.Null(Skill(900002));
             Assert.NotNull(Skill(21011));
             Assert.Equal(0, SingletonObject<SkillManager>.GetInst().GetEmptyPos());
-            Assert.Equal(string.Empty, Text(GameDriver.GridElement(SHEET, "(DynamicComponent)beidongskill", 1, "(Label)beidonglevel")));
+            Assert.Equal(string.Empty, GameDriver.GridLabel(SHEET, "(DynamicComponent)beidongskill", 1, "(Label)beidonglevel"));
         });
     }
 
@@ -97,7 +97,7 @@ public class SkillTests
             Assert.Equal(3, Avatar().SkillShopData.Count);
             int offer = Avatar().SkillShopData.Find(s => s.Pos == 0).SkillUpID;
             int gold = Adm().ForverData.Gold;
-            Assert.Equal("100", Text(GameDriver.GridElement(TRAINER, OFFERS, 0, "(Label)price")));
+            Assert.Equal("100", GameDriver.GridLabel(TRAINER, OFFERS, 0, "(Label)price"));
 
             GameDriver.TapGridElement(TRAINER, OFFERS, 0, "(Button)buy");
 
@@ -132,7 +132,7 @@ public class SkillTests
             Assert.All(Avatar().SkillShopData, s => Assert.Equal(2, s.Level));
             // Level 2 costs 100 x 2 x 2.
             int offer = Avatar().SkillShopData.Find(s => s.Pos == 0).SkillUpID;
-            Assert.Equal("400", Text(GameDriver.GridElement(TRAINER, OFFERS, 0, "(Label)price")));
+            Assert.Equal("400", GameDriver.GridLabel(TRAINER, OFFERS, 0, "(Label)price"));
             Adm().AddGold(399 - Adm().ForverData.Gold, false);
             GameDriver.TapGridElement(TRAINER, OFFERS, 0, "(Button)buy");
             GameDriver.AnswerMessageBox(false);
@@ -166,7 +166,7 @@ public class SkillTests
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
             double attack = Adm().CurrCharacterCard.GetAttr(EnumAttr.ATTR_ATTACK);
             OpenSheet("(Toggle)weapon");
-            Assert.Equal("100 / 100", Text(GameDriver.Element(SHEET, "(Label)weaponexp")));
+            Assert.Equal("100 / 100", GameDriver.Label(SHEET, "(Label)weaponexp"));
             Assert.True(GameDriver.Element(SHEET, "(Button)evolve").activeSelf);
 
             GameDriver.Tap(SHEET, "(Button)evolve");
@@ -176,7 +176,7 @@ public class SkillTests
             Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
             // The green edge gives 120 attack where the white gave 50.
             Assert.Equal(attack + 70, Adm().CurrCharacterCard.GetAttr(EnumAttr.ATTR_ATTACK));
-            Assert.Equal("0 / 300", Text(GameDriver.Element(SHEET, "(Label)weaponexp")));
+            Assert.Equal("0 / 300", GameDriver.Label(SHEET, "(Label)weaponexp"));
             Assert.False(GameDriver.Element(SHEET, "(Button)evolve").activeSelf);
         });
     }
@@ -260,15 +260,6 @@ public class SkillTests
         }
     }
 
-    /// <summary>Holds a button for two seconds (the press repeats every 0.1 s) and lets go.</summary>
-    private static void Hold(GameObject button)
-    {
-        button.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
-        GameDriver.Step(60);
-        button.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
-        GameDriver.Step(2);
-    }
-
     private static SkillData Skill(int skillUpID)
     {
         return Avatar().SkillData.Find(s => s.SkillUpID == skillUpID);
@@ -282,10 +273,5 @@ public class SkillTests
     private static AvatarData Avatar()
     {
         return Adm().MyAvatarData;
-    }
-
-    private static string Text(GameObject go)
-    {
-        return go.GetComponent<UILabel>().text;
     }
 }

@@ -59,17 +59,17 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 3);
             OpenHub();
             TapTile(0);
 
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(REMAKE, 0);
             // Purple head: defence plus three affixes; price = level 1 x quality 4 x 4 affixes x 100 x 2.
             Assert.Equal(4, equip.ItemAttrCount);
-            Assert.Equal("3200", Label(REMAKE, "(Label)price"));
+            Assert.Equal("3200", GameDriver.Label(REMAKE, "(Label)price"));
             ItemAttr chosen = equip.GetItemAttr(1);
-            TapGrid(REMAKE, "(DynamicComponent)attr_component", 1, "(Toggle)attr");
+            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 1, "(Toggle)attr");
             int gold = Gold();
 
             GameDriver.Tap(REMAKE, "(Button)xilian");
@@ -78,7 +78,7 @@ public class SmithyTests
             Assert.Equal(2, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
             Assert.Equal(1, equip.ChongzhuNum);
             Assert.Equal(chosen.gameDataStr, equip.ChongzhuStr);
-            Assert.Equal("6400", Label(REMAKE, "(Label)price"));
+            Assert.Equal("6400", GameDriver.Label(REMAKE, "(Label)price"));
         });
     }
 
@@ -88,19 +88,19 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
             OpenHub();
             TapTile(0);
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
-            TapGrid(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            GameDriver.TapBagSlot(REMAKE, 0);
+            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
             GameDriver.Tap(REMAKE, "(Button)xilian");
             string first = equip.GetItemAttr(0).gameDataStr;
             Assert.Equal(first, equip.ChongzhuStr);
 
             // Another affix can no longer be picked: the next reforge rerolls the first again.
             double other = equip.GetItemAttr(2).Value;
-            TapGrid(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
+            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(2, equip.ChongzhuNum);
             Assert.Equal(first, equip.ChongzhuStr);
@@ -117,7 +117,7 @@ public class SmithyTests
             SingletonObject<AvatarDataManager>.GetInst().AddGold(-95000);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 1);
             ReselectFirstItem();
-            TapGrid(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(2, equip.ChongzhuNum);
             Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
@@ -130,13 +130,13 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(ENCHANT_STONE, 1);
             SingletonObject<AvatarDataManager>.GetInst().AddGold(1000000);
             OpenHub();
             TapTile(0);
             GameDriver.Tap(REMAKE, "(Toggle)zengfu");
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(REMAKE, 0);
             double[] before = new double[equip.ItemAttrCount];
             for (int i = 0; i < before.Length; i++)
             {
@@ -157,7 +157,7 @@ public class SmithyTests
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 1);
             GameDriver.Tap(REMAKE, "(Toggle)fumo");
             ReselectFirstItem();
-            TapGrid(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(0, equip.ChongzhuNum);
             Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
@@ -170,7 +170,7 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Gold);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Gold);
             ItemData hallows = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)eItemQuality.Purple, HALLOWS, 1);
             SingletonObject<ItemManager>.GetInst().AddItem(hallows);
             SingletonObject<AvatarDataManager>.GetInst().AddGold(20000000);
@@ -179,7 +179,7 @@ public class SmithyTests
             GameDriver.Tap(REMAKE, "(Toggle)zengfu");
 
             // No enchant stone yet.
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(REMAKE, 0);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(0, equip.FumoNum);
 
@@ -199,7 +199,7 @@ public class SmithyTests
 
             // Hallows take no enchant stone and cannot be enchanted.
             GameDriver.Step(10);
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.TapBagSlot(REMAKE, 1);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(0, hallows.FumoNum);
             Assert.Equal(gold, Gold());
@@ -213,13 +213,13 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             OpenHub();
             TapTile(0);
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(REMAKE, 0);
 
             // A roll under the purple row's 10 % (raised by luck) adds its bonus drill.
-            Random.seed = SeedRolling(10000, 0, 1000);
+            Random.seed = GameDriver.SeedRolling(10000, 0, 1000);
             GameDriver.Tap(REMAKE, "(Button)split");
 
             Assert.DoesNotContain(equip, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData);
@@ -237,34 +237,34 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData darkGold = GiveEquip(HEAD, (byte)eItemQuality.DarkGold);
-            ItemData locked = GiveEquip(HEAD, (byte)eItemQuality.Gold);
+            ItemData darkGold = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.DarkGold);
+            ItemData locked = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Gold);
             locked.IsLocked = 1;
-            ItemData socketed = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData socketed = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             socketed.HasHole = 1;
             socketed.JewelID = 46000001;
             OpenHub();
             TapTile(0);
             List<ItemData> bag = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
 
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.TapBagSlot(REMAKE, 1);
             GameDriver.Tap(REMAKE, "(Button)split");
             Assert.Contains(locked, bag);
             Assert.Contains(Common.GetText(9000042), Tips());
 
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item3");
+            GameDriver.TapBagSlot(REMAKE, 2);
             GameDriver.Tap(REMAKE, "(Button)split");
             Assert.Contains(socketed, bag);
             Assert.Contains(Common.GetText(1400208), Tips());
 
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(REMAKE, 0);
             GameDriver.Tap(REMAKE, "(Button)split");
             Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
-            Answer(false);
+            GameDriver.AnswerMessageBox(false);
             Assert.Contains(darkGold, bag);
             GameDriver.Tap(REMAKE, "(Button)split");
             GameDriver.Step(15);
-            Random.seed = SeedRolling(10000, 9000, 10000);
+            Random.seed = GameDriver.SeedRolling(10000, 9000, 10000);
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
             Assert.DoesNotContain(darkGold, bag);
             Assert.Equal(5, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
@@ -278,15 +278,15 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(DRILL, 1);
             SingletonObject<ItemManager>.GetInst().AddItem(RED_GEM, 1);
             OpenHub();
             TapTile(1);
 
             // The bag lists the gem (items first), then the equipment. Cutting: level 1 x 2000 gold and a drill.
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
-            Assert.Equal("2000", Label(HOLE, "(Label)price"));
+            GameDriver.TapBagSlot(HOLE, 1);
+            Assert.Equal("2000", GameDriver.Label(HOLE, "(Label)price"));
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(1, equip.HasHole);
             Assert.Equal(8000, Gold());
@@ -294,8 +294,8 @@ public class SmithyTests
 
             GameDriver.Tap(HOLE, "(Toggle)inlay");
             GameDriver.Step(10);
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(HOLE, 1);
+            GameDriver.TapBagSlot(HOLE, 0);
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(RED_GEM, equip.JewelID);
             Assert.Equal(7000, Gold());
@@ -303,7 +303,7 @@ public class SmithyTests
 
             GameDriver.Tap(HOLE, "(Toggle)remove");
             GameDriver.Step(10);
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.TapBagSlot(HOLE, 1);
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(0, equip.JewelID);
             Assert.Equal(1, equip.HasHole);
@@ -318,27 +318,27 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData holed = GiveEquip(HEAD, (byte)eItemQuality.Gold);
+            ItemData holed = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Gold);
             holed.HasHole = 1;
-            ItemData plain = GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData plain = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             OpenHub();
             TapTile(1);
 
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(HOLE, 0);
             Assert.Contains(Common.GetText(3500015), Tips());
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.TapBagSlot(HOLE, 1);
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(0, plain.HasHole);
             Assert.Equal(10000, Gold());
 
             GameDriver.Tap(HOLE, "(Toggle)inlay");
             GameDriver.Step(10);
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item2");
+            GameDriver.TapBagSlot(HOLE, 1);
             Assert.Contains(Common.GetText(3500020), Tips());
 
             GameDriver.Tap(HOLE, "(Toggle)remove");
             GameDriver.Step(10);
-            TapGrid(HOLE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+            GameDriver.TapBagSlot(HOLE, 0);
             Assert.Contains(Common.GetText(3500016), Tips());
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(10000, Gold());
@@ -360,15 +360,15 @@ public class SmithyTests
             TapTile(2);
             Assert.Equal(1, GameDriver.Element(JEWEL, "(DynamicComponent)peifang").transform.childCount);
 
-            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item1");
-            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item2");
-            Assert.Equal(string.Empty, Label(JEWEL, "(Label)price"));
-            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item3");
+            GameDriver.TapBagSlot(JEWEL, 0);
+            GameDriver.TapBagSlot(JEWEL, 1);
+            Assert.Equal(string.Empty, GameDriver.Label(JEWEL, "(Label)price"));
+            GameDriver.TapBagSlot(JEWEL, 2);
             // Three purple gems at 50000 each; three gems give 23 % odds.
-            Assert.Equal("150000", Label(JEWEL, "(Label)price"));
-            Assert.Equal("23%", Label(JEWEL, "(Label)odds"));
+            Assert.Equal("150000", GameDriver.Label(JEWEL, "(Label)price"));
+            Assert.Equal("23%", GameDriver.Label(JEWEL, "(Label)odds"));
 
-            Random.seed = SeedRolling(100, 0, 23);
+            Random.seed = GameDriver.SeedRolling(100, 0, 23);
             GameDriver.Tap(JEWEL, "(Button)hecheng");
 
             Assert.Equal(60000, Gold());
@@ -389,18 +389,18 @@ public class SmithyTests
             items.AddItem(46000003, 1);
             OpenHub();
             TapTile(2);
-            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item1");
-            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item2");
-            TapGrid(JEWEL, "(DynamicComponent)packitem", 0, "(Toggle)item3");
+            GameDriver.TapBagSlot(JEWEL, 0);
+            GameDriver.TapBagSlot(JEWEL, 1);
+            GameDriver.TapBagSlot(JEWEL, 2);
 
             // 10000 gold does not cover 150000: the out-of-gold popup, nothing spent.
             GameDriver.Tap(JEWEL, "(Button)hecheng");
             Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
-            Answer(false);
+            GameDriver.AnswerMessageBox(false);
             Assert.Equal(1, items.GetItemNum(46000001));
 
             SingletonObject<AvatarDataManager>.GetInst().AddGold(200000);
-            Random.seed = SeedRolling(100, 23, 100);
+            Random.seed = GameDriver.SeedRolling(100, 23, 100);
             GameDriver.Tap(JEWEL, "(Button)hecheng");
             Assert.Equal(60000, Gold());
             Assert.Equal(0, items.GetItemNum(46000001) + items.GetItemNum(46000002) + items.GetItemNum(46000003));
@@ -417,10 +417,10 @@ public class SmithyTests
             GiveRuneSet();
             OpenRuneTab();
 
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
-            Assert.Equal(Common.GetTextS(5600026u, " + 10"), Label(SHEET, "(Label)fuwenattr"));
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            Assert.Equal(Common.GetTextS(5600026u, " + 10"), GameDriver.Label(SHEET, "(Label)fuwenattr"));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
 
             Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
@@ -442,18 +442,18 @@ public class SmithyTests
             items.AddItem(GREEN_RUNE, 1);
             OpenRuneTab();
 
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
             Assert.Contains(RED_RUNE.ToString(), SlotRune(0));
             GameDriver.Step(10);
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
             Assert.Contains("45000102", SlotRune(0));
             GameDriver.Step(10);
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
             Assert.Contains(RED_RUNE.ToString(), SlotRune(0));
 
             // No blue rune owned: the blue slot stays empty and nothing can be activated.
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
             Assert.Equal(string.Empty, SlotRune(2));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
             Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
@@ -461,7 +461,7 @@ public class SmithyTests
             // Runes of two different sets make no rune.
             items.AddItem(45000302, 1);
             GameDriver.Step(10);
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
             Assert.Contains("45000302", SlotRune(2));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
             Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
@@ -469,16 +469,12 @@ public class SmithyTests
             // An active rune is not activated twice.
             items.AddItem(BLUE_RUNE, 1);
             GameDriver.Step(10);
-            TapGrid(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
             Assert.Contains(BLUE_RUNE.ToString(), SlotRune(2));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
             Assert.Single(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
             GiveRuneSet();
-            for (int i = 0; i < 3; i++)
-            {
-                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
-            }
-            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            ActivateSlots();
             Assert.Single(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
             Assert.Equal(1, items.GetItemNum(RED_RUNE));
         });
@@ -492,12 +488,8 @@ public class SmithyTests
             GameDriver.StartToHome();
             GiveRuneSet();
             OpenRuneTab();
-            for (int i = 0; i < 3; i++)
-            {
-                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
-            }
-            GameDriver.Tap(SHEET, "(Button)fuwenactive");
-            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(100);
+            ActivateSlots();
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(81);
 
             GameDriver.Tap(SHEET, "(Button)fuwenrecord");
             Assert.True(SingletonObject<FuwenMediator>.GetInst().IsOpen);
@@ -507,10 +499,18 @@ public class SmithyTests
             Assert.False(rows.GetChild(1).Find("know").gameObject.activeSelf);
             Assert.True(rows.GetChild(1).Find("unknow").gameObject.activeSelf);
 
-            // Clearing costs (2^1 + 2^1 + 2^1) / 3 + 80 = 82 diamonds, after a confirm.
-            TapGrid(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
-            Assert.Contains("82", GameDriver.Element("panel_ui_messagebox", "(Label)msg_text").GetComponent<UILabel>().text);
-            Answer(true);
+            // Clearing costs (2^1 + 2^1 + 2^1) / 3 + 80 = 82 diamonds, after a confirm; 81 keep the rune.
+            GameDriver.TapGridElement(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
+            Assert.Contains("82", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
+            GameDriver.AnswerMessageBox(true);
+            Assert.Contains(Common.GetText(5500009), Tips());
+            Assert.Equal(81, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_RUNE));
+
+            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(19);
+            GameDriver.TapGridElement(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
+            GameDriver.AnswerMessageBox(true);
 
             Assert.Equal(18, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
             Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
@@ -518,32 +518,6 @@ public class SmithyTests
             Assert.Equal(3, items.GetItemNum(RED_RUNE) + items.GetItemNum(GREEN_RUNE) + items.GetItemNum(BLUE_RUNE));
             Assert.Equal(100, items.GetMaxBagNum());
             Assert.False(rows.GetChild(0).Find("know").gameObject.activeSelf);
-        });
-    }
-
-    [Fact]
-    public void ClearingARuneWithoutEnoughDiamondsKeepsIt()
-    {
-        GameDriver.Run(() =>
-        {
-            GameDriver.StartToHome();
-            GiveRuneSet();
-            OpenRuneTab();
-            for (int i = 0; i < 3; i++)
-            {
-                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
-            }
-            GameDriver.Tap(SHEET, "(Button)fuwenactive");
-            SingletonObject<AvatarDataManager>.GetInst().AddDiamond(81);
-            GameDriver.Tap(SHEET, "(Button)fuwenrecord");
-
-            TapGrid(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
-            Answer(true);
-
-            Assert.Contains(Common.GetText(5500009), Tips());
-            Assert.Equal(81, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
-            Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_RUNE));
         });
     }
 
@@ -616,22 +590,18 @@ public class SmithyTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
-            GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
             GiveRuneSet();
             OpenHub();
             TapTile(0);
-            TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
-            TapGrid(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
+            GameDriver.TapBagSlot(REMAKE, 0);
+            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
             GameDriver.Tap(REMAKE, "(Button)xilian");
             GameDriver.Tap(REMAKE, "(Button)back");
             GameDriver.Tap("panel_ui_equipstrength", "(Button)back");
             OpenRuneTab();
-            for (int i = 0; i < 3; i++)
-            {
-                TapGrid(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
-            }
-            GameDriver.Tap(SHEET, "(Button)fuwenactive");
+            ActivateSlots();
             GameDriver.Step(5);
         });
         GameDriver.Fresh(() =>
@@ -666,9 +636,17 @@ public class SmithyTests
 
     private static void OpenRuneShop()
     {
-        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3006);
-        GameDriver.StepUntil(() => SingletonObject<FuwenShopMediator>.GetInst().IsOpen, 900);
-        GameDriver.Step(2);
+        GameDriver.WalkToNpc(3006, () => SingletonObject<FuwenShopMediator>.GetInst().IsOpen, 900);
+    }
+
+    /// <summary>Fills the three slots of the rune tab with owned runes and taps Activate.</summary>
+    private static void ActivateSlots()
+    {
+        for (int i = 0; i < 3; i++)
+        {
+            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
+        }
+        GameDriver.Tap(SHEET, "(Button)fuwenactive");
     }
 
     /// <summary>The name of the rune icon an inlay slot shows ("" when empty).</summary>
@@ -679,31 +657,10 @@ public class SmithyTests
         return icon == null ? string.Empty : icon.name;
     }
 
-    /// <summary>A seed whose first Random.Range(0, range) falls in [min, max).</summary>
-    private static int SeedRolling(int range, int min, int max)
-    {
-        for (int seed = 1; ; seed++)
-        {
-            Random.seed = seed;
-            int roll = Random.Range(0, range);
-            if (roll >= min && roll < max)
-            {
-                return seed;
-            }
-        }
-    }
-
-    /// <summary>Taps OK or Cancel on the popup once its opening tween has ended.</summary>
-    private static void Answer(bool ok)
-    {
-        GameDriver.Step(15);
-        GameDriver.Tap("panel_ui_messagebox", ok ? "(Button)msg_ok" : "(Button)msg_cancel");
-    }
-
     private static void ReselectFirstItem()
     {
         GameDriver.Step(10);
-        TapGrid(REMAKE, "(DynamicComponent)packitem", 0, "(Toggle)item1");
+        GameDriver.TapBagSlot(REMAKE, 0);
     }
 
     /// <summary>The texts of the short tips now on screen.</summary>
@@ -718,13 +675,6 @@ public class SmithyTests
         return text;
     }
 
-    private static ItemData GiveEquip(int equipID, byte quality)
-    {
-        ItemData equip = SingletonObject<ItemManager>.GetInst().CreateEquip(quality, equipID, 1);
-        SingletonObject<ItemManager>.GetInst().AddItem(equip);
-        return equip;
-    }
-
     private static int Gold()
     {
         return SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold;
@@ -733,26 +683,11 @@ public class SmithyTests
     /// <summary>Walks the hero to the blacksmith, whose screen is the strengthen hub.</summary>
     private static void OpenHub()
     {
-        SingletonObject<NpcUIManager>.GetInst().SetDestPosition(3005);
-        GameDriver.StepUntil(() => SingletonObject<EquipStrengthMediator>.GetInst().IsOpen, 900);
-        GameDriver.Step(2);
+        GameDriver.WalkToNpc(3005, () => SingletonObject<EquipStrengthMediator>.GetInst().IsOpen, 900);
     }
 
     private static void TapTile(int index)
     {
-        TapGrid("panel_ui_equipstrength", "(DynamicComponent)equipstrength", index, "(Texture)bg");
-    }
-
-    /// <summary>Taps an element of the index-th item of a dynamic grid.</summary>
-    private static void TapGrid(string panel, string grid, int index, string element)
-    {
-        Transform item = GameDriver.Element(panel, grid).transform.GetChild(index);
-        item.Find(element).gameObject.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
-        GameDriver.Step(2);
-    }
-
-    private static string Label(string panel, string path)
-    {
-        return GameDriver.Element(panel, path).GetComponent<UILabel>().text;
+        GameDriver.TapGridElement("panel_ui_equipstrength", "(DynamicComponent)equipstrength", index, "(Texture)bg");
     }
 }

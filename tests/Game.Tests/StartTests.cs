@@ -28,8 +28,7 @@ public class StartTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToLogin();
-            GameDriver.Tap("panel_ui_loading", "(Button)begin");
-            GameDriver.StepUntil(() => SingletonObject<SelectRoleMediator>.GetInst().IsOpen);
+            GameDriver.LoginToHeroSelect();
             Assert.Equal(eGameState.ChooseRole, GameDriver.State);
 
             GameDriver.Tap("panel_ui_selectrole", "(Button)ok");

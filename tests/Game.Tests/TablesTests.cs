@@ -72,16 +72,7 @@ public class TablesTests
         GameDriver.NewSaveFolder();
         GameDriver.Fresh(() =>
         {
-            CultureInfo culture = CultureInfo.CurrentUICulture;
-            CultureInfo.CurrentUICulture = new CultureInfo("zh-CN");
-            try
-            {
-                GameDriver.StartToLogin();
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = culture;
-            }
+            StartToLoginIn("zh-CN");
             Assert.Equal(eLanguageType.SimpleChinese, SingletonObject<CGameConfig>.GetInst().LanguageType);
             Assert.Equal("英雄礼包", Common.GetText(4900020));
             Assert.Equal("两位英雄\n立即加入", Common.GetText(4900021));
@@ -99,18 +90,24 @@ public class TablesTests
         });
         GameDriver.Fresh(() =>
         {
-            CultureInfo culture = CultureInfo.CurrentUICulture;
-            CultureInfo.CurrentUICulture = new CultureInfo("ko-KR");
-            try
-            {
-                GameDriver.StartToLogin();
-            }
-            finally
-            {
-                CultureInfo.CurrentUICulture = culture;
-            }
+            StartToLoginIn("ko-KR");
             Assert.Equal(eLanguageType.TraditionalChinese, SingletonObject<CGameConfig>.GetInst().LanguageType);
             Assert.Equal("兩位英雄\n立即加入", Common.GetText(4900021));
         });
+    }
+
+    /// <summary>Starts the game to Login on a device whose interface language is culture.</summary>
+    private static void StartToLoginIn(string culture)
+    {
+        CultureInfo before = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo(culture);
+        try
+        {
+            GameDriver.StartToLogin();
+        }
+        finally
+        {
+            CultureInfo.CurrentUICulture = before;
+        }
     }
 }
