@@ -49,15 +49,7 @@ public class BaseBattlePlayer : CBaseNpc
             MyLog.LogError("no player config: " + m_uiNpcType);
             return;
         }
-        m_pNpcObj = new CObject(m_pPlayerContent.ModelPath);
-        m_pNpcObj.Name = m_strTag + m_uiIndex.ToString();
-        m_pNpcObj.CallBack = LoadNpcCompleted;
-        m_pNpcObj.IsMemoryFactory = true;
-        m_pNpcObj.ObjectType = eObjectType.Partner;
-        m_pNpcObj.Layer = (int)m_nLayer;
-        m_pNpcObj.BornPosition = position;
-        m_pNpcObj.BornRotation = rotation;
-        m_pNpcObj.LoadObject();
+        LoadModel(m_pPlayerContent.ModelPath, eObjectType.Partner, m_strTag + m_uiIndex.ToString(), position, rotation);
     }
 
     protected override void LoadNpcCompleted(GameObject o, params object[] args)

@@ -42,10 +42,7 @@ public class BattleScene : SingletonObject<BattleScene>
     private SceneContent m_sceneContent;
     private SceneInfoContent m_sceneInfo;
     private eBattleType m_battleType = eBattleType.None;
-    private GameObject m_sceneObj;
-    private CSound m_music;
-    private bool m_bPlayMusic = true;
-    private int m_loadIndex = 0;
+    private CObject m_sceneObj;
 
     private uint m_uiNpcIndex = 0;
     private Dictionary<uint, CBaseNpc> m_npcDict = new Dictionary<uint, CBaseNpc>();
@@ -126,12 +123,10 @@ public class BattleScene : SingletonObject<BattleScene>
             return;
         }
         m_battleType = GetBattleType(mapID);
-        m_bPlayMusic = bPlayMusic;
         m_sceneInfo = HolderManager.m_SceneInfoHolder.GetStaticInfo(m_sceneContent.MapInfo);
-        ++m_loadIndex;
-        if (m_sceneInfo != null && !string.IsNullOrEmpty(m_sceneInfo.Path) && !m_sceneInfo.Path.Equals("0"))
+        if (m_sceneInfo != null)
         {
-            LoadHelp.LoadObject(m_loadIndex.ToString(), m_sceneInfo.Path, ThreadPriority.High, LoadSceneCompleted);
+            m_sceneObj = HomeScene.LoadSceneObject(m_sceneInfo, "BattleScene", bPlayMusic);
         }
     }
 
@@ -151,25 +146,6 @@ public class BattleScene : SingletonObject<BattleScene>
             }
         }
         return challenge == null ? eBattleType.Challenge : (eBattleType)challenge.BattleType;
-    }
-
-    private void LoadSceneCompleted(string interim, Object asset)
-    {
-        if (m_sceneContent == null || interim != m_loadIndex.ToString() || asset == null)
-        {
-            return;
-        }
-        m_sceneObj = GameObject.Instantiate(asset) as GameObject;
-        if (m_sceneObj == null)
-        {
-            return;
-        }
-        m_sceneObj.name = "BattleScene";
-        m_sceneObj.transform.position = Vector3.zero;
-        if (m_bPlayMusic && m_sceneInfo.MusicTypeID != 0)
-        {
-            m_music = SingletonObject<CMusicManager>.GetInst().CreateSound(m_sceneObj, (uint)m_sceneInfo.MusicTypeID);
-        }
     }
 
     /// <summary>
@@ -202,7 +178,7 @@ public class BattleScene : SingletonObject<BattleScene>
         avatar.InitPlayer(this, m_avatarIndex, (uint)playerID, (ushort)level, eNpcSort.Normal, m_avatarBornPos, Quaternion.identity, eNpcGroup.Justice, (int)eGameLayer.HeroMonster, "Avatar");
         m_lastAvatarHp = avatar.GetHp();
 
-        m_protectNpcID = GetProtectNpcID();
+        m_protectNpcID = GetConditionArg(eBattleWinCondition.ProtectNpc, eBattleLoseCondition.NpcDead);
         if (m_protectNpcID != 0)
         {
             uint index = CreateNpcIndex();
@@ -221,18 +197,18 @@ public class BattleScene : SingletonObject<BattleScene>
     }
 
     /// <summary>
-    /// 守护NPC的怪物表ID：守护胜利条件的参数或NPC死亡失败条件的参数
+    /// 地图胜利条件win的参数，否则失败条件lose的参数(都没有时为0)：守护NPC的怪物表ID、倒计时
     /// </summary>
-    private int GetProtectNpcID()
+    public int GetConditionArg(eBattleWinCondition win, eBattleLoseCondition lose)
     {
-        if ((eBattleWinCondition)m_sceneContent.WinCondition == eBattleWinCondition.ProtectNpc && m_sceneContent.WinArg != null && m_sceneContent.WinArg.Count > 0)
+        if ((eBattleWinCondition)m_sceneContent.WinCondition == win && m_sceneContent.WinArg != null && m_sceneContent.WinArg.Count > 0)
         {
             return m_sceneContent.WinArg[0];
         }
         List<byte> loses = m_sceneContent.LoseConditions;
         for (int i = 0; loses != null && i < loses.Count; i++)
         {
-            if ((eBattleLoseCondition)loses[i] == eBattleLoseCondition.NpcDead && m_sceneContent.LoseArgs != null && i < m_sceneContent.LoseArgs.Count)
+            if ((eBattleLoseCondition)loses[i] == lose && m_sceneContent.LoseArgs != null && i < m_sceneContent.LoseArgs.Count)
             {
                 return m_sceneContent.LoseArgs[i];
             }
@@ -905,7 +881,6 @@ public class BattleScene : SingletonObject<BattleScene>
     /// </summary>
     public void Release()
     {
-        ++m_loadIndex;
         if (m_resultCallbackID != 0)
         {
             SingletonObject<UnityCallBackManager>.GetInst().RemoveCallBack(m_resultCallbackID);
@@ -931,14 +906,9 @@ public class BattleScene : SingletonObject<BattleScene>
             SingletonObject<CCamera>.GetInst().StopFollow();
             SingletonObject<FlywordMediator>.GetInst().Release();
         }
-        if (m_music != null)
-        {
-            m_music.Stop();
-            m_music = null;
-        }
         if (m_sceneObj != null)
         {
-            GameObject.Destroy(m_sceneObj);
+            m_sceneObj.DestroyGameObject(eObjectDestroyType.Pool);
             m_sceneObj = null;
         }
         if (m_bPause || m_bChangeSpeed)

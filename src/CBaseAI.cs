@@ -113,7 +113,7 @@ public class CBaseAI
 
     public bool CanTurn()
     {
-        return m_bEnable && !m_pNpc.IsDead();
+        return CanMove();
     }
 
     public void Update()

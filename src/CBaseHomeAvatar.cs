@@ -18,8 +18,7 @@ public class CBaseHomeAvatar
     private PlayerContent m_pPlayerContent = null;
     private Vector3 m_bornPosition = Vector3.zero;
     private ReliceLoad m_pReliceLoad = null;
-    private CObject m_pLeftWeaponObj = null;
-    private CObject m_pRightWeaponObj = null;
+    private CObject[] m_weaponObjs = new CObject[0];
     private float m_fActionSpeed = 1f;
 
     public CBaseHomeAvatar()
@@ -40,11 +39,8 @@ public class CBaseHomeAvatar
             return;
         }
         m_bornPosition = Common.NavSamplePosition(position);
-        m_pObject = new CObject(m_pPlayerContent.ModelPath);
+        m_pObject = new CObject(m_pPlayerContent.ModelPath, eObjectType.Partner, LoadAvatarCompleted);
         m_pObject.Name = "Player";
-        m_pObject.CallBack = LoadAvatarCompleted;
-        m_pObject.IsMemoryFactory = true;
-        m_pObject.ObjectType = eObjectType.Partner;
         m_pObject.BornPosition = m_bornPosition;
         m_pObject.BornRotation = rotation;
         m_pObject.LoadObject();
@@ -57,19 +53,10 @@ public class CBaseHomeAvatar
             return;
         }
         m_myTrans = o.transform;
-        m_nma = o.GetComponent<NavMeshAgent>();
-        if (m_nma == null)
-        {
-            m_nma = o.AddComponent<NavMeshAgent>();
-        }
-        m_nma.radius = 0f;
-        m_nma.acceleration = 360f;
-        m_nma.angularSpeed = 720f;
+        m_nma = CBaseNpc.AddNavAgent(o);
         m_nma.stoppingDistance = 0.1f;
-        m_nma.enabled = true;
-        m_nma.ResetPath();
 
-        LoadWeapon();
+        m_weaponObjs = CBaseNpc.LoadWeapons((uint)m_pPlayerContent.Weapon, m_myTrans, -1);
         LoadHelp.LoadObject(string.Empty, m_pPlayerContent.ModelPath.Replace("_model", "_ctrl"), ThreadPriority.High, LoadAnimatorCompleted);
         ReloadRelice(SingletonObject<GodRoadManager>.GetInst().GetExtraArg(eGodRoadExtraType.Relice));
         UpdatePlayerSpeed();
@@ -79,23 +66,11 @@ public class CBaseHomeAvatar
 
     private void LoadAnimatorCompleted(string interim, Object asset)
     {
-        if (m_myTrans == null)
-        {
-            return;
-        }
-        GameObject go = asset as GameObject;
-        Animator source = go != null ? go.GetComponent<Animator>() : null;
-        if (source == null)
-        {
-            MyLog.LogError(" can not find animator source: " + interim);
-            return;
-        }
-        Animator animator = m_myTrans.GetComponent<Animator>();
+        Animator animator = m_myTrans == null ? null : CBaseNpc.SetAnimatorCtrl(m_myTrans, interim, asset);
         if (animator == null)
         {
-            animator = m_myTrans.gameObject.AddComponent<Animator>();
+            return;
         }
-        animator.runtimeAnimatorController = source.runtimeAnimatorController;
         animator.applyRootMotion = false;
         animator.enabled = true;
         m_pAnimator = new CAnimator(animator);
@@ -103,56 +78,6 @@ public class CBaseHomeAvatar
         eActionState state = m_stateMgr.GetActionState();
         m_stateMgr.Reset();
         EnterState(state);
-    }
-
-    private void LoadWeapon()
-    {
-        EquipContent equip = HolderManager.m_EquipHolder.GetStaticInfo(m_pPlayerContent.Weapon);
-        if (equip == null || equip.ModelLoader == null)
-        {
-            return;
-        }
-        List<string> paths = equip.ModelLoader.ModelPath;
-        if (paths.Count > 0 && !paths[0].Equals("0"))
-        {
-            m_pLeftWeaponObj = LoadWeapon(paths[0], LoadLeftWeaponCompleted);
-        }
-        if (paths.Count > 1 && !paths[1].Equals("0"))
-        {
-            m_pRightWeaponObj = LoadWeapon(paths[1], LoadRightWeaponCompleted);
-        }
-    }
-
-    private CObject LoadWeapon(string path, ObjectCallback callback)
-    {
-        CObject weapon = new CObject(path);
-        weapon.CallBack = callback;
-        weapon.IsMemoryFactory = true;
-        weapon.ObjectType = eObjectType.Weapon;
-        weapon.LoadObject();
-        return weapon;
-    }
-
-    private void LoadLeftWeaponCompleted(GameObject o, params object[] args)
-    {
-        AttachWeapon(o, "Bip01 Prop2");
-    }
-
-    private void LoadRightWeaponCompleted(GameObject o, params object[] args)
-    {
-        AttachWeapon(o, "Bip01 Prop1");
-    }
-
-    private void AttachWeapon(GameObject o, string bone)
-    {
-        if (o == null || m_myTrans == null)
-        {
-            return;
-        }
-        o.transform.parent = Common.GetBone(m_myTrans, bone);
-        o.transform.localPosition = Vector3.zero;
-        o.transform.localRotation = Quaternion.identity;
-        o.transform.localScale = Vector3.one;
     }
 
     public Transform transform
@@ -283,16 +208,8 @@ public class CBaseHomeAvatar
         {
             m_pReliceLoad.Release();
         }
-        if (m_pLeftWeaponObj != null)
-        {
-            m_pLeftWeaponObj.DestroyGameObject(type);
-            m_pLeftWeaponObj = null;
-        }
-        if (m_pRightWeaponObj != null)
-        {
-            m_pRightWeaponObj.DestroyGameObject(type);
-            m_pRightWeaponObj = null;
-        }
+        CBaseNpc.ReleaseWeapons(m_weaponObjs, type);
+        m_weaponObjs = new CObject[0];
         if (m_nma != null)
         {
             m_nma.enabled = false;

@@ -23,7 +23,6 @@ public class CBaseNpc
     protected uint m_uiNpcType = 0;
     protected eNpcGroup m_eNpcGroup;
     protected eNpcSort m_eNpcSort;
-    protected int m_nLevel = 1;
     protected string m_strTag = string.Empty;
     protected List<int> m_extraAIList = null;
 
@@ -31,10 +30,8 @@ public class CBaseNpc
     protected CObject m_pNpcObj = null;
     protected eGameLayer m_nLayer;
     protected Transform m_myTrans = null;
-    protected GameObject m_leftWeapon = null;
-    protected GameObject m_rightWeapon = null;
-    private CObject m_pLeftWeaponObj = null;
-    private CObject m_pRightWeaponObj = null;
+    //左右手武器(没有时为null)
+    private CObject[] m_weaponObjs = new CObject[0];
     private uint m_uiWeaponID = 0;
     protected CharacterController m_characterController = null;
     private Collider m_npcCollider = null;
@@ -113,7 +110,6 @@ public class CBaseNpc
         m_uiIndex = index;
         m_uiNpcType = uiNpcID;
         m_eNpcGroup = group;
-        m_nLevel = nLevel;
         m_eNpcSort = sort;
         m_strTag = tag;
         m_extraAIList = ExtraAiList;
@@ -148,7 +144,6 @@ public class CBaseNpc
     /// </summary>
     public virtual void InitCharacterCard(int wLevel)
     {
-        m_nLevel = wLevel;
         UpdateCharacterCard();
     }
 
@@ -161,6 +156,18 @@ public class CBaseNpc
     {
         // The base NPC has no model row of its own; subclasses name the model path.
         MyLog.LogError("CBaseNpc.CreateNpc: no model for npc " + m_uiNpcType);
+    }
+
+    /// <summary>
+    /// 加载模型(缓存池中的对象)，完成后LoadNpcCompleted
+    /// </summary>
+    protected void LoadModel(string path, eObjectType type, string name, Vector3 position, Quaternion rotation)
+    {
+        m_pNpcObj = new CObject(path, type, LoadNpcCompleted, (int)m_nLayer);
+        m_pNpcObj.Name = name;
+        m_pNpcObj.BornPosition = position;
+        m_pNpcObj.BornRotation = rotation;
+        m_pNpcObj.LoadObject();
     }
 
     protected virtual void LoadNpcCompleted(GameObject o, params object[] args)
@@ -176,7 +183,7 @@ public class CBaseNpc
         }
         o.transform.localScale = Vector3.one * m_modelSize;
         InitModel(o);
-        LoadWeapon();
+        m_weaponObjs = LoadWeapons(m_uiWeaponID, m_myTrans, (int)m_nLayer);
         if (HasHpFrame())
         {
             SingletonObject<HpFrameMediator>.GetInst().AddHpFrame(OnAddHpFrame, GetNpcSortType());
@@ -189,7 +196,6 @@ public class CBaseNpc
         SkinnedMeshRenderer[] skins = o.GetComponentsInChildren<SkinnedMeshRenderer>(true);
         m_skinnedRenderer = skins.Length > 0 ? skins[0] : null;
         m_originMaterials = m_skinnedRenderer != null ? m_skinnedRenderer.sharedMaterials : null;
-        m_mrs = o.GetComponentsInChildren<MeshRenderer>(true);
         if (m_skinnedRenderer != null && m_skinnedRenderer.bounds.size.y > 0f)
         {
             m_fBodyHeight = m_skinnedRenderer.bounds.size.y;
@@ -209,17 +215,26 @@ public class CBaseNpc
             m_npcCollider = o.GetComponent<Collider>();
         }
 
-        m_nma = o.GetComponent<NavMeshAgent>();
-        if (m_nma == null)
-        {
-            m_nma = o.AddComponent<NavMeshAgent>();
-        }
-        m_nma.radius = 0f;
-        m_nma.acceleration = 360f;
-        m_nma.angularSpeed = 720f;
+        m_nma = AddNavAgent(o);
         m_nma.speed = MoveSpeed;
-        m_nma.enabled = true;
-        m_nma.ResetPath();
+    }
+
+    /// <summary>
+    /// 模型的寻路(没有时加上)：无半径、立刻转向，清空路径
+    /// </summary>
+    public static NavMeshAgent AddNavAgent(GameObject o)
+    {
+        NavMeshAgent nma = o.GetComponent<NavMeshAgent>();
+        if (nma == null)
+        {
+            nma = o.AddComponent<NavMeshAgent>();
+        }
+        nma.radius = 0f;
+        nma.acceleration = 360f;
+        nma.angularSpeed = 720f;
+        nma.enabled = true;
+        nma.ResetPath();
+        return nma;
     }
 
     protected virtual void BuildAnimator(Animator animator)
@@ -241,29 +256,32 @@ public class CBaseNpc
     /// </summary>
     protected void LoadAcnimatorCtrl(string interim, Object asset)
     {
-        if (m_myTrans == null)
+        Animator animator = m_myTrans == null ? null : SetAnimatorCtrl(m_myTrans, interim, asset);
+        if (animator != null)
         {
-            return;
+            BuildAnimator(animator);
         }
+    }
+
+    /// <summary>
+    /// 把加载的动作控制器(带Animator的资源)放到模型的Animator上(没有时加上)；资源没有控制器时为null
+    /// </summary>
+    public static Animator SetAnimatorCtrl(Transform model, string interim, Object asset)
+    {
         GameObject go = asset as GameObject;
-        if (go == null)
+        Animator source = go != null ? go.GetComponent<Animator>() : null;
+        if (source == null)
         {
-            MyLog.LogError("load npc animator failed: " + interim);
-            return;
+            MyLog.LogError(" can not find animator source: " + interim);
+            return null;
         }
-        Animator goAnimator = go.GetComponent<Animator>();
-        if (goAnimator == null)
-        {
-            MyLog.LogError(" can not find animator source: " + go.name);
-            return;
-        }
-        Animator animator = m_myTrans.GetComponent<Animator>();
+        Animator animator = model.GetComponent<Animator>();
         if (animator == null)
         {
-            animator = m_myTrans.gameObject.AddComponent<Animator>();
+            animator = model.gameObject.AddComponent<Animator>();
         }
-        animator.runtimeAnimatorController = goAnimator.runtimeAnimatorController;
-        BuildAnimator(animator);
+        animator.runtimeAnimatorController = source.runtimeAnimatorController;
+        return animator;
     }
 
     protected void SetCollider(Collider collider, float fRadiusAdd)
@@ -287,57 +305,65 @@ public class CBaseNpc
     }
 
     /// <summary>
-    /// Left model on bone "Bip01 Prop2", right on "Bip01 Prop1"; "0" means no weapon on that hand.
+    /// 手上的武器模型(加载完成前为null)
     /// </summary>
-    private void LoadWeapon()
+    protected GameObject m_leftWeapon
     {
-        EquipContent equip = HolderManager.m_EquipHolder.GetStaticInfo(m_uiWeaponID);
-        if (equip == null || equip.ModelLoader == null)
-        {
-            return;
-        }
-        List<string> paths = equip.ModelLoader.ModelPath;
-        if (paths.Count > 0 && !paths[0].Equals("0"))
-        {
-            m_pLeftWeaponObj = new CObject(paths[0]);
-            m_pLeftWeaponObj.CallBack = LoadLeftWeaponCompleted;
-            m_pLeftWeaponObj.IsMemoryFactory = true;
-            m_pLeftWeaponObj.ObjectType = eObjectType.Weapon;
-            m_pLeftWeaponObj.Layer = (int)m_nLayer;
-            m_pLeftWeaponObj.LoadObject();
-        }
-        if (paths.Count > 1 && !paths[1].Equals("0"))
-        {
-            m_pRightWeaponObj = new CObject(paths[1]);
-            m_pRightWeaponObj.CallBack = LoadRightWeaponCompleted;
-            m_pRightWeaponObj.IsMemoryFactory = true;
-            m_pRightWeaponObj.ObjectType = eObjectType.Weapon;
-            m_pRightWeaponObj.Layer = (int)m_nLayer;
-            m_pRightWeaponObj.LoadObject();
-        }
+        get { return GetWeapon(0); }
     }
 
-    private void LoadLeftWeaponCompleted(GameObject o, params object[] args)
+    protected GameObject m_rightWeapon
     {
-        m_leftWeapon = AttachWeapon(o, "Bip01 Prop2");
+        get { return GetWeapon(1); }
     }
 
-    private void LoadRightWeaponCompleted(GameObject o, params object[] args)
+    private GameObject GetWeapon(int hand)
     {
-        m_rightWeapon = AttachWeapon(o, "Bip01 Prop1");
+        return hand < m_weaponObjs.Length && m_weaponObjs[hand] != null ? m_weaponObjs[hand].gameCObject : null;
     }
 
-    private GameObject AttachWeapon(GameObject o, string bone)
+    /// <summary>
+    /// 加载装备的武器模型到模型手上：左手(骨骼"Bip01 Prop2")、右手("Bip01 Prop1")，路径"0"为该手没有武器；
+    /// 返回两只手的武器(没有时为null)
+    /// </summary>
+    public static CObject[] LoadWeapons(uint weaponID, Transform model, int layer)
     {
-        if (o == null || m_myTrans == null)
+        string[] bones = new string[] { "Bip01 Prop2", "Bip01 Prop1" };
+        CObject[] weapons = new CObject[bones.Length];
+        EquipContent equip = HolderManager.m_EquipHolder.GetStaticInfo(weaponID);
+        List<string> paths = equip != null && equip.ModelLoader != null ? equip.ModelLoader.ModelPath : new List<string>();
+        for (int i = 0; i < weapons.Length && i < paths.Count; i++)
         {
-            return null;
+            if (paths[i].Equals("0"))
+            {
+                continue;
+            }
+            string bone = bones[i];
+            weapons[i] = new CObject(paths[i], eObjectType.Weapon, delegate(GameObject o, object[] args)
+            {
+                if (o == null || model == null)
+                {
+                    return;
+                }
+                o.transform.parent = Common.GetBone(model, bone);
+                o.transform.localPosition = Vector3.zero;
+                o.transform.localRotation = Quaternion.identity;
+                o.transform.localScale = Vector3.one;
+            }, layer);
+            weapons[i].LoadObject();
         }
-        o.transform.parent = Common.GetBone(m_myTrans, bone);
-        o.transform.localPosition = Vector3.zero;
-        o.transform.localRotation = Quaternion.identity;
-        o.transform.localScale = Vector3.one;
-        return o;
+        return weapons;
+    }
+
+    public static void ReleaseWeapons(CObject[] weapons, eObjectDestroyType type)
+    {
+        foreach (CObject weapon in weapons)
+        {
+            if (weapon != null)
+            {
+                weapon.DestroyGameObject(type);
+            }
+        }
     }
 
     /// <summary>
@@ -553,31 +579,13 @@ public class CBaseNpc
 
     public void SetHp(long hp)
     {
-        long maxHp = GetMaxHp();
-        if (hp > maxHp)
-        {
-            hp = maxHp;
-        }
-        if (hp < 0)
-        {
-            hp = 0;
-        }
-        m_lHp = hp;
+        m_lHp = System.Math.Max(0, System.Math.Min(hp, GetMaxHp()));
         RrefeshHPComponent();
     }
 
     public void SetMp(int mp)
     {
-        int maxMp = GetMaxMp();
-        if (mp > maxMp)
-        {
-            mp = maxMp;
-        }
-        if (mp < 0)
-        {
-            mp = 0;
-        }
-        m_nMp = mp;
+        m_nMp = System.Math.Max(0, System.Math.Min(mp, GetMaxMp()));
         RrefeshHPComponent();
     }
 
@@ -1778,27 +1786,18 @@ public class CBaseNpc
         m_buffList.Clear();
         m_pCurrTarget = null;
         m_targetList.Clear();
-        if (m_pLeftWeaponObj != null)
-        {
-            m_pLeftWeaponObj.DestroyGameObject(type);
-            m_pLeftWeaponObj = null;
-        }
-        if (m_pRightWeaponObj != null)
-        {
-            m_pRightWeaponObj.DestroyGameObject(type);
-            m_pRightWeaponObj = null;
-        }
+        // Before the weapons go: a subclass may reset their materials too.
+        ResetMaterial();
+        ReleaseWeapons(m_weaponObjs, type);
+        m_weaponObjs = new CObject[0];
         if (m_nma != null)
         {
             m_nma.enabled = false;
         }
-        ResetMaterial();
         if (m_pNpcObj != null)
         {
             m_pNpcObj.DestroyGameObject(type);
         }
-        m_leftWeapon = null;
-        m_rightWeapon = null;
         m_myTrans = null;
         m_animator = null;
         m_pAnimator = null;
@@ -1806,7 +1805,6 @@ public class CBaseNpc
         m_npcCollider = null;
         m_skinnedRenderer = null;
         m_originMaterials = null;
-        m_mrs = null;
     }
     #endregion
 

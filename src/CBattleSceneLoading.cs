@@ -32,17 +32,10 @@ public class CBattleSceneLoading : SingletonObject<CBattleSceneLoading>
         m_mapID = mapID;
         m_bPlayMusic = bPlayMusic;
         CLoadingManager loading = SingletonObject<CLoadingManager>.GetInst();
-        loading.AddStep(0.1f, ReleaseLastScene);
+        loading.AddStep(0.1f, SingletonObject<CHomeLoading>.GetInst().ReleaseLastScene);
         loading.AddStep(0.4f, LoadScene);
         loading.AddStep(0.7f, CreateAvatar);
         loading.AddStep(0.9f, WaitAvatar);
-    }
-
-    private void ReleaseLastScene()
-    {
-        SingletonObject<HomeScene>.GetInst().ExitUIScene();
-        SingletonObject<HomeScene>.GetInst().Release();
-        SingletonObject<BattleScene>.GetInst().Release();
     }
 
     private void LoadScene()

@@ -32,7 +32,10 @@ public class CHomeLoading : SingletonObject<CHomeLoading>
         loading.AddStep(0.9f, CreatePlayer);
     }
 
-    private void ReleaseLastScene()
+    /// <summary>
+    /// 释放离开的场景(战斗、主城和UI场景)，进入战斗时也用
+    /// </summary>
+    public void ReleaseLastScene()
     {
         SingletonObject<BattleScene>.GetInst().Release();
         SingletonObject<HomeScene>.GetInst().ExitUIScene();

@@ -39,13 +39,10 @@ public class CLoadingManager : SingletonObject<CLoadingManager>
     /// <param name="loadingTexture">加载界面底图，"0"为默认</param>
     public void JumpTo(eGameState from, eGameState to, Action callback, bool bClearMemory = true, string loadingTexture = "0")
     {
+        Release();
         m_toState = to;
         m_callback = callback;
         m_loadingTexture = loadingTexture;
-        m_bCallbackDone = false;
-        m_bLoadCompleted = false;
-        m_stepList.Clear();
-        m_stepIndex = 0;
         m_fProcess = 0f;
 
         if (bClearMemory)

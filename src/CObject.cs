@@ -30,6 +30,18 @@ public class CObject
         m_strPath = path;
     }
 
+    /// <summary>
+    /// A copy kept in the pool of its type, handed to callBack; layer below 0 keeps the asset's own.
+    /// </summary>
+    public CObject(string path, eObjectType type, ObjectCallback callBack, int layer = -1)
+    {
+        m_strPath = path;
+        m_objectType = type;
+        m_callBack = callBack;
+        m_nLayer = layer;
+        m_bMemoryFactory = true;
+    }
+
     public string Name
     {
         get { return m_strName; }

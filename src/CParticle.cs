@@ -56,11 +56,8 @@ public class CParticle
         {
             return;
         }
-        m_ParticleObj = new CObject(m_pParticleInfo.Path);
+        m_ParticleObj = new CObject(m_pParticleInfo.Path, eObjectType.Particle, LoadParticleCompleted);
         m_ParticleObj.Name = m_pParticleInfo.Key.ToString();
-        m_ParticleObj.CallBack = LoadParticleCompleted;
-        m_ParticleObj.IsMemoryFactory = true;
-        m_ParticleObj.ObjectType = eObjectType.Particle;
         m_ParticleObj.LoadObject();
     }
 

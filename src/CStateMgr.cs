@@ -18,9 +18,9 @@ public class CStateMgr
         AddState(new CNormalState(pNpc));
         AddState(new CRunState(pNpc));
         AddState(new CSkillState(pNpc));
-        AddState(new CBeHitState(pNpc));
+        AddState(new CActionState(pNpc, eActionState.BeHit));
         AddState(new CRollState(pNpc));
-        AddState(new CDeadState(pNpc));
+        AddState(new CActionState(pNpc, eActionState.Dead));
         AddState(new CBeTauntState(pNpc));
     }
 

@@ -86,11 +86,7 @@ public class EquipLoading : StageLoading
         {
             return null;
         }
-        CObject weapon = new CObject(path);
-        weapon.CallBack = callback;
-        weapon.IsMemoryFactory = true;
-        weapon.ObjectType = eObjectType.Weapon;
-        weapon.Layer = 11;
+        CObject weapon = new CObject(path, eObjectType.Weapon, callback, 11);
         weapon.LoadObject();
         return weapon;
     }

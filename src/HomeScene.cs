@@ -1,7 +1,8 @@
 /*
  * The home scene. LoadScene loads the scene of a scene info record (SceneInfoHolder: prefab path,
- * music, camera) and CreatePlayer places the home hero (CPlayer) where it was when the home was
- * left for a battle (RecordPlayerPosition), else at the scene origin. Update runs the hero each
+ * music, camera; LoadSceneObject, which the battle uses too) and CreatePlayer places the home
+ * hero (CPlayer) where it was when the home was left for a battle (RecordPlayerPosition), else at
+ * the scene origin. Update runs the hero each
  * frame; Release removes hero, NPCs, effects and scene. It also shows the 3D UI scenes of the menus
  * (UISceneHolder, e.g. the hero select stage): LoadUIScene loads one at a position with its fog,
  * ExitUIScene removes it and puts the fog back; UISceneState tells whether one is loading or shown.
@@ -14,10 +15,7 @@ using UnityEngine;
 public class HomeScene : SingletonObject<HomeScene>
 {
     private SceneInfoContent m_sceneInfo;
-    private GameObject m_sceneObj;
-    private int m_loadIndex = 0;
-    private CSound m_music;
-    private bool m_bPlayMusic = true;
+    private CObject m_sceneObj;
     private bool m_bPlayerCreated = false;
 
     // 上次离开主城时玩家的位置
@@ -55,36 +53,34 @@ public class HomeScene : SingletonObject<HomeScene>
     public void LoadScene(uint sceneID, bool bPlayMusic)
     {
         m_sceneInfo = HolderManager.m_SceneInfoHolder.GetStaticInfo(sceneID);
-        m_bPlayMusic = bPlayMusic;
         if (m_sceneInfo == null)
         {
             MyLog.LogError("home scene info not found: " + sceneID);
             return;
         }
-        ++m_loadIndex;
-        if (!string.IsNullOrEmpty(m_sceneInfo.Path) && !m_sceneInfo.Path.Equals("0"))
-        {
-            LoadHelp.LoadObject(m_loadIndex.ToString(), m_sceneInfo.Path, ThreadPriority.High, LoadSceneCompleted);
-        }
+        m_sceneObj = LoadSceneObject(m_sceneInfo, "HomeScene", bPlayMusic);
     }
 
-    private void LoadSceneCompleted(string interim, Object asset)
+    /// <summary>
+    /// 加载场景信息的场景(主城或战斗)，放在原点；加载完成后播放场景音乐(bPlayMusic)。没有场景资源时为null
+    /// </summary>
+    public static CObject LoadSceneObject(SceneInfoContent info, string name, bool bPlayMusic)
     {
-        if (m_sceneInfo == null || interim != m_loadIndex.ToString() || asset == null)
+        if (string.IsNullOrEmpty(info.Path) || info.Path.Equals("0"))
         {
-            return;
+            return null;
         }
-        m_sceneObj = GameObject.Instantiate(asset) as GameObject;
-        if (m_sceneObj == null)
+        CObject scene = new CObject(info.Path);
+        scene.Name = name;
+        scene.CallBack = delegate(GameObject o, object[] args)
         {
-            return;
-        }
-        m_sceneObj.name = "HomeScene";
-        m_sceneObj.transform.position = Vector3.zero;
-        if (m_bPlayMusic && m_sceneInfo.MusicTypeID != 0)
-        {
-            m_music = SingletonObject<CMusicManager>.GetInst().CreateSound(m_sceneObj, (uint)m_sceneInfo.MusicTypeID);
-        }
+            if (o != null && bPlayMusic && info.MusicTypeID != 0)
+            {
+                SingletonObject<CMusicManager>.GetInst().CreateSound(o, (uint)info.MusicTypeID);
+            }
+        };
+        scene.LoadObject();
+        return scene;
     }
 
     /// <summary>
@@ -143,7 +139,6 @@ public class HomeScene : SingletonObject<HomeScene>
     /// </summary>
     public void Release()
     {
-        ++m_loadIndex;
         if (m_bPlayerCreated)
         {
             SingletonObject<CPlayer>.GetInst().Release(eObjectDestroyType.Memory);
@@ -153,14 +148,10 @@ public class HomeScene : SingletonObject<HomeScene>
         SingletonObject<RainOrSnow>.GetInst().StopRain();
         SingletonObject<CParticleManager>.GetInst().Release();
         SingletonObject<CCamera>.GetInst().StopFollow();
-        if (m_music != null)
-        {
-            m_music.Stop();
-            m_music = null;
-        }
         if (m_sceneObj != null)
         {
-            GameObject.Destroy(m_sceneObj);
+            // The scene's music plays on it and goes with it.
+            m_sceneObj.DestroyGameObject(eObjectDestroyType.Pool);
             m_sceneObj = null;
         }
         m_sceneInfo = null;
@@ -205,11 +196,9 @@ public class HomeScene : SingletonObject<HomeScene>
         }
 
         m_uiSceneState = eUISceneState.Loading;
-        CObject scene = new CObject(m_uiSceneInfo.ScenePath);
+        CObject scene = new CObject(m_uiSceneInfo.ScenePath, eObjectType.UIScene, LoadUISceneCompleted);
         scene.Name = "uiscene_" + uiSceneID;
-        scene.CallBack = LoadUISceneCompleted;
         scene.IsMemoryFactory = bMemoryPool;
-        scene.ObjectType = eObjectType.UIScene;
         scene.BornPosition = position;
         m_uiScene.pScene = scene;
         scene.LoadObject();

@@ -125,16 +125,8 @@ public class Monster : CBaseNpc
             MyLog.LogError("no monster model: " + m_uiNpcType);
             return;
         }
-        m_pNpcObj = new CObject(m_pModelContent.Path);
         // Named by battle index, as the battle scene registers it.
-        m_pNpcObj.Name = m_uiIndex.ToString();
-        m_pNpcObj.CallBack = LoadNpcCompleted;
-        m_pNpcObj.IsMemoryFactory = true;
-        m_pNpcObj.ObjectType = eObjectType.Monster;
-        m_pNpcObj.Layer = (int)m_nLayer;
-        m_pNpcObj.BornPosition = position;
-        m_pNpcObj.BornRotation = rotation;
-        m_pNpcObj.LoadObject();
+        LoadModel(m_pModelContent.Path, eObjectType.Monster, m_uiIndex.ToString(), position, rotation);
     }
 
     protected override void LoadNpcCompleted(GameObject o, params object[] args)

@@ -50,11 +50,8 @@ public class RainOrSnow : SingletonObject<RainOrSnow>
         {
             return;
         }
-        m_effectObj = new CObject(content.Path);
+        m_effectObj = new CObject(content.Path, eObjectType.Particle, LoadEffectCompleted);
         m_effectObj.Name = "RainOrSnow";
-        m_effectObj.CallBack = LoadEffectCompleted;
-        m_effectObj.IsMemoryFactory = true;
-        m_effectObj.ObjectType = eObjectType.Particle;
         m_effectObj.LoadObject();
     }
 

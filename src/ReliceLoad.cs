@@ -27,12 +27,8 @@ public class ReliceLoad
         {
             return;
         }
-        m_reliceObj = new CObject(m_reliceInfo.path);
+        m_reliceObj = new CObject(m_reliceInfo.path, eObjectType.Partner, LoadReliceCompleted, parent.gameObject.layer);
         m_reliceObj.Name = "relice_" + reliceID;
-        m_reliceObj.CallBack = LoadReliceCompleted;
-        m_reliceObj.IsMemoryFactory = true;
-        m_reliceObj.ObjectType = eObjectType.Partner;
-        m_reliceObj.Layer = parent.gameObject.layer;
         m_reliceObj.LoadObject();
     }
 

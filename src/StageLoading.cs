@@ -309,11 +309,7 @@ public abstract class StageLoading
         {
             loadObj.DestroyGameObject(eObjectDestroyType.Memory);
         }
-        loadObj = new CObject(stagePath);
-        loadObj.CallBack = LoadStageCompleted;
-        loadObj.IsMemoryFactory = true;
-        loadObj.ObjectType = eObjectType.Partner;
-        loadObj.Layer = 11;
+        loadObj = new CObject(stagePath, eObjectType.Partner, LoadStageCompleted, 11);
         loadObj.LoadObject();
     }
 

@@ -88,7 +88,8 @@ public class TriggerManager : SingletonObject<TriggerManager>
             return;
         }
         m_bStarted = true;
-        m_fTimeLimit = GetTimeLimit(scene);
+        // 倒计时长度：生存胜利的时间，或限时失败的时间
+        m_fTimeLimit = battle.GetConditionArg(eBattleWinCondition.SurvivalTimeLimit, eBattleLoseCondition.TimeLimit);
 
         if (battle.BattleType == eBattleType.Forver)
         {
@@ -140,25 +141,6 @@ public class TriggerManager : SingletonObject<TriggerManager>
                 }
             }
         }
-    }
-
-    /// <summary>
-    /// 倒计时长度：生存胜利的时间，或限时失败的时间
-    /// </summary>
-    private float GetTimeLimit(SceneContent scene)
-    {
-        if ((eBattleWinCondition)scene.WinCondition == eBattleWinCondition.SurvivalTimeLimit && scene.WinArg != null && scene.WinArg.Count > 0)
-        {
-            return scene.WinArg[0];
-        }
-        for (int i = 0; scene.LoseConditions != null && i < scene.LoseConditions.Count; i++)
-        {
-            if ((eBattleLoseCondition)scene.LoseConditions[i] == eBattleLoseCondition.TimeLimit && scene.LoseArgs != null && i < scene.LoseArgs.Count)
-            {
-                return scene.LoseArgs[i];
-            }
-        }
-        return 0f;
     }
 
     public void Pause(bool bPause)
@@ -359,14 +341,7 @@ public class TriggerManager : SingletonObject<TriggerManager>
             case eTriggerCondition.NpcDead:
                 return arg.Length > 0 && GetKillNum((uint)arg[0]) > 0;
             case eTriggerCondition.AllTriggerClosed:
-                for (int i = 0; i < m_triggerList.Count; i++)
-                {
-                    if (m_triggerList[i] != self && m_triggerList[i].m_state != eTriggerState.Closed && !IsNeverStart(m_triggerList[i]))
-                    {
-                        return false;
-                    }
-                }
-                return true;
+                return AllClosed(self);
             case eTriggerCondition.AppointClosed:
                 for (int i = 0; i < m_triggerList.Count; i++)
                 {
@@ -428,13 +403,17 @@ public class TriggerManager : SingletonObject<TriggerManager>
         {
             return false;
         }
-        if (m_bForver)
-        {
-            return m_bForverOver;
-        }
+        return m_bForver ? m_bForverOver : AllClosed(null);
+    }
+
+    /// <summary>
+    /// 除except外的触发器都已完成(永不激活的不算)
+    /// </summary>
+    private bool AllClosed(CTrigger except)
+    {
         for (int i = 0; i < m_triggerList.Count; i++)
         {
-            if (m_triggerList[i].m_state != eTriggerState.Closed && !IsNeverStart(m_triggerList[i]))
+            if (m_triggerList[i] != except && m_triggerList[i].m_state != eTriggerState.Closed && !IsNeverStart(m_triggerList[i]))
             {
                 return false;
             }

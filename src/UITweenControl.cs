@@ -2,7 +2,7 @@
  * Drives one kind of NGUI tween (T) on the objects a screen animates. Begin sets up and starts the
  * tween of an object (adding the tween component the first time) from a value to a value; the
  * value kind follows the tween: positions, scales and rotations take vectors, alpha, width and
- * height take numbers, colours take colours (an alpha tween uses their alpha). SetFinishDelegate
+ * height take numbers (an alpha tween also takes colours, using their alpha). SetFinishDelegate
  * adds a call to the end of the tween begun last; RemoveEventDelegate drops all such calls.
  */
 using UnityEngine;
@@ -124,29 +124,7 @@ public class UITweenControl<T> where T : UITweener
     public void Begin(GameObject go, Color from, Color to, float duration, float delay, AnimationCurveTool.CurveBaseType curveType,
         UITweener.Method method = UITweener.Method.Linear, UITweener.Style style = UITweener.Style.Once, int tweenGroup = 0, AnimationCurve curve = null)
     {
-        T tweener = GetTweener(go);
-        if (tweener == null)
-        {
-            return;
-        }
-        if (tweener is TweenAlpha)
-        {
-            TweenAlpha tween = tweener as TweenAlpha;
-            tween.from = from.a;
-            tween.to = to.a;
-        }
-        else if (tweener is TweenColor)
-        {
-            TweenColor tween = tweener as TweenColor;
-            tween.from = from;
-            tween.to = to;
-        }
-        else
-        {
-            MyLog.LogError("UITweenControl: " + typeof(T).Name + " takes no colours");
-            return;
-        }
-        Play(tweener, duration, delay, curveType, method, style, tweenGroup, curve);
+        Begin(go, from.a, to.a, duration, delay, curveType, method, style, tweenGroup, curve);
     }
 
     /// <summary>

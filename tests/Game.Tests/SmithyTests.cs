@@ -24,6 +24,8 @@ public class SmithyTests
     private const string RUNE_SHOP = "panel_ui_fuwenshop";
     private const string HOLE = "panel_ui_hole";
     private const string JEWEL = "panel_ui_jewel";
+    // The recipe's three purple gems.
+    private static readonly int[] RECIPE_GEMS = new int[] { RED_GEM, 46000002, 46000003 };
 
     [Fact]
     public void StrengthenHubOpensReforgeSocketAndGemScreensAndBackReturns()
@@ -61,21 +63,20 @@ public class SmithyTests
             GameDriver.StartToHome();
             ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 3);
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
 
             GameDriver.TapBagSlot(REMAKE, 0);
             // Purple head: defence plus three affixes; price = level 1 x quality 4 x 4 affixes x 100 x 2.
             Assert.Equal(4, equip.ItemAttrCount);
             Assert.Equal("3200", GameDriver.Label(REMAKE, "(Label)price"));
             ItemAttr chosen = equip.GetItemAttr(1);
-            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 1, "(Toggle)attr");
+            PickAffix(1);
             int gold = Gold();
 
             GameDriver.Tap(REMAKE, "(Button)xilian");
 
             Assert.Equal(gold - 3200, Gold());
-            Assert.Equal(2, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(2, Count(STONE));
             Assert.Equal(1, equip.ChongzhuNum);
             Assert.Equal(chosen.gameDataStr, equip.ChongzhuStr);
             Assert.Equal("6400", GameDriver.Label(REMAKE, "(Label)price"));
@@ -90,17 +91,16 @@ public class SmithyTests
             GameDriver.StartToHome();
             ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
             GameDriver.TapBagSlot(REMAKE, 0);
-            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            PickAffix(0);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             string first = equip.GetItemAttr(0).gameDataStr;
             Assert.Equal(first, equip.ChongzhuStr);
 
             // Another affix can no longer be picked: the next reforge rerolls the first again.
             double other = equip.GetItemAttr(2).Value;
-            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
+            PickAffix(2);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(2, equip.ChongzhuNum);
             Assert.Equal(first, equip.ChongzhuStr);
@@ -117,10 +117,10 @@ public class SmithyTests
             SingletonObject<AvatarDataManager>.GetInst().AddGold(-95000);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 1);
             ReselectFirstItem();
-            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            PickAffix(0);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(2, equip.ChongzhuNum);
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(1, Count(STONE));
         });
     }
 
@@ -133,8 +133,7 @@ public class SmithyTests
             ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(ENCHANT_STONE, 1);
             SingletonObject<AvatarDataManager>.GetInst().AddGold(1000000);
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
             GameDriver.Tap(REMAKE, "(Toggle)zengfu");
             GameDriver.TapBagSlot(REMAKE, 0);
             double[] before = new double[equip.ItemAttrCount];
@@ -147,7 +146,7 @@ public class SmithyTests
 
             Assert.Equal(1, equip.FumoNum);
             Assert.Equal(10000, Gold());
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(ENCHANT_STONE));
+            Assert.Equal(0, Count(ENCHANT_STONE));
             for (int i = 0; i < before.Length; i++)
             {
                 Assert.Equal(before[i] * 1.05f, equip.GetItemAttr(i).Value, 3);
@@ -157,10 +156,10 @@ public class SmithyTests
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 1);
             GameDriver.Tap(REMAKE, "(Toggle)fumo");
             ReselectFirstItem();
-            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 0, "(Toggle)attr");
+            PickAffix(0);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(0, equip.ChongzhuNum);
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(1, Count(STONE));
         });
     }
 
@@ -174,8 +173,7 @@ public class SmithyTests
             ItemData hallows = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)eItemQuality.Purple, HALLOWS, 1);
             SingletonObject<ItemManager>.GetInst().AddItem(hallows);
             SingletonObject<AvatarDataManager>.GetInst().AddGold(20000000);
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
             GameDriver.Tap(REMAKE, "(Toggle)zengfu");
 
             // No enchant stone yet.
@@ -194,7 +192,7 @@ public class SmithyTests
             GameDriver.Tap(REMAKE, "(Button)xilian");
             Assert.Equal(10, equip.FumoNum);
             Assert.Equal(gold, Gold());
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(ENCHANT_STONE));
+            Assert.Equal(1, Count(ENCHANT_STONE));
             Assert.Contains(Common.GetText(3500052), Tips());
 
             // Hallows take no enchant stone and cannot be enchanted.
@@ -214,8 +212,7 @@ public class SmithyTests
         {
             GameDriver.StartToHome();
             ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
             GameDriver.TapBagSlot(REMAKE, 0);
 
             // A roll under the purple row's 10 % (raised by luck) adds its bonus drill.
@@ -223,8 +220,8 @@ public class SmithyTests
             GameDriver.Tap(REMAKE, "(Button)split");
 
             Assert.DoesNotContain(equip, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData);
-            Assert.Equal(2, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(DRILL));
+            Assert.Equal(2, Count(STONE));
+            Assert.Equal(1, Count(DRILL));
 
             GameDriver.Tap(REMAKE, "(Button)multisplit");
             Assert.True(SingletonObject<MultiEventMediator>.GetInst().IsOpen);
@@ -243,8 +240,7 @@ public class SmithyTests
             ItemData socketed = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             socketed.HasHole = 1;
             socketed.JewelID = 46000001;
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
             List<ItemData> bag = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
 
             GameDriver.TapBagSlot(REMAKE, 1);
@@ -267,8 +263,8 @@ public class SmithyTests
             Random.seed = GameDriver.SeedRolling(10000, 9000, 10000);
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok");
             Assert.DoesNotContain(darkGold, bag);
-            Assert.Equal(5, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(DRILL));
+            Assert.Equal(5, Count(STONE));
+            Assert.Equal(0, Count(DRILL));
         });
     }
 
@@ -281,8 +277,7 @@ public class SmithyTests
             ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(DRILL, 1);
             SingletonObject<ItemManager>.GetInst().AddItem(RED_GEM, 1);
-            OpenHub();
-            TapTile(1);
+            OpenTile(1);
 
             // The bag lists the gem (items first), then the equipment. Cutting: level 1 x 2000 gold and a drill.
             GameDriver.TapBagSlot(HOLE, 1);
@@ -290,7 +285,7 @@ public class SmithyTests
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(1, equip.HasHole);
             Assert.Equal(8000, Gold());
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(DRILL));
+            Assert.Equal(0, Count(DRILL));
 
             GameDriver.Tap(HOLE, "(Toggle)inlay");
             GameDriver.Step(10);
@@ -299,7 +294,7 @@ public class SmithyTests
             GameDriver.Tap(HOLE, "(Button)hole");
             Assert.Equal(RED_GEM, equip.JewelID);
             Assert.Equal(7000, Gold());
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_GEM));
+            Assert.Equal(0, Count(RED_GEM));
 
             GameDriver.Tap(HOLE, "(Toggle)remove");
             GameDriver.Step(10);
@@ -308,7 +303,7 @@ public class SmithyTests
             Assert.Equal(0, equip.JewelID);
             Assert.Equal(1, equip.HasHole);
             Assert.Equal(6000, Gold());
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_GEM));
+            Assert.Equal(1, Count(RED_GEM));
         });
     }
 
@@ -321,8 +316,7 @@ public class SmithyTests
             ItemData holed = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Gold);
             holed.HasHole = 1;
             ItemData plain = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
-            OpenHub();
-            TapTile(1);
+            OpenTile(1);
 
             GameDriver.TapBagSlot(HOLE, 0);
             Assert.Contains(Common.GetText(3500015), Tips());
@@ -351,13 +345,9 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemManager items = SingletonObject<ItemManager>.GetInst();
-            items.AddItem(46000001, 1);
-            items.AddItem(46000002, 1);
-            items.AddItem(46000003, 1);
+            Give(RECIPE_GEMS);
             SingletonObject<AvatarDataManager>.GetInst().AddGold(200000);
-            OpenHub();
-            TapTile(2);
+            OpenTile(2);
             Assert.Equal(1, GameDriver.Element(JEWEL, "(DynamicComponent)peifang").transform.childCount);
 
             GameDriver.TapBagSlot(JEWEL, 0);
@@ -372,8 +362,8 @@ public class SmithyTests
             GameDriver.Tap(JEWEL, "(Button)hecheng");
 
             Assert.Equal(60000, Gold());
-            Assert.Equal(0, items.GetItemNum(46000001) + items.GetItemNum(46000002) + items.GetItemNum(46000003));
-            Assert.Equal(1, items.GetItemNum(GOLD_GEM));
+            Assert.Equal(0, Count(RECIPE_GEMS));
+            Assert.Equal(1, Count(GOLD_GEM));
         });
     }
 
@@ -383,12 +373,8 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemManager items = SingletonObject<ItemManager>.GetInst();
-            items.AddItem(46000001, 1);
-            items.AddItem(46000002, 1);
-            items.AddItem(46000003, 1);
-            OpenHub();
-            TapTile(2);
+            Give(RECIPE_GEMS);
+            OpenTile(2);
             GameDriver.TapBagSlot(JEWEL, 0);
             GameDriver.TapBagSlot(JEWEL, 1);
             GameDriver.TapBagSlot(JEWEL, 2);
@@ -397,14 +383,14 @@ public class SmithyTests
             GameDriver.Tap(JEWEL, "(Button)hecheng");
             Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
             GameDriver.AnswerMessageBox(false);
-            Assert.Equal(1, items.GetItemNum(46000001));
+            Assert.Equal(1, Count(RED_GEM));
 
             SingletonObject<AvatarDataManager>.GetInst().AddGold(200000);
             Random.seed = GameDriver.SeedRolling(100, 23, 100);
             GameDriver.Tap(JEWEL, "(Button)hecheng");
             Assert.Equal(60000, Gold());
-            Assert.Equal(0, items.GetItemNum(46000001) + items.GetItemNum(46000002) + items.GetItemNum(46000003));
-            Assert.Equal(0, items.GetItemNum(GOLD_GEM));
+            Assert.Equal(0, Count(RECIPE_GEMS));
+            Assert.Equal(0, Count(GOLD_GEM));
         });
     }
 
@@ -417,16 +403,15 @@ public class SmithyTests
             GiveRuneSet();
             OpenRuneTab();
 
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            TapRuneSlot(0);
+            TapRuneSlot(1);
+            TapRuneSlot(2);
             Assert.Equal(Common.GetTextS(5600026u, " + 10"), GameDriver.Label(SHEET, "(Label)fuwenattr"));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
 
-            Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Contains(1001, Runes());
             Assert.Equal(110, SingletonObject<ItemManager>.GetInst().GetMaxBagNum());
-            ItemManager items = SingletonObject<ItemManager>.GetInst();
-            Assert.Equal(0, items.GetItemNum(RED_RUNE) + items.GetItemNum(GREEN_RUNE) + items.GetItemNum(BLUE_RUNE));
+            Assert.Equal(0, Count(RED_RUNE, GREEN_RUNE, BLUE_RUNE));
         });
     }
 
@@ -436,47 +421,44 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemManager items = SingletonObject<ItemManager>.GetInst();
-            items.AddItem(RED_RUNE, 1);
-            items.AddItem(45000102, 1);
-            items.AddItem(GREEN_RUNE, 1);
+            Give(RED_RUNE, 45000102, GREEN_RUNE);
             OpenRuneTab();
 
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            TapRuneSlot(0);
             Assert.Contains(RED_RUNE.ToString(), SlotRune(0));
             GameDriver.Step(10);
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            TapRuneSlot(0);
             Assert.Contains("45000102", SlotRune(0));
             GameDriver.Step(10);
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 0, "(Button)fuwen");
+            TapRuneSlot(0);
             Assert.Contains(RED_RUNE.ToString(), SlotRune(0));
 
             // No blue rune owned: the blue slot stays empty and nothing can be activated.
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 1, "(Button)fuwen");
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            TapRuneSlot(1);
+            TapRuneSlot(2);
             Assert.Equal(string.Empty, SlotRune(2));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
-            Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Empty(Runes());
 
             // Runes of two different sets make no rune.
-            items.AddItem(45000302, 1);
+            Give(45000302);
             GameDriver.Step(10);
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            TapRuneSlot(2);
             Assert.Contains("45000302", SlotRune(2));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
-            Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Empty(Runes());
 
             // An active rune is not activated twice.
-            items.AddItem(BLUE_RUNE, 1);
+            Give(BLUE_RUNE);
             GameDriver.Step(10);
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", 2, "(Button)fuwen");
+            TapRuneSlot(2);
             Assert.Contains(BLUE_RUNE.ToString(), SlotRune(2));
             GameDriver.Tap(SHEET, "(Button)fuwenactive");
-            Assert.Single(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
+            Assert.Single(Runes());
             GiveRuneSet();
             ActivateSlots();
-            Assert.Single(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
-            Assert.Equal(1, items.GetItemNum(RED_RUNE));
+            Assert.Single(Runes());
+            Assert.Equal(1, Count(RED_RUNE));
         });
     }
 
@@ -504,19 +486,18 @@ public class SmithyTests
             Assert.Contains("82", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
             GameDriver.AnswerMessageBox(true);
             Assert.Contains(Common.GetText(5500009), Tips());
-            Assert.Equal(81, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
-            Assert.Contains(1001, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_RUNE));
+            Assert.Equal(81, Diamonds());
+            Assert.Contains(1001, Runes());
+            Assert.Equal(0, Count(RED_RUNE));
 
             SingletonObject<AvatarDataManager>.GetInst().AddDiamond(19);
             GameDriver.TapGridElement(CODEX, "(DynamicComponent)fuwencomponent", 0, "(Button)clear");
             GameDriver.AnswerMessageBox(true);
 
-            Assert.Equal(18, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
-            Assert.Empty(SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList);
-            ItemManager items = SingletonObject<ItemManager>.GetInst();
-            Assert.Equal(3, items.GetItemNum(RED_RUNE) + items.GetItemNum(GREEN_RUNE) + items.GetItemNum(BLUE_RUNE));
-            Assert.Equal(100, items.GetMaxBagNum());
+            Assert.Equal(18, Diamonds());
+            Assert.Empty(Runes());
+            Assert.Equal(3, Count(RED_RUNE, GREEN_RUNE, BLUE_RUNE));
+            Assert.Equal(100, SingletonObject<ItemManager>.GetInst().GetMaxBagNum());
             Assert.False(rows.GetChild(0).Find("know").gameObject.activeSelf);
         });
     }
@@ -532,7 +513,7 @@ public class SmithyTests
 
             GameDriver.Tap(RUNE_SHOP, "(Button)refresh");
 
-            Assert.Equal(10, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Equal(10, Diamonds());
             List<ItemData> shop = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenShopData;
             Assert.Equal(3, shop.Count);
             for (int i = 0; i < 3; i++)
@@ -544,7 +525,7 @@ public class SmithyTests
             GameDriver.Step(20);
             GameDriver.Tap(RUNE_SHOP, "(Button)refresh");
             Assert.True(SingletonObject<PopFrameMediator>.GetInst().IsOpen);
-            Assert.Equal(10, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Equal(10, Diamonds());
         });
     }
 
@@ -578,7 +559,7 @@ public class SmithyTests
                 }
                 Assert.Equal(same ? 3 : 0, owned);
             }
-            Assert.Equal(5000 - 50 * taps, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+            Assert.Equal(5000 - 50 * taps, Diamonds());
             System.Console.WriteLine("rune shop matched after " + taps + " refreshes");
         });
     }
@@ -593,10 +574,9 @@ public class SmithyTests
             GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
             SingletonObject<ItemManager>.GetInst().AddItem(STONE, 2);
             GiveRuneSet();
-            OpenHub();
-            TapTile(0);
+            OpenTile(0);
             GameDriver.TapBagSlot(REMAKE, 0);
-            GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", 2, "(Toggle)attr");
+            PickAffix(2);
             GameDriver.Tap(REMAKE, "(Button)xilian");
             GameDriver.Tap(REMAKE, "(Button)back");
             GameDriver.Tap("panel_ui_equipstrength", "(Button)back");
@@ -611,19 +591,42 @@ public class SmithyTests
             ItemData equip = avatar.ItemData.Find(d => d.ItemID == HEAD);
             Assert.Equal(1, equip.ChongzhuNum);
             Assert.Equal(equip.GetItemAttr(2).gameDataStr, equip.ChongzhuStr);
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(STONE));
+            Assert.Equal(1, Count(STONE));
             Assert.Equal(6800, Gold());
             Assert.Equal(new int[] { 1001 }, avatar.FuwenList);
             Assert.Equal(110, SingletonObject<ItemManager>.GetInst().GetMaxBagNum());
-            Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(RED_RUNE));
+            Assert.Equal(0, Count(RED_RUNE));
         });
     }
 
     private static void GiveRuneSet()
     {
-        SingletonObject<ItemManager>.GetInst().AddItem(RED_RUNE, 1);
-        SingletonObject<ItemManager>.GetInst().AddItem(GREEN_RUNE, 1);
-        SingletonObject<ItemManager>.GetInst().AddItem(BLUE_RUNE, 1);
+        Give(RED_RUNE, GREEN_RUNE, BLUE_RUNE);
+    }
+
+    /// <summary>One of each item.</summary>
+    private static void Give(params int[] itemIDs)
+    {
+        foreach (int itemID in itemIDs)
+        {
+            SingletonObject<ItemManager>.GetInst().AddItem(itemID, 1);
+        }
+    }
+
+    /// <summary>How many of these items the bag holds.</summary>
+    private static int Count(params int[] itemIDs)
+    {
+        int num = 0;
+        foreach (int itemID in itemIDs)
+        {
+            num += SingletonObject<ItemManager>.GetInst().GetItemNum(itemID);
+        }
+        return num;
+    }
+
+    private static List<int> Runes()
+    {
+        return SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.FuwenList;
     }
 
     /// <summary>The home portrait opens the character sheet; its rune tab holds the three slots.</summary>
@@ -644,7 +647,7 @@ public class SmithyTests
     {
         for (int i = 0; i < 3; i++)
         {
-            GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", i, "(Button)fuwen");
+            TapRuneSlot(i);
         }
         GameDriver.Tap(SHEET, "(Button)fuwenactive");
     }
@@ -680,10 +683,31 @@ public class SmithyTests
         return SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold;
     }
 
+    private static int Diamonds()
+    {
+        return SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond;
+    }
+
     /// <summary>Walks the hero to the blacksmith, whose screen is the strengthen hub.</summary>
     private static void OpenHub()
     {
         GameDriver.WalkToNpc(3005, () => SingletonObject<EquipStrengthMediator>.GetInst().IsOpen, 900);
+    }
+
+    private static void OpenTile(int index)
+    {
+        OpenHub();
+        TapTile(index);
+    }
+
+    private static void PickAffix(int index)
+    {
+        GameDriver.TapGridElement(REMAKE, "(DynamicComponent)attr_component", index, "(Toggle)attr");
+    }
+
+    private static void TapRuneSlot(int slot)
+    {
+        GameDriver.TapGridElement(SHEET, "(DynamicComponent)fuwencomponent", slot, "(Button)fuwen");
     }
 
     private static void TapTile(int index)
