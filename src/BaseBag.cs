@@ -84,6 +84,7 @@ public abstract class BaseBag
             itemComponent.ClearItem();
             itemComponentList.Clear();
         }
+        m_selectItemElement = null;
     }
     public void SelectItem(ItemElement element)
     {
@@ -113,6 +114,7 @@ public abstract class BaseBag
 
         itemComponentList.Clear();
         itemComponent.ClearItem();
+        m_selectItemElement = null;
         for (int i = 0; i < minComponent; i++)
         {
             ItemComponent itemCom = new ItemComponent(m_parentMediator, packScrollView, this, itemComponent, null, i, true, m_bAllowDrag);

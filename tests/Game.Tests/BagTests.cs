@@ -144,6 +144,22 @@ public class BagTests
     }
 
     [Fact]
+    public void ASecondVisitOfTheSheetSelectsAndUsesAnItem()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ItemManager.GetInst().AddItem(EXP_BOOK, 3);
+            OpenSheet();
+            TapSlot(0);
+            ReopenSheet();
+
+            UseSlot(0);
+            Assert.Equal(2, ItemManager.GetInst().GetItemNum(EXP_BOOK));
+        });
+    }
+
+    [Fact]
     public void UseRefusesBattleItemsAtHomeAndItemsAboveTheLevelAndOpensChestsAndBooks()
     {
         GameDriver.Run(() =>
