@@ -2,10 +2,10 @@
  * The relic screen: the relic the talent road has given the player (GodRoadManager), its three gem
  * holes (red, green, yellow) and what filling them up earns. Each hole shows its current stage
  * (ReliceTechHolder), the experience towards the next one and how many of its gems the bag holds;
- * its upgrade button feeds all those gems into the hole through ReliceManager and takes them out
- * of the bag, and a gem flies from the hole's icon into the relic (GemComponent). The relic's model
- * turns on the screen and can be spun with a drag (RelicsSpinWithMouse). Back returns to the home
- * screen.
+ * its upgrade button feeds the gems the next stage still needs into the hole through ReliceManager
+ * and takes them out of the bag, and a gem flies from the hole's icon into the relic (GemComponent).
+ * The relic's model turns on the screen and can be spun with a drag (RelicsSpinWithMouse). Back
+ * returns to the home screen.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -147,14 +147,14 @@ public class RelicsMediator : ResourceMediator
 
         stGemConsumeInfo consume = new stGemConsumeInfo();
         consume.uiGemId = (uint)costItem;
-        consume.nNum = gemNum;
+        consume.nNum = Mathf.Min(gemNum, techContent.nNeedExp - GetExp(hole));
         List<stGemConsumeInfo> consumeList = new List<stGemConsumeInfo>();
         consumeList.Add(consume);
 
         int newTechID = 0;
         int exp = 0;
         SingletonObject<ReliceManager>.GetInst().RequestUpRelice(m_reliceContent, techContent, (EnumGemHoleType)hole, ref newTechID, ref exp, consumeList);
-        SingletonObject<ItemManager>.GetInst().CostItem(costItem, gemNum);
+        SingletonObject<ItemManager>.GetInst().CostItem(costItem, consume.nNum);
         GemComponent gem = new GemComponent(m_gemComponent, tex_gems[hole]);
         gem.Init((GemComponent.Type)hole);
         m_gemList.Add(gem);

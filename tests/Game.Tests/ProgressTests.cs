@@ -371,8 +371,8 @@ public class ProgressTests
             GameDriver.Tap(RELICS, "(Button)up1");
 
             Assert.Equal(10109, avatar.MyAvatarData.ReliceRedLevel);
-            Assert.Equal("2/10", GameDriver.Label(RELICS, "(Label)exp1"));
-            Assert.Equal(0, Items().GetItemNum(RED_GEM));
+            Assert.Equal("0/10", GameDriver.Label(RELICS, "(Label)exp1"));
+            Assert.Equal(2, Items().GetItemNum(RED_GEM));
             Assert.Equal(attack + 20, avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_ATTACK));
         });
     }
@@ -391,14 +391,14 @@ public class ProgressTests
             GameDriver.Tap("panel_ui_home", "(Button)shenqi");
             double maxHp = avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP);
 
-            // the three stages need 5, 10 and 20 gems
+            // the three stages need 5, 10 and 20 gems; the last starts at the 10 fed before
             int[] gems = { RED_GEM, GREEN_GEM, YELLOW_GEM };
             for (int hole = 1; hole <= 3; hole++)
             {
                 FeedHole(hole, gems[hole - 1], 5);
                 FeedHole(hole, gems[hole - 1], 10);
                 Assert.Equal(maxHp, avatar.CurrCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP));
-                FeedHole(hole, gems[hole - 1], 20);
+                FeedHole(hole, gems[hole - 1], 10);
                 Assert.Equal("20/20", GameDriver.Label(RELICS, "(Label)exp" + hole));
                 FeedHole(hole, gems[hole - 1], 1);
                 Assert.Equal(1, Items().GetItemNum(gems[hole - 1]));
