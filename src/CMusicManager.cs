@@ -1,8 +1,9 @@
 /*
- * Plays the game's sounds. It keeps the music and sound switches of the settings screen (saved,
- * so they survive a restart); with sound off no sound is started, and switching it off stops the
- * sounds playing. UI sounds play on the manager's own object, other sounds on the object they come
- * from; the listener follows FollowObj (the player). Update removes the sounds that have ended.
+ * Plays the game's music and sounds. It keeps the music and sound switches of the settings screen
+ * (saved, so they survive a restart); a scene's music loops on the music source, which is muted
+ * while music is off; with sound off no sound is started, and switching it off stops the sounds
+ * playing. UI sounds play on the manager's own object, other sounds on the object they come from;
+ * the listener follows FollowObj (the player). Update removes the sounds that have ended.
  */
 using UnityEngine;
 using System.Collections.Generic;
@@ -72,6 +73,16 @@ public class CMusicManager : SingletonObject<CMusicManager>
         CSound sound = new CSound(soundID, obj, false);
         m_soundList.Add(sound);
         return sound;
+    }
+
+    /// <summary>
+    /// Plays a scene's music (sound id) on the music source.
+    /// </summary>
+    public void PlayMusic(uint musicID)
+    {
+        CreateRoot();
+        m_musicSource.clip = Resources.Load(CSound.SOUND_PATH + musicID, typeof(AudioClip)) as AudioClip;
+        m_musicSource.Play();
     }
 
     public void SetMusicState(bool bOn)

@@ -7,7 +7,7 @@ using UnityEngine;
 
 public class CSound
 {
-    private const string SOUND_PATH = "sound/";
+    public const string SOUND_PATH = "sound/";
 
     private GameObject m_soundObj;
     private AudioSource m_source;

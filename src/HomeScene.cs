@@ -76,7 +76,7 @@ public class HomeScene : SingletonObject<HomeScene>
         {
             if (o != null && bPlayMusic && info.MusicTypeID != 0)
             {
-                SingletonObject<CMusicManager>.GetInst().CreateSound(o, (uint)info.MusicTypeID);
+                SingletonObject<CMusicManager>.GetInst().PlayMusic((uint)info.MusicTypeID);
             }
         };
         scene.LoadObject();

@@ -14,6 +14,9 @@ public class SettingsTests
         GameDriver.Fresh(() =>
         {
             GameDriver.StartToHome();
+            AudioSource music = GameObject.Find("SoundRoot").GetComponent<AudioSource>();
+            Assert.Equal("1001", music.clip.name);
+            Assert.False(music.mute);
             GameDriver.Tap("panel_ui_home", "(Button)pause", 10);
             Assert.Equal("Music: On", GameDriver.Label("panel_ui_pause", "(Label)music"));
 
@@ -21,7 +24,7 @@ public class SettingsTests
             GameDriver.Tap("panel_ui_pause", "(TabButton)02musicXX");
             Assert.Equal("Music: Off", GameDriver.Label("panel_ui_pause", "(Label)music"));
             Assert.Equal("Sound: Off", GameDriver.Label("panel_ui_pause", "(Label)sound"));
-            Assert.True(GameObject.Find("SoundRoot").GetComponent<AudioSource>().mute);
+            Assert.True(music.mute);
             Assert.Null(SingletonObject<CMusicManager>.GetInst().CreateUISound(1));
         });
         GameDriver.Fresh(() =>
@@ -30,7 +33,9 @@ public class SettingsTests
             GameDriver.Tap("panel_ui_home", "(Button)pause", 10);
             Assert.Equal("Music: Off", GameDriver.Label("panel_ui_pause", "(Label)music"));
             Assert.Equal("Sound: Off", GameDriver.Label("panel_ui_pause", "(Label)sound"));
-            Assert.True(GameObject.Find("SoundRoot").GetComponent<AudioSource>().mute);
+            AudioSource music = GameObject.Find("SoundRoot").GetComponent<AudioSource>();
+            Assert.Equal("1001", music.clip.name);
+            Assert.True(music.mute);
 
             GameDriver.Tap("panel_ui_pause", "(TabButton)02musicXX");
             Assert.Equal("Sound: On", GameDriver.Label("panel_ui_pause", "(Label)sound"));
