@@ -114,7 +114,7 @@ public class BattleTests
     }
 
     [Fact]
-    public void TheFightShowsDamageNumbersHpBarsGoldPickupsDropsAndTheLevelUp()
+    public void TheFightShowsDamageNumbersHpBarsGoldPickupsDropsEquipmentAndTheLevelUp()
     {
         GameDriver.Run(() =>
         {
@@ -132,6 +132,8 @@ public class BattleTests
             GameDriver.StepUntil(() => SingletonObject<BattleResultWinMediator>.GetInst().IsOpen, 4000);
             Assert.Equal(2, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level);
             Assert.Equal(potions + 1, SingletonObject<ItemManager>.GetInst().GetItemNum(48000007));
+            // the boss drops a purple necklace besides the potion
+            Assert.Equal(4, SingletonObject<ItemManager>.GetInst().FindItem(30020001).Quality);
         });
     }
 
