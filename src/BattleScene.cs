@@ -6,8 +6,9 @@
  * scene camera and the fighting mercenary is summoned. Every NPC of the battle is kept here under
  * an index and updated each frame unless the battle is paused. The scene watches the monsters it
  * spawned: a drop in HP is a hit (last damage), a dead one counts as a kill, gives its gold and
- * experience, rolls its drops (DropItemHolder: the list of the battle type) and advances the kill
- * missions, and is removed a little later. The battle ends by the map's win condition
+ * experience, rolls its drops (DropItemHolder: the list of the battle type; a piece of a quality
+ * ticked in the settings is sold or dismantled at once) and advances the kill missions, and is
+ * removed a little later. The battle ends by the map's win condition
  * (eBattleWinCondition) or one of its lose conditions (eBattleLoseCondition; the hero's death
  * always loses); then the result is shown (FlywordMediator.ResultGame ends in BootyShow, which
  * opens the win or lose screen). A defeat by death is undone when the hero is brought back to life.
@@ -706,6 +707,19 @@ public class BattleScene : SingletonObject<BattleScene>
                 if (data != null)
                 {
                     itemManager.AddEquip(data);
+                    // A piece of a quality ticked in the settings is sold (1) or dismantled (2) at once
+                    CGameConfig config = SingletonObject<CGameConfig>.GetInst();
+                    if ((config.AutoSellQuality & (1 << (data.Quality - 1))) != 0)
+                    {
+                        if (config.AutoSell == 1)
+                        {
+                            SingletonObject<AvatarDataManager>.GetInst().AddGold(itemManager.SellItem(data));
+                        }
+                        else if (config.AutoSell == 2)
+                        {
+                            itemManager.SplitEquip(data);
+                        }
+                    }
                 }
             }
             else

@@ -138,6 +138,35 @@ public class BattleTests
     }
 
     [Fact]
+    public void AutoSellSellsAPickedUpPieceOfATickedQualityAndKeepsTheOthers()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            AvatarDataManager data = SingletonObject<AvatarDataManager>.GetInst();
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            // level 2 holds through the battle, so the boss's ring is priced as one made now
+            data.LevelUp(2);
+            GameDriver.Tap("panel_ui_home", "(Button)pause", 10);
+            GameDriver.Tap("panel_ui_pause", "(Button)battlesetting");
+            GameDriver.Tap("panel_ui_pause", "(Toggle)autosell");
+            GameDriver.Tap("panel_ui_pause", "(Toggle)blue");
+            GameDriver.Tap("panel_ui_pause", "(Button)back");
+            GameDriver.Tap("panel_ui_pause", "(Button)screenClick");
+            int price = items.SellPrice(items.MapDropEquip(30030001, 3));
+            int gold = data.ForverData.Gold;
+
+            ChallengeTests.EnterChallenge(0);
+            ChallengeTests.FightInAuto();
+
+            Assert.Null(items.FindItem(30030001));
+            Assert.Equal(4, items.FindItem(30020001).Quality);
+            // nine 10-gold monsters, the 50-gold boss, the first win's 500 and the ring
+            Assert.Equal(gold + 140 + 500 + price, data.ForverData.Gold);
+        });
+    }
+
+    [Fact]
     public void TheHerosGoldBonusRaisesWhatAKillGives()
     {
         GameDriver.Run(() =>
