@@ -311,8 +311,8 @@ public class MercenaryMediator : ResourceMediator
         else
         {
             // Evolve appears only at a shown level of 30 or more, with full experience and a star
-            // count below maximum. Otherwise promotion is turned on only for gold-quality
-            // companions.
+            // count below maximum. Otherwise (the last star reached) promotion shows only for the
+            // top quality (red), the one the trial takes.
             if (showLv >= 30)
             {
                 if (SingletonObject<MercenaryManager>.GetInst().IsExpMax(m_currData) && star < maxStar)
@@ -323,7 +323,8 @@ public class MercenaryMediator : ResourceMediator
                 else
                 {
                     btn_evolve.SetActive(false);
-                    if (mercenary.Quality == (uint)eItemQuality.Gold)
+                    btn_promotion.SetActive(false);
+                    if (mercenary.Quality == (uint)eItemQuality.Red)
                     {
                         btn_promotion.SetActive(true);
                     }

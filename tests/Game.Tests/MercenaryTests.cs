@@ -343,7 +343,7 @@ public class MercenaryTests
     }
 
     [Fact]
-    public void ALegendAtTheLastStarGoesOnTheTrialBattle()
+    public void ThePromotionShowsOnlyForALegendAtTheLastStarAndTakesItOnTheTrialBattle()
     {
         GameDriver.NewSaveFolder();
         GameDriver.Fresh(() =>
@@ -351,6 +351,7 @@ public class MercenaryTests
             GameDriver.StartToHome();
             Adm().LevelUp(10);
             RaiseToLastStar(Hire(60007));
+            RaiseToLastStar(Hire(60005));
             SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
             GameDriver.StepUntilSaved();
         });
@@ -360,6 +361,11 @@ public class MercenaryTests
             OpenRoster();
             Assert.Equal(390, Avatar().MyMercenaryData[0].Level);
             Assert.False(GameDriver.Element(ROSTER, "(Button)evolve").activeSelf);
+            // a gold mercenary at the last star can't join the trial, the legend can
+            GameDriver.TapGridElement(ROSTER, "(DynamicComponent)mercenarycomponent", 1, "(Toggle)select");
+            Assert.False(GameDriver.Element(ROSTER, "(Button)promotion").activeSelf);
+            GameDriver.TapGridElement(ROSTER, "(DynamicComponent)mercenarycomponent", 0, "(Toggle)select");
+            Assert.True(GameDriver.Element(ROSTER, "(Button)promotion").activeSelf);
 
             // The trial wants a mercenary tome first.
             GameDriver.Tap(ROSTER, "(Button)promotion");
