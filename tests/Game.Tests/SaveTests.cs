@@ -132,6 +132,8 @@ public class SaveTests
             Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(48000007));
             manager.AddGold(-4000, false);
             manager.MyAvatarData.AddExtraAttr(eTechAttr.TECH_ATTR_STRENGTH_VALUE, 10500);
+            manager.MyAvatarData.AddExtraAttr(eTechAttr.TECH_ATTR_LUCK_VALUE, 5600);
+            manager.MyAvatarData.AddExtraAttr(eTechAttr.TECH_ATTR_MAXHP_VALUE, 100050);
             SingletonObject<ItemManager>.GetInst().CostItem(48000008);
             GameDriver.Step(60);
         });
@@ -153,6 +155,11 @@ public class SaveTests
             Assert.Equal(0, SingletonObject<ItemManager>.GetInst().GetItemNum(48000008));
             Assert.Equal(10000, manager.MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_STRENGTH_VALUE));
             Assert.Equal(500, SingletonObject<ItemManager>.GetInst().GetItemNum(45010001));
+            // luck past 5000 comes back as luck stones of 500 (rounded up), max HP past 100000 as life fruits of 10
+            Assert.Equal(5000, manager.MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_LUCK_VALUE));
+            Assert.Equal(2, SingletonObject<ItemManager>.GetInst().GetItemNum(43000020));
+            Assert.Equal(100000, manager.MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_MAXHP_VALUE));
+            Assert.Equal(5, SingletonObject<ItemManager>.GetInst().GetItemNum(45010008));
         });
     }
 

@@ -13,6 +13,8 @@ public class SmithyTests
     private const int STONE = 44000001;
     private const int DRILL = 44000031;
     private const int ENCHANT_STONE = 49000012;
+    private const int BOOTS = 30050001;
+    private const int BOOTS_STONE = 49000013;
     private const int RED_GEM = 46000001;
     private const int GOLD_GEM = 46000004;
     private const int RED_RUNE = 45000101;
@@ -125,13 +127,13 @@ public class SmithyTests
     }
 
     [Fact]
-    public void EnchantRaisesEveryAffixByFivePercentForItsStoneAndAMillionGold()
+    public void EnchantRaisesEveryAffixOfBootsByFivePercentForTheirStoneAndAMillionGold()
     {
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
-            SingletonObject<ItemManager>.GetInst().AddItem(ENCHANT_STONE, 1);
+            ItemData equip = GameDriver.GiveEquip(BOOTS, (byte)eItemQuality.Purple);
+            SingletonObject<ItemManager>.GetInst().AddItem(BOOTS_STONE, 1);
             SingletonObject<AvatarDataManager>.GetInst().AddGold(1000000);
             OpenTile(0);
             GameDriver.Tap(REMAKE, "(Toggle)zengfu");
@@ -146,7 +148,7 @@ public class SmithyTests
 
             Assert.Equal(1, equip.FumoNum);
             Assert.Equal(10000, Gold());
-            Assert.Equal(0, Count(ENCHANT_STONE));
+            Assert.Equal(0, Count(BOOTS_STONE));
             for (int i = 0; i < before.Length; i++)
             {
                 Assert.Equal(before[i] * 1.05f, equip.GetItemAttr(i).Value, 3);
