@@ -213,16 +213,16 @@ public class SmithyTests
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
-            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Purple);
+            ItemData equip = GameDriver.GiveEquip(HEAD, (byte)eItemQuality.Blue);
             OpenTile(0);
             GameDriver.TapBagSlot(REMAKE, 0);
 
-            // A roll under the purple row's 10 % (raised by luck) adds its bonus drill.
-            Random.seed = GameDriver.SeedRolling(10000, 0, 1000);
+            // A roll under the blue row's 7.5 % (raised by luck) adds its bonus drill.
+            Random.seed = GameDriver.SeedRolling(10000, 0, 750);
             GameDriver.Tap(REMAKE, "(Button)split");
 
             Assert.DoesNotContain(equip, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData);
-            Assert.Equal(2, Count(STONE));
+            Assert.Equal(1, Count(STONE));
             Assert.Equal(1, Count(DRILL));
 
             GameDriver.Tap(REMAKE, "(Button)multisplit");
