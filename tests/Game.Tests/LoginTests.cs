@@ -1,7 +1,7 @@
 /*
  * Login and hero select: the boot's save keys and device binding, the login notice, the main menu's
- * whitelist gate and settings, browsing heroes, unlocking a hero by diamonds or by a purchase, the
- * hero gift, and going back to the menu.
+ * whitelist gate and settings, browsing heroes, unlocking a hero by diamonds, by a purchase or by an
+ * achievement, the hero gift, and going back to the menu.
  */
 using System;
 using System.IO;
@@ -165,6 +165,24 @@ public class LoginTests
             GameDriver.StartToLogin();
             Assert.False(SingletonObject<AvatarDataManager>.GetInst().IsHeroLocked(10104));
             Assert.Equal(600, SingletonObject<AvatarDataManager>.GetInst().ForverData.Diamond);
+        });
+    }
+
+    [Fact]
+    public void AnAchievementHeroUnlocksWhenShownOnceItsAchievementIsDone()
+    {
+        GameDriver.Run(() =>
+        {
+            OpenHeroSelect();
+            ShowHero(10112);
+            Assert.True(LockShown());
+            Assert.Equal("Complete the achievement First victory to unlock", GameDriver.Label(SELECT, "(Label)lockcondition"));
+
+            SingletonObject<AchieveManager>.GetInst().UpdateAchieve(eAchieveType.ClearMode, 1001);
+            GameDriver.Tap(SELECT, "(Button)last", 5);
+            GameDriver.Tap(SELECT, "(Button)next", 5);
+            Assert.False(LockShown());
+            Assert.False(SingletonObject<AvatarDataManager>.GetInst().IsHeroLocked(10112));
         });
     }
 

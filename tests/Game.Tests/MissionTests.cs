@@ -234,7 +234,7 @@ public class MissionTests
                 GameDriver.StartToHome();
                 if (SignToday() == 6)
                 {
-                    Assert.False(SingletonObject<AvatarDataManager>.GetInst().ForverData.IsHeroLocked(10102));
+                    Assert.False(SingletonObject<AvatarDataManager>.GetInst().ForverData.IsHeroLocked(10113));
                     GameDriver.Tap("panel_ui_signin", "(Button)fillup");
                     GameDriver.Tap("panel_ui_signin", "(Button)fillup");
                     Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum(43000017));
