@@ -278,6 +278,7 @@ public class BagTests
             slot.SendMessage("OnPress", true);
             GameDriver.Step(10);
             Assert.True(SingletonObject<ItemTipMediator>.GetInst().IsOpen);
+            Assert.Equal("Bronze Necklace Lv.1", GameDriver.Label("panel_ui_itemtips", "(Label)name"));
             Assert.Equal(ItemManager.GetInst().SellPrice(spare).ToString(), GameDriver.Label("panel_ui_itemtips", "(Label)price_value"));
             Assert.True(SingletonObject<ItemTipsLeftMediator>.GetInst().IsOpen);
             Assert.Equal("floor_quality_green", GameDriver.Element("panel_ui_itemtips_left", "(Sprite)itemqualityfloor2").GetComponent<UISprite>().spriteName);
@@ -290,6 +291,7 @@ public class BagTests
             slot.SendMessage("OnPress", true);
             GameDriver.Step(10);
             Transform suit = GameDriver.Element("panel_ui_itemtips", "(DynamicComponent)suitcomponent").transform.GetChild(0);
+            Assert.StartsWith("Novice Set", suit.Find("(Label)suitname").GetComponent<UILabel>().text);
             Assert.EndsWith("(1/2)", suit.Find("(Label)suitname").GetComponent<UILabel>().text);
             Assert.False(SingletonObject<ItemTipsLeftMediator>.GetInst().IsOpen);
             slot.SendMessage("OnPress", false);
