@@ -2,10 +2,11 @@
  * Opens the screens of the home NPCs. HomeNPCHolder's UiName names the NPC's screen by its
  * mediator class (ShopMediator, SecretShopMediator, SkillShopMediator, DepotMediator,
  * EquipStrengthMediator, FuwenShopMediator, ChallengeMediator, TransformMediator,
- * MercenaryShopMediator); OpenNpcUI closes the home screen and opens it, and each of those
- * screens goes back to the home screen when it closes. An NPC whose UiName names no screen says
- * its line instead (its first TalkHolder row, a default dialogue over the home screen that a tap
- * closes). SetDestPosition walks the player to an NPC, as a tap on its name tag asks.
+ * MercenaryShopMediator, LotteryMediator); OpenNpcUI closes the home screen and opens it, and
+ * each of those screens goes back to the home screen when it closes. An NPC whose UiName names
+ * no screen says its line instead (its first TalkHolder row, a default dialogue over the home
+ * screen that a tap closes). SetDestPosition walks the player to an NPC, as a tap on its name tag
+ * asks.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -82,6 +83,8 @@ public class NpcUIManager : SingletonObject<NpcUIManager>
                 return SingletonObject<TransformMediator>.GetInst();
             case "MercenaryShopMediator":
                 return SingletonObject<MercenaryShopMediator>.GetInst();
+            case "LotteryMediator":
+                return SingletonObject<LotteryMediator>.GetInst();
         }
         Debug.Log("NpcUIManager: no screen named " + uiName);
         return null;

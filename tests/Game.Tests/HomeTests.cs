@@ -128,7 +128,7 @@ public class HomeTests
             }
             GameDriver.StepUntil(() => !SingletonObject<TaskMediator>.GetInst().IsOpen, 300);
             Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
-            Assert.Equal(10, SingletonObject<CHomeNpc>.GetInst().NpcNameDic.Count);
+            Assert.Equal(11, SingletonObject<CHomeNpc>.GetInst().NpcNameDic.Count);
         });
     }
 
@@ -298,6 +298,37 @@ public class HomeTests
             Assert.Null(SingletonObject<CHomeNpc>.GetInst().GetNpcTrans(3002));
             Assert.False(SingletonObject<CHomeNpc>.GetInst().NpcNameDic.ContainsKey(3002));
             Assert.Equal(0, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.LeftSecretShopTime);
+        });
+    }
+
+    [Fact]
+    public void TheWheelNpcOpensTheWheelWhoseSpinTakesItsPriceOrRefusesWhenShort()
+    {
+        GameDriver.Run(() =>
+        {
+            GameDriver.StartToHome();
+            ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
+            ItemManager items = SingletonObject<ItemManager>.GetInst();
+            MissionData mission = forver.MissionList[0];
+            mission.MissionID = 1005;
+            GameDriver.WalkToNpc(3012, () => SingletonObject<LotteryMediator>.GetInst().IsOpen);
+            Assert.Equal("10", GameDriver.Label("panel_ui_lottery", "(Label)price"));
+            ItemData slot = forver.LotteryList[2];
+            int before = items.GetItemNum(slot.ItemID);
+
+            forver.LotteryMoney = 9;
+            GameDriver.Tap("panel_ui_lottery", "(Button)spin");
+            Assert.Equal(9, forver.LotteryMoney);
+            Assert.Equal(before, items.GetItemNum(slot.ItemID));
+            Assert.Equal(0, mission.Process);
+
+            forver.LotteryMoney = 13;
+            Random.seed = GameDriver.SeedRolling(4, 2, 3);
+            GameDriver.Tap("panel_ui_lottery", "(Button)spin");
+            Assert.Equal(3, forver.LotteryMoney);
+            Assert.Equal("3", GameDriver.Label("panel_ui_lottery", "(Label)money"));
+            Assert.Equal(before + slot.Num, items.GetItemNum(slot.ItemID));
+            Assert.Equal(1, mission.Process);
         });
     }
 

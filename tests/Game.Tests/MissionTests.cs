@@ -125,6 +125,9 @@ public class MissionTests
                     case eMissionType.KillMonster:
                         Assert.Equal(Mathf.Min(9, 3 * mission.Quality), mission.Process);
                         break;
+                    case eMissionType.LuckyLottery:
+                        Assert.Equal(0, mission.Process);
+                        break;
                     default:
                         Assert.Equal(1, mission.Process);
                         break;
@@ -294,7 +297,7 @@ public class MissionTests
         {
             times = content.CompleteArg[1] * mission.Quality;
         }
-        else if (type == eMissionType.KillMonsterNum)
+        else if (type == eMissionType.KillMonsterNum || type == eMissionType.LuckyLottery)
         {
             times = content.CompleteArg[0] * mission.Quality;
         }

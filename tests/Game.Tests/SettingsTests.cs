@@ -140,7 +140,7 @@ public class SettingsTests
 
             GameDriver.LoginToHome();
             Assert.True(SingletonObject<HomeMainMediator>.GetInst().IsOpen);
-            Assert.Equal(10, SingletonObject<CHomeNpc>.GetInst().NpcNameDic.Count);
+            Assert.Equal(11, SingletonObject<CHomeNpc>.GetInst().NpcNameDic.Count);
             Assert.NotNull(GameObject.Find("3001"));
         });
     }
