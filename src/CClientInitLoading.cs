@@ -4,7 +4,9 @@
  * and calls SplashCompleted here; SplashCompleted starts ResourceManager.StartDownload, the jump
  * from None to Login that loads every static table (StartLoading/EndLoading bracket the
  * requests). EndLoading queues one request more: when it comes back, all tables are in, the saved
- * account (AvatarDataManager.LoadForverData) is read and the jump ends in the Login state.
+ * account (AvatarDataManager.LoadForverData) is read and the jump ends in the Login state; at the
+ * first start, while no language has been saved, the language choice opens instead and its
+ * choice moves on to Login.
  */
 using UnityEngine;
 
@@ -83,6 +85,12 @@ public class CClientInitLoading : SingletonObject<CClientInitLoading>
         MyLog.Log("static data loaded in " + (Time.realtimeSinceStartup - m_fStartTime) + "s");
         // 读取账号存档
         SingletonObject<AvatarDataManager>.GetInst().LoadForverData();
+        // 首次启动先选择语言
+        if (!SingletonObject<CGameConfig>.GetInst().HasSavedLanguage)
+        {
+            SingletonObject<ChangeLanguageMediator>.GetInst().Open();
+            return;
+        }
         SingletonObject<CLoadingManager>.GetInst().LoadCompleted();
     }
 }

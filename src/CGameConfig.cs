@@ -38,6 +38,14 @@ public class CGameConfig : SingletonObject<CGameConfig>
     }
 
     /// <summary>
+    /// 是否已选过语言(首次启动时没有)
+    /// </summary>
+    public bool HasSavedLanguage
+    {
+        get { return PlayerPrefs.HasKey(KEY_LANGUAGE); }
+    }
+
+    /// <summary>
     /// 是否显示飘字
     /// </summary>
     public bool ShowFlyWord

@@ -96,13 +96,27 @@ public static class GameDriver
         return client;
     }
 
-    /// <summary>Starts the game and steps frames until the Login menu is up.</summary>
+    /// <summary>Starts the game and steps frames until the Login menu is up; where the first start
+    /// asks for the language, picks English as a player would.</summary>
     public static ClientMain StartToLogin(eSDKType sdk = eSDKType.Appstore)
     {
         ClientMain client = Start(sdk);
-        StepUntil(() => State == eGameState.Login);
+        StepUntil(() => State == eGameState.Login || SingletonObject<ChangeLanguageMediator>.GetInst().IsOpen);
+        if (State != eGameState.Login)
+        {
+            ChooseLanguage("(Button)english");
+        }
         Step(5);
         return client;
+    }
+
+    /// <summary>Taps a choice of the open language choice, confirms it and waits for Login.</summary>
+    public static void ChooseLanguage(string button)
+    {
+        Step(5);
+        Tap("panel_ui_changelanguage", button);
+        AnswerMessageBox(true);
+        StepUntil(() => State == eGameState.Login);
     }
 
     /// <summary>From the Login menu through Begin until hero select is open.</summary>

@@ -207,6 +207,9 @@ public class SaveTests
 
             // The tower's day is nearly over when the game is left.
             data.TowerNum = 0;
+            // From just after a save, so the next one (10 s on) keeps the last seconds.
+            int saved = data.LeftTowerTime;
+            GameDriver.StepUntil(() => data.LeftTowerTime != saved);
             timers.SetTowerTime(12);
             GameDriver.Step(11 * 30);
             Assert.Equal(0, data.TowerNum);
@@ -217,7 +220,7 @@ public class SaveTests
             GameDriver.StartToLogin();
             CTimerManager timers = SingletonObject<CTimerManager>.GetInst();
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-            Assert.InRange(timers.GetForverLeftTime(), 21570, 21595);
+            Assert.InRange(timers.GetForverLeftTime(), 21560, 21595);
             Assert.Equal(0, data.TowerNum);
             GameDriver.LoginToHeroSelect();
             GameDriver.Tap("panel_ui_selectrole", "(Button)ok");

@@ -72,7 +72,7 @@ public class TablesTests
         GameDriver.NewSaveFolder();
         GameDriver.Fresh(() =>
         {
-            StartToLoginIn("zh-CN");
+            StartIn("zh-CN");
             Assert.Equal(eLanguageType.SimpleChinese, SingletonObject<CGameConfig>.GetInst().LanguageType);
             Assert.Equal("英雄礼包", Common.GetText(4900020));
             Assert.Equal("两位英雄\n立即加入", Common.GetText(4900021));
@@ -90,20 +90,22 @@ public class TablesTests
         });
         GameDriver.Fresh(() =>
         {
-            StartToLoginIn("ko-KR");
+            StartIn("ko-KR");
             Assert.Equal(eLanguageType.TraditionalChinese, SingletonObject<CGameConfig>.GetInst().LanguageType);
             Assert.Equal("兩位英雄\n立即加入", Common.GetText(4900021));
         });
     }
 
-    /// <summary>Starts the game to Login on a device whose interface language is culture.</summary>
-    private static void StartToLoginIn(string culture)
+    /// <summary>Starts the game on a device whose interface language is culture, to Login or, at
+    /// the first start, to the language choice.</summary>
+    private static void StartIn(string culture)
     {
         CultureInfo before = CultureInfo.CurrentUICulture;
         CultureInfo.CurrentUICulture = new CultureInfo(culture);
         try
         {
-            GameDriver.StartToLogin();
+            GameDriver.Start();
+            GameDriver.StepUntil(() => GameDriver.State == eGameState.Login || SingletonObject<ChangeLanguageMediator>.GetInst().IsOpen);
         }
         finally
         {
