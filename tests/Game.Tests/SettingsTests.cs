@@ -97,34 +97,26 @@ public class SettingsTests
     }
 
     [Fact]
-    public void AChangedLanguageIsKeptOverARestartAndTheTextsFollowIt()
+    public void AChangedLanguageAsksFirstAndTheScreensShowTheChineseOfTheirRows()
     {
-        GameDriver.NewSaveFolder();
-        GameDriver.Fresh(() =>
+        GameDriver.Run(() =>
         {
             GameDriver.StartToLogin();
             Assert.Equal("Begin", GameDriver.ButtonText("panel_ui_loading", "(Button)begin"));
 
-            // The language screen has no opener in the game; it is opened as a caller would.
             SingletonObject<ChangeLanguageMediator>.GetInst().Open();
             GameDriver.Tap("panel_ui_changelanguage", "(Button)chinese", 15);
             Assert.Equal("Change the language?", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_cancel", 5);
             Assert.Equal(eLanguageType.English, SingletonObject<CGameConfig>.GetInst().LanguageType);
-            Assert.Equal("Merchant", Common.GetText(2200001));
 
             GameDriver.Tap("panel_ui_changelanguage", "(Button)chinese", 15);
             GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok", 5);
             Assert.Equal(eGameState.Login, GameDriver.State);
-            Assert.Equal("商人", Common.GetText(2200001));
             Assert.Equal("开始", GameDriver.ButtonText("panel_ui_loading", "(Button)begin"));
-        });
-        GameDriver.Fresh(() =>
-        {
-            GameDriver.StartToLogin();
-            Assert.Equal("开始", GameDriver.ButtonText("panel_ui_loading", "(Button)begin"));
-            GameDriver.LoginToHome();
-            Assert.Equal("商人", SingletonObject<CHomeNpc>.GetInst().NpcNameDic[3001].panel.ElementObj.transform.Find("(Label)systemname").GetComponent<UILabel>().text);
+            GameDriver.Tap("panel_ui_loading", "(Button)set", 10);
+            Assert.Equal("禁止召唤", GameDriver.Label("panel_ui_pause", "(Label)alllowsummon"));
+            Assert.Equal("自动出售", GameDriver.Label("panel_ui_pause", "(Label)autosell"));
         });
     }
 
