@@ -375,7 +375,7 @@ public class BagTests
             row.SendMessage("OnPress", true);
             GameDriver.Step(10);
             Assert.True(SingletonObject<AttrTipMediator>.GetInst().IsOpen);
-            Assert.Equal(Common.GetText(2000048), GameDriver.Label("panel_ui_attrtips", "(Label)name"));
+            Assert.Equal("Strength", GameDriver.Label("panel_ui_attrtips", "(Label)name"));
             row.SendMessage("OnPress", false);
             GameDriver.Step(2);
             Assert.False(SingletonObject<AttrTipMediator>.GetInst().IsOpen);

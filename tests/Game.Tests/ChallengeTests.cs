@@ -216,12 +216,12 @@ public class ChallengeTests
             ItemManager items = SingletonObject<ItemManager>.GetInst();
             AvatarData hero = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData;
             // The book brings an exploration or the secret merchant, half the time each.
-            items.AddItem(47000010, 30);
-            for (int i = 0; i < 30 && hero.GetTanxianData(1) == null; i++)
-            {
-                Assert.True(items.UseItem(items.FindItem(47000010), 1));
-            }
+            items.AddItem(47000010, 1);
+            UnityEngine.Random.seed = GameDriver.SeedRolling(10000, 0, 5000);
+            Assert.True(items.UseItem(items.FindItem(47000010), 1));
             Assert.NotNull(hero.GetTanxianData(1));
+            GameDriver.StepUntil(() => SingletonObject<PopFrameMediator>.GetInst().IsOpen, 60);
+            Assert.Matches(@"^A new expedition was found: \[\w+\]Lost Ruins\[-\]!$", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
             GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
