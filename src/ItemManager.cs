@@ -1715,6 +1715,7 @@ public class ItemManager : SingletonObject<ItemManager>
 	//装备随机合成方法（由宝箱转移过来 去除特殊属性）
 	public ItemData CreateEquip(int equipType,eItemQuality quality,int nLevel,eDropBattleType battleType)
 	{
+		equipType = equipType == (int)eEquipType.Ring2 ? (int)eEquipType.Ring : equipType; // 第二个戒指位也是戒指
 		int equipID = 0;
 		int level = 0;
 

@@ -1,6 +1,6 @@
 /*
- * The settings screen (pause): music and sound, battle options, the display language and leaving
- * (home to login, battle to home).
+ * The settings screen (pause): music and sound, battle options (in a battle too), the display
+ * language and leaving (home to login, battle to home).
  */
 using UnityEngine;
 using Xunit;
@@ -143,7 +143,7 @@ public class SettingsTests
     }
 
     [Fact]
-    public void LeavingABattleFromItsPauseScreenGoesBackHome()
+    public void InABattleThePauseScreenChangesTheSummonOptionAndLeavesForHome()
     {
         GameDriver.Run(() =>
         {
@@ -157,6 +157,16 @@ public class SettingsTests
 
             GameDriver.Tap("panel_ui_battle", "(Button)pause", 10);
             Assert.True(SingletonObject<Avatar>.GetInst().IsPauseMove);
+
+            // The forbid-summon box changes the option at once, and the tip says so.
+            bool forbid = SingletonObject<CGameConfig>.GetInst().ForbidSummon;
+            GameDriver.Tap("panel_ui_pause", "(Button)battlesetting");
+            GameDriver.Tap("panel_ui_pause", "(Toggle)alllowsummon", 5);
+            Assert.Equal(!forbid, SingletonObject<CGameConfig>.GetInst().ForbidSummon);
+            Assert.Equal(!forbid, SingletonObject<BattleScene>.GetInst().IsForbidSummon());
+            Assert.Equal("The summon setting is changed and applies in this battle too", GameDriver.Label("panel_ui_messagebox", "(Label)msg_text"));
+            GameDriver.Tap("panel_ui_messagebox", "(Button)msg_ok", 5);
+            GameDriver.Tap("panel_ui_pause", "(Button)back");
             Assert.Equal("Back to Town", GameDriver.ButtonText("panel_ui_pause", "(Button)09exit"));
             GameDriver.Tap("panel_ui_pause", "(Button)09exit", 2);
             GameDriver.StepUntil(() => GameDriver.State == eGameState.Home, 600);

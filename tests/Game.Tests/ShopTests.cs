@@ -12,14 +12,32 @@ public class ShopTests
     private const int GOLD_SHOP_NPC = 3001;
 
     [Fact]
-    public void GoldShopSellsAnOfferForItsShownPrice()
+    public void GoldShopOffersOnlyKnownPiecesOfEveryKindAndSellsOneForItsShownPrice()
     {
         GameDriver.Run(() =>
         {
             GameDriver.StartToHome();
+            SingletonObject<AvatarDataManager>.GetInst().LevelUp(10);
+            List<ItemData> offers = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ShopData;
+            SortedSet<int> kinds = new SortedSet<int>();
+            for (int i = 0; i < 200; i++)
+            {
+                SingletonObject<ItemManager>.GetInst().RefreshShop();
+                foreach (ItemData d in offers)
+                {
+                    EquipContent equip = HolderManager.m_EquipHolder.GetStaticInfo(d.ItemID);
+                    Assert.True(equip != null || HolderManager.m_ItemHolder.GetStaticInfo(d.ItemID) != null, "offer " + d.ItemID);
+                    if (equip != null)
+                    {
+                        kinds.Add(equip.EquipType);
+                    }
+                }
+            }
+            Assert.Equal(new[] { 2, 3, 5, 6 }, kinds);
+
             GameDriver.WalkToNpc(GOLD_SHOP_NPC, () => SingletonObject<ShopMediator>.GetInst().IsOpen);
             ForverData data = SingletonObject<AvatarDataManager>.GetInst().ForverData;
-            ItemData offer = SaleableOffer();
+            ItemData offer = offers[0];
             int slot = offer.Pos;
             int gold = data.Gold;
             int price = int.Parse(GameDriver.GridLabel("panel_ui_shop", "(DynamicComponent)shop", slot, "(Label)price"));
@@ -410,23 +428,6 @@ public class ShopTests
         avatar.ClearShopItem();
         avatar.AddShopItem(necklace);
         return necklace;
-    }
-
-    /// <summary>A gold-shop offer the tables know (an item or a piece of equipment); refreshes until one is up.</summary>
-    private static ItemData SaleableOffer()
-    {
-        for (int i = 0; i < 20; i++)
-        {
-            foreach (ItemData d in SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ShopData)
-            {
-                if (HolderManager.m_ItemHolder.GetStaticInfo(d.ItemID) != null || HolderManager.m_EquipHolder.GetStaticInfo(d.ItemID) != null)
-                {
-                    return d;
-                }
-            }
-            TapRefresh();
-        }
-        throw new System.InvalidOperationException("no saleable offer");
     }
 
     private static void TapRefresh()
