@@ -11,7 +11,7 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
     public AvatarData       MyAvatarData
     {
         get { return m_avatarData; }
-        set { m_avatarData = null; }
+        set { m_avatarData = value; }
     }
 
     private ForverData m_forverData = new ForverData(GameDataString.GAMEDATA_FORVERDATA_GAMEDATA_STR);
