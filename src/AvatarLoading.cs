@@ -3,7 +3,8 @@
  * the model, animator-controller and weapon paths, and queues them as load states between AddStart
  * and AddOver. When preloading finishes, PreloadCompleted starts the model, controller and weapon
  * loads, and each arrives in its own callback. The model callback places the model, measures it
- * and attaches the relic. The weapon and controller callbacks rely on avatarObj already being set.
+ * and attaches the relic. The weapon callbacks rely on avatarObj already being set; a controller that
+ * arrives first is applied when the model arrives.
  * Release frees the model, weapons and relic before handing off to the base stage.
  */
 using UnityEngine;
@@ -132,6 +133,11 @@ public class AvatarLoading : StageLoading
         }
         int ReliceID = SingletonObject<GodRoadManager>.GetInst().GetExtraArg(eGodRoadExtraType.Relice);
         m_pReliceLoad.ReloadRelice(ReliceID, o.transform);
+
+        if (m_animator != null)
+        {
+            LoadAcnimatorControl(null, m_animator.gameObject);
+        }
     }
 
     /// <summary>
@@ -173,7 +179,7 @@ public class AvatarLoading : StageLoading
             return;
         }
         // A path of "0" skips loading for that hand.
-        if (!m_leftWeaponPath.Equals("0"))
+        if (m_leftWeaponPath != null && !m_leftWeaponPath.Equals("0"))
         {
             weaponLeft = new CObject(m_leftWeaponPath);
             weaponLeft.CallBack = new ObjectCallback(LoadWeaponLeftCompleted);
@@ -183,7 +189,7 @@ public class AvatarLoading : StageLoading
             weaponLeft.LoadObject();
         }
 
-        if (!m_rightWeaponPath.Equals("0"))
+        if (m_rightWeaponPath != null && !m_rightWeaponPath.Equals("0"))
         {
             weaponRight = new CObject(m_rightWeaponPath);
             weaponRight.CallBack = new ObjectCallback(LoadWeaponRightCompleted);
@@ -251,6 +257,7 @@ public class AvatarLoading : StageLoading
 
         // The controller loads through LoadHelp, separately from the model, and arrives in
         // LoadAcnimatorControl.
+        m_animator = null;
         LoadHelp.LoadObject("animator", m_animatorPath, ThreadPriority.Normal, new LoadDelegate(LoadAcnimatorControl), false);
 
         LoadWeapon();
@@ -266,6 +273,10 @@ public class AvatarLoading : StageLoading
         // Only the controller of the loaded asset's Animator is used; that asset is not placed in
         // the scene.
         m_animator = ASS.GetComponent<Animator>();   //加载失败暂不处理
+        if (null == avatarObj)
+        {
+            return;
+        }
 
         Animator anim = avatarObj.GetComponent<Animator>();
         if (null == anim)
