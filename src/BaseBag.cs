@@ -821,7 +821,7 @@ public class BagPanel : BaseBag
 
     void UeItem(byte byUseType,ItemContent itemContent)
     {
-        if (ItemManager.GetInst().UseItem(m_selectItemElement.packItemInfo, 1))
+        if (m_selectItemElement != null && ItemManager.GetInst().UseItem(m_selectItemElement.packItemInfo, 1))
         {
             if (byUseType == (int)PackUseType.Item_Click)
             {
