@@ -798,7 +798,7 @@ public class BattleInfoMediator : ResourceMediator
                             string waveText = string.Empty;
                             int byCurrWave = SingletonObject<TriggerManager>.GetInst().byCurrWave;
                             waveText = "(" + byCurrWave.ToString() + " / " + sceneContent.WinArg[0].ToString() + ")";
-                            lab_battleMode.Text = Common.GetText(1810005) + " : " + Common.GetTextS(1820002u, new object[] { sceneContent.WinArg[0] });
+                            lab_battleMode.Text = Common.GetText(1810005) + " : " + Common.GetTextS(1820002u, new object[] { sceneContent.WinArg[0] }) + waveText;
                             break;
                         case eBattleWinCondition.AppointMonsterNum:
                             string npcText = string.Empty;
@@ -1216,11 +1216,11 @@ public class BattleInfoMediator : ResourceMediator
 
     public void CreateComboWord(int combo, FlyWordType Type = FlyWordType.ComboWord)
     {
-        string str = combo.ToString();
         if (combo >= 9999)
         {
             combo = 9999;
         }
+        string str = combo.ToString();
 
         if (combo >= combos)
         {
