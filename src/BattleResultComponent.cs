@@ -218,7 +218,8 @@ public class BattleResultComponent
         }
         UITool.LoadSprite(mFrame, "atlas_ui_singlegame", DEFINE.ITEM_FRAME_NAME[itemQulityColor], false, false, null);
         this.iconName = iconName;
-        UITool.LoadIconTexture(mBackGround, DEFINE.EQUIP_QULITY_ITEM_ICON[itemQulityColor], eResType.Public, null, false);
+        backgroundName = DEFINE.EQUIP_QULITY_ITEM_ICON[itemQulityColor];
+        UITool.LoadIconTexture(mBackGround, backgroundName, eResType.Public, null, false);
         UITool.LoadIconTexture(mIcon, this.iconName, eResType.ItemOrEquip, LoadIconCallBack, true);
         if (mItemClick != null)
         {
