@@ -622,11 +622,11 @@ public class BattleResultWinMediator : BaseMediator
             + mSettleScrollView.transform.localPosition.x) > halfOffset)
         {
             // Mirror case: the rightmost card moves one width before the leftmost when that slot's
-            // index is above 0.
+            // index is 0 or more.
             tf = mBattleResultComponent[mBattleResultComponent.Count - 1].GetTransform();
             v = mBattleResultComponent[0].LocalPosition;
             int index = Mathf.RoundToInt((v.x - 175f + offsetInde.x) / 175f);
-            if (index > 0)
+            if (index >= 0)
             {
                 tf.localPosition = new Vector3(v.x - 175f, v.y, v.z + 200f);
                 mBattleResultComponent[mBattleResultComponent.Count - 1].InitBattleResult(m_itemList[index], OnItemfloorClick);
@@ -670,7 +670,7 @@ public class BattleResultWinMediator : BaseMediator
 
     /// <summary>
     /// Runs when SpreadOut's tween ends. It sorts the cards by x and sets offsetInde from the
-    /// rightmost card, e.g. 5 cards with the rightmost at x 350 give 875 - 350 = 525. It then turns
+    /// rightmost card, e.g. 5 cards with the rightmost at x 350 give 700 - 350 = 350. It then turns
     /// scrolling and centering back on.
     /// </summary>
     private void OnPositionFinsih()
@@ -682,7 +682,7 @@ public class BattleResultWinMediator : BaseMediator
                 Vector3 v = a.LocalPosition;
                 return a.LocalPosition.x.CompareTo(b.LocalPosition.x);
             });
-            offsetInde = new Vector3(175f, 0f, 0f) * mBattleResultComponent.Count - mBattleResultComponent[mBattleResultComponent.Count - 1].LocalPosition;
+            offsetInde = new Vector3(175f, 0f, 0f) * (mBattleResultComponent.Count - 1) - mBattleResultComponent[mBattleResultComponent.Count - 1].LocalPosition;
             mSettleScrollView.enabled = true;
             mCenterScrollView.enabled = true;
         }
