@@ -117,8 +117,19 @@ public class CBindParticle : CParticle
 
     public override void Remove(System.Type type = null)
 	{
+		bool bShared = false;
+		if (null != m_ParentClone)
+		{
+			foreach (Transform child in m_ParentClone.transform)
+			{
+				if (null == m_ParticleObj || child != m_ParticleObj.transform)
+				{
+					bShared = true;
+				}
+			}
+		}
 		base.Remove(type);
-		if (null != m_ParentClone )
+		if (null != m_ParentClone && !bShared)
 		{
             GameObject.Destroy(m_ParentClone);
 		}
