@@ -34,7 +34,7 @@ public class CConfigAttribute
     {
         // A row is accepted only when its first cell is non-empty and it has at least three cells.
         // Cells past the third are ignored, and on rejection the fields keep their earlier values.
-        if (list[0].ToString() == string.Empty)
+        if (list.Count < 3 || list[0].ToString() == string.Empty)
         {
             return false;
         }
