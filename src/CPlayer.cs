@@ -191,7 +191,9 @@ public class CPlayer : CBaseHomeAvatar
         if (Common.GetHorizontalDis(tempV3, m_myTrans.position) <= m_selectNpcDistance)
         {
             EnterState(eActionState.Idle);
+            isClickNpc = false;
             CheckIsNpc(mAgentObj);
+            mAgentObj = null;
         }
         else
         {
@@ -278,12 +280,14 @@ public class CPlayer : CBaseHomeAvatar
             return;
         //点击NPC
         CHomeNpc homeNpc = SingletonObject<CHomeNpc>.GetInst();
-        // Each configured NPC is matched by comparing its id string with the object's name; a key
-        // of 0 or a null object ends the whole scan instead of skipping one entry.
+        // Each configured NPC is matched by comparing its id string with the object's name; a null
+        // object ends the whole scan, and a key of 0 is skipped.
         foreach (KeyValuePair<int, HomeNPCContent> kvp in homeNpc.NpcLoaderDic)
         {
-            if (kvp.Key == 0 || obj == null)
+            if (obj == null)
                 return;
+            if (kvp.Key == 0)
+                continue;
             if (kvp.Key.ToString() == obj.name)
             {
                 // When the main story claims this NPC, that story runs instead, and everything
@@ -510,6 +514,8 @@ public class CPlayer : CBaseHomeAvatar
             MyLog.LogError(" can not find animator source: " + go.name);
             return;
         }
+        if (m_mercenaryObj == null || m_mercenaryObj.gameCObject == null)
+            return;
         Animator animator = m_mercenaryObj.gameCObject.GetComponent<Animator>();
         animator.runtimeAnimatorController = goAnimator.runtimeAnimatorController;
         animator.applyRootMotion = false;
