@@ -200,7 +200,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
                                 if (kitem.name.Contains("装备ID"))
                                 {
                                     SingletonObject<FuwenManager>.GetInst().ForceActiveEquipFuwen();
-                                    string[] DATA0 = kitem.typeId.Split('$');
+                                    string[] DATA0 = kitem.typeId.TrimStart('$').Split('$');
                                     int DATA1= MyConvert_Convert.ToInt32(DATA0[0]);
                                     byte DATA2 = MyConvert_Convert.ToByte(DATA0[1]);
                                     int DATA3 = MyConvert_Convert.ToInt32(DATA0[2]);
@@ -216,7 +216,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
                                 }
                                 else if (kitem.name.Contains("佣兵ID"))
                                 {
-                                    string[] DATA0 = kitem.typeId.Split('$');
+                                    string[] DATA0 = kitem.typeId.TrimStart('$').Split('$');
                                     //baseID
                                     int DATA1 = MyConvert_Convert.ToInt32(DATA0[0]);
                                     string[] DATA2 = MyConvert_Convert.ToString(DATA0[1]).Split('~');
@@ -381,7 +381,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
 
         long tickStart = Convert.ToInt64(time);
         DateTime oldTime = new DateTime(tickStart);
-        double dayCount = (m_netTime - oldTime).TotalDays;
+        double dayCount = (m_netTime.Date - oldTime.Date).TotalDays;
         if (dayCount > 0)
         {
             data.LeftAdvertisingNum = 10;
