@@ -38,7 +38,11 @@ public class ComManager : MonoBehaviour
             switch (systemLanguage)
             {
                 case SystemLanguage.Chinese:
+                case SystemLanguage.ChineseSimplified:
                     type = eLanguageType.SimpleChinese;
+                    break;
+                case SystemLanguage.ChineseTraditional:
+                    type = eLanguageType.TraditionalChinese;
                     break;
                 case SystemLanguage.English:
                     type = eLanguageType.English;

@@ -9,5 +9,7 @@ namespace UnityEngine
         Korean = 23,
         Thai = 36,
         Vietnamese = 39,
+        ChineseSimplified = 40,
+        ChineseTraditional = 41,
     }
 }
