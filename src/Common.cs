@@ -460,6 +460,10 @@ public class Common
     public static Int32 GetRandomEffect(ActionContent content)
     {
         Int32 playEffect = 0;
+        if (content.RandomEffects.Count == 0)
+        {
+            return playEffect;
+        }
         Int32 index = UnityEngine.Random.Range(0, content.RandomEffects.Count);
         playEffect = content.RandomEffects[index];
         return playEffect;
