@@ -36,6 +36,7 @@ public class Drawbridge : MonoBehaviour
 			return;
 		}
 		this.m_delayTime = animationState.length;
+		this.m_enable = true;
 	}
 	
 	public void SetNavMeshAgent(GameObject o, bool active)
