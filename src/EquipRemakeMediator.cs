@@ -59,11 +59,12 @@ public class EquipRemakeMediator : ResourceMediator
         if (state)
         {
             m_remakeType = eEquipRemakeType.Chongzhu;
+            ItemData selectItem = m_selectItem;
             Reset();
             btn_remake.Text = Common.GetText(3500048);
-            if (m_selectItem != null)
+            if (selectItem != null)
             {
-                SetSelectItem(m_selectItem);
+                SetSelectItem(selectItem);
             }
             lab_chongzhuTip.Text = Common.GetText(3500050);
         }
@@ -74,11 +75,12 @@ public class EquipRemakeMediator : ResourceMediator
         if (state)
         {
             m_remakeType = eEquipRemakeType.Fumo;
+            ItemData selectItem = m_selectItem;
             Reset();
             btn_remake.Text = Common.GetText(3500049);
-            if (m_selectItem != null)
+            if (selectItem != null)
             {
-                SetSelectItem(m_selectItem);
+                SetSelectItem(selectItem);
             }
             lab_chongzhuTip.Text = string.Empty;
         }
@@ -349,7 +351,7 @@ public class EquipRemakeMediator : ResourceMediator
             }
             spr_price.ElementObj.SetActive(true);
             int price = SingletonObject<ItemManager>.GetInst().GetChongzhuPrice(m_selectItem);
-            if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+            if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
             {
                 lab_price.Text = string.Concat("[ff2222]", price, "[-]");
             }
@@ -370,7 +372,7 @@ public class EquipRemakeMediator : ResourceMediator
             }
             spr_price.ElementObj.SetActive(true);
             int price = SingletonObject<ItemManager>.GetInst().GetFumoPrice();
-            if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+            if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
             {
                 lab_price.Text = string.Concat("[ff2222]", price, "[-]");
             }
@@ -402,7 +404,7 @@ public class EquipRemakeMediator : ResourceMediator
             {
                 bool enough = true;
                 int price = SingletonObject<ItemManager>.GetInst().GetChongzhuPrice(m_selectItem);
-                if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+                if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
                 {
                     enough = false;
                 }
@@ -440,7 +442,7 @@ public class EquipRemakeMediator : ResourceMediator
             {
                 bool enough = true;
                 int price = SingletonObject<ItemManager>.GetInst().GetFumoPrice();
-                if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+                if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
                 {
                     enough = false;
                 }
