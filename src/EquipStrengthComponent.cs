@@ -63,5 +63,6 @@ public class EquipStrengthComponent
         UITool.ReleaseTexture("equip_fumo", eResType.Public);
         UITool.ReleaseTexture("equip_ronglian", eResType.Public);
         UITool.ReleaseTexture("card_xianji", eResType.Public);
+        UITool.ReleaseTexture("escort_title", eResType.Public);
     }
 }
