@@ -507,7 +507,7 @@ public class FirstRechargeMediator : BaseMediator
             tf = mBattleResultComponent[mBattleResultComponent.Count - 1].GetTransform();
             Vector3 firstPosition = mBattleResultComponent[0].LocalPosition;
             int index = Mathf.RoundToInt((firstPosition.x - 175 + offsetInde.x) / 175);
-            if (index > 0)
+            if (index >= 0)
             {
                 tf.localPosition = new Vector3(firstPosition.x - 175, firstPosition.y, firstPosition.z + 200);
                 mBattleResultComponent[mBattleResultComponent.Count - 1].InitBattleResult(m_itemList[index], OnItemfloorClick);
@@ -560,7 +560,7 @@ public class FirstRechargeMediator : BaseMediator
                 return aTmp.x.CompareTo(b.LocalPosition.x);
             });
 
-            offsetInde = (Vector3.right * 175 * (float)mBattleResultComponent.Count) - mBattleResultComponent[mBattleResultComponent.Count - 1].LocalPosition;
+            offsetInde = (Vector3.right * 175 * (float)(mBattleResultComponent.Count - 1)) - mBattleResultComponent[mBattleResultComponent.Count - 1].LocalPosition;
 
             mSettleScrollView.enabled = true;
             mCenterScrollView.enabled = true;
