@@ -309,6 +309,7 @@ public class FlywordMediator : BillboardMediator
                         for (int i = 0, size2 = size1; i < size2; ++i)//显示不超过size1的数值
                         {
                             string curName = texName + indexList[i];
+                            tex = null;
                             if (m_flywordDict.ContainsKey(curName))
                             {
                                 tex = m_flywordDict[curName];
@@ -330,6 +331,7 @@ public class FlywordMediator : BillboardMediator
                         for (int i = size1, size2 = indexList.Count; i < size2; ++i)//显示超出size1的部分
                         {
                             string curName = texName + indexList[i];
+                            tex = null;
                             if (m_flywordDict.ContainsKey(curName))
                             {
                                 tex = m_flywordDict[curName];
@@ -360,6 +362,7 @@ public class FlywordMediator : BillboardMediator
                         for (int i = 0, size2 = indexList.Count; i < size2; ++i)
                         {
                             string curName = texName + indexList[i];
+                            tex = null;
                             if (m_flywordDict.ContainsKey(curName))
                             {
                                 tex = m_flywordDict[curName];
@@ -654,13 +657,13 @@ public class FlywordMediator : BillboardMediator
     }
 
     /// <summary>
-    /// word carries the sign convention of CreateFlyword. Its magnitude, through Mathf.Abs and a
-    /// cast to int, becomes the digits, while critical and the sign choose the animator.
+    /// word carries the sign convention of CreateFlyword. Its magnitude, kept as a long, becomes
+    /// the digits, while critical and the sign choose the animator.
     /// </summary>
     private void SetFlyword(CBaseNpc pTarget,long word,bool critical,FlyWordType wordType = FlyWordType.None)
     {
         Vector3 pos = pTarget.GetPosition();
-        FactoryObject factoryObject = GetFlyWord((int)Mathf.Abs(word), wordType);
+        FactoryObject factoryObject = GetFlyWord(word < 0 ? -word : word, wordType);
         GameObject go = factoryObject.obj;
         go.transform.position = WorldToScreenPos(pos);
         go.transform.LookAt(SingletonObject<CCamera>.GetInst().GetCameraObj().transform);
