@@ -18,7 +18,7 @@ public class Flyword_crit : Flyword_base
         base.Reset();
 
         m_state = eFlyword_crit.ZoomOut;
-        SetScale(3.5f);
+        SetScale(4f);
         SetAlpha(1f);
     }
 
