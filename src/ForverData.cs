@@ -259,6 +259,7 @@ public class ForverData : BaseData
                 bContain = true;
                 one.IsGetAward = info.IsGetAward;
                 one.Process = info.Process;
+                info = one;
                 break;
             }
         }
