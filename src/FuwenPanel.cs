@@ -133,7 +133,7 @@ public class FuwenPanel
 			{
 				uIParticleRenderQuquq = this.btn_fuwen.EffectObj.EffectObj.AddComponent<UIParticleRenderQuquq>();
 			}
-			uIParticleRenderQuquq.Depth = this.btn_active.Depth + 1;
+			uIParticleRenderQuquq.Depth = this.btn_fuwen.Depth + 1;
 			this.btn_fuwen.EffectObj.PlayOverRelease();
 		}
 	}
