@@ -7,7 +7,7 @@ public class GemComponent
     private Transform gemTran;
 
     private Timer mTimer = new Timer();
-    private static Bezier mBezier;
+    private Bezier mBezier;
     private float mIndex;
     public static float mSpeed = 0;
     private static float mTime = 0.41f;
