@@ -254,7 +254,7 @@ public class GiftMediator : BaseGiftMediator
             this.tf = this.mBattleResultComponent[this.mBattleResultComponent.Count - 1].GetTransform();
             UnityEngine.Vector3 minOffsetInface = this.mBattleResultComponent[0].LocalPosition;
             int index = UnityEngine.Mathf.RoundToInt((minOffsetInface.x - 175.0f + this.offsetInde.x) / 175.0f);
-            if (index > 0)
+            if (index >= 0)
             {
                 this.tf.localPosition = new UnityEngine.Vector3(minOffsetInface.x - 175.0f, minOffsetInface.y, minOffsetInface.z + 200.0f);
                 this.mBattleResultComponent[this.mBattleResultComponent.Count - 1].InitBattleResult(this.m_itemList[index], OnItemfloorClick);
@@ -300,7 +300,7 @@ public class GiftMediator : BaseGiftMediator
         {
             return a.LocalPosition.x.CompareTo(b.LocalPosition.x);
         });
-        this.offsetInde = new UnityEngine.Vector3(175.0f, 0.0f, 0.0f) * this.mBattleResultComponent.Count - this.mBattleResultComponent[this.mBattleResultComponent.Count-1].LocalPosition;
+        this.offsetInde = new UnityEngine.Vector3(175.0f, 0.0f, 0.0f) * (this.mBattleResultComponent.Count - 1) - this.mBattleResultComponent[this.mBattleResultComponent.Count-1].LocalPosition;
 
         this.mSettleScrollView.enabled = true;
         this.mCenterScrollView.enabled = true;
