@@ -72,8 +72,6 @@ public class HUDGameObject : MonoBehaviour
 			Entry e = mUnused[mUnused.Count - 1];
             mUnused.RemoveAt(mUnused.Count - 1);
 			e.time = Time.realtimeSinceStartup;
-            e.award.Depth = 100;
-			NGUITools.SetActive(e.award.gameObject, true);
 			e.offset = 0f;
 			mList.Add(e);
 			return e;
@@ -121,7 +119,7 @@ public class HUDGameObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Hides every row whose award is set and drops entries that have none.
+	/// Hides and deletes every row whose award is set and drops entries that have none.
 	/// </summary>
 	void OnDisable ()
 	{
@@ -132,6 +130,7 @@ public class HUDGameObject : MonoBehaviour
 			if (ent.award != null)
 			{
 				ent.award.gameObject.SetActive(false);
+				Delete(ent);
 			}
 			else
 			{
