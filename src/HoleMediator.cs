@@ -190,8 +190,9 @@ public class HoleMediator : ResourceMediator
             m_materialComponent.ClearItem();
 
             // A fresh HoleComponent is built under this mode's parent, with OnClickItem as its
-            // click handler, and SetItem(null) shows it empty. m_selectItem is not reset here, but
+            // click handler, and SetItem(null) shows it empty. m_selectItem is reset here, and
             // the button stays disabled until a new selection runs CheckMaterialEnough.
+            m_selectItem = null;
             m_holeComponent = new HoleComponent(this.m_holeParentComponent, OnClickItem);
             m_holeComponent.SetItem(null);
         }
@@ -232,6 +233,7 @@ public class HoleMediator : ResourceMediator
             m_materialComponent.ClearItem();
 
             // Same rebuild as in hole mode, but under the inlay parent.
+            m_selectItem = null;
             m_holeComponent = new HoleComponent(this.m_inlayParentComponent, OnClickItem);
             m_holeComponent.SetItem(null);
         }
@@ -268,6 +270,7 @@ public class HoleMediator : ResourceMediator
             m_materialComponent.ClearItem();
 
             // Same rebuild as in the other modes, but under the remove parent.
+            m_selectItem = null;
             m_holeComponent = new HoleComponent(this.m_removeParentComponent, OnClickItem);
             m_holeComponent.SetItem(null);
         }

@@ -281,6 +281,17 @@ public class SmithyTests
             SingletonObject<ItemManager>.GetInst().AddItem(RED_GEM, 1);
             OpenTile(1);
 
+            // A piece picked in the cutting mode is not kept for inlaying: it has no socket yet.
+            GameDriver.TapBagSlot(HOLE, 1);
+            GameDriver.Tap(HOLE, "(Toggle)inlay");
+            GameDriver.Step(10);
+            GameDriver.TapBagSlot(HOLE, 0);
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(0, equip.JewelID);
+            Assert.Equal(1, Count(RED_GEM));
+            GameDriver.Tap(HOLE, "(Toggle)hole");
+            GameDriver.Step(10);
+
             // The bag lists the gem (items first), then the equipment. Cutting: level 1 x 2000 gold and a drill.
             GameDriver.TapBagSlot(HOLE, 1);
             Assert.Equal("2000", GameDriver.Label(HOLE, "(Label)price"));
