@@ -66,7 +66,11 @@ public class ItemComponent
 			this.Row = row;
 			for (int i = 0; i < this.itemList.Length; i++)
 			{
-				if (lineItem[i] != null)
+				if (this.itemList[i] == null)
+				{
+					continue;
+				}
+				if (lineItem != null && i < lineItem.Count && lineItem[i] != null)
 				{
 					this.itemList[i].SetItemElement((uint)lineItem[i].ItemID, lineItem[i]);
 				}
@@ -82,7 +86,7 @@ public class ItemComponent
 
 	public void SetItem(ItemData data, int rowPos)
 	{
-		if (rowPos >= 4 || rowPos < 0)
+		if (rowPos >= 4 || rowPos < 0 || this.itemList[rowPos] == null)
 		{
 			return;
 		}
