@@ -246,16 +246,19 @@ public class ItemData : BaseData {
     }
 
     /// <summary>
-    /// Unlike the other fields, Pos reads and writes storage even when the prefix is empty, so the
-    /// key is then the suffix alone.
+    /// Like the other fields, Pos touches storage only when the prefix is non-empty.
     /// </summary>
     public int Pos {
         get {
-            pos = GameDataManager.GetIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, false);
+            if(!string.IsNullOrEmpty(gameDataStr)){
+                pos = GameDataManager.GetIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, false);
+            }
             return pos;
         }
         set {
-            GameDataManager.SaveIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, value, false, false);
+            if(!string.IsNullOrEmpty(gameDataStr)){
+                GameDataManager.SaveIntData(gameDataStr + GameDataString.GAMEDATA_MYDATA_ITEMDATA_POS, value, false, false);
+            }
             pos = value;
         }
     }
