@@ -262,6 +262,7 @@ public class ItemElement
 			{
 				this.tex_jewel.SetActive(false);
 				this.spr_hole.SetActive(false);
+				this.spr_selectLock.SetActive(false);
 				itemContent = HolderManager.m_ItemHolder.GetStaticInfo(this.itemID);
 				if (itemContent != null)
 				{
