@@ -139,16 +139,23 @@ public class ItemManager : SingletonObject<ItemManager>
 	public bool CostItem(int itemID, int num = 1,bool bSave = true)
 	{
 		List<ItemData> DataList = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ItemData;
+		if (GetItemNum(itemID) < num)
+		{
+			return false;
+		}
 
-		foreach (ItemData ele in DataList)
+		foreach (ItemData ele in new List<ItemData>(DataList))
 		{
 			int eleItemID = ele.ItemID;
 			int eleNum = ele.Num;
 			if (eleItemID / 10000000 == (int)eGoodsType.Item)
 			{
-				if (eleItemID == itemID && eleNum >= num)
+				if (eleItemID == itemID)
 				{
-					eleNum -= num;
+					// 一堆不够时从下一堆继续扣
+					int take = Math.Min(eleNum, num);
+					eleNum -= take;
+					num -= take;
 					ele.Num = eleNum;
 
 					if (eleNum <= 0)
@@ -156,7 +163,10 @@ public class ItemManager : SingletonObject<ItemManager>
 						ele.Num = 0;  // 用来界面随机销毁
 						RemoveItem(ele, bSave, true);
 					}
-					return true;
+					if (num <= 0)
+					{
+						return true;
+					}
 				}
 			}
 		}
@@ -829,7 +839,7 @@ public class ItemManager : SingletonObject<ItemManager>
 						SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(9000003), Color.red);
 						return false;
 					}
-					if (ItemManager.GetInst().GetShowItemList().Count + content.ScriptArg.Split(new char[] { '$' }).Length > ItemManager.GetInst().GetMaxBagNum())
+					if (ItemManager.GetInst().GetShowItemList().Count + content.ScriptArg.Split(new char[] { '$' }).Length * num > ItemManager.GetInst().GetMaxBagNum())
 					{
 						SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2920004), Color.red);
 						return false;
@@ -1003,8 +1013,8 @@ public class ItemManager : SingletonObject<ItemManager>
 					item.IsNew = true;
 
 					SingletonObject<HUDAwardMediator>.GetInst().ShowAward(item.ItemID, item.Quality, 1);
+					item = AddItem(item);
 					SingletonObject<PlayerInfoMediator>.GetInst().MyBagPanel.SetItem(item);
-					AddItem(item);
 				}
 				break;
 			case eItemUseType.RandomMercenary:
@@ -1887,7 +1897,7 @@ public class ItemManager : SingletonObject<ItemManager>
 			case eEquipType.Head:
 				if (allowPhyle)
 				{
-					nType = (eEquipAttr)UnityEngine.Random.Range(1, 13);
+					nType = (eEquipAttr)UnityEngine.Random.Range(1, 14);
 				}
 				else
 				{
@@ -2789,7 +2799,7 @@ public class ItemManager : SingletonObject<ItemManager>
 
 		//检查金币是否够
 		int price = SingletonObject<ItemManager>.GetInst().GetChongzhuPrice(data);
-		if (price >= SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
+		if (price > SingletonObject<AvatarDataManager>.GetInst().ForverData.Gold)
 		{
 			return false;
 		}

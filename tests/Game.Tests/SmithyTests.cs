@@ -73,15 +73,16 @@ public class SmithyTests
             Assert.Equal("3200", GameDriver.Label(REMAKE, "(Label)price"));
             ItemAttr chosen = equip.GetItemAttr(1);
             PickAffix(1);
-            int gold = Gold();
+            // Gold of exactly the price is enough.
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(3200 - Gold());
 
             GameDriver.Tap(REMAKE, "(Button)xilian");
 
-            Assert.Equal(gold - 3200, Gold());
+            Assert.Equal(0, Gold());
             Assert.Equal(2, Count(STONE));
             Assert.Equal(1, equip.ChongzhuNum);
             Assert.Equal(chosen.gameDataStr, equip.ChongzhuStr);
-            Assert.Equal("6400", GameDriver.Label(REMAKE, "(Label)price"));
+            Assert.Equal("[ff2222]6400[-]", GameDriver.Label(REMAKE, "(Label)price"));
         });
     }
 
