@@ -154,6 +154,7 @@ public class BaseItemTip:BaseMediator
 					{
 						UITool.LoadIconTexture(itemTexture,ec.ModelLoader.Icon,eResType.ItemOrEquip);
 					}
+					if(ec == null) break;
 					
 					if(data.ItemAttrCount <=0)
 					{
@@ -285,12 +286,14 @@ public class BaseItemTip:BaseMediator
 					}
 					
 					int suitheight =0;
+					int suitoffset =0;
 					foreach(KeyValuePair<int,List<int>> suit in suitList)
 					{
 						SuitTipComponent SuitTipC = new SuitTipComponent(m_suitComonent);
-						SuitTipC.SetPosition(new Vector3(0,-suitheight));
+						SuitTipC.SetPosition(new Vector3(0,-suitoffset));
 						suitheight =0;
 						SuitTipC.SetSuitInfo(suit.Key,suit.Value,ref suitheight);
+						suitoffset += suitheight;
 						
 						height += suitheight;
 					}
