@@ -675,7 +675,7 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
     public int JoinMercenaryTrial(MercenaryData data)
     {
         // Result codes are -1 for null data, an unknown template or a companion that is not
-        // qualified, -2 when no MercenaryExp item is held, and -3 for a quality other than 7.
+        // qualified, -2 when no WarCard item is held, and -3 for a quality other than 7.
         if (data == null)
         {
             return -1;
@@ -685,7 +685,7 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
         {
             return -1;
         }
-        int itemNum = SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.MercenaryExp);
+        int itemNum = SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.WarCard);
         if (itemNum <= 0)
         {
             return -2;

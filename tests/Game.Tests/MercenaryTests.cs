@@ -352,7 +352,7 @@ public class MercenaryTests
             Adm().LevelUp(10);
             RaiseToLastStar(Hire(60007));
             RaiseToLastStar(Hire(60005));
-            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
+            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.MercenaryExp, 1);
             GameDriver.StepUntilSaved();
         });
         GameDriver.Fresh(() =>
@@ -367,14 +367,14 @@ public class MercenaryTests
             GameDriver.TapGridElement(ROSTER, "(DynamicComponent)mercenarycomponent", 0, "(Toggle)select");
             Assert.True(GameDriver.Element(ROSTER, "(Button)promotion").activeSelf);
 
-            // The trial wants a mercenary tome first.
+            // The trial wants a war card first.
             GameDriver.Tap(ROSTER, "(Button)promotion");
             GameDriver.AnswerMessageBox(true);
             GameDriver.Step(30);
             Assert.Equal(eGameState.Home, GameDriver.State);
-            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.WarCard));
+            Assert.Equal(1, SingletonObject<ItemManager>.GetInst().GetItemNum((int)eDefaultItemID.MercenaryExp));
 
-            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.MercenaryExp, 1);
+            SingletonObject<ItemManager>.GetInst().AddItem((int)eDefaultItemID.WarCard, 1);
             GameDriver.Tap(ROSTER, "(Button)promotion");
             GameDriver.AnswerMessageBox(true);
 
