@@ -279,6 +279,10 @@ public class MissionManager:SingletonObject<MissionManager>
                     }
                 }
             }
+            if (missionIDList.Count == 0)
+            {
+                continue;
+            }
             // One candidate is picked uniformly from the mission IDs that fit the rolled quality.
             int finalRandom = UnityEngine.Random.Range(0, missionIDList.Count);
             // These entries hold only quality and ID until sorting; the stored missions are built
@@ -286,6 +290,7 @@ public class MissionManager:SingletonObject<MissionManager>
             MissionData missionData = new MissionData(string.Empty);
             missionData.Quality = (byte)ranMissionQuality;
             missionData.MissionID = missionIDList[finalRandom];
+            selectedMissionList.Add(missionData.MissionID);
             resultList.Add(missionData);
         }
 

@@ -16,6 +16,7 @@ public class MissionTests
             GameDriver.StartToHome();
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             Assert.Equal(10, forver.MissionList.Count);
+            Assert.Equal(10, new HashSet<int>(forver.MissionList.ConvertAll(m => m.MissionID)).Count);
             MissionData first = forver.MissionList[0];
             int quality = first.Quality;
             Complete(first);
