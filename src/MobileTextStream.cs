@@ -1,7 +1,7 @@
 /*
  * Writes, appends, reads and deletes plain text files addressed by a folder and a file name joined
- * as path + "//" + name. Both CreateFile overloads write one line per string and swallow any
- * exception, so the caller is not told when a write fails. LoadFile returns the lines as an
+ * as path + "//" + name. Both CreateFile overloads write one line per string; the single-string
+ * one swallows any exception, while the list one passes it to the caller. LoadFile returns the lines as an
  * ArrayList, or null when the file cannot be opened.
  */
 using System;
@@ -91,7 +91,7 @@ public class MobileTextStream
     public static void CreateFile(string path, string name, List<string> info)
     {
         // Unlike the other overload, this one creates no missing folder and always overwrites; a
-        // null list or a failed open ends in the empty catch.
+        // null list or a failed open is passed on to the caller.
         try
         {
             //创建文件,如果文件已经存在,则创建新文件,原有文件会被重写,
@@ -113,6 +113,7 @@ public class MobileTextStream
         }
         catch (Exception)
         {
+            throw;
         }
     }
 
