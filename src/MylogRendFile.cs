@@ -52,8 +52,10 @@ public class MylogRendFile
 	public void Read()
 	{
 		LogStruct oneLog;
-		while (!m_isDispose && ReadOne(out oneLog) == true)
+		while (!m_isDispose && m_Stream != null && ReadOne(out oneLog) == true)
 		{
+			if (oneLog.Equals(default(LogStruct)))
+				continue;
 			if (m_showRepect)
 				m_logList.Add(oneLog);
 			else 
@@ -67,8 +69,11 @@ public class MylogRendFile
 			}
 		}
 		// The stream is closed and nulled here, so each instance reads only once.
-		m_Stream.Close();
-		m_Stream = null;
+		if (m_Stream != null)
+		{
+			m_Stream.Close();
+			m_Stream = null;
+		}
 	}
 
 
@@ -85,6 +90,8 @@ public class MylogRendFile
 		do
 		{
 			curLog = m_Stream.ReadLine();
+			if (curLog == null)
+				break;
 			if (curLog.Contains("[LogType]:"))
 			{
 				try
@@ -126,6 +133,6 @@ public class MylogRendFile
 				&&  string.IsNullOrEmpty(curLog) == false
 				&& curLog != "\r\n"
 				&& curLog != "\n");
-		return m_Stream.EndOfStream;
+		return curLog != null;
 	}
 }
