@@ -33,9 +33,11 @@ public class NpcEvent : MonoBehaviour
         Dictionary<int, HomeNPCContent> dic = SingletonObject<CHomeNpc>.GetInst().NpcLoaderDic;
         foreach (KeyValuePair<int, HomeNPCContent> kvp in dic)
         {
-            // A key of 0 or no picked object ends the whole scan.
-            if (kvp.Key == 0 || gesture.pickObject == null)
+            // No picked object ends the whole scan; a key of 0 is skipped.
+            if (gesture.pickObject == null)
                 return;
+            if (kvp.Key == 0)
+                continue;
             if (kvp.Key.ToString() == gesture.pickObject.name)
             {
                 MyLog.Log(gesture.pickObject.name);
