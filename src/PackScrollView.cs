@@ -141,7 +141,7 @@ public class PackScrollView : UIScrollView
 		this.startScrollValue = 4f;
 		this.endScollValue = (float)this.itemCount * (float)this.mItemWidth - finalClipRegion.w;
 		this.BarValue = this.startScrollValue / this.endScollValue;
-		this.BarSize = (finalClipRegion.w - finalClipRegion.y) / ((float)this.itemCount * (float)this.mItemWidth);
+		this.BarSize = finalClipRegion.w / ((float)this.itemCount * (float)this.mItemWidth);
 	}
 
 	/// <summary>
@@ -258,7 +258,7 @@ public class PackScrollView : UIScrollView
 	{
 		if (this.childList.Count > 0)
 		{
-			relative.y = Mathf.Clamp(-50f, relative.y, 50f);
+			relative.y = Mathf.Clamp(relative.y, -50f, 50f);
 			if (relative.y > 150f)
 			{
 				relative.y = 150f;
