@@ -186,6 +186,7 @@ using UnityEngine;
 			}
 			if (state)
 			{
+				m_detailPanel.Close();
 				m_detailPanel.UpdatePanel();
 			}
 			else
@@ -247,6 +248,7 @@ using UnityEngine;
 					break;
 				}
 			}
+			m_detailPanel.Close();
 			m_detailPanel.UpdatePanel();
 		}
 
