@@ -113,6 +113,7 @@ public class PopFrameMediator : BaseMediator
             {
                 PopInfo data = mPopList.Peek();
                 m_currPopInfo = data;
+                m_bCanFullCancel = data.mCanFullCancel;
                 setPopFrameShow(data.mType, data.mText);
             }
             else
@@ -271,6 +272,7 @@ public class PopFrameMediator : BaseMediator
         public PopFrameType mType;
         public PopFrameCallBack mCallBack;
         public ButtonClickCallBack mBtnCallBack;
+        public bool mCanFullCancel = true;
     }
 
     private void setPopFrameShow(PopFrameType type, string popText)
@@ -434,8 +436,8 @@ public class PopFrameMediator : BaseMediator
                 return;
             }
         }
-        m_bCanFullCancel = CanFullCancel;
         PopInfo data = new PopInfo();
+        data.mCanFullCancel = CanFullCancel;
         data.mCallBack = callBack;
         data.mBtnCallBack = null;
         data.mText = text;
@@ -458,8 +460,8 @@ public class PopFrameMediator : BaseMediator
             }
         }
 
-        m_bCanFullCancel = CanFullCancel;
         PopInfo data = new PopInfo();
+        data.mCanFullCancel = CanFullCancel;
         data.mCallBack = null;
         data.mBtnCallBack = callBack;
         data.mText = text;
@@ -496,6 +498,7 @@ public class PopFrameMediator : BaseMediator
             PopInfo tmp = mPopList.Peek();
             tmp.mText = text;
             tmp.mType = frameType;
+            tmp.mCanFullCancel = CanFullCancel;
         }
         else
         {
@@ -504,6 +507,7 @@ public class PopFrameMediator : BaseMediator
             data.mBtnCallBack = null;
             data.mText = text;
             data.mType = frameType;
+            data.mCanFullCancel = CanFullCancel;
             mPopList.Enqueue(data);
         }
         Open();
@@ -571,7 +575,7 @@ public class PopFrameMediator : BaseMediator
                         + size.x + StringSpace.Length / 2f * msgText.MyLabel.fontSize / 3f - (mItemIcon1.MySprite).width / 2
                         , msgText.LocalPosition.y - size.y + 4);
                 }
-                else if (count == 2)
+                else if (count == 1 && j < max1 - 1)
                 {
                     text += StringSpace;
                     Vector2 size = NGUIText.CalculateEndPosition(msgText.MyLabel.processedText);
@@ -579,7 +583,7 @@ public class PopFrameMediator : BaseMediator
                     mItemIcon2.SetActive(true);
                     mItemIcon2.MakePixelPerfect();
                     mItemIcon2.LocalPosition = new Vector3(msgText.LocalPosition.x
-                        + size.x + StringSpace.Length / 2f * msgText.MyLabel.fontSize / 3f - (mItemIcon1.MySprite).width / 2
+                        + size.x + StringSpace.Length / 2f * msgText.MyLabel.fontSize / 3f - (mItemIcon2.MySprite).width / 2
                         , msgText.LocalPosition.y - size.y + 4);
                 }
                 count++;
