@@ -135,7 +135,7 @@ public class SecretShopComponent : BaseShopComponent
 
         (m_parentMediator as SecretShopMediator).CheckBloodDiamondEnough(currPrice-price);
         // Clearing comes last because the steps above still read itemData and the shop data.
-        SetItemInfo(null, 0);
+        SetShopInfo(null);
         SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2000204), Color.green);
     }
 }

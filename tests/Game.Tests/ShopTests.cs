@@ -335,6 +335,7 @@ public class ShopTests
             int owned = OwnedCount(itemID);
             int diamond = data.Diamond;
             GameDriver.TapGridElement("panel_ui_secretshop", GRID, 0, "(Button)buy");
+            GameDriver.TapGridElement("panel_ui_secretshop", GRID, 0, "(Button)buy"); // the bought slot takes nothing more
             Assert.Equal(diamond - price, data.Diamond);
             Assert.Equal(owned + (row.ItemType == 4 ? row.ItemList[1] : 1), OwnedCount(itemID));
             Assert.DoesNotContain(offer, avatar.SecretShopData);
