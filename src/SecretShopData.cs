@@ -21,6 +21,7 @@ public class SecretShopData : BaseData {
 			m_shopItemData.deleteKey();
 		}
 		GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SRCRETSHOP_ID);
+		GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SRCRETSHOP_ITEMDATA);
 	}
 
 	public int ShopID{
