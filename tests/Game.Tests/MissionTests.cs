@@ -184,6 +184,9 @@ public class MissionTests
             int gold = forver.Gold;
 
             GameDriver.Tap("panel_ui_home", "(Button)sign");
+            GameDriver.Tap("panel_ui_signin", "(Button)back");
+            GameDriver.Tap("panel_ui_home", "(Button)sign");
+            Assert.Equal(1, DaySlot(1).parent.childCount);
             SignElement(1).SendMessage("OnClick");
             SignElement(1).SendMessage("OnClick");
             GameDriver.Step(2);
