@@ -145,6 +145,42 @@ public class SimulateGamepad : MonoBehaviour
                     {
                         SendMessageToLeftStick(0, 0);
                     }
+                    else if (currentEvent.keyCode == KeyCode.Keypad0)
+                    {
+                        SendMessageToButtonUp(KEYCODE_DPAD_UP);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad1)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_X);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad2)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_Y);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad3)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_A);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad4)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_B);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad5)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BACK);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad6)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_START);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad7)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_L1);
+                    }
+                    else if (currentEvent.keyCode == KeyCode.Keypad8)
+                    {
+                        SendMessageToButtonUp(KEYCODE_BUTTON_R1);
+                    }
                     else if (currentEvent.keyCode == KeyCode.Alpha1)
                     {
                         SendMessageToPressure(KEYCODE_BUTTON_L2, 0);
