@@ -14,8 +14,7 @@ public class SkillData : BaseData {
 	public SkillData(string str) : base(str) {}
 
     /// <summary>
-    /// Removes id, level and position, but the cached position survives, so Pos keeps returning an
-    /// old nonzero value.
+    /// Removes id, level and position, and clears the cached position so Pos rereads storage.
     /// </summary>
     public override void deleteKey() {
 		if(string.IsNullOrEmpty(gameDataStr)){
@@ -24,6 +23,7 @@ public class SkillData : BaseData {
         GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SKILLDATA_ID);
 		GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SKILLDATA_LEVEL);
 		GameDataManager.DeleteKey(gameDataStr + GameDataString.GAMEDATA_MYDATA_SKILLDATA_POS);
+		pos = 0;
 	}
 
 	public int SkillUpID {
