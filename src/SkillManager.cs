@@ -708,7 +708,7 @@ public class SkillManager : SingletonObject<SkillManager>
         foreach (SkillData data in skillDataList)
         {
             SkillUpContent currSkillupContent = HolderManager.m_SkillUpHolder.GetStaticInfo(data.SkillUpID);
-            if (currSkillupContent.SkillName == skillupContent.SkillName)
+            if (currSkillupContent != null && currSkillupContent.SkillName == skillupContent.SkillName)
             {
                 return data;
             }
