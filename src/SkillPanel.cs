@@ -348,6 +348,7 @@ public class ZhuDongComponent
     public void CheckAddlevelActive()
     {
         if( SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.LeftSkillPoint > 0 
+            && m_skillData != null && m_skillupContent != null
             && m_skillData.Level < m_skillupContent.SkillMostLevel
             + SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.ExtraSkillLevel
             && SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level >= m_skillupContent.NeedLevel)
