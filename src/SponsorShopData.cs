@@ -22,6 +22,7 @@ public class SponsorShopData : BaseData {
 			m_shopItemData.deleteKey();
 		}
 		GameDataManager.DeleteKey (gameDataStr + GameDataString.GAMEDATA_FORVERDATA_SPONSORSHOP_ID);
+		GameDataManager.DeleteKey (gameDataStr + GameDataString.GAMEDATA_FORVERDATA_SPONSORSHOP_ITEMDATA);
     }
 
 	public int ShopID {
