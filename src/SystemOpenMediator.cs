@@ -197,6 +197,7 @@ public class SystemOpenMediator : BaseMediator
             else
             {
                 spr_icon.ElementObj.transform.parent = panel.ElementObj.transform;
+                bool bFlying = false;
                 if (null != m_currElementBase)
                 {
                     GameObject cameraObj = GameObject.Find("UIRoot(2D)(1)/UICamera");
@@ -211,9 +212,14 @@ public class SystemOpenMediator : BaseMediator
                             tweenPosition.method = UITweener.Method.EaseIn;
 
                             EventDelegate.Add(tweenPosition.onFinished, OnPositionCompleted);
+                            bFlying = true;
                         
                         }
                     }
+                }
+                if (!bFlying)
+                {
+                    EventDelegate.Add(tweenAlpha.onFinished, OnAlphaCompleted);
                 }
             }
         }
@@ -245,6 +251,10 @@ public class SystemOpenMediator : BaseMediator
         m_bCompleted = true;
         // Removes the first matching ID, which is the head, since m_currID was taken from index 0.
         m_openList.Remove(m_currID);
+        if (null != m_currElementBase)
+        {
+            m_currElementBase.SetActive(true);
+        }
     }
 
     private void OnPositionCompleted()
