@@ -515,7 +515,7 @@ public class TaskMediator : BaseMediator
             m_cuiTexture.MyTexture.color -= new Color(0, 0, 0, speed);
         }
 
-        return true;
+        return false;
     }
 
     public override void Close(CButton source = null)
