@@ -101,7 +101,7 @@ public class Timer
 
 	public void ExpireNow()
 	{
-		m_fExpireTime = Time.time;
+		m_fExpireTime = m_realTime ? m_lostTime : Time.time;
 	}
 	//计时是否已到, 已到的话, 是否从这一刻开始， 再来一个计时循环
     //注意：这个判断不是真正的实时，要优先考虑以游戏进度为参考依据，什么情况下没有依据，再来考虑参考实时
@@ -273,7 +273,7 @@ public class TimerEx
 
 	public void ExpireNow()
 	{
-        m_fExpireTime += DeltaTime;
+        m_currentTimeSum = m_fExpireTime;
 	}
 	//计时是否已到, 已到的话, 是否从这一刻开始， 再来一个计时循环
     //dt = curResultTime -  lastResultTime && 真实dt 固定 
