@@ -138,7 +138,7 @@ public class TransformMediator : ResourceMediator
         m_recordItemList.Clear();
         foreach (KeyValuePair<int, TransformSelect> kv in m_transferItemDict)
         {
-            if (kv.Value != null)
+            if (kv.Value != null && kv.Key != 3)
             {
                 itemlist.Add(kv.Value.data);
                 m_recordItemList.Add(kv.Value.data.ItemID);
