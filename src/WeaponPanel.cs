@@ -273,6 +273,10 @@ public class WeaponPanel
     void SetWeaponAtttr(WeaponAttrContent curr,WeaponAttrContent next)
     {
         SetAttr(m_currAttrComponent,curr,false);
+        if( next != null )
+            SetAttr(m_nextAttrComponent,next,true);
+        else
+            m_nextAttrComponent.ClearItem();
     }
 
     void SetAttr( CDynamicComponent parent,WeaponAttrContent attr,bool bNext )

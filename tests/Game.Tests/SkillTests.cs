@@ -194,6 +194,8 @@ public class SkillTests
             GameDriver.Tap(SHEET, "(Button)switchweapon");
             Assert.False(evolveBase.activeSelf);
             Assert.True(GameDriver.Element(SHEET, "center/weapon/attr").activeSelf);
+            // The next quality's attack shows in green beside the current one.
+            Assert.Equal("[22ff22]Attack + 120[-]", GameDriver.GridLabel(SHEET, "(DynamicComponent)weapon_next_attr", 0, "(Label)weaponattr"));
             GameDriver.Tap(SHEET, "(Button)switchweapon");
             Assert.True(evolveBase.activeSelf);
 
