@@ -296,7 +296,7 @@ public class SponsorShopComponent : BaseShopComponent
 
         (m_parentMediator as SponsorShopMediator).CheckBloodDiamondEnough(diamondNum - price);
 
-        SetItemInfo(null, 0);
+        SetShopInfo(null);
 
         SingletonObject<HUDTextMediator>.GetInst().ShowTextTip(Common.GetText(2000204), Color.green);
     }

@@ -269,6 +269,7 @@ public class ShopTests
             int owned = OwnedCount(itemID);
             int diamond = data.Diamond;
             GameDriver.TapGridElement("panel_ui_sponsorshop", GRID, 0, "(Button)buy");
+            GameDriver.TapGridElement("panel_ui_sponsorshop", GRID, 0, "(Button)buy"); // the bought slot takes nothing more
             Assert.Equal(diamond - price, data.Diamond);
             // An item comes in the row's number, a piece of equipment (ItemList = [kind, quality]) alone.
             SponsorShopContent row = HolderManager.m_SponsorShopHolder.GetStaticInfo(offer.ShopID);
