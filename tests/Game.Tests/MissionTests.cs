@@ -16,6 +16,7 @@ public class MissionTests
             GameDriver.StartToHome();
             ForverData forver = SingletonObject<AvatarDataManager>.GetInst().ForverData;
             Assert.Equal(10, forver.MissionList.Count);
+            Assert.Equal(10, new HashSet<int>(forver.MissionList.ConvertAll(m => m.MissionID)).Count);
             MissionData first = forver.MissionList[0];
             int quality = first.Quality;
             Complete(first);
@@ -183,6 +184,9 @@ public class MissionTests
             int gold = forver.Gold;
 
             GameDriver.Tap("panel_ui_home", "(Button)sign");
+            GameDriver.Tap("panel_ui_signin", "(Button)back");
+            GameDriver.Tap("panel_ui_home", "(Button)sign");
+            Assert.Equal(1, DaySlot(1).parent.childCount);
             SignElement(1).SendMessage("OnClick");
             SignElement(1).SendMessage("OnClick");
             GameDriver.Step(2);

@@ -73,15 +73,16 @@ public class SmithyTests
             Assert.Equal("3200", GameDriver.Label(REMAKE, "(Label)price"));
             ItemAttr chosen = equip.GetItemAttr(1);
             PickAffix(1);
-            int gold = Gold();
+            // Gold of exactly the price is enough.
+            SingletonObject<AvatarDataManager>.GetInst().AddGold(3200 - Gold());
 
             GameDriver.Tap(REMAKE, "(Button)xilian");
 
-            Assert.Equal(gold - 3200, Gold());
+            Assert.Equal(0, Gold());
             Assert.Equal(2, Count(STONE));
             Assert.Equal(1, equip.ChongzhuNum);
             Assert.Equal(chosen.gameDataStr, equip.ChongzhuStr);
-            Assert.Equal("6400", GameDriver.Label(REMAKE, "(Label)price"));
+            Assert.Equal("[ff2222]6400[-]", GameDriver.Label(REMAKE, "(Label)price"));
         });
     }
 
@@ -280,6 +281,17 @@ public class SmithyTests
             SingletonObject<ItemManager>.GetInst().AddItem(DRILL, 1);
             SingletonObject<ItemManager>.GetInst().AddItem(RED_GEM, 1);
             OpenTile(1);
+
+            // A piece picked in the cutting mode is not kept for inlaying: it has no socket yet.
+            GameDriver.TapBagSlot(HOLE, 1);
+            GameDriver.Tap(HOLE, "(Toggle)inlay");
+            GameDriver.Step(10);
+            GameDriver.TapBagSlot(HOLE, 0);
+            GameDriver.Tap(HOLE, "(Button)hole");
+            Assert.Equal(0, equip.JewelID);
+            Assert.Equal(1, Count(RED_GEM));
+            GameDriver.Tap(HOLE, "(Toggle)hole");
+            GameDriver.Step(10);
 
             // The bag lists the gem (items first), then the equipment. Cutting: level 1 x 2000 gold and a drill.
             GameDriver.TapBagSlot(HOLE, 1);
