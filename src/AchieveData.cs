@@ -54,7 +54,7 @@ public class AchieveData : BaseData
         get
         {
             isGetAward = GameDataManager.GetByteData(gameDataStr + GameDataString.GAMEDATA_FORVERDATA_ACHIEVE_GETAWARD, true);
-            return isGetAward == (byte)0 ? false : true;
+            return isGetAward == 0 ? false : true;
         }
     }
 }

@@ -113,7 +113,7 @@ public class AchieveMediator : ResourceMediator
 
         if (content.Award / 10000000 == (int)COMPONT_CHAR.EQUIP)
         {
-            ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)1, content.Award, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level, false);
+            ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateEquip(1, content.Award, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level, false);
             SingletonObject<ItemManager>.GetInst().AddEquip(equipData);
             SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equipData.ItemID, equipData.Quality, 1);
         }
@@ -121,7 +121,7 @@ public class AchieveMediator : ResourceMediator
         {
             ItemContent itemContent = HolderManager.m_ItemHolder.GetStaticInfo(content.Award);
             SingletonObject<ItemManager>.GetInst().AddItem(content.Award, 1);
-            SingletonObject<HUDAwardMediator>.GetInst().ShowAward(content.Award, itemContent != null ? (byte)itemContent.Quality : (byte)0, 1);
+            SingletonObject<HUDAwardMediator>.GetInst().ShowAward(content.Award, itemContent != null ? itemContent.Quality : (byte)0, 1);
         }
         data.IsGetAward = true;
         UpdateAwardButton(button, achieveID, data);

@@ -566,7 +566,7 @@ public class Avatar : BaseBattlePlayer
         uint index = m_pBattleScene.CreateNpcIndex();
         Vector3 position = GetPosition();
         Quaternion rotation = GetTransform() != null ? GetTransform().rotation : Quaternion.identity;
-        int level = (int)SingletonObject<MercenaryManager>.GetInst().GetShowLevel(data);
+        int level = SingletonObject<MercenaryManager>.GetInst().GetShowLevel(data);
         if (mercenary.Init(m_pBattleScene, index, (uint)data.MercenaryID, NpcGroup, level, m_eNpcSort, position, rotation, "Mercenary"))
         {
             m_pBattleScene.AddNpc(index, mercenary);

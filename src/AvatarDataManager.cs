@@ -683,7 +683,7 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
             return nLevel * nLevel * 500;
         }
 
-        long retVal = (long)nLevel * (long)nLevel * (long)nLevel * 6;
+        long retVal = nLevel * (long)nLevel * nLevel * 6;
         if (retVal > 2000000000)
         {
             retVal = 2000000000;
@@ -1092,9 +1092,9 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
                 Avatar avatar = SingletonObject<Avatar>.GetInst();
 
                 long oldHp = avatar.GetMaxHp();
-                float hpScale = (oldHp != 0) ? (float)avatar.GetHp() / (float)oldHp : 1;
+                float hpScale = (oldHp != 0) ? avatar.GetHp() / (float)oldHp : 1;
                 int oldMp = avatar.GetMaxMp();
-                float mpScale = (oldMp != 0) ? (float)avatar.GetMp() / (float)oldMp : 1;
+                float mpScale = (oldMp != 0) ? avatar.GetMp() / (float)oldMp : 1;
                 avatar.SetHp((long)(m_currCharacterCard.GetAttr(EnumAttr.ATTR_MAXHP) * hpScale));
                 avatar.SetMp((int)(m_currCharacterCard.GetAttr(EnumAttr.ATTR_MAXMP) * mpScale));
                 avatar.UpdateOriginCard(m_currCharacterCard);
@@ -1162,9 +1162,9 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
 
     public stCharacterCard GetAvatarCard(Dictionary<int, double> equipAttrDict, PlayerContent pPlayerLoader, ushort wLevel)
     {
-        double dStrength = pPlayerLoader.Strength[0] + pPlayerLoader.Strength[1] * (((int)wLevel) - 1);
-        double dAgility = pPlayerLoader.Agility[0] + pPlayerLoader.Agility[1] * (((int)wLevel) - 1);
-        double dIntelligence = pPlayerLoader.Intelligence[0] + pPlayerLoader.Intelligence[1] * (((int)wLevel) - 1);
+        double dStrength = pPlayerLoader.Strength[0] + pPlayerLoader.Strength[1] * (wLevel - 1);
+        double dAgility = pPlayerLoader.Agility[0] + pPlayerLoader.Agility[1] * (wLevel - 1);
+        double dIntelligence = pPlayerLoader.Intelligence[0] + pPlayerLoader.Intelligence[1] * (wLevel - 1);
 
         // 符文效果
         int fuwenOdds = SingletonObject<FuwenManager>.GetInst().CheckFuwenEffect(eFuwenType.GrowAttr);

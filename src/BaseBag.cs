@@ -146,11 +146,11 @@ public abstract class BaseBag
             return aID.CompareTo(bID);
         }
         //sundries first
-        else if ((int)(aID / Common.MAIN_TYPE_DIV) == (int)eCategoryType.CodeType_Sundries)
+        else if (aID / Common.MAIN_TYPE_DIV == (int)eCategoryType.CodeType_Sundries)
         {
             return -1;
         }
-        else if ((int)(bID / Common.MAIN_TYPE_DIV) == (int)eCategoryType.CodeType_Sundries)
+        else if (bID / Common.MAIN_TYPE_DIV == (int)eCategoryType.CodeType_Sundries)
         {
             return 1;
         }

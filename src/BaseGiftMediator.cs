@@ -52,7 +52,7 @@ public class BaseGiftMediator : BaseMediator
 
         btn_pay.ReleaceParticle(eObjectDestroyType.Memory);
 
-        btn_pay.CreateParticle((uint)10001201, LoadEffectCompleted, null);
+        btn_pay.CreateParticle(10001201, LoadEffectCompleted, null);
 
         btn_pay.Text = Common.GetText(4900019);
     }

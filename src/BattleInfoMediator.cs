@@ -871,8 +871,8 @@ public class BattleInfoMediator : ResourceMediator
                                 break;
                             case eBattleLoseCondition.AvatarHp:
                                 string hpText = string.Empty;
-                                float currHp = (float)SingletonObject<Avatar>.GetInst().GetHp();
-                                float maxHp = (float)SingletonObject<Avatar>.GetInst().GetMaxHp();
+                                float currHp = SingletonObject<Avatar>.GetInst().GetHp();
+                                float maxHp = SingletonObject<Avatar>.GetInst().GetMaxHp();
                                 hpText = "(" + (currHp * 100.0f / maxHp).ToString("F1") + "%)";
                                 loseText = loseText + Common.GetTextS(1830005u, new object[] { (sceneContent.LoseArgs[i] / 100).ToString() + "%" }) + hpText;
                                 break;
@@ -1020,7 +1020,7 @@ public class BattleInfoMediator : ResourceMediator
 
     private void OnClickMercenary(CButton button)
     {
-        Close((CButton)null);
+        Close(null);
         SingletonObject<MercenaryMediator>.GetInst().FromShop = true;
         SingletonObject<MercenaryMediator>.GetInst().Open(() =>
         {
@@ -1081,7 +1081,7 @@ public class BattleInfoMediator : ResourceMediator
         {
             cityHpLabel.Text = hp.ToString() + " / " + maxHp.ToString();
         }
-        cityHpBar.SetValue((float)hp / (float)maxHp);
+        cityHpBar.SetValue(hp / (float)maxHp);
     }
 
     private void AnimatorMove()

@@ -468,13 +468,13 @@ public class BattleResultWinMediator : BaseMediator
             {
                 int res = UnityEngine.Random.Range(0, contentData.FirstAward.Count);
                 int id = contentData.FirstAward[res].list[0];
-                int num = (int)contentData.FirstAward[res].list[1];
+                int num = contentData.FirstAward[res].list[1];
                 int effect = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.ExtraDenstyEquip);
                 for (int i = 0; i < 1 + effect; i++)
                 {
                     ItemData equip = ItemManager.GetInst().CreateEquip((byte)num, id, 1000);
                     m_itemList.Add(equip);
-                    SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, (byte)equip.Quality);
+                    SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, equip.Quality);
                     ItemManager.GetInst().AddEquip(equip);
                 }
             }
@@ -489,7 +489,7 @@ public class BattleResultWinMediator : BaseMediator
                         continue;
                     }
                     int id = list[0];
-                    int num = (int)list[1];
+                    int num = list[1];
                     // Rounds up after scaling: 10 with a bonus of 1500 gives 10 * 1.15 = 11.5, so
                     // 12.
                     num = Mathf.CeilToInt(num * (1f + (extraItem/10000f)));
@@ -500,7 +500,7 @@ public class BattleResultWinMediator : BaseMediator
                     {
                         ItemData itemdata = new ItemData(string.Empty);
                         itemdata.ItemID = id;
-                        itemdata.Num = (int)num;
+                        itemdata.Num = num;
                         m_itemList.Add(itemdata);
                         AvatarDataManager.GetInst().AddGold(num);
                     }
@@ -508,7 +508,7 @@ public class BattleResultWinMediator : BaseMediator
                     {
                         ItemData itemdata = new ItemData(string.Empty);
                         itemdata.ItemID = id;
-                        itemdata.Num = (int)num;
+                        itemdata.Num = num;
                         m_itemList.Add(itemdata);
                         AvatarDataManager.GetInst().AddDiamond(num);
                     }
@@ -516,7 +516,7 @@ public class BattleResultWinMediator : BaseMediator
                     {
                         ItemData itemdata = new ItemData(string.Empty);
                         itemdata.ItemID = id;
-                        itemdata.Num = (int)num;
+                        itemdata.Num = num;
                         m_itemList.Add(itemdata);
                         AvatarDataManager.GetInst().AddExp(num);
                     }
@@ -524,7 +524,7 @@ public class BattleResultWinMediator : BaseMediator
                     {
                         ItemData equip = ItemManager.GetInst().CreateEquip((byte)num, id, AvatarDataManager.GetInst().MyAvatarData.Level);
                         m_itemList.Add(equip);
-                        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equip.ItemID, (byte)equip.Quality);
+                        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equip.ItemID, equip.Quality);
                         ItemManager.GetInst().AddEquip(equip);
                     }
                     else if (id / 10000000 == 4)
@@ -533,7 +533,7 @@ public class BattleResultWinMediator : BaseMediator
                         packitem.ItemID = id;
                         packitem.Num = num;
                         m_itemList.Add(packitem);
-                        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, 0, (long)num);
+                        SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, 0, num);
                         ItemManager.GetInst().AddItem(id, num);
                     }
                 }

@@ -374,7 +374,7 @@ public class BattleScene : SingletonObject<BattleScene>
                 continue;
             }
             long maxHp = info.m_monster.GetMaxHp();
-            if (maxHp > 0 && info.m_monster.GetHp() * 10000 < (long)per10000 * maxHp)
+            if (maxHp > 0 && info.m_monster.GetHp() * 10000 < per10000 * maxHp)
             {
                 return true;
             }
@@ -782,7 +782,7 @@ public class BattleScene : SingletonObject<BattleScene>
             case eBattleLoseCondition.BehitLimit:
                 return arg > 0 && trigger.BeHitNum() >= arg;
             case eBattleLoseCondition.AvatarHp:
-                return avatar.GetMaxHp() > 0 && avatar.GetHp() * 10000 < (long)arg * avatar.GetMaxHp();
+                return avatar.GetMaxHp() > 0 && avatar.GetHp() * 10000 < arg * avatar.GetMaxHp();
             case eBattleLoseCondition.MonsterNum:
                 return arg > 0 && GetMonsterNum() >= arg;
             case eBattleLoseCondition.KillInterval:

@@ -87,7 +87,7 @@ public class CButton : CElementBase
 
     public void SetDurationPressDelegate(DurationPressDelegate pressDelegate)
     {
-        SetDurationPress(pressDelegate == null ? null : (System.Action<bool>)(pressed => pressDelegate(this, pressed)));
+        SetDurationPress(pressDelegate == null ? null : (pressed => pressDelegate(this, pressed)));
     }
 
     public override bool CanReceiveEvent()

@@ -74,7 +74,7 @@ public class CCheckbox : CToggleBase
 
     public void SetDurationPressDelegate(CheckboxDurationPressDelegate pressDelegate)
     {
-        SetDurationPress(pressDelegate == null ? null : (System.Action<bool>)(pressed => pressDelegate(this, pressed)));
+        SetDurationPress(pressDelegate == null ? null : (pressed => pressDelegate(this, pressed)));
     }
 
     public override bool CanReceiveEvent()

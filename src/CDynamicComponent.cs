@@ -36,7 +36,7 @@ public class CDynamicComponent : CElementBase
             MyLog.LogError("CDynamicComponent.AddItem: no component " + componentName);
             return null;
         }
-        GameObject itemObj = Object.Instantiate(prefab) as GameObject;
+        GameObject itemObj = Object.Instantiate(prefab);
         itemObj.name = componentName;
         itemObj.transform.parent = m_elementObj.transform;
         itemObj.transform.localPosition = Vector3.zero;

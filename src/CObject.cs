@@ -166,7 +166,7 @@ public class CObject
             }
             return;
         }
-        GameObject go = (GameObject)Object.Instantiate(prefab);
+        GameObject go = Object.Instantiate(prefab);
         if (m_bMemoryFactory)
         {
             m_factoryObject = BaseFactory.GetFactory(m_objectType).AddMemoryObj(m_strPath, go);

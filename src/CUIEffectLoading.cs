@@ -75,7 +75,7 @@ public class CUIEffectLoading
         if (m_effectObj == null)
         {
             GameObject prefab = Resources.Load(content.EffectPath, typeof(GameObject)) as GameObject;
-            m_effectObj = Object.Instantiate(prefab) as GameObject;
+            m_effectObj = Object.Instantiate(prefab);
             m_effectObj.name = prefab.name;
         }
         m_effectObj.transform.parent = m_parent.transform;

@@ -110,7 +110,7 @@ public class CUITexture : CElementBase
 
     public void SetDurationPressDelegate(TexturePressDelegate pressDelegate)
     {
-        SetDurationPress(pressDelegate == null ? null : (System.Action<bool>)(pressed => pressDelegate(this, pressed)));
+        SetDurationPress(pressDelegate == null ? null : (pressed => pressDelegate(this, pressed)));
         HookEvent();
     }
 

@@ -117,11 +117,11 @@ public class ChallengeComponent
         ChallengeContent tContent = HolderManager.m_ChallengeHolder.GetStaticInfo(nChallengeID);
         if (tContent == null)
             return;
-        m_nChallengeID = (int)nChallengeID;
+        m_nChallengeID = nChallengeID;
         BattleData tData = SingletonObject<AvatarDataManager>.GetInst().ForverData.GetBattleData(nChallengeID);
         if (tData == null)
             return;
-        m_battleData = (BattleData)tData;
+        m_battleData = tData;
 
         UITool.LoadIconTexture(tex_titleBg, "escort_title", eResType.Public);
         UITool.LoadIconTexture(tex_bg, tContent.icon, eResType.Public);

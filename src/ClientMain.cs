@@ -133,7 +133,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
                 SingletonObject<SystemNoticeMediator>.GetInst().UpdateNotice(CDNData.GetNotice());
 
 				//预加载选人界面
-				CLoadingCommon.PreloadUIScene((uint)(100004));
+				CLoadingCommon.PreloadUIScene(100004);
 
                 if (KTPlay.IsEnabled())
                 {
@@ -211,7 +211,7 @@ public class ClientMain : SingletonBehaviour<ClientMain>
                                     {
                                         DATA6[j] = MyConvert_Convert.ToByte(DATA5[j]);
                                     }
-                                    ItemData equipData = (ItemData)SingletonObject<ItemManager>.GetInst().CreateSpecifiedEquip(DATA1, DATA2, DATA3, DATA4, DATA6);
+                                    ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateSpecifiedEquip(DATA1, DATA2, DATA3, DATA4, DATA6);
                                     SingletonObject<ItemManager>.GetInst().AddEquip(equipData);
                                 }
                                 else if (kitem.name.Contains("佣兵ID"))

@@ -168,7 +168,7 @@ public class CollectComponent
             npcLoading.loadComplete = NpcLoadComplete;
             // The render aspect follows the icon texture; a 256 by 128 texture, for example, gives
             // 2.0.
-            npcLoading.SetAspect((float)tex_icon.MyTexture.width / (float)tex_icon.MyTexture.height);
+            npcLoading.SetAspect(tex_icon.MyTexture.width / (float)tex_icon.MyTexture.height);
             npcLoading.SetUITexture = tex_icon;
             npcLoading.GetCamera.transform.localPosition = Vector3.zero;
             npcLoading.CreatNpc((uint)collectContent.MonsterID, UIRenderAvatarType.ModelType);
@@ -212,7 +212,7 @@ public class CollectComponent
 
             lab_process.Text = itemCount.ToString() + " / " + needCount;
             // The bar shows owned over needed, so 3 owned of 10 needed gives 0.3.
-            bar_process.SetValue(((float)itemCount / (float)needCount));
+            bar_process.SetValue((itemCount / (float)needCount));
 
             btn_add.SetGrayscale(false);
         }

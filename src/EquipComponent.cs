@@ -359,8 +359,8 @@ public class EquipComponent
 
 	private void OnRiseFinished()
 	{
-		Vector3 v = new Vector3(0f, (float)Screen.height, 0f);
-		float num = (float)Screen.height / 768f;
+		Vector3 v = new Vector3(0f, Screen.height, 0f);
+		float num = Screen.height / 768f;
 		float y = num;
 		float x = (v.x - Screen.width / 2f) / y;
 		float y2 = (v.y - Screen.height / 2f) / num;
@@ -387,7 +387,7 @@ public class EquipComponent
 	private Vector3 GetUIPosition(Vector3 worldPosition)
 	{
 		Vector3 vector = SingletonObject<CCamera>.GetInst().GetCamera().WorldToScreenPoint(worldPosition);
-		float num = (float)Screen.height / 768f;
+		float num = Screen.height / 768f;
 		float y = num;
 		float x = (vector.x - Screen.width / 2f) / y;
 		float y2 = (vector.y - Screen.height / 2f) / num;

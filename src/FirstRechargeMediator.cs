@@ -126,11 +126,11 @@ public class FirstRechargeMediator : BaseMediator
         if (m_rechargeType == eRechargeType.InitPay)
         {
             byte buyState = SingletonObject<AvatarDataManager>.GetInst().ForverData.FirstRecharge;
-            if ((int)buyState == (int)eFirstReChargeState.FirstPay)
+            if (buyState == (int)eFirstReChargeState.FirstPay)
             {
                 SingletonObject<RechargeMediator>.GetInst().OpenFromMediator(this);
             }
-            else if ((int)buyState == (int)eFirstReChargeState.TakeAward)
+            else if (buyState == (int)eFirstReChargeState.TakeAward)
             {
                 GetAward();
                 SingletonObject<AvatarDataManager>.GetInst().ForverData.FirstRecharge = (byte)eFirstReChargeState.Over;
@@ -237,11 +237,11 @@ public class FirstRechargeMediator : BaseMediator
         if (m_rechargeType == eRechargeType.InitPay)
         {
             byte state = SingletonObject<AvatarDataManager>.GetInst().ForverData.FirstRecharge;
-            if ((int)state == (int)eFirstReChargeState.FirstPay)
+            if (state == (int)eFirstReChargeState.FirstPay)
             {
                 btn_pay.Text = Common.GetText(4900002);
             }
-            else if ((int)state == (int)eFirstReChargeState.TakeAward)
+            else if (state == (int)eFirstReChargeState.TakeAward)
             {
                 btn_pay.Text = Common.GetText(4900003);
             }
@@ -560,7 +560,7 @@ public class FirstRechargeMediator : BaseMediator
                 return aTmp.x.CompareTo(b.LocalPosition.x);
             });
 
-            offsetInde = (Vector3.right * 175 * (float)(mBattleResultComponent.Count - 1)) - mBattleResultComponent[mBattleResultComponent.Count - 1].LocalPosition;
+            offsetInde = (Vector3.right * 175 * (mBattleResultComponent.Count - 1)) - mBattleResultComponent[mBattleResultComponent.Count - 1].LocalPosition;
 
             mSettleScrollView.enabled = true;
             mCenterScrollView.enabled = true;

@@ -52,7 +52,7 @@ public class FlywordFactory : ObjectFactory
         GameObject obj = null;
         if (prefab != null)
         {
-            obj = (GameObject)Object.Instantiate(prefab);
+            obj = Object.Instantiate(prefab);
         }
         else
         {

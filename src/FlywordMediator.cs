@@ -254,7 +254,7 @@ public class FlywordMediator : BillboardMediator
                                 // The height is fixed at 0.5 and the width follows the texture's
                                 // aspect ratio. A 200 by 100 texture gives a scale of 1.0 by 0.5.
                                 float heigth = 0.5f;
-                                subObj.transform.localScale = new Vector3((float)m_flywordDict[texName].width * heigth / m_flywordDict[texName].height, heigth, 1.0f);
+                                subObj.transform.localScale = new Vector3(m_flywordDict[texName].width * heigth / m_flywordDict[texName].height, heigth, 1.0f);
                             }
                         }
                         break;
@@ -415,7 +415,7 @@ public class FlywordMediator : BillboardMediator
                         mat0.SetTexture("_WordTex1", m_flywordDict[texName]);
                         // The width is fixed at 0.2 and the height follows the texture's aspect
                         // ratio.
-                        obj1.transform.localScale = new Vector3(size, (float)m_flywordDict[texName].height * size / m_flywordDict[texName].width, 1);
+                        obj1.transform.localScale = new Vector3(size, m_flywordDict[texName].height * size / m_flywordDict[texName].width, 1);
                     }
                 }
 
@@ -438,7 +438,7 @@ public class FlywordMediator : BillboardMediator
                     if (m_flywordDict.ContainsKey(texName))
                     {
                         mat3.SetTexture("_WordTex1", m_flywordDict[texName]);
-                        obj4.transform.localScale = new Vector3(size * threeIndex, (float)m_flywordDict[texName].height * size * threeIndex / m_flywordDict[texName].width, 1);
+                        obj4.transform.localScale = new Vector3(size * threeIndex, m_flywordDict[texName].height * size * threeIndex / m_flywordDict[texName].width, 1);
                     }
                 }
             }

@@ -62,7 +62,7 @@ public class FuwenPanel
 	private void OnClickRecord(CButton button)
 	{
 		SingletonObject<ImageEffectManager>.GetInst().CloseEffect(eImageEffect.FastBlur, null, false);
-		SingletonObject<FuwenMediator>.GetInst().Open((LoadUICallback)null);
+		SingletonObject<FuwenMediator>.GetInst().Open(null);
 	}
 
 	public void ResetLabelLanguage()

@@ -58,7 +58,7 @@ public class FuwenShopComponent
         btn_item.ReleaceParticle(eObjectDestroyType.Memory);
         if (bSame)
         {
-            btn_item.CreateParticle((uint)10001203, OnLoadEffect);
+            btn_item.CreateParticle(10001203, OnLoadEffect);
 
         }
     }

@@ -522,14 +522,14 @@ public class GameDataManager
             }
             // Resets the type code to byte even when this key was last stored as another type, so
             // Update and AddSaveList will write byValue from now on.
-            data.byValueType = (byte)0;
+            data.byValueType = 0;
             data.byValue = value;
             data.encrypt = encrypt;
             if (encrypt)
             {
                 // The checksum is taken from the byte widened to int and read back with the same
                 // two keys in GetByteData.
-                data.encryptVaue = Common.EncryptNumber((int)value, LoginInit.GameGuardkey1, LoginInit.GameGuardkey2);
+                data.encryptVaue = Common.EncryptNumber(value, LoginInit.GameGuardkey1, LoginInit.GameGuardkey2);
             }
             return data;
         }
@@ -539,12 +539,12 @@ public class GameDataManager
             // or queued, even when its value is 0.
             GameDataSave data = new GameDataSave();
             data.dataType = dataType;
-            data.byValueType = (byte)0;
+            data.byValueType = 0;
             data.byValue = value;
             data.encrypt = encrypt;
             if (encrypt)
             {
-                data.encryptVaue = Common.EncryptNumber((int)value, LoginInit.GameGuardkey1, LoginInit.GameGuardkey2);
+                data.encryptVaue = Common.EncryptNumber(value, LoginInit.GameGuardkey1, LoginInit.GameGuardkey2);
             }
             m_gamedataDict.Add(dataType, data);
             return data;
@@ -562,7 +562,7 @@ public class GameDataManager
             {
                 return null;
             }
-            data.byValueType = (byte)1;
+            data.byValueType = 1;
             data.nValue = value;
             data.encrypt = encrypt;
             if (encrypt)
@@ -575,7 +575,7 @@ public class GameDataManager
         {
             GameDataSave data = new GameDataSave();
             data.dataType = dataType;
-            data.byValueType = (byte)1;
+            data.byValueType = 1;
             data.nValue = value;
             data.encrypt = encrypt;
             if (encrypt)
@@ -598,7 +598,7 @@ public class GameDataManager
             {
                 return null;
             }
-            data.byValueType = (byte)2;
+            data.byValueType = 2;
             data.fValue = value;
             data.encrypt = encrypt;
             if (encrypt)
@@ -613,7 +613,7 @@ public class GameDataManager
         {
             GameDataSave data = new GameDataSave();
             data.dataType = dataType;
-            data.byValueType = (byte)2;
+            data.byValueType = 2;
             data.fValue = value;
             data.encrypt = encrypt;
             if (encrypt)
@@ -638,7 +638,7 @@ public class GameDataManager
             }
             // Only the type code and the text change; the encrypt flag and the checksum are left
             // untouched.
-            data.byValueType = (byte)3;
+            data.byValueType = 3;
             data.sValue = value;
             return data;
         }
@@ -646,7 +646,7 @@ public class GameDataManager
         {
             GameDataSave data = new GameDataSave();
             data.dataType = dataType;
-            data.byValueType = (byte)3;
+            data.byValueType = 3;
             data.sValue = value;
             m_gamedataDict.Add(dataType, data);
             return data;

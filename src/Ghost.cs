@@ -53,8 +53,8 @@ public class Ghost : BaseBattlePlayer
 
         // If the source has 300 of 1000 HP, the ratio is 0.3. With a scaled max HP of 500, SetHp
         // gets 150, and the cast drops any fraction.
-        float hpPercent = (float)CloneNpc.GetHp() / (float)CloneNpc.GetMaxHp();
-        float mpPercent = (float)CloneNpc.GetMp() / (float)CloneNpc.GetMaxMp();
+        float hpPercent = CloneNpc.GetHp() / (float)CloneNpc.GetMaxHp();
+        float mpPercent = CloneNpc.GetMp() / (float)CloneNpc.GetMaxMp();
         SetHp((long)((float)card.GetAttr(EnumAttr.ATTR_MAXHP) * hpPercent));
         SetMp((int)((float)card.GetAttr(EnumAttr.ATTR_MAXMP) * mpPercent));
 

@@ -106,7 +106,7 @@ public class GiftMediator : BaseGiftMediator
                 //屏幕显示获得
                 SingletonObject<HUDAwardMediator>.GetInst().ShowAward(itemId, 0, itemNum);
                 //加入到System
-                SingletonObject<ItemManager>.GetInst().AddItem((int)itemId, (int)itemNum);
+                SingletonObject<ItemManager>.GetInst().AddItem(itemId, itemNum);
             }
         }
     }

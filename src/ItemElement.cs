@@ -208,7 +208,7 @@ public class ItemElement
 					flag = true;
 					// The level label turns red when the equipment's UseLevel is above the
 					// player's level, e.g. UseLevel 40 at player level 35.
-					if ((long)equipContent.UseLevel > (long)((ulong)SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level))
+					if (equipContent.UseLevel > (long)((ulong)SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level))
 					{
 						this.itemNumber.SetColor(Color.red);
 					}
@@ -304,7 +304,7 @@ public class ItemElement
 				// Quality q maps to index q - 1, clamped to the table. For example, q 3 gives 2, q
 				// 0 gives -1 and falls back to 0, and a q past the end uses the last entry.
 				// Equipment takes q from the pack data, items from their static data.
-				num2 = (int)(b - 1);
+				num2 = b - 1;
 				if (num2 >= DEFINE.EQUIP_QULITY_ITEM_ICON.Length)
 				{
 					num2 = DEFINE.EQUIP_QULITY_ITEM_ICON.Length - 1;
@@ -319,7 +319,7 @@ public class ItemElement
 				this.itemTexture.SetActive(true);
 				UITool.LoadIconTexture(this.itemqualitybg, path, eResType.Public, null, false);
 				// The quality floor sprite uses the same clamped index against its own table.
-				int num3 = (int)(b - 1);
+				int num3 = b - 1;
 				if (num3 >= DEFINE.EQUIP_QULITY_ITEM_FROOL.Length)
 				{
 					num3 = DEFINE.EQUIP_QULITY_ITEM_FROOL.Length - 1;

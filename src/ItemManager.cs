@@ -2021,44 +2021,44 @@ public class ItemManager : SingletonObject<ItemManager>
 		// 找实际物品属性
 		switch (eAttr)
 		{
-			case eEquipAttr.ATTR_MAXHP:				level = 100 + (int)nLevel * 5;					break;		//生命
-			case eEquipAttr.ATTR_MAXMP:				level = 80 + (int)nLevel * 2;					break;		//魔法
-			case eEquipAttr.ATTR_ATTACK:			level = 50 + (int)nLevel * 2;					break;		//攻击
-			case eEquipAttr.ATTR_DEFENSE:			level = 10f + (int)nLevel * 1f;					break;		//防御
-			case eEquipAttr.ATTR_STRENGTH:			level = (int)nLevel * 0.2f + 5f;				break;		//力量
-			case eEquipAttr.ATTR_AGILITY:			level = (int)nLevel * 0.15f + 4f;				break;		//敏捷
-			case eEquipAttr.ATTR_INTELLIGENCE:		level = (int)nLevel * 0.25f + 7f;				break;		//智力
-			case eEquipAttr.ATTR_DODGERATE:			level = 0.01 + (int)nLevel * 0.00001f;		break;		//闪避
-			case eEquipAttr.ATTR_CRITRATE:			level = 0.01 + (int)nLevel * 0.00001f;			break;		//暴击
-			case eEquipAttr.ATTR_SPEED:				level = 0.02 + (int)nLevel * 0.00001f;		break;		//速度
-			case eEquipAttr.ATTR_MPRECOVER:			level = ((int)nLevel + 4) / 20;					break;		//法力恢复
-			case eEquipAttr.ATTR_CRITHURT:			level = 0.05f + (int)nLevel * 0.00003f;			break;		//爆伤系数
-			case eEquipAttr.ATTR_HURTREDUCE:		level = 0.01f + (int)nLevel * 0.00001f;			break;		//减伤系数
-			case eEquipAttr.ATTR_HURTADD:			level = 0.01f + (int)nLevel * 0.00001f;			break;		//伤害加成
-			case eEquipAttr.ATTR_SUCKBLOOD:			level = 0.001f + (int)nLevel * 0.000001f;		break;		//吸血系数
-			case eEquipAttr.ATTR_DAMAGERETURN:		level = 0.02f + (int)nLevel * 0.00002f;			break;		//伤害反弹
-			case eEquipAttr.ATTR_CD_REDUCE:			level = 0.01f + (int)nLevel * 0.00001f;			break;		//冷却缩减
-			case eEquipAttr.ATTR_HPRECOVER:			level = (int)nLevel / 2 + 5;					break;		//生命回复
-			case eEquipAttr.ATTR_ATTACKSPEED:		level = 0.01f + (int)nLevel * 0.00002f;			break;		//攻击速度
-			case eEquipAttr.ATTR_LUCK:				level = (int)nLevel / 8 + 15;					break;		//幸运
+			case eEquipAttr.ATTR_MAXHP:				level = 100 + nLevel * 5;					break;		//生命
+			case eEquipAttr.ATTR_MAXMP:				level = 80 + nLevel * 2;					break;		//魔法
+			case eEquipAttr.ATTR_ATTACK:			level = 50 + nLevel * 2;					break;		//攻击
+			case eEquipAttr.ATTR_DEFENSE:			level = 10f + nLevel * 1f;					break;		//防御
+			case eEquipAttr.ATTR_STRENGTH:			level = nLevel * 0.2f + 5f;				break;		//力量
+			case eEquipAttr.ATTR_AGILITY:			level = nLevel * 0.15f + 4f;				break;		//敏捷
+			case eEquipAttr.ATTR_INTELLIGENCE:		level = nLevel * 0.25f + 7f;				break;		//智力
+			case eEquipAttr.ATTR_DODGERATE:			level = 0.01 + nLevel * 0.00001f;		break;		//闪避
+			case eEquipAttr.ATTR_CRITRATE:			level = 0.01 + nLevel * 0.00001f;			break;		//暴击
+			case eEquipAttr.ATTR_SPEED:				level = 0.02 + nLevel * 0.00001f;		break;		//速度
+			case eEquipAttr.ATTR_MPRECOVER:			level = (nLevel + 4) / 20;					break;		//法力恢复
+			case eEquipAttr.ATTR_CRITHURT:			level = 0.05f + nLevel * 0.00003f;			break;		//爆伤系数
+			case eEquipAttr.ATTR_HURTREDUCE:		level = 0.01f + nLevel * 0.00001f;			break;		//减伤系数
+			case eEquipAttr.ATTR_HURTADD:			level = 0.01f + nLevel * 0.00001f;			break;		//伤害加成
+			case eEquipAttr.ATTR_SUCKBLOOD:			level = 0.001f + nLevel * 0.000001f;		break;		//吸血系数
+			case eEquipAttr.ATTR_DAMAGERETURN:		level = 0.02f + nLevel * 0.00002f;			break;		//伤害反弹
+			case eEquipAttr.ATTR_CD_REDUCE:			level = 0.01f + nLevel * 0.00001f;			break;		//冷却缩减
+			case eEquipAttr.ATTR_HPRECOVER:			level = nLevel / 2 + 5;					break;		//生命回复
+			case eEquipAttr.ATTR_ATTACKSPEED:		level = 0.01f + nLevel * 0.00002f;			break;		//攻击速度
+			case eEquipAttr.ATTR_LUCK:				level = nLevel / 8 + 15;					break;		//幸运
 			case eEquipAttr.ATTR_GETGOLD:			level = 0.05f;									break;		//金币加成
 			case eEquipAttr.ATTR_GETEXP:			level = 0.05f;									break;		//经验加成
 			case eEquipAttr.ATTR_SKILLLEVEL:
-				level = 1f + (int)nLevel * 0.002f;
+				level = 1f + nLevel * 0.002f;
 				if (level > 3)
 				{
 					level = 3;
 				}
 				break;
-			case eEquipAttr.ATTR_MAXHP_PERCENT:		level = 0.02f + (int)nLevel * 0.00002f;			break;		//生命
-			case eEquipAttr.ATTR_MAXMP_PERCENT:		level = 0.02f + (int)nLevel * 0.00002f;			break;		//魔法
-			case eEquipAttr.ATTR_ATTACK_PERCENT:	level = 0.02f + (int)nLevel * 0.00002f;			break;		//攻击
-			case eEquipAttr.ATTR_DEFENCE_PERCENT:	level = 0.02f + (int)nLevel * 0.00002f;			break;		//防御
-			case eEquipAttr.ATTR_STRENGTH_PERCENT:	level = 0.018f + (int)nLevel * 0.00002f;		break;		//力量
-			case eEquipAttr.ATTR_AGILITY_PERCENT:	level = 0.015f + (int)nLevel * 0.000015f;		break;		//敏捷
-			case eEquipAttr.ATTR_INTELLIGENCE_PERCENT:level = 0.02f + (int)nLevel * 0.000025f;		break;		//智力
-			case eEquipAttr.ATTR_HPRECOVER_PERCENT:	level = 0.001f + (int)nLevel * 0.000001f;		break;		//生命
-			case eEquipAttr.ATTR_MPRECOVER_PERCENT: level = 0.0005f + (int)nLevel * 0.0000005f;		break;		//魔法
+			case eEquipAttr.ATTR_MAXHP_PERCENT:		level = 0.02f + nLevel * 0.00002f;			break;		//生命
+			case eEquipAttr.ATTR_MAXMP_PERCENT:		level = 0.02f + nLevel * 0.00002f;			break;		//魔法
+			case eEquipAttr.ATTR_ATTACK_PERCENT:	level = 0.02f + nLevel * 0.00002f;			break;		//攻击
+			case eEquipAttr.ATTR_DEFENCE_PERCENT:	level = 0.02f + nLevel * 0.00002f;			break;		//防御
+			case eEquipAttr.ATTR_STRENGTH_PERCENT:	level = 0.018f + nLevel * 0.00002f;		break;		//力量
+			case eEquipAttr.ATTR_AGILITY_PERCENT:	level = 0.015f + nLevel * 0.000015f;		break;		//敏捷
+			case eEquipAttr.ATTR_INTELLIGENCE_PERCENT:level = 0.02f + nLevel * 0.000025f;		break;		//智力
+			case eEquipAttr.ATTR_HPRECOVER_PERCENT:	level = 0.001f + nLevel * 0.000001f;		break;		//生命
+			case eEquipAttr.ATTR_MPRECOVER_PERCENT: level = 0.0005f + nLevel * 0.0000005f;		break;		//魔法
 			case eEquipAttr.ATTR_RENZU_REDUCE:
 			case eEquipAttr.ATTR_JINGLING_REDUCE:
 			case eEquipAttr.ATTR_AIREN_REDUCE:
@@ -2405,7 +2405,7 @@ public class ItemManager : SingletonObject<ItemManager>
 			return 0;
 		}
 
-		long nAddMoney = (long)SellPrice(itemData) * (long)itemData.Num;
+		long nAddMoney = SellPrice(itemData) * (long)itemData.Num;
 		if (nAddMoney == 0)
 		{
 			return 0;
@@ -2660,7 +2660,7 @@ public class ItemManager : SingletonObject<ItemManager>
 			}
 			for (int i = nCurrPage * 16, iMax = (nCurrPage + 1) * 16; i < iMax; i++)
 			{
-				ItemData temp = SingletonObject<AvatarDataManager>.GetInst().ForverData.GetDepotItem(i) as ItemData;
+				ItemData temp = SingletonObject<AvatarDataManager>.GetInst().ForverData.GetDepotItem(i);
 				if (temp == null)
 				{
 					if (nRetEmptyPos == -1)
@@ -3353,7 +3353,7 @@ public class ItemManager : SingletonObject<ItemManager>
 				{
 					int nAttrValue = UnityEngine.Random.Range(temp.AttrArgs[0], temp.AttrArgs[1]);
 					newAttr.Value = nAttrValue;
-					sumWeights += (float)(temp.AddWeights * nAttrValue) / (float)temp.AttrArgs[1];
+					sumWeights += temp.AddWeights * nAttrValue / (float)temp.AttrArgs[1];
 				}
 				else
 				{

@@ -34,7 +34,7 @@ public class JewelBagPanel : BaseBag
         int kind;
         foreach (ItemData data in itemDataList)
         {
-            int itemID = (int)data.ItemID;
+            int itemID = data.ItemID;
             
             // Integer division keeps the leading digit of an eight-digit ID. For example 31234567
             // / 10000000 = 3, so every ID from 30000000 to 39999999 is skipped before any table

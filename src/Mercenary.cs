@@ -86,7 +86,7 @@ public class Mercenary : CBaseNpc
         // HP was just set to max, so the battle UI gets a full ratio of 1.
         SingletonObject<BattleInfoMediator>.GetInst().SetMercenaryHp(1);
         var level = SingletonObject<MercenaryManager>.GetInst().GetShowLevel(this.MyMercenaryData);
-        SingletonObject<BattleInfoMediator>.GetInst().SetMercenaryLevel((int)level);
+        SingletonObject<BattleInfoMediator>.GetInst().SetMercenaryLevel(level);
     }
 
     public void UpdateMercenaryCard()

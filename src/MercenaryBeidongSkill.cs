@@ -56,7 +56,7 @@ public class MercenaryBeidongSkill
 	{
 		if (pressed)
 		{
-			SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(m_skillUpContent, 1, (byte)0);
+			SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(m_skillUpContent, 1, 0);
 		}
 		else
 		{

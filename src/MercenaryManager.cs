@@ -126,7 +126,7 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
         // Counts the evolutions done so far; data must be non-null, which EvolveMercenary checks
         // first. Level 30 gives 0 and costs 100000, and level 60 gives 1 and costs 2² × 100000 =
         // 400000.
-        int time = (int)(data.Level - 1) / 30;
+        int time = (data.Level - 1) / 30;
         int nPrice = (int)(Mathf.Pow(time + 1, 2) * 100000);
         return nPrice;
     }
@@ -465,9 +465,9 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
         // multiple of 30 with exp set full. For example, level 29 gaining 100000 climbs past 30,
         // then is set to 30 with 45000 exp, which is exactly what EvolveMercenary requires.
         // Landing on 30 exactly also fills exp.
-        if ((int)level / 30 != (int)oldLevel / 30)
+        if (level / 30 != oldLevel / 30)
         {
-            level = ((int)oldLevel / 30 + 1) * 30;
+            level = (oldLevel / 30 + 1) * 30;
             curExp = GetMaxExp(level);
         }
         double rateHp = data.HpRate;
@@ -697,7 +697,7 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
         // Qualifies only at the final cap: display level 30, full exp and a star of at least
         // GetMaxStar. With the default cap of 12, that is level 390.
         int nLv = SingletonObject<MercenaryManager>.GetInst().GetShowLevel(data);
-        int nStar = (int)(data.Level - 1) / 30;
+        int nStar = (data.Level - 1) / 30;
         int maxStar = SingletonObject<MercenaryManager>.GetInst().GetMaxStar();
         if (nLv >= 30 && IsExpMax(data) == true && nStar >= maxStar)
         {
@@ -793,7 +793,7 @@ public class MercenaryManager : SingletonObject<MercenaryManager>
                     }
                 }
 
-                if ((int)currSpecNum >= suitPair.Value.NeedNum)
+                if (currSpecNum >= suitPair.Value.NeedNum)
                 {
                     for (int i = 0, icnt = suitPair.Value.SuitSpecialList.Count; i < icnt; ++i)
                     {

@@ -297,7 +297,7 @@ public class MercenaryMediator : ResourceMediator
         lab_exp.Text = exp.ToString() + "/" + maxExp;
         // The bar fills with the ratio of current to maximum experience for the stored level; for
         // example, 150 of 600 gives 0.25.
-        progress_exp.SetValue((float)exp / (float)maxExp);
+        progress_exp.SetValue(exp / (float)maxExp);
         //处理进化
         int star = (data.Level - 1) / 30;
         int maxStar = SingletonObject<MercenaryManager>.GetInst().GetMaxStar();

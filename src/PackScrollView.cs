@@ -137,11 +137,11 @@ public class PackScrollView : UIScrollView
 		{
 			finalClipRegion = this.mUiPanel.finalClipRegion;
 		}
-		this.offsetY = finalClipRegion.w * 0.5f + (float)this.mItemWidth;
+		this.offsetY = finalClipRegion.w * 0.5f + mItemWidth;
 		this.startScrollValue = 4f;
-		this.endScollValue = (float)this.itemCount * (float)this.mItemWidth - finalClipRegion.w;
+		this.endScollValue = itemCount * (float)this.mItemWidth - finalClipRegion.w;
 		this.BarValue = this.startScrollValue / this.endScollValue;
-		this.BarSize = finalClipRegion.w / ((float)this.itemCount * (float)this.mItemWidth);
+		this.BarSize = finalClipRegion.w / (itemCount * (float)this.mItemWidth);
 	}
 
 	/// <summary>
@@ -292,7 +292,7 @@ public class PackScrollView : UIScrollView
 				Transform transform = this.childList[num].GetTransform();
 				this.positionY = transform.localPosition.y;
 				this.positionY = Mathf.Abs(this.positionY);
-				int num2 = (int)(this.positionY / (float)this.mItemWidth);
+				int num2 = (int)(this.positionY / mItemWidth);
 				if (num2 < this.dataCount - 1)
 				{
 					int count = this.childList.Count;
@@ -330,7 +330,7 @@ public class PackScrollView : UIScrollView
 				Transform transform2 = this.childList[0].GetTransform();
 				this.positionY = transform2.localPosition.y;
 				this.positionY = Mathf.Abs(this.positionY);
-				int num3 = (int)(this.positionY / (float)this.mItemWidth);
+				int num3 = (int)(this.positionY / mItemWidth);
 				if (num3 > 0 && num3 > 0)
 				{
 					for (int k = this.childList.Count - 1; k >= 0; k--)
@@ -354,7 +354,7 @@ public class PackScrollView : UIScrollView
 					num3--;
 					if (num3 >= 0 && num3 < this.dataList.Count)
 					{
-						this.moveList[l].GetTransform().localPosition = new Vector3(0f, -(this.positionY - (float)(this.mItemWidth * (l + 1))), 0f);
+						this.moveList[l].GetTransform().localPosition = new Vector3(0f, -(this.positionY - this.mItemWidth * (l + 1)), 0f);
 						this.moveList[l].SetItemInfo(this.dataList[num3], num3);
 					}
 				}

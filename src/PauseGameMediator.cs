@@ -511,14 +511,14 @@ public class PauseGameMediator : BaseMediator
                 AvatarDataManager.GetInst().AddExp(itemCount, true);
             }
             //装备
-            else if ((int)(itemID / 10000000) == (int)COMPONT_CHAR.EQUIP)
+            else if (itemID / 10000000 == (int)COMPONT_CHAR.EQUIP)
             {
                 ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateEquip((byte)itemCount, itemID, AvatarDataManager.GetInst().MyAvatarData.Level, false);
                 SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equipData.ItemID, equipData.Quality, 1);
                 SingletonObject<ItemManager>.GetInst().AddEquip(equipData);
             }
             //物品
-            else if ((int)(itemID / 10000000) == (int)COMPONT_CHAR.PROPS)
+            else if (itemID / 10000000 == (int)COMPONT_CHAR.PROPS)
             {
                 ItemData itemData = new ItemData();
                 itemData.ItemID = itemID;

@@ -94,35 +94,35 @@ public class PlayerDetailPanel
 		// The three book-use rows show the count used against the shared ATTR_MAX_BOOK_NUM read
 		// from the card.
 		double attr = stCharacterCard.GetAttr(EnumAttr.ATTR_MAX_BOOK_NUM);
-		this.AddAttr(EnumAttr.ATTR_STRENGTH_USE_NUM, (double)SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.StrengthBookNum, attr);
-		this.AddAttr(EnumAttr.ATTR_AGILITY_USE_NUM, (double)SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.AgilityBookNum, attr);
-		this.AddAttr(EnumAttr.ATTR_INTELLIGENCE_USE_NUM, (double)SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.IntelligenceBookNum, attr);
+		this.AddAttr(EnumAttr.ATTR_STRENGTH_USE_NUM, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.StrengthBookNum, attr);
+		this.AddAttr(EnumAttr.ATTR_AGILITY_USE_NUM, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.AgilityBookNum, attr);
+		this.AddAttr(EnumAttr.ATTR_INTELLIGENCE_USE_NUM, SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.IntelligenceBookNum, attr);
 		// Extra attributes appear only when positive, each with a fixed max passed to the row,
 		// e.g. a strength value of 200 shown against 10000.
 		int extraAttr = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_STRENGTH_VALUE);
 		if (extraAttr > 0)
 		{
-			this.AddAttr(EnumAttr.ATTR_CHICKEN_STRENGTH, (double)extraAttr, 10000.0);
+			this.AddAttr(EnumAttr.ATTR_CHICKEN_STRENGTH, extraAttr, 10000.0);
 		}
 		int extraAttr2 = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_AGILITY_VALUE);
 		if (extraAttr2 > 0)
 		{
-			this.AddAttr(EnumAttr.ATTR_CHICKEN_AGILITY, (double)extraAttr2, 10000.0);
+			this.AddAttr(EnumAttr.ATTR_CHICKEN_AGILITY, extraAttr2, 10000.0);
 		}
 		int extraAttr3 = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_INTELLIGENCE_VALUE);
 		if (extraAttr3 > 0)
 		{
-			this.AddAttr(EnumAttr.ATTR_CHICKEN_INTELLIGENCE, (double)extraAttr3, 10000.0);
+			this.AddAttr(EnumAttr.ATTR_CHICKEN_INTELLIGENCE, extraAttr3, 10000.0);
 		}
 		int extraAttr4 = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_MAXHP_VALUE);
 		if (extraAttr4 > 0)
 		{
-			this.AddAttr(EnumAttr.ATTR_DROGRAN_BLOOD, (double)extraAttr4, 100000.0);
+			this.AddAttr(EnumAttr.ATTR_DROGRAN_BLOOD, extraAttr4, 100000.0);
 		}
 		int extraAttr5 = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.GetExtraAttr(eTechAttr.TECH_ATTR_LUCK_VALUE);
 		if (extraAttr5 > 0)
 		{
-			this.AddAttr(EnumAttr.ATTR_LUCKY_FRUIT, (double)extraAttr5, 5000.0);
+			this.AddAttr(EnumAttr.ATTR_LUCKY_FRUIT, extraAttr5, 5000.0);
 		}
 		// Asks the grid to lay out all the rows just added.
 		this.m_detailComponent.RepositionNow(true);

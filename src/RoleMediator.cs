@@ -122,7 +122,7 @@ public class RoleMediator
 		int curr_exp = avatarData.Exp;
 		int max_exp = SingletonObject<AvatarDataManager>.GetInst().GetMaxExp(avatarData.Level);
 		// Fill is the share of this level's requirement already earned, e.g. 120 of 400 gives 0.3.
-		tex_exp.MySprite.fillAmount = (float)curr_exp / (float)max_exp;
+		tex_exp.MySprite.fillAmount = curr_exp / (float)max_exp;
 		lab_level.Text = avatarData.Level.ToString();
 	}
 

@@ -292,7 +292,7 @@ public class SkillManager : SingletonObject<SkillManager>
                             case eEquipSpecialType.EachRedEquipExtra:
                             if(redEquipCount > 0)
                             {
-                                InsertSkillTechAttr(ref result, equipSpecial.SpecialArgs[0], (int)redEquipCount);
+                                InsertSkillTechAttr(ref result, equipSpecial.SpecialArgs[0], redEquipCount);
                             }
                             break;
                         }
@@ -772,7 +772,7 @@ public class SkillManager : SingletonObject<SkillManager>
                     SkillUpContent afterContent = HolderManager.m_SkillUpHolder.GetStaticInfo(after);
                     if (afterContent != null)
                     {
-                        SingletonObject<Avatar>.GetInst().AddUnActiveSkill(afterContent, (int)data.Level);
+                        SingletonObject<Avatar>.GetInst().AddUnActiveSkill(afterContent, data.Level);
                     }
                 }
                 break;

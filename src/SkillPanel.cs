@@ -63,7 +63,7 @@ public class SkillPanel
 
         if(pressed)
         {
-            SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(info,MyConvert_Convert.ToByte(strs[1]),(byte)1);
+            SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(info,MyConvert_Convert.ToByte(strs[1]), 1);
         }
         else
         {
@@ -90,7 +90,7 @@ public class SkillPanel
                                                                                         continue;
                                                                                     if( suc.SkillType == 1)
                                                                                     {
-                                                                                        point += (int)data.Level;
+                                                                                        point += data.Level;
                                                                                         data.Level = 0;
                                                                                         if( state == eGameState.Battle )
                                                                                             myAvatar.RemoveSkill((uint)suc.SkillId);
@@ -381,7 +381,7 @@ public class ZhuDongComponent
 
         if(pressed)
         {
-            SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(info,MyConvert_Convert.ToInt32(strs[1]),(byte)0);
+            SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(info,MyConvert_Convert.ToInt32(strs[1]), 0);
         }
         else
         {
@@ -452,7 +452,7 @@ public class BeiDongComponent
             {
                 renderQuquq = m_skillTexture.EffectObj.EffectObj.AddComponent<UIParticleRenderQuquq>();
             }
-            ((UIBaseDrawCall)renderQuquq).Depth = m_skillTexture.Depth-1;
+            renderQuquq.Depth = m_skillTexture.Depth-1;
         }
     }
 
@@ -471,7 +471,7 @@ public class BeiDongComponent
 
         if(pressed)
         {
-            SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(info,MyConvert_Convert.ToInt32(strs[1]),(byte)0);
+            SingletonObject<SkillTipMediator>.GetInst().SetSkillInfo(info,MyConvert_Convert.ToInt32(strs[1]), 0);
         }
         else
         {

@@ -36,8 +36,8 @@ public class SpecialWeaponContent : BaseContent
         OrangeID = element.intList[8];
         RedID = element.intList[9];
         bindOffset = element.vector3List[0];
-        weaponPosOffset =(List<BaseFloatContent>)element.floatContentListList [0 ].list;
-        weaponRotateOffset =(List<BaseFloatContent>) element.floatContentListList[1].list;
+        weaponPosOffset = element.floatContentListList[0].list;
+        weaponRotateOffset = element.floatContentListList[1].list;
         
     }
 }

@@ -15,7 +15,7 @@ public class SponsorShopContent : BaseContent
 	{
 		base.Init(element);
 		ItemType = element.byteList[0];
-		ItemList =(List<int >)element.intContentList[0].list;
+		ItemList = element.intContentList[0].list;
 		ItemPrice = element.intList[1];
 		
 	}

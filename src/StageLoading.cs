@@ -155,7 +155,7 @@ public abstract class StageLoading
             ReleaseRenderTexture();
             m_renderTexture = new RenderTexture(width, height, 16);
             m_camera.targetTexture = m_renderTexture;
-            m_camera.aspect = (float)width / (float)height;
+            m_camera.aspect = width / (float)height;
             m_uiTexture.texture = m_renderTexture;
             if (m_depth >= 0)
             {

@@ -9,11 +9,11 @@ public class StrHelper : SingletonObject<StrHelper>
 	public static string SecondTohms(double seconds)
 	{
 		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - (double)(num * 3600 * 24)) % 86400.0;
+		double num2 = (seconds - num * 3600 * 24) % 86400.0;
 		int num3 = (int)(num2 / 3600.0);
-		num2 -= (double)(num3 * 3600);
+		num2 -= num3 * 3600;
 		int num4 = (int)(num2 / 60.0);
-		num2 -= (double)(num4 * 60);
+		num2 -= num4 * 60;
 		if (num > 0)
 		{
 			num3 += num * 24;
@@ -24,11 +24,11 @@ public class StrHelper : SingletonObject<StrHelper>
 	public static string SecondToms(double seconds)
 	{
 		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - (double)(num * 3600 * 24)) % 86400.0;
+		double num2 = (seconds - num * 3600 * 24) % 86400.0;
 		int num3 = (int)(num2 / 3600.0);
-		num2 -= (double)(num3 * 3600);
+		num2 -= num3 * 3600;
 		int num4 = (int)(num2 / 60.0);
-		num2 -= (double)(num4 * 60);
+		num2 -= num4 * 60;
 		if (num == 0)
 		{
 			if (num3 == 0)
@@ -47,11 +47,11 @@ public class StrHelper : SingletonObject<StrHelper>
 	public static string SecondTos(double seconds)
 	{
 		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - (double)(num * 3600 * 24)) % 86400.0;
+		double num2 = (seconds - num * 3600 * 24) % 86400.0;
 		int num3 = (int)(num2 / 3600.0);
-		num2 -= (double)(num3 * 3600);
+		num2 -= num3 * 3600;
 		int num4 = (int)(num2 / 60.0);
-		num2 -= (double)(num4 * 60);
+		num2 -= num4 * 60;
 		if (num == 0)
 		{
 			if (num3 == 0)
@@ -77,11 +77,11 @@ public class StrHelper : SingletonObject<StrHelper>
 	public static void SecondToDHMS(double seconds, ref int iday, ref int hour, ref int minute, ref int second)
 	{
 		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - (double)(num * 3600 * 24)) % 86400.0;
+		double num2 = (seconds - num * 3600 * 24) % 86400.0;
 		int num3 = (int)(num2 / 3600.0);
-		num2 -= (double)(num3 * 3600);
+		num2 -= num3 * 3600;
 		int num4 = (int)(num2 / 60.0);
-		num2 -= (double)(num4 * 60);
+		num2 -= num4 * 60;
 		iday = num;
 		hour = num3;
 		minute = num4;

@@ -21,9 +21,9 @@ public class SuitContent : BaseContent
 		base.Init(element);
 		SuitType = element.byteList[0];
 		SuitName = element.intList[1];
-		SuitSpecialList =(List<int >)element.intContentList[0].list;
+		SuitSpecialList = element.intContentList[0].list;
 		NeedNum = element.byteList[1];
-		EquipList =(List<int >)element.intContentList[1].list;
+		EquipList = element.intContentList[1].list;
 		DescribeID = element.intList[2];
 		
 	}

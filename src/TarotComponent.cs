@@ -204,7 +204,7 @@ public class TarotComponent
         m_panel.ElementObj.transform.localPosition = new Vector3(1024f, 0f, 0f);
         tex_icon.ElementObj.transform.localScale = Vector3.one;
 
-        TweenPosition begin = TweenPosition.Begin(m_panel.ElementObj, 0.6f, new Vector3((float)(m_index * 310), 0f, 0f));
+        TweenPosition begin = TweenPosition.Begin(m_panel.ElementObj, 0.6f, new Vector3(m_index * 310, 0f, 0f));
         begin.from          = new Vector3(1024f, 0f, 0f);
         begin.delay         = m_index * 0.2f;
         begin.method        = UITweener.Method.EaseIn;
@@ -226,7 +226,7 @@ public class TarotComponent
     /// </summary>
     public void SetPosition()
     {
-        m_panel.ElementObj.transform.localPosition = new Vector3((float)(m_index * 310), 0f, 0f);
+        m_panel.ElementObj.transform.localPosition = new Vector3(m_index * 310, 0f, 0f);
         PingPong();
     }
 

@@ -20,10 +20,10 @@ public class TarotContent : BaseContent
 		Name = element.intList[1];
 		CardGroup = element.intList[2];
 		Isinvert = element.boolList[0];
-		EffectType =(List<int >)element.intContentList[0].list;
+		EffectType = element.intContentList[0].list;
 		// EffectArgs comes from intContentListList, while EffectType comes from the flat
 		// intContentList.
-		EffectArgs =(List<BaseIntContent >)element.intContentListList[0].list;
+		EffectArgs = element.intContentListList[0].list;
 Icon = element.stringList[0];
 		
 	}

@@ -85,11 +85,11 @@ public class TarotManager : SingletonObject<TarotManager>
 					tarotData.TarotKey = current3.EffectArgs[index].list[1];
 					if (current3.EffectArgs[index].list[2] > 0)
 					{
-						tarotData.TarotValue = UnityEngine.Random.Range(0, (int)current3.EffectArgs[index].list[2]);
+						tarotData.TarotValue = UnityEngine.Random.Range(0, current3.EffectArgs[index].list[2]);
 					}
 					else
 					{
-						tarotData.TarotValue = UnityEngine.Random.Range((int)current3.EffectArgs[index].list[2], 0);
+						tarotData.TarotValue = UnityEngine.Random.Range(current3.EffectArgs[index].list[2], 0);
 					}
 				}
 				forverData.AddTarotData(tarotData, true);
@@ -123,7 +123,7 @@ public class TarotManager : SingletonObject<TarotManager>
 				}
 				else if (tarotKey == 2)
 				{
-					num += baseAttr * (double)current.TarotValue * (double)current.Multiple / 100.0;
+					num += baseAttr * current.TarotValue * current.Multiple / 100.0;
 				}
 			}
 		}

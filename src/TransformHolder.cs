@@ -19,12 +19,12 @@ public class TransformContent : BaseContent
 		base.Init(element);
 		// The six lists come from intContentListList entries 0 to 5 in order, so a record with
 		// fewer than six entries fails when indexed.
-		Materials1 =(List<BaseIntContent >)element.intContentListList[0].list;
-		Materials2 =(List<BaseIntContent >)element.intContentListList[1].list;
-		Materials3 =(List<BaseIntContent >)element.intContentListList[2].list;
-		GetLow =(List<BaseIntContent >)element.intContentListList[3].list;
-		GetNormal =(List<BaseIntContent >)element.intContentListList[4].list;
-		GetHigh =(List<BaseIntContent >)element.intContentListList[5].list;
+		Materials1 = element.intContentListList[0].list;
+		Materials2 = element.intContentListList[1].list;
+		Materials3 = element.intContentListList[2].list;
+		GetLow = element.intContentListList[3].list;
+		GetNormal = element.intContentListList[4].list;
+		GetHigh = element.intContentListList[5].list;
 		
 	}
 }

@@ -427,7 +427,7 @@ public class TransformMediator : ResourceMediator
         {
             // The cast makes this a plain reference comparison, so only the slot holding this
             // exact element matches.
-            if ((object)kv.Value.selectElement == element)
+            if (kv.Value.selectElement == element)
             {
                 SetItem(kv.Key, null);
                 CheckMaterial();

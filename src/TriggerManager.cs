@@ -356,7 +356,7 @@ public class TriggerManager : SingletonObject<TriggerManager>
             case eTriggerCondition.NpcHPLessThan:
                 return arg.Length > 1 && battle.IsMonsterHpLess(arg[0], arg[1]);
             case eTriggerCondition.AvatarHPLessThen:
-                return arg.Length > 0 && avatar.GetMaxHp() > 0 && avatar.GetHp() * 10000 < (long)arg[0] * avatar.GetMaxHp();
+                return arg.Length > 0 && avatar.GetMaxHp() > 0 && avatar.GetHp() * 10000 < arg[0] * avatar.GetMaxHp();
             case eTriggerCondition.EnterRegion:
             case eTriggerCondition.ExitRegion:
                 {

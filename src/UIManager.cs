@@ -217,7 +217,7 @@ public class UIManager : SingletonObject<UIManager>
     {
         CreateRoot();
         GameObject prefab = Resources.Load(PANEL_PATH + panelName, typeof(GameObject)) as GameObject;
-        GameObject panelObj = Object.Instantiate(prefab) as GameObject;
+        GameObject panelObj = Object.Instantiate(prefab);
         panelObj.name = panelName;
 
         eUICameraType cameraType = eUICameraType.OrthographicOne;

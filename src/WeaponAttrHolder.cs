@@ -23,13 +23,13 @@ public class WeaponAttrContent : BaseContent
 		// fields come from separate list tables that each start at index 0.
 		base.Init(element);
 		Quality = element.byteList[0];
-		EffectList =(List<BaseIntContent >)element.intContentListList[0].list;
+		EffectList = element.intContentListList[0].list;
 		NeedExp = element.intList[1];
-		MaterialList =(List<BaseIntContent >)element.intContentListList[1].list;
+		MaterialList = element.intContentListList[1].list;
 		ChallengeID = element.intList[2];
 		ChallengeDescribeID = element.intList[3];
 ChallengeDescribeArg = element.stringList[0];
-		ExtraDescribeList =(List<int >)element.intContentList[0].list;
+		ExtraDescribeList = element.intContentList[0].list;
 		
 	}
 }

@@ -21,10 +21,10 @@ public class XilianContent : BaseContent
 		Level = element.byteList[1];
 		// NeedItem and ExtraItems are entries 0 and 1 of intContentListList, while SplitItem is a
 		// flat int list.
-		NeedItem =(List<BaseIntContent >)element.intContentListList[0].list;
-		SplitItem =(List<int >)element.intContentList[    0].list;
+		NeedItem = element.intContentListList[0].list;
+		SplitItem = element.intContentList[0].list;
 		ExtraOdds = element.intList[1];
-		ExtraItems =(List<BaseIntContent >)element.intContentListList[1].list;
+		ExtraItems = element.intContentListList[1].list;
 		
 	}
 }
