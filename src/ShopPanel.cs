@@ -546,10 +546,10 @@ public class SpecialHeroGiftMediator : BaseGiftMediator
             for (int i = 0; i < shop.GetItem.Count; i++)
             {
                 // Integer division keeps the digits above the lowest seven. An id of 23001234
-                // gives 2, which is then compared with (int)eResType.Mercenary. Matching ids
+                // gives 2, which is then compared with (int)eGoodsType.Item. Matching ids
                 // become CGiftItem rows with count 1 in the item list, and every other id gets a
                 // HeroGiftComponent in the hero list.
-                if (shop.GetItem[i].list[0] / 10000000 == (int)eResType.Mercenary)
+                if (shop.GetItem[i].list[0] / 10000000 == (int)eGoodsType.Item)
                 {
                     CGiftItem giftItem = new CGiftItem(m_itemComponent);
                     giftItem.SetGiftItem(shop.GetItem[i].list[0], 1);

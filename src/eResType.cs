@@ -1,7 +1,5 @@
 /*
  * Resource folders for icons and textures (UITool.LoadIconTexture).
- * Mercenary is 4 because ShopPanel compares it with an id's leading digit to pick the plain
- * item rewards (4xxxxxxx) of a hero gift shop.
  */
 public enum eResType
 {
