@@ -999,7 +999,7 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
                 for (int i = 0, count = sc.GetItem.Count; i < count; ++i)
                 {
                     int itemID = sc.GetItem[i].list[0];
-                    if (itemID / 10000000 == 4)
+                    if (itemID / 10000000 == (int)eGoodsType.Item)
                     {
                         var pContent = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
                         if (pContent != null)
@@ -1541,7 +1541,7 @@ public class AvatarDataManager : SingletonObject<AvatarDataManager>
             return;
         }
         int itemID = data.ItemID;
-        if (itemID / 10000000 == 3)
+        if (itemID / 10000000 == (int)eGoodsType.Equip)
         {
             return;
         }

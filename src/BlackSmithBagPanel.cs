@@ -153,7 +153,7 @@ public class BlackSmithBagPanel : BaseBag
         List<ItemData> retdatalist = new List<ItemData>();
         foreach (var item in datalist)
         {
-            if (item.ItemID / 10000000 == 3)
+            if (item.ItemID / 10000000 == (int)eGoodsType.Equip)
             {
                 retdatalist.Add(item);
             }

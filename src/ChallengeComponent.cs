@@ -698,7 +698,7 @@ public class ChallengeAward
             nAddPre = SingletonObject<FuwenManager>.GetInst().CheckFuwenEffect(eFuwenType.TowerItemNum);
         }
         
-        if (nItemID / 10000000 == 3)
+        if (nItemID / 10000000 == (int)eGoodsType.Equip)
         {
             EquipContent tData = HolderManager.m_EquipHolder.GetStaticInfo(nItemID);
             if (tData != null)
@@ -718,7 +718,7 @@ public class ChallengeAward
             }
             spr_question.SetActive(true);
         }
-        else if (nItemID / 10000000 == 4)
+        else if (nItemID / 10000000 == (int)eGoodsType.Item)
         {
             ItemContent tData = HolderManager.m_ItemHolder.GetStaticInfo(nItemID);
             if (tData != null)

@@ -74,7 +74,7 @@ public class DepotBagPanel : BaseBag
 
         // Only IDs whose value divided by 10000000 equals 4 go through the CanSave check. If the
         // static info is missing, storing is allowed.
-        if (m_selectItemElement.packItemInfo.ItemID / 10000000 == 4)
+        if (m_selectItemElement.packItemInfo.ItemID / 10000000 == (int)eGoodsType.Item)
         {
             ItemContent content = HolderManager.m_ItemHolder.GetStaticInfo(m_selectItemElement.packItemInfo.ItemID);
             if (content != null && content.CanSave == 0)

@@ -215,7 +215,7 @@ public class EquipComponent
 			this.tex_jewel.SetActive(false);
 			this.spr_hole.SetActive(false);
 		}
-		else if (data.ItemID / 10000000 == 3)
+		else if (data.ItemID / 10000000 == (int)eGoodsType.Equip)
 		{
 			EquipContent staticInfo = HolderManager.m_EquipHolder.GetStaticInfo(data.ItemID);
 			if (staticInfo == null)
@@ -277,7 +277,7 @@ public class EquipComponent
 				this.lab_equipLevel.Text = "Lv. " + data.EquipLevel;
 			}
 		}
-		else if (data.ItemID / 10000000 == 4)
+		else if (data.ItemID / 10000000 == (int)eGoodsType.Item)
 		{
 			ItemContent staticInfo3 = HolderManager.m_ItemHolder.GetStaticInfo(data.ItemID);
 			if (staticInfo3 == null)

@@ -215,7 +215,7 @@ public class FirstRechargeMediator : BaseMediator
             {
                 SingletonObject<AvatarDataManager>.GetInst().AddDiamond(num);
             }
-            else if (ident / 10000000 == 4)
+            else if (ident / 10000000 == (int)eGoodsType.Item)
             {
                 SingletonObject<HUDAwardMediator>.GetInst().ShowAward(ident, 0, num);
                 SingletonObject<ItemManager>.GetInst().AddItem(ident, num);

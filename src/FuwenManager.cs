@@ -154,7 +154,7 @@ public class FuwenManager : SingletonObject<FuwenManager>
         for (int i = 0, max = temp.Count; i < max; ++i)
         {
             tempID = temp[i].ItemID;
-            if (tempID / 10000000 == 3)      // 道具id开头为3的包含克垒。
+            if (tempID / 10000000 == (int)eGoodsType.Equip)      // 道具id开头为3的包含克垒。
                 continue;
 
             var tempIC = HolderManager.m_ItemHolder.GetStaticInfo(tempID);

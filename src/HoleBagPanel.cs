@@ -19,11 +19,11 @@ public class HoleBagPanel : BaseBag
         base.SelectItem();
         if (m_selectItemElement != null && m_selectItemElement.packItemInfo != null)
         {
-            if (m_selectItemElement.itemID / 10000000 == 3)
+            if (m_selectItemElement.itemID / 10000000 == (int)eGoodsType.Equip)
             {
                 SingletonObject<HoleMediator>.GetInst().SetSelectItem(m_selectItemElement.packItemInfo);
             }
-            else if (m_selectItemElement.itemID / 10000000 == 4)
+            else if (m_selectItemElement.itemID / 10000000 == (int)eGoodsType.Item)
             {
                 SingletonObject<HoleMediator>.GetInst().SetSelectJewel(m_selectItemElement.packItemInfo);
             }
@@ -37,11 +37,11 @@ public class HoleBagPanel : BaseBag
         foreach (ItemData data in dataList)
         {
             int itemId = data.ItemID;
-            if (itemId / 10000000 == 3)//装备
+            if (itemId / 10000000 == (int)eGoodsType.Equip)//装备
             {
                 list.Add(data);
             }
-            else if (itemId / 10000000 == 4)//宝石
+            else if (itemId / 10000000 == (int)eGoodsType.Item)//宝石
             {
                 ItemContent content = HolderManager.m_ItemHolder.GetStaticInfo(itemId);
                 if (content != null && content.Sort == 2)

@@ -411,7 +411,7 @@ public class BaseItemTip:BaseMediator
 		
 		Open(callback);
 		
-		if(ShowCompare && data.ItemID/10000000 == 3)
+		if(ShowCompare && data.ItemID/10000000 == (int)eGoodsType.Equip)
 		{
 			EquipContent eq = HolderManager.m_EquipHolder.GetStaticInfo (data.ItemID);
 			if(eq != null)

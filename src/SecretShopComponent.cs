@@ -120,11 +120,11 @@ public class SecretShopComponent : BaseShopComponent
 
         int type = itemData.ItemID;
         // Equipment is granted as a single piece, while other items use the table quantity.
-        if (type/10000000 == 3)
+        if (type/10000000 == (int)eGoodsType.Equip)
         {
             SingletonObject<HUDAwardMediator>.GetInst().ShowAward(type, itemData.Quality, 1);
         }
-        else if (type/10000000 == 4)
+        else if (type/10000000 == (int)eGoodsType.Item)
         {
             SingletonObject<HUDAwardMediator>.GetInst().ShowAward(type, itemData.Quality, secretShopContent.ItemList[1]);
         }

@@ -70,7 +70,7 @@ public class ShopComponent : BaseShopComponent
         int num = m_itemData.Num;
         // Equipment is added as the ItemData itself; other items are added by ID and count after
         // deleteKey is called on the data.
-        if (type/10000000 == 3)
+        if (type/10000000 == (int)eGoodsType.Equip)
         {          
             SingletonObject<ItemManager>.GetInst().AddEquip(m_itemData);
         }

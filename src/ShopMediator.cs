@@ -156,7 +156,7 @@ public class ShopMediator : ResourceMediator
         // 5 or more; an item of that quality does not count.
         for (int i = 0, len = shopDataList.Count; i < len; ++i)
         {
-            if (shopDataList[i].ItemID/10000000 == 3)
+            if (shopDataList[i].ItemID/10000000 == (int)eGoodsType.Equip)
             {
                 if (shopDataList[i].Quality >= 5)
                 {

@@ -280,11 +280,11 @@ public class SponsorShopComponent : BaseShopComponent
 
         //显示图标
         int itemID = selfData.ItemID;
-        if ((itemID / 10000000) == 3)
+        if ((itemID / 10000000) == (int)eGoodsType.Equip)
         {
             SingletonObject<HUDAwardMediator>.GetInst().ShowAward(itemID, selfData.Quality, 1);
         }
-        else if ((itemID / 10000000) == 4)
+        else if ((itemID / 10000000) == (int)eGoodsType.Item)
         {
             SingletonObject<HUDAwardMediator>.GetInst().ShowAward(itemID, selfData.Quality, shopContent.ItemList[1]);
         }

@@ -30,7 +30,7 @@ public class TransformBagPanel : BaseBag
             }
             else if (SingletonObject<TransformMediator>.GetInst().SetSelectItem(m_selectItemElement)
                 && m_selectItemElement.packItemInfo != null
-                && m_selectItemElement.packItemInfo.ItemID / 10000000 == 3)
+                && m_selectItemElement.packItemInfo.ItemID / 10000000 == (int)eGoodsType.Equip)
             {
                 m_selectItemElement.SetSetectLock(true);
             }
@@ -50,12 +50,12 @@ public class TransformBagPanel : BaseBag
         {
             itemID = showItem[i].ItemID;
             //筛选武器
-            if(itemID/10000000 == 3)
+            if(itemID/10000000 == (int)eGoodsType.Equip)
             {
                 itemList.Add(showItem[i]);
             }
             //筛选装备
-            else if (itemID / 10000000 == 4)
+            else if (itemID / 10000000 == (int)eGoodsType.Item)
             {
                 ItemContent itemContent = HolderManager.m_ItemHolder.GetStaticInfo(itemID);
                 if(itemContent != null)

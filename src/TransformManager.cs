@@ -205,11 +205,11 @@ public class TransformManager : SingletonObject<TransformManager>
         //判断输入的物品是否能转换
         for (int i = 0; i < itemList.Count; i++)
         {
-            if (itemList[i] / 10000000 == 3)
+            if (itemList[i] / 10000000 == (int)eGoodsType.Equip)
             {//装备，不能转换
                 return false;
             }
-            else if (itemList[i] / 10000000 == 4)
+            else if (itemList[i] / 10000000 == (int)eGoodsType.Item)
             {
                 ItemContent content = HolderManager.m_ItemHolder.GetStaticInfo(itemList[i]);
                 if (content == null)

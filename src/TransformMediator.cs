@@ -448,7 +448,7 @@ public class TransformMediator : ResourceMediator
         {
             int itemid=select.data.ItemID;
 
-            if (itemid/10000000==3)
+            if (itemid/10000000==(int)eGoodsType.Equip)
             {
                 EquipContent equip = HolderManager.m_EquipHolder.GetStaticInfo(itemid);
                 if (equip != null)
@@ -461,7 +461,7 @@ public class TransformMediator : ResourceMediator
                 quality = quality < 0 ? 0 : quality;
                 spr_quality[pos].spriteName = DEFINE.TRANSFORM_QUALITY_FLOOR[quality];
             }
-            else if(itemid/10000000==4)
+            else if(itemid/10000000==(int)eGoodsType.Item)
             {
                 ItemContent item = HolderManager.m_ItemHolder.GetStaticInfo(itemid);
                 if (item!=null)
