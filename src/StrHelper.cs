@@ -8,32 +8,32 @@ public class StrHelper : SingletonObject<StrHelper>
 
 	public static string SecondTohms(double seconds)
 	{
-		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - num * 3600 * 24) % 86400.0;
-		int num3 = (int)(num2 / 3600.0);
-		num2 -= num3 * 3600;
-		int num4 = (int)(num2 / 60.0);
-		num2 -= num4 * 60;
-		if (num > 0)
+		int days = (int)(seconds / 86400.0);
+		double remainder = (seconds - days * 3600 * 24) % 86400.0;
+		int hours = (int)(remainder / 3600.0);
+		remainder -= hours * 3600;
+		int minutes = (int)(remainder / 60.0);
+		remainder -= minutes * 60;
+		if (days > 0)
 		{
-			num3 += num * 24;
+			hours += days * 24;
 		}
-		return string.Format("{0:00}:{1:00}:{2:00}", num3, num4, (int)num2);
+		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, (int)remainder);
 	}
 
 	public static string SecondToms(double seconds)
 	{
-		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - num * 3600 * 24) % 86400.0;
-		int num3 = (int)(num2 / 3600.0);
-		num2 -= num3 * 3600;
-		int num4 = (int)(num2 / 60.0);
-		num2 -= num4 * 60;
-		if (num == 0)
+		int days = (int)(seconds / 86400.0);
+		double remainder = (seconds - days * 3600 * 24) % 86400.0;
+		int hours = (int)(remainder / 3600.0);
+		remainder -= hours * 3600;
+		int minutes = (int)(remainder / 60.0);
+		remainder -= minutes * 60;
+		if (days == 0)
 		{
-			if (num3 == 0)
+			if (hours == 0)
 			{
-				return string.Format("{0:00}:{1:00}", num4, (int)num2);
+				return string.Format("{0:00}:{1:00}", minutes, (int)remainder);
 			}
 			MyLog.LogError("Time Out of Range:hours has greater than 1");
 		}
@@ -46,19 +46,19 @@ public class StrHelper : SingletonObject<StrHelper>
 
 	public static string SecondTos(double seconds)
 	{
-		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - num * 3600 * 24) % 86400.0;
-		int num3 = (int)(num2 / 3600.0);
-		num2 -= num3 * 3600;
-		int num4 = (int)(num2 / 60.0);
-		num2 -= num4 * 60;
-		if (num == 0)
+		int days = (int)(seconds / 86400.0);
+		double remainder = (seconds - days * 3600 * 24) % 86400.0;
+		int hours = (int)(remainder / 3600.0);
+		remainder -= hours * 3600;
+		int minutes = (int)(remainder / 60.0);
+		remainder -= minutes * 60;
+		if (days == 0)
 		{
-			if (num3 == 0)
+			if (hours == 0)
 			{
-				if (num4 == 0)
+				if (minutes == 0)
 				{
-					return string.Format("{0:00}", (int)num2);
+					return string.Format("{0:00}", (int)remainder);
 				}
 				MyLog.LogError("Time ouot of Range: mins has greater than 1");
 			}
@@ -76,16 +76,16 @@ public class StrHelper : SingletonObject<StrHelper>
 
 	public static void SecondToDHMS(double seconds, ref int iday, ref int hour, ref int minute, ref int second)
 	{
-		int num = (int)(seconds / 86400.0);
-		double num2 = (seconds - num * 3600 * 24) % 86400.0;
-		int num3 = (int)(num2 / 3600.0);
-		num2 -= num3 * 3600;
-		int num4 = (int)(num2 / 60.0);
-		num2 -= num4 * 60;
-		iday = num;
-		hour = num3;
-		minute = num4;
-		second = (int)num2;
+		int days = (int)(seconds / 86400.0);
+		double remainder = (seconds - days * 3600 * 24) % 86400.0;
+		int hours = (int)(remainder / 3600.0);
+		remainder -= hours * 3600;
+		int minutes = (int)(remainder / 60.0);
+		remainder -= minutes * 60;
+		iday = days;
+		hour = hours;
+		minute = minutes;
+		second = (int)remainder;
 	}
 
 	public static string GetTime(long timeStamp)
