@@ -200,32 +200,32 @@ public class ClientMain : SingletonBehaviour<ClientMain>
                                 if (kitem.name.Contains("装备ID"))
                                 {
                                     SingletonObject<FuwenManager>.GetInst().ForceActiveEquipFuwen();
-                                    string[] DATA0 = kitem.typeId.TrimStart('$').Split('$');
-                                    int DATA1= MyConvert_Convert.ToInt32(DATA0[0]);
-                                    byte DATA2 = MyConvert_Convert.ToByte(DATA0[1]);
-                                    int DATA3 = MyConvert_Convert.ToInt32(DATA0[2]);
-                                    int DATA4 = MyConvert_Convert.ToInt32(DATA0[3]);
-                                    string[] DATA5 = MyConvert_Convert.ToString(DATA0[4]).Split('~');
-                                    byte[] DATA6 = new byte[DATA5.Length];
-                                    for (int j = 0; j < DATA5.Length; j++)
+                                    string[] fields = kitem.typeId.TrimStart('$').Split('$');
+                                    int equipID= MyConvert_Convert.ToInt32(fields[0]);
+                                    byte quality = MyConvert_Convert.ToByte(fields[1]);
+                                    int level = MyConvert_Convert.ToInt32(fields[2]);
+                                    int extraSkill = MyConvert_Convert.ToInt32(fields[3]);
+                                    string[] attrTypeTexts = MyConvert_Convert.ToString(fields[4]).Split('~');
+                                    byte[] attrTypes = new byte[attrTypeTexts.Length];
+                                    for (int j = 0; j < attrTypeTexts.Length; j++)
                                     {
-                                        DATA6[j] = MyConvert_Convert.ToByte(DATA5[j]);
+                                        attrTypes[j] = MyConvert_Convert.ToByte(attrTypeTexts[j]);
                                     }
-                                    ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateSpecifiedEquip(DATA1, DATA2, DATA3, DATA4, DATA6);
+                                    ItemData equipData = SingletonObject<ItemManager>.GetInst().CreateSpecifiedEquip(equipID, quality, level, extraSkill, attrTypes);
                                     SingletonObject<ItemManager>.GetInst().AddEquip(equipData);
                                 }
                                 else if (kitem.name.Contains("佣兵ID"))
                                 {
-                                    string[] DATA0 = kitem.typeId.TrimStart('$').Split('$');
+                                    string[] fields = kitem.typeId.TrimStart('$').Split('$');
                                     //baseID
-                                    int DATA1 = MyConvert_Convert.ToInt32(DATA0[0]);
-                                    string[] DATA2 = MyConvert_Convert.ToString(DATA0[1]).Split('~');
-                                    List<int> DATA3 = new List<int>();
-                                    foreach (string infostr in DATA2)
+                                    int mercenaryID = MyConvert_Convert.ToInt32(fields[0]);
+                                    string[] skillTexts = MyConvert_Convert.ToString(fields[1]).Split('~');
+                                    List<int> skillList = new List<int>();
+                                    foreach (string infostr in skillTexts)
                                     {
-                                        DATA3.Add(MyConvert_Convert.ToInt32(infostr));
+                                        skillList.Add(MyConvert_Convert.ToInt32(infostr));
                                     }
-                                    SingletonObject<MercenaryManager>.GetInst().SpecialMercenary(DATA1, DATA3);
+                                    SingletonObject<MercenaryManager>.GetInst().SpecialMercenary(mercenaryID, skillList);
                                 }
                             }
                             else 
