@@ -109,9 +109,9 @@ public class MissionComponent
 			spr_iconBg.spriteName = "floor_mission_mainline";
 			break;
 		}
-		// flag marks the mission as complete and decides the claim button and the progress color
+		// isComplete marks the mission as complete and decides the claim button and the progress color
 		// below.
-		bool flag = false;
+		bool isComplete = false;
 		switch ((eMissionType)staticInfo.CompleteCondition)
 		{
 		case eMissionType.ClearMode:
@@ -121,7 +121,7 @@ public class MissionComponent
 			missionProgress.Text = missionInfo.Process + " / 1";
 			if (missionInfo.Process == 1)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			ChallengeContent staticInfo3 = HolderManager.m_ChallengeHolder.GetStaticInfo(staticInfo.CompleteArg[0]);
 			if (staticInfo3 != null)
@@ -130,23 +130,23 @@ public class MissionComponent
 				{
 				case eBattleType.Protect:
 				{
-					string text = Common.GetText(1800002u);
-					string text2 = Common.GetText(1800003u);
-					string text3 = Common.GetText(1800004u);
+					string mode1Suffix = Common.GetText(1800002u);
+					string mode2Suffix = Common.GetText(1800003u);
+					string mode3Suffix = Common.GetText(1800004u);
 					// Modes 1 to 3 each add one of three suffix texts after the challenge name;
 					// other modes leave the description unchanged, as do battle types other than
 					// Protect and Tower.
 					if (staticInfo3.Mode == 1)
 					{
-						missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, Common.GetText(staticInfo3.Name) + " " + text);
+						missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, Common.GetText(staticInfo3.Name) + " " + mode1Suffix);
 					}
 					else if (staticInfo3.Mode == 2)
 					{
-						missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, Common.GetText(staticInfo3.Name) + " " + text2);
+						missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, Common.GetText(staticInfo3.Name) + " " + mode2Suffix);
 					}
 					else if (staticInfo3.Mode == 3)
 					{
-						missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, Common.GetText(staticInfo3.Name) + " " + text3);
+						missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, Common.GetText(staticInfo3.Name) + " " + mode3Suffix);
 					}
 					break;
 				}
@@ -164,7 +164,7 @@ public class MissionComponent
 			missionProgress.Text = missionInfo.Process + " / 1";
 			if (missionInfo.Process == 1)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			MonsterContent staticInfo2 = HolderManager.m_MonsterHolder.GetStaticInfo(staticInfo.CompleteArg[0]);
 			if (staticInfo2 != null)
@@ -179,7 +179,7 @@ public class MissionComponent
 			missionProgress.Text = missionInfo.Process + " / " + (staticInfo.CompleteArg[1] * missionInfo.Quality);
 			if (missionInfo.Process >= staticInfo.CompleteArg[1] * missionInfo.Quality)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			MonsterContent monsterInfo = HolderManager.m_MonsterHolder.GetStaticInfo(staticInfo.CompleteArg[0]);
 			if (monsterInfo != null)
@@ -193,7 +193,7 @@ public class MissionComponent
 			missionProgress.Text = missionInfo.Process + " / " + (staticInfo.CompleteArg[1] * missionInfo.Quality);
 			if (missionInfo.Process >= staticInfo.CompleteArg[1] * missionInfo.Quality)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			ItemContent staticInfo4 = HolderManager.m_ItemHolder.GetStaticInfo(staticInfo.CompleteArg[0]);
 			if (staticInfo4 != null)
@@ -207,12 +207,12 @@ public class MissionComponent
 			missionProgress.Text = missionInfo.Process + " / " + staticInfo.CompleteArg[0] * missionInfo.Quality;
 			if (missionInfo.Process >= staticInfo.CompleteArg[0] * missionInfo.Quality)
 			{
-				flag = true;
+				isComplete = true;
 			}
 			missionContent.Text = Common.GetTextS((uint)staticInfo.Describe, staticInfo.CompleteArg[0] * missionInfo.Quality);
 			break;
 		}
-		if (flag)
+		if (isComplete)
 		{
 			// A completed mission shows the claim button until its reward has been taken.
 			if (missionInfo.IsGetAward)
