@@ -273,7 +273,7 @@ public class CPlayer : CBaseHomeAvatar
         m_npcSelectParticle = SingletonObject<CParticleManager>.GetInst().CreateGroundEffect(70000102, npcpos, Vector3.zero, false);
     }
 
-    private void CheckIsNpc(GameObject obj)
+    private void CheckIsNpc(GameObject targetObj)
     {
         // While the UI is locked, reaching an NPC does nothing.
         if (SingletonObject<UIManager>.GetInst().IsLocked)
@@ -284,11 +284,11 @@ public class CPlayer : CBaseHomeAvatar
         // object ends the whole scan, and a key of 0 is skipped.
         foreach (KeyValuePair<int, HomeNPCContent> kvp in homeNpc.NpcLoaderDic)
         {
-            if (obj == null)
+            if (targetObj == null)
                 return;
             if (kvp.Key == 0)
                 continue;
-            if (kvp.Key.ToString() == obj.name)
+            if (kvp.Key.ToString() == targetObj.name)
             {
                 // When the main story claims this NPC, that story runs instead, and everything
                 // below, including the reward, is skipped for it.
