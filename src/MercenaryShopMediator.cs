@@ -74,17 +74,17 @@ public class MercenaryShopMediator : ResourceMediator
 		List<MercenaryData> mercenaryShopData = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.MercenaryShopData;
 		for (int i = 0; i < 3; i++)
 		{
-			bool flag = false;
+			bool found = false;
 			foreach (MercenaryData item in mercenaryShopData)
 			{
 				if (item.Pos == i)
 				{
 					m_mercenaryList[i].SetMercenaryInfo(item);
-					flag = true;
+					found = true;
 					break;
 				}
 			}
-			if (!flag)
+			if (!found)
 			{
 				m_mercenaryList[i].SetMercenaryInfo(null);
 			}
