@@ -115,7 +115,7 @@ public class CollectMediator : ResourceMediator
         m_collectComponent.ClearItem();
         m_raceComponent.ClearItem();
         m_titleList.Clear();
-        int flag = 0;
+        int titleIndex = 0;
         var dict = HolderManager.m_CollectLockHolder.GetDict();
         foreach (var item in dict)
         {
@@ -126,11 +126,11 @@ public class CollectMediator : ResourceMediator
             // Setting this false keeps the toggle group from being left with no tab selected.
             component.optionCanBeNone = false;
             // Only the first dictionary entry starts checked, so the screen opens on that race.
-            if (flag == 0)
+            if (titleIndex == 0)
             {
                 component.IsChecked = true;//默认第一个是选中的
             }
-            flag++;
+            titleIndex++;
         }
 
         m_raceComponent.RepositionNow();
@@ -186,8 +186,8 @@ public class CollectMediator : ResourceMediator
         foreach (var item in attrList)
         {
             // Totals are divided by 100 for display, so a summed value of 250 shows as "+ 2.5%".
-            string str = Common.GetAttrString((eTechAttr)item.Key) + " + " + (item.Value / 100.0f) + "%";
-            CollectAttrComponent component = new CollectAttrComponent(m_totalComponent, str);
+            string attrText = Common.GetAttrString((eTechAttr)item.Key) + " + " + (item.Value / 100.0f) + "%";
+            CollectAttrComponent component = new CollectAttrComponent(m_totalComponent, attrText);
         }
         m_totalComponent.RepositionNow();
 
