@@ -150,10 +150,10 @@ public class PackScrollView : UIScrollView
 	/// </summary>
 	public void RemoveItem(ItemData itemData)
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = 0; i < this.dataList.Count; i++)
 		{
-			if (flag)
+			if (found)
 			{
 				break;
 			}
@@ -162,7 +162,7 @@ public class PackScrollView : UIScrollView
 				if (this.dataList[i][j] != null && this.dataList[i][j].gameDataStr == itemData.gameDataStr)
 				{
 					this.dataList[i][j] = null;
-					flag = true;
+					found = true;
 					break;
 				}
 			}
@@ -171,10 +171,10 @@ public class PackScrollView : UIScrollView
 
 	public void ReplaceItem(ItemData itemData, ItemData replaceData)
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = 0; i < this.dataList.Count; i++)
 		{
-			if (flag)
+			if (found)
 			{
 				break;
 			}
@@ -183,7 +183,7 @@ public class PackScrollView : UIScrollView
 				if (this.dataList[i][j] != null && this.dataList[i][j].gameDataStr == itemData.gameDataStr)
 				{
 					this.dataList[i][j] = replaceData;
-					flag = true;
+					found = true;
 					break;
 				}
 			}
@@ -198,25 +198,25 @@ public class PackScrollView : UIScrollView
 	/// </summary>
 	public void AddItem(ItemData data, ref int row, ref int vertial)
 	{
-		bool flag = false;
+		bool found = false;
 		for (int i = 0; i < this.dataList.Count; i++)
 		{
 			for (int j = 0; j < this.dataList[i].Count; j++)
 			{
 				if (this.dataList[i][j] == data)
 				{
-					flag = true;
+					found = true;
 					row = i;
 					vertial = j;
 					break;
 				}
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			for (int k = 0; k < this.dataList.Count; k++)
 			{
-				if (flag)
+				if (found)
 				{
 					break;
 				}
@@ -227,13 +227,13 @@ public class PackScrollView : UIScrollView
 						this.dataList[k][l] = data;
 						row = k;
 						vertial = l;
-						flag = true;
+						found = true;
 						break;
 					}
 				}
 			}
 		}
-		if (!flag)
+		if (!found)
 		{
 			row = this.dataList.Count;
 			vertial = 0;
@@ -280,20 +280,20 @@ public class PackScrollView : UIScrollView
 			// summed with the panel and DynamicComponent offsets, is at or above offsetY.
 			if (relative.y > 0f)
 			{
-				int num = this.childList.Count - 1;
-				if (num > this.childList.Count - 1)
+				int lowestChild = this.childList.Count - 1;
+				if (lowestChild > this.childList.Count - 1)
 				{
-					num = this.childList.Count - 1;
+					lowestChild = this.childList.Count - 1;
 				}
-				if (num < 0)
+				if (lowestChild < 0)
 				{
-					num = 0;
+					lowestChild = 0;
 				}
-				Transform transform = this.childList[num].GetTransform();
+				Transform transform = this.childList[lowestChild].GetTransform();
 				this.positionY = transform.localPosition.y;
 				this.positionY = Mathf.Abs(this.positionY);
-				int num2 = (int)(this.positionY / mItemWidth);
-				if (num2 < this.dataCount - 1)
+				int lastRow = (int)(this.positionY / mItemWidth);
+				if (lastRow < this.dataCount - 1)
 				{
 					int count = this.childList.Count;
 					for (int i = 0; i < count; i++)
@@ -313,15 +313,15 @@ public class PackScrollView : UIScrollView
 				// stopping once the last data row is assigned.
 				for (int j = 0; j < count2; j++)
 				{
-					if (num2 >= this.dataCount - 1)
+					if (lastRow >= this.dataCount - 1)
 					{
 						break;
 					}
-					num2++;
-					if (num2 >= 0 && num2 < this.dataList.Count)
+					lastRow++;
+					if (lastRow >= 0 && lastRow < this.dataList.Count)
 					{
 						this.moveList[j].GetTransform().localPosition = new Vector3(0f, (float)(-(float)(this.mItemWidth * (j + 1)) - this.positionY), 0f);
-						this.moveList[j].SetItemInfo(this.dataList[num2], num2);
+						this.moveList[j].SetItemInfo(this.dataList[lastRow], lastRow);
 					}
 				}
 			}
@@ -330,8 +330,8 @@ public class PackScrollView : UIScrollView
 				Transform transform2 = this.childList[0].GetTransform();
 				this.positionY = transform2.localPosition.y;
 				this.positionY = Mathf.Abs(this.positionY);
-				int num3 = (int)(this.positionY / mItemWidth);
-				if (num3 > 0 && num3 > 0)
+				int firstRow = (int)(this.positionY / mItemWidth);
+				if (firstRow > 0 && firstRow > 0)
 				{
 					for (int k = this.childList.Count - 1; k >= 0; k--)
 					{
@@ -347,15 +347,15 @@ public class PackScrollView : UIScrollView
 				int count3 = this.moveList.Count;
 				for (int l = 0; l < count3; l++)
 				{
-					if (num3 <= 0)
+					if (firstRow <= 0)
 					{
 						break;
 					}
-					num3--;
-					if (num3 >= 0 && num3 < this.dataList.Count)
+					firstRow--;
+					if (firstRow >= 0 && firstRow < this.dataList.Count)
 					{
 						this.moveList[l].GetTransform().localPosition = new Vector3(0f, -(this.positionY - this.mItemWidth * (l + 1)), 0f);
-						this.moveList[l].SetItemInfo(this.dataList[num3], num3);
+						this.moveList[l].SetItemInfo(this.dataList[firstRow], firstRow);
 					}
 				}
 			}
