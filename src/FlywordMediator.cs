@@ -270,15 +270,15 @@ public class FlywordMediator : BillboardMediator
                 Material mat0 = rendererList[0].material;
                 Material mat1 = rendererList[1].material;
                 Material mat2 = rendererList[2].material;
-                GameObject obj1 = rendererList[0].gameObject;
-                GameObject obj2 = rendererList[1].gameObject;
-                GameObject obj3 = rendererList[2].gameObject;
+                GameObject signObj = rendererList[0].gameObject;
+                GameObject digitObj = rendererList[1].gameObject;
+                GameObject extraDigitObj = rendererList[2].gameObject;
                 // size is the world width of one digit and of the sign; size1 is the most digits
                 // the first digit renderer shows.
                 float size = 0.2f;
                 int size1 = 5;
                 //显示数值  
-                if (obj2 != null && obj3 != null)
+                if (digitObj != null && extraDigitObj != null)
                 {
                     // The prefix matches the keys used in preload, so the prefix plus a digit, for
                     // example flyword_crit4, is the dictionary key.
@@ -321,12 +321,12 @@ public class FlywordMediator : BillboardMediator
                             }
                             mat1.SetTexture("_WordTex" + (i + 1), tex);
                         }
-                        obj2.transform.localScale = new Vector3(size1 * size, size, 1);
-                        obj2.transform.localPosition = Vector3.zero;
+                        digitObj.transform.localScale = new Vector3(size1 * size, size, 1);
+                        digitObj.transform.localPosition = Vector3.zero;
 
                         // It is re-enabled here because the shorter-value branch deactivates it
                         // and the object is pooled.
-                        obj3.SetActive(true);
+                        extraDigitObj.SetActive(true);
                         mat2.SetInt("_WordCount", indexList.Count - size1);
                         for (int i = size1, size2 = indexList.Count; i < size2; ++i)//显示超出size1的部分
                         {
@@ -346,17 +346,17 @@ public class FlywordMediator : BillboardMediator
                             mat2.SetTexture("_WordTex" + (i - size1 + 1), tex);
                         }
                         //在左边显示
-                        obj3.transform.localScale = new Vector3((indexList.Count - size1) * size, size, 1);
-                        obj3.transform.localPosition = new Vector3(-indexList.Count * size / 2.0f, 0, 0);
+                        extraDigitObj.transform.localScale = new Vector3((indexList.Count - size1) * size, size, 1);
+                        extraDigitObj.transform.localPosition = new Vector3(-indexList.Count * size / 2.0f, 0, 0);
                     }
                     else
                     {
                         // Five or fewer digits use only the first renderer, centred at the origin,
                         // with width count × 0.2; three digits give 0.6.
-                        obj2.transform.localPosition = Vector3.zero;
+                        digitObj.transform.localPosition = Vector3.zero;
                         mat1.SetInt("_WordCount", indexList.Count);
 
-                        obj3.SetActive(false);
+                        extraDigitObj.SetActive(false);
                     
                         Texture2D tex = null;
                         for (int i = 0, size2 = indexList.Count; i < size2; ++i)
@@ -374,12 +374,12 @@ public class FlywordMediator : BillboardMediator
                             }
                             mat1.SetTexture("_WordTex" + (i + 1), tex);
                         }
-                        obj2.transform.localScale = new Vector3(indexList.Count * size, size, 1);
+                        digitObj.transform.localScale = new Vector3(indexList.Count * size, size, 1);
                     }
                 }
 
                 //显示符号
-                if (obj1 != null)
+                if (signObj != null)
                 {
                     // All damage styles use their '-' sign texture and heals use '+'.
                     switch (type)
@@ -403,11 +403,11 @@ public class FlywordMediator : BillboardMediator
                     // for six or more.
                     if (indexList.Count > size1)
                     {
-                        obj1.transform.localPosition = new Vector3((size1 + 1) * size / 2.0f, 0, 0);
+                        signObj.transform.localPosition = new Vector3((size1 + 1) * size / 2.0f, 0, 0);
                     }
                     else
                     {
-                        obj1.transform.localPosition = new Vector3((indexList.Count + 1) * size / 2.0f, 0, 0);
+                        signObj.transform.localPosition = new Vector3((indexList.Count + 1) * size / 2.0f, 0, 0);
                     }
                     mat0.SetInt("_WordCount", 1);
                     if (m_flywordDict.ContainsKey(texName))
@@ -415,7 +415,7 @@ public class FlywordMediator : BillboardMediator
                         mat0.SetTexture("_WordTex1", m_flywordDict[texName]);
                         // The width is fixed at 0.2 and the height follows the texture's aspect
                         // ratio.
-                        obj1.transform.localScale = new Vector3(size, m_flywordDict[texName].height * size / m_flywordDict[texName].width, 1);
+                        signObj.transform.localScale = new Vector3(size, m_flywordDict[texName].height * size / m_flywordDict[texName].width, 1);
                     }
                 }
 
@@ -423,22 +423,22 @@ public class FlywordMediator : BillboardMediator
                 if (rendererList.Length >= 4)
                 {
                     Material mat3 = rendererList[3].material;
-                    GameObject obj4 = rendererList[3].gameObject;
+                    GameObject critObj = rendererList[3].gameObject;
                     float threeIndex = 3;
                     if(indexList.Count > size1)
                     {
-                        obj4.transform.localPosition = new Vector3((size1 + 1) * size / 2.0f + size + size * threeIndex / 2, 0, 0);
+                        critObj.transform.localPosition = new Vector3((size1 + 1) * size / 2.0f + size + size * threeIndex / 2, 0, 0);
                     }
                     else
                     {
-                        obj4.transform.localPosition = new Vector3((indexList.Count + 1) * size / 2.0f + size + size * threeIndex / 2, 0, 0);
+                        critObj.transform.localPosition = new Vector3((indexList.Count + 1) * size / 2.0f + size + size * threeIndex / 2, 0, 0);
                     }
                     mat3.SetInt("_WordCount", 1);
                     texName = "flyword_crit_state";
                     if (m_flywordDict.ContainsKey(texName))
                     {
                         mat3.SetTexture("_WordTex1", m_flywordDict[texName]);
-                        obj4.transform.localScale = new Vector3(size * threeIndex, m_flywordDict[texName].height * size * threeIndex / m_flywordDict[texName].width, 1);
+                        critObj.transform.localScale = new Vector3(size * threeIndex, m_flywordDict[texName].height * size * threeIndex / m_flywordDict[texName].width, 1);
                     }
                 }
             }

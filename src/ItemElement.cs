@@ -158,12 +158,12 @@ public class ItemElement
 	public void SetItemElement(uint ID, ItemData packItem = null)
 	{
 		this.itemID = ID;
-		uint num = this.itemID / 10000000u;
+		uint idType = this.itemID / 10000000u;
 		ItemContent itemContent = null;
 		EquipContent equipContent = null;
-		string text = string.Empty;
-		byte b = 0;
-		bool flag = false;
+		string iconName = string.Empty;
+		byte quality = 0;
+		bool hasStaticInfo = false;
 		if (this.itemTexture != null)
 		{
 			// Clearing the material drops the previous item's icon before a new one is loaded.
@@ -197,15 +197,15 @@ public class ItemElement
 			{
 				this.m_boxCollider.enabled = true;
 			}
-			if (num == 3u)
+			if (idType == 3u)
 			{
 				equipContent = HolderManager.m_EquipHolder.GetStaticInfo(this.itemID);
 				if (equipContent != null)
 				{
 					this.itemType = eItemType.None;
-					text = equipContent.ModelLoader.Icon;
-					b = this.packItemInfo.Quality;
-					flag = true;
+					iconName = equipContent.ModelLoader.Icon;
+					quality = this.packItemInfo.Quality;
+					hasStaticInfo = true;
 					// The level label turns red when the equipment's UseLevel is above the
 					// player's level, e.g. UseLevel 40 at player level 35.
 					if (equipContent.UseLevel > (long)((ulong)SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level))
@@ -258,7 +258,7 @@ public class ItemElement
 					this.spr_selectLock.SetActive(false);
 				}
 			}
-			else if (num == 4u)
+			else if (idType == 4u)
 			{
 				this.tex_jewel.SetActive(false);
 				this.spr_hole.SetActive(false);
@@ -267,9 +267,9 @@ public class ItemElement
 				if (itemContent != null)
 				{
 					this.itemType = (eItemType)itemContent.Sort;
-					text = itemContent.m_icon;
-					b = itemContent.Quality;
-					flag = true;
+					iconName = itemContent.m_icon;
+					quality = itemContent.Quality;
+					hasStaticInfo = true;
 				}
 				this.itemNumber.SetColor(Color.white);
 				this.itemNumber.Text = this.packItemInfo.Num.ToString();
@@ -287,10 +287,10 @@ public class ItemElement
 			}
 			this.path = DEFINE.DEFUALT_ITEM_ICON_PATH;
 			this.newObject.SetActive(false);
-			// flag stays false when the static lookup failed or the ID's leading digits are
+			// hasStaticInfo stays false when the static lookup failed or the ID's leading digits are
 			// neither 3 nor 4. The slot then shows no icon and its toggle is disabled, even though
 			// its collider was enabled above.
-			if (!flag)
+			if (!hasStaticInfo)
 			{
 				this.fullObject.SetActive(false);
 				this.ElabelToggle(false);
@@ -300,35 +300,35 @@ public class ItemElement
 				this.fullObject.SetActive(true);
 				this.ElabelToggle(true);
 				string path = "floor_card_copper3";
-				int num2 = 0;
+				int iconIndex = 0;
 				// Quality q maps to index q - 1, clamped to the table. For example, q 3 gives 2, q
 				// 0 gives -1 and falls back to 0, and a q past the end uses the last entry.
 				// Equipment takes q from the pack data, items from their static data.
-				num2 = b - 1;
-				if (num2 >= DEFINE.EQUIP_QULITY_ITEM_ICON.Length)
+				iconIndex = quality - 1;
+				if (iconIndex >= DEFINE.EQUIP_QULITY_ITEM_ICON.Length)
 				{
-					num2 = DEFINE.EQUIP_QULITY_ITEM_ICON.Length - 1;
+					iconIndex = DEFINE.EQUIP_QULITY_ITEM_ICON.Length - 1;
 				}
-				if (num2 <= 0)
+				if (iconIndex <= 0)
 				{
-					num2 = 0;
+					iconIndex = 0;
 				}
-				path = DEFINE.EQUIP_QULITY_ITEM_ICON[num2];
+				path = DEFINE.EQUIP_QULITY_ITEM_ICON[iconIndex];
 				this.itemqualitybg.SetActive(true);
-				UITool.LoadIconTexture(this.itemTexture, text, eResType.ItemOrEquip, null, true);
+				UITool.LoadIconTexture(this.itemTexture, iconName, eResType.ItemOrEquip, null, true);
 				this.itemTexture.SetActive(true);
 				UITool.LoadIconTexture(this.itemqualitybg, path, eResType.Public, null, false);
 				// The quality floor sprite uses the same clamped index against its own table.
-				int num3 = b - 1;
-				if (num3 >= DEFINE.EQUIP_QULITY_ITEM_FROOL.Length)
+				int floorIndex = quality - 1;
+				if (floorIndex >= DEFINE.EQUIP_QULITY_ITEM_FROOL.Length)
 				{
-					num3 = DEFINE.EQUIP_QULITY_ITEM_FROOL.Length - 1;
+					floorIndex = DEFINE.EQUIP_QULITY_ITEM_FROOL.Length - 1;
 				}
-				if (num3 <= 0)
+				if (floorIndex <= 0)
 				{
-					num3 = 0;
+					floorIndex = 0;
 				}
-				string spr_name = DEFINE.EQUIP_QULITY_ITEM_FROOL[num3];
+				string spr_name = DEFINE.EQUIP_QULITY_ITEM_FROOL[floorIndex];
 				this.itemquality.SetSprite(spr_name, false);
 				if (this.packItemInfo.IsNew)
 				{
