@@ -183,14 +183,14 @@ public class TarotAttrComponent
         int tarotValue = data.TarotValue * data.Multiple;
         string str = string.Empty;
 
-        string str2 = string.Empty;
+        string colorTag = string.Empty;
         if (tarotContent.Isinvert)
         {
-            str2 = " [ff2222] ";
+            colorTag = " [ff2222] ";
         }
         else
         {
-            str2 = " [22ff22] ";
+            colorTag = " [22ff22] ";
         }
 
         // Keys 1 and 3 use one pair of words and key 2 another; keys 1 and 2 add "%" and key 3
@@ -202,33 +202,33 @@ public class TarotAttrComponent
             {
                 // The " [-] " closes the color, so only the word is colored and the number shows
                 // in the label's own color.
-                str = str2 + Common.GetText(2500018) + " [-] " + Mathf.Abs(tarotValue) + "%";
+                str = colorTag + Common.GetText(2500018) + " [-] " + Mathf.Abs(tarotValue) + "%";
             }
             else
             {
-                str = str2 + Common.GetText(2500019) + " [-] " + Mathf.Abs(tarotValue) + "%";
+                str = colorTag + Common.GetText(2500019) + " [-] " + Mathf.Abs(tarotValue) + "%";
             }
         }
         else if (tarotKey == 2)
         {
             if (tarotValue > 0)
             {
-                str = str2 + Common.GetText(2500007) + " [-] " + Mathf.Abs(tarotValue) + "%";
+                str = colorTag + Common.GetText(2500007) + " [-] " + Mathf.Abs(tarotValue) + "%";
             }
             else
             {
-                str = str2 + Common.GetText(2500010) + " [-] " + Mathf.Abs(tarotValue) + "%";
+                str = colorTag + Common.GetText(2500010) + " [-] " + Mathf.Abs(tarotValue) + "%";
             }
         }
         else if (tarotKey == 3)
         {
             if (tarotValue > 0)
             {
-                str = str2 + Common.GetText(2500018) + " [-] " + Mathf.Abs(tarotValue);
+                str = colorTag + Common.GetText(2500018) + " [-] " + Mathf.Abs(tarotValue);
             }
             else
             {
-                str = str2 + Common.GetText(2500019) + " [-] " + Mathf.Abs(tarotValue);
+                str = colorTag + Common.GetText(2500019) + " [-] " + Mathf.Abs(tarotValue);
             }
         }
         return str;

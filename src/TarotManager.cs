@@ -31,33 +31,33 @@ public class TarotManager : SingletonObject<TarotManager>
 		this.m_randomList.Clear();
 		while (true)
 		{
-			int num = UnityEngine.Random.Range(0, dict.Count);
-			int num2 = 0;
-			bool flag = false;
+			int randomIndex = UnityEngine.Random.Range(0, dict.Count);
+			int dictIndex = 0;
+			bool isDuplicate = false;
 			foreach (KeyValuePair<int, TarotContent> current in dict)
 			{
-				if (num == num2)
+				if (randomIndex == dictIndex)
 				{
 					foreach (TarotContent current2 in this.m_randomList)
 					{
 						if (current.Value.CardGroup == current2.CardGroup && current.Value.CardGroup < 100)
 						{
-							flag = true;
+							isDuplicate = true;
 							break;
 						}
 						if (current.Value.Key == current2.Key)
 						{
-							flag = true;
+							isDuplicate = true;
 							break;
 						}
 					}
-					if (!flag)
+					if (!isDuplicate)
 					{
 						this.m_randomList.Add(current.Value);
 					}
 					break;
 				}
-				num2++;
+				dictIndex++;
 			}
 			if (this.m_randomList.Count >= 3)
 			{
@@ -70,13 +70,13 @@ public class TarotManager : SingletonObject<TarotManager>
 			{
 				TarotData tarotData = new TarotData(AvatarDataManager.GetGameDataString(SingletonObject<AvatarDataManager>.GetInst().ForverData.gameDataStr, eGameDataType.Tarot));
 				tarotData.TarotID = current3.Key;
-				int num3 = current3.EffectType[i];
+				int effectType = current3.EffectType[i];
 				tarotData.Multiple = 1;
-				if (num3 != 29)
+				if (effectType != 29)
 				{
 					tarotData.TarotKey = current3.EffectArgs[i].list[0];
 					tarotData.TarotValue = current3.EffectArgs[i].list[1];
-					tarotData.TarotType = num3;
+					tarotData.TarotType = effectType;
 				}
 				else
 				{
@@ -104,7 +104,7 @@ public class TarotManager : SingletonObject<TarotManager>
 	{
 		ForverData forverData = SingletonObject<AvatarDataManager>.GetInst().ForverData;
 		List<TarotData> tarotData = forverData.TarotData;
-		double num = 0.0;
+		double bonus = 0.0;
 		foreach (TarotData current in tarotData)
 		{
 			if (current.TarotType == (int)type && current.IsOpen == 1)
@@ -114,19 +114,19 @@ public class TarotManager : SingletonObject<TarotManager>
 				{
 					if (tarotKey == 1)
 					{
-						num += (double)(current.TarotValue * (float)current.Multiple / 100f);
+						bonus += (double)(current.TarotValue * (float)current.Multiple / 100f);
 					}
 					else if (tarotKey == 3)
 					{
-						num += (double)(current.TarotValue * (float)current.Multiple);
+						bonus += (double)(current.TarotValue * (float)current.Multiple);
 					}
 				}
 				else if (tarotKey == 2)
 				{
-					num += baseAttr * current.TarotValue * current.Multiple / 100.0;
+					bonus += baseAttr * current.TarotValue * current.Multiple / 100.0;
 				}
 			}
 		}
-		return num;
+		return bonus;
 	}
 }
