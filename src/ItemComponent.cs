@@ -50,11 +50,11 @@ public class ItemComponent
 		}
 	}
 
-	public void SetActive(bool flag)
+	public void SetActive(bool active)
 	{
 		if (this.dyPanel != null)
 		{
-			this.dyPanel.SetActive(flag);
+			this.dyPanel.SetActive(active);
 		}
 	}
 

@@ -65,9 +65,9 @@ public class NpcNameComponent
         }
     }
 
-    public void SetBubbleActive(bool flag)
+    public void SetBubbleActive(bool active)
     {
-        m_sprPop.SetActive(flag);
+        m_sprPop.SetActive(active);
     }
 
     public CHomeBaseNpc HomeBaseNpc
