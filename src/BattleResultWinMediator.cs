@@ -185,8 +185,8 @@ public class BattleResultWinMediator : BaseMediator
 
             // Rewards are granted only when the stored battle data exists and its First flag is 1;
             // the flag is read here, before SetChallengeSuccess records this win.
-            BattleData b = AvatarDataManager.GetInst().ForverData.GetBattleData(id);
-            if (null != b && b.First == 1)
+            BattleData battleData = AvatarDataManager.GetInst().ForverData.GetBattleData(id);
+            if (null != battleData && battleData.First == 1)
             {
                 InitItem();
             }
@@ -468,11 +468,11 @@ public class BattleResultWinMediator : BaseMediator
             {
                 int res = UnityEngine.Random.Range(0, contentData.FirstAward.Count);
                 int id = contentData.FirstAward[res].list[0];
-                int num = contentData.FirstAward[res].list[1];
+                int quality = contentData.FirstAward[res].list[1];
                 int effect = FuwenManager.GetInst().CheckFuwenEffect(eFuwenType.ExtraDenstyEquip);
                 for (int i = 0; i < 1 + effect; i++)
                 {
-                    ItemData equip = ItemManager.GetInst().CreateEquip((byte)num, id, 1000);
+                    ItemData equip = ItemManager.GetInst().CreateEquip((byte)quality, id, 1000);
                     m_itemList.Add(equip);
                     SingletonObject<HUDAwardMediator>.GetInst().ShowAward(id, equip.Quality);
                     ItemManager.GetInst().AddEquip(equip);
