@@ -520,14 +520,14 @@ public class BattleResultWinMediator : BaseMediator
                         m_itemList.Add(itemdata);
                         AvatarDataManager.GetInst().AddExp(num);
                     }
-                    else if (id / 10000000 == 3)
+                    else if (id / 10000000 == (int)eGoodsType.Equip)
                     {
                         ItemData equip = ItemManager.GetInst().CreateEquip((byte)num, id, AvatarDataManager.GetInst().MyAvatarData.Level);
                         m_itemList.Add(equip);
                         SingletonObject<HUDAwardMediator>.GetInst().ShowAward(equip.ItemID, equip.Quality);
                         ItemManager.GetInst().AddEquip(equip);
                     }
-                    else if (id / 10000000 == 4)
+                    else if (id / 10000000 == (int)eGoodsType.Item)
                     {
                         ItemData packitem = new ItemData(string.Empty);
                         packitem.ItemID = id;

@@ -44,7 +44,7 @@ public class EquipSignComponent : BaseSign
         base.Init();
         // The display is filled only when the ID divided by 10000000 equals 3 and static data
         // exists; otherwise the labels and textures stay as the prefab set them.
-        if (m_itemList[0] / 10000000 == 3)
+        if (m_itemList[0] / 10000000 == (int)eGoodsType.Equip)
         {
             EquipContent data = HolderManager.m_EquipHolder.GetStaticInfo(m_itemList[0]);
             if (null != data)
@@ -97,7 +97,7 @@ public class EquipSignComponent : BaseSign
                     if (m_itemList.Count >= 2)
                     {
                         //装备直接给
-                        if (m_itemList[0] / 10000000 == 3)
+                        if (m_itemList[0] / 10000000 == (int)eGoodsType.Equip)
                         {
                             int currLevle = SingletonObject<AvatarDataManager>.GetInst().MyAvatarData.Level;
                             // The base of 1 piece is scaled by the rune bonus in ten-thousandths

@@ -87,7 +87,7 @@ public class HUDAwardComponent
         }
 
 
-        if (itemid / 10000000 == 3)
+        if (itemid / 10000000 == (int)eGoodsType.Equip)
         {
             EquipContent content = HolderManager.m_EquipHolder.GetStaticInfo(itemid);
             if (content != null)
@@ -110,7 +110,7 @@ public class HUDAwardComponent
                 UITool.LoadIconTexture(m_tex_qualityBg, DEFINE.EQUIP_QULITY_ITEM_ICON[quality - 1 < 0 ? 0 : quality - 1], eResType.Public);
             }
         }
-        else if(itemid / 10000000 == 4)
+        else if(itemid / 10000000 == (int)eGoodsType.Item)
         {
             ItemContent content = HolderManager.m_ItemHolder.GetStaticInfo(itemid);
             if (content != null)

@@ -54,7 +54,7 @@ public class ItemSignComponent : BaseSign
                     {
                         // Only IDs whose value divided by 10000000 equals 4 go into the bag; any
                         // other ID still marks the day signed without granting anything.
-                        if (m_itemList[0] / 10000000 == 4)
+                        if (m_itemList[0] / 10000000 == (int)eGoodsType.Item)
                         {
                             // The rune bonus is counted in ten-thousandths: a base count of 10
                             // with an effect of 5000 gives 10 * 1.5 = 15, and the cast to int
