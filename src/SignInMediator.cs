@@ -101,18 +101,7 @@ public class SignInMediator : BaseMediator
 
     private void InitData()
     {
-        for (int j = 0, count = m_signList.Count; j < count; ++j)
-        {
-            if (null != m_signList[j])
-            {
-                m_signList[j].Close();
-            }
-        }
-        m_signList.Clear();
-        for (int j = 0; j < m_dynamicComponents.Length; ++j)
-        {
-            m_dynamicComponents[j].ClearItem();
-        }
+        ClearSigns();
         // Both values are read afresh on every update, so a sign made in a view shows up the next
         // time the panel updates.
         m_bySignInDay = SingletonObject<AvatarDataManager>.GetInst().ForverData.SignInDay;
@@ -217,6 +206,11 @@ public class SignInMediator : BaseMediator
     protected override void Release()
     {
         base.Release();
+        ClearSigns();
+    }
+
+    private void ClearSigns()
+    {
         // Null entries in m_signList come from unfilled slots and are skipped.
         for (int i = 0, count = m_signList.Count; i < count; ++i)
         {
