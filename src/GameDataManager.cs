@@ -464,8 +464,9 @@ public class GameDataManager
     public static void SaveByteData(string dataType, byte value, bool encrypt = false, bool delay = false)
     {
         // AddGameData updates the cache, and the checksum when encrypt is true, before AddSaveList
-        // decides when to write. If an immediate save follows a DeleteKey for the same key, Update
-        // still deletes that key later.
+        // decides when to write. A save cancels a deletion of the same key that Update has not
+        // handled yet.
+        m_deleteList.RemoveAll(dataType.Equals);
         GameDataSave save = AddGameData(dataType, value, encrypt);
         AddSaveList(save, delay);
     }
@@ -478,6 +479,7 @@ public class GameDataManager
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不可以高于10帧单位</param>
     public static void SaveIntData(string dataType, int value, bool encrypt = false, bool delay = false)
     {
+        m_deleteList.RemoveAll(dataType.Equals);
         GameDataSave save = AddGameData(dataType, value, encrypt);
         AddSaveList(save, delay);
     }
@@ -490,6 +492,7 @@ public class GameDataManager
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不能高于10帧单位</param>
     public static void SaveDoubleData(string dataType, double value, bool encrypt = false, bool delay = false)
     {
+        m_deleteList.RemoveAll(dataType.Equals);
         // The double is narrowed to float before caching, so GetDoubleData later returns the
         // widened float, not the original. For example, 0.1 comes back as about 0.100000001.
         GameDataSave save = AddGameData(dataType, (float)value, encrypt);
@@ -504,6 +507,7 @@ public class GameDataManager
     /// <param name="delay">是否固定频率保证安全存储，false频繁请求后期，频率不能高于10帧单位</param>
     public static void SaveData(string dataType, string value, bool delay = false)
     {
+        m_deleteList.RemoveAll(dataType.Equals);
         // String entries never carry a checksum, whatever the caller intends.
         GameDataSave save = AddGameData(dataType, value);
         AddSaveList(save, delay);

@@ -12,7 +12,7 @@ using Xunit;
 public class SaveTests
 {
     [Fact]
-    public void QueuedWritesReachStorageOneAFrameAndDeletesFollow()
+    public void QueuedWritesReachStorageOneAFrameAndDeletesFollowUnlessSavedAgain()
     {
         GameDriver.Run(() =>
         {
@@ -37,6 +37,13 @@ public class SaveTests
             GameDriver.Step(1);
             Assert.False(MyPlayerPref.HasKey("t_c"));
             Assert.Equal(string.Empty, GameDataManager.GetStringData("t_c"));
+
+            GameDataManager.SaveData("t_c", "now");
+            GameDataManager.DeleteKey("t_c");
+            GameDataManager.SaveData("t_c", "again");
+            GameDriver.Step(1);
+            Assert.Equal("again", MyPlayerPref.GetString("t_c"));
+            Assert.Equal("again", GameDataManager.GetStringData("t_c"));
         });
     }
 
