@@ -959,10 +959,12 @@ public class Common
                 break;
             case eTechAttr.TECH_ATTR_ATTACK_VALUE:
             case eTechAttr.TECH_ATTR_ATTACK_PERCENT:
+            case eTechAttr.TECH_ATTR_FINAL_ATTACK_PERCENT:
                 guiText = 2000053;
                 break;
             case eTechAttr.TECH_ATTR_DEFENCE_VALUE:
             case eTechAttr.TECH_ATTR_DEFENCE_PERCENT:
+            case eTechAttr.TECH_ATTR_FINAL_DEFENCE_PERCENT:
                 guiText = 2000054;
                 break;
             case eTechAttr.TECH_ATTR_HITRATE_PERCENT:
@@ -986,12 +988,14 @@ public class Common
                 guiText = 2000061;
                 break;     
             case eTechAttr.TECH_ATTR_BINGO_DAMAGE_PERCENT:             
+            case eTechAttr.TECH_ATTR_FINALE_BINGO_DAMAGE_PERCENT:
                 guiText = 2000056;
                 break;
             case eTechAttr.TECH_ATTR_DAMAGE_REDUCE_PERCENT:            
                 guiText = 2000062;
                 break;
             case eTechAttr.TECH_ATTR_DAMAGE_ADD_PERCENT:
+            case eTechAttr.TECH_ATTR_FINAL_DAMAGE_ADD_PERCENT:
                 guiText = 2000063;
                 break;
             case eTechAttr.TECH_ATTR_SUCK_BLOOD_PERCENT:
