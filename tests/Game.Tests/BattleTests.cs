@@ -363,6 +363,8 @@ public class BattleTests
             Assert.True(skills.LearnSkill(21004));
             Assert.True(skills.LearnSkill(21005));
             skills.GetSkill(21011).Level = 1;
+            // A fixed seed, so the battle's rolls take the same course at every run.
+            UnityEngine.Random.seed = 102;
             ChallengeTests.EnterChallenge(0);
             Avatar hero = SingletonObject<Avatar>.GetInst();
 
