@@ -8,32 +8,24 @@ public class StrHelper : SingletonObject<StrHelper>
 
 	public static string SecondTohms(double seconds)
 	{
-		int days = (int)(seconds / 86400.0);
-		double remainder = (seconds - days * 3600 * 24) % 86400.0;
-		int hours = (int)(remainder / 3600.0);
-		remainder -= hours * 3600;
-		int minutes = (int)(remainder / 60.0);
-		remainder -= minutes * 60;
+		int days = 0, hours = 0, minutes = 0, secs = 0;
+		SecondToDHMS(seconds, ref days, ref hours, ref minutes, ref secs);
 		if (days > 0)
 		{
 			hours += days * 24;
 		}
-		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, (int)remainder);
+		return string.Format("{0:00}:{1:00}:{2:00}", hours, minutes, secs);
 	}
 
 	public static string SecondToms(double seconds)
 	{
-		int days = (int)(seconds / 86400.0);
-		double remainder = (seconds - days * 3600 * 24) % 86400.0;
-		int hours = (int)(remainder / 3600.0);
-		remainder -= hours * 3600;
-		int minutes = (int)(remainder / 60.0);
-		remainder -= minutes * 60;
+		int days = 0, hours = 0, minutes = 0, secs = 0;
+		SecondToDHMS(seconds, ref days, ref hours, ref minutes, ref secs);
 		if (days == 0)
 		{
 			if (hours == 0)
 			{
-				return string.Format("{0:00}:{1:00}", minutes, (int)remainder);
+				return string.Format("{0:00}:{1:00}", minutes, secs);
 			}
 			MyLog.LogError("Time Out of Range:hours has greater than 1");
 		}
@@ -46,19 +38,15 @@ public class StrHelper : SingletonObject<StrHelper>
 
 	public static string SecondTos(double seconds)
 	{
-		int days = (int)(seconds / 86400.0);
-		double remainder = (seconds - days * 3600 * 24) % 86400.0;
-		int hours = (int)(remainder / 3600.0);
-		remainder -= hours * 3600;
-		int minutes = (int)(remainder / 60.0);
-		remainder -= minutes * 60;
+		int days = 0, hours = 0, minutes = 0, secs = 0;
+		SecondToDHMS(seconds, ref days, ref hours, ref minutes, ref secs);
 		if (days == 0)
 		{
 			if (hours == 0)
 			{
 				if (minutes == 0)
 				{
-					return string.Format("{0:00}", (int)remainder);
+					return string.Format("{0:00}", secs);
 				}
 				MyLog.LogError("Time ouot of Range: mins has greater than 1");
 			}
