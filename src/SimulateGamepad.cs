@@ -59,6 +59,7 @@ public class SimulateGamepad : MonoBehaviour
             currentEvent = Event.current;
             if (currentEvent.isKey)
             {
+                int button = KeypadButton(currentEvent.keyCode);
                 if (currentEvent.type == EventType.KeyDown)
                 {
                     // Each arrow sends a whole stick position, not a change. Pressing Up and then
@@ -79,41 +80,9 @@ public class SimulateGamepad : MonoBehaviour
                     {
                         SendMessageToLeftStick(1, 0);
                     }
-                    else if (currentEvent.keyCode == KeyCode.Keypad0)
+                    else if (button != NONE)
                     {
-                        SendMessageToButtonDown(KEYCODE_DPAD_UP);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad1)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_X);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad2)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_Y);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad3)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_A);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad4)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_B);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad5)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BACK);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad6)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_START);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad7)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_L1);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad8)
-                    {
-                        SendMessageToButtonDown(KEYCODE_BUTTON_R1);
+                        SendMessageToButtonDown(button);
                     }
                     else if (currentEvent.keyCode == KeyCode.Alpha1)
                     {
@@ -145,41 +114,9 @@ public class SimulateGamepad : MonoBehaviour
                     {
                         SendMessageToLeftStick(0, 0);
                     }
-                    else if (currentEvent.keyCode == KeyCode.Keypad0)
+                    else if (button != NONE)
                     {
-                        SendMessageToButtonUp(KEYCODE_DPAD_UP);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad1)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_X);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad2)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_Y);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad3)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_A);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad4)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_B);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad5)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BACK);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad6)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_START);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad7)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_L1);
-                    }
-                    else if (currentEvent.keyCode == KeyCode.Keypad8)
-                    {
-                        SendMessageToButtonUp(KEYCODE_BUTTON_R1);
+                        SendMessageToButtonUp(button);
                     }
                     else if (currentEvent.keyCode == KeyCode.Alpha1)
                     {
@@ -191,6 +128,26 @@ public class SimulateGamepad : MonoBehaviour
                     }
                 }
             }
+        }
+    }
+
+    /// <summary>
+    /// The button that keypad 0 to 8 stand for, or NONE for any other key.
+    /// </summary>
+    static int KeypadButton(KeyCode key)
+    {
+        switch (key)
+        {
+            case KeyCode.Keypad0: return KEYCODE_DPAD_UP;
+            case KeyCode.Keypad1: return KEYCODE_BUTTON_X;
+            case KeyCode.Keypad2: return KEYCODE_BUTTON_Y;
+            case KeyCode.Keypad3: return KEYCODE_BUTTON_A;
+            case KeyCode.Keypad4: return KEYCODE_BUTTON_B;
+            case KeyCode.Keypad5: return KEYCODE_BACK;
+            case KeyCode.Keypad6: return KEYCODE_BUTTON_START;
+            case KeyCode.Keypad7: return KEYCODE_BUTTON_L1;
+            case KeyCode.Keypad8: return KEYCODE_BUTTON_R1;
+            default: return NONE;
         }
     }
 
